@@ -1,0 +1,18 @@
+using System;
+using iCareFone4SocialApp.Helpers;
+using System.Resources;
+using UpdateCommon;
+using TS.ControlLib.Converters;
+
+namespace iCareFone4SocialApp.Converters
+{
+    public class DeviceDisconnectedLanguageConverter : ConverterBase
+    {
+        protected override object ConvertMethod(object value, Type targetType, object parameter, System.Globalization.CultureInfo culture)
+        {
+            // The bound value fills the {0} slot of the localized disconnected scan failure
+            // message.
+            return string.Format(AppViewHelper.GetAppResourceStr("disconnected_scan_failed"), value);
+        }
+    }
+}

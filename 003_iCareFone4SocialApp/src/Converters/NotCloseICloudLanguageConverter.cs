@@ -1,0 +1,18 @@
+using System;
+using iCareFone4SocialApp.Helpers;
+using System.Resources;
+using UpdateCommon;
+using TS.ControlLib.Converters;
+
+namespace iCareFone4SocialApp.Converters
+{
+    public class NotCloseICloudLanguageConverter : ConverterBase
+    {
+        protected override object ConvertMethod(object value, Type targetType, object parameter, System.Globalization.CultureInfo culture)
+        {
+            // The bound value fills the {0} slot of the localized message asking to turn off
+            // iCloud.
+            return string.Format(AppViewHelper.GetAppResourceStr("not_close_iCloud"), value);
+        }
+    }
+}

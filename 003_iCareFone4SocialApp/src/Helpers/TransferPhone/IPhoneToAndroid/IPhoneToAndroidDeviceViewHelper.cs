@@ -1,0 +1,18 @@
+using ICareFone.ViewModel.ViewModels.Apps;
+using iCareFone4SocialApp.Helpers.TransferHelper;
+using iCareFone4SocialApp.ViewDataModels;
+
+namespace iCareFone4SocialApp.Helpers.TransferPhone.IPhoneToAndroid
+{
+    /// <summary>
+    /// Uses only the shared behavior of TransferViewHelperBase for the iPhone to Android device
+    /// step.
+    /// </summary>
+    public class IPhoneToAndroidDeviceViewHelper : TransferViewHelperBase
+    {
+        public IPhoneToAndroidDeviceViewHelper()
+            : base()
+        {
+        }
+    }
+}

@@ -1,0 +1,17 @@
+using log4net;
+using RegisterAndLog;
+using TSMessages;
+using iCareFone4SocialApp.Domain;
+using iCareFone4SocialApp.Service;
+using System.Windows;
+
+namespace iCareFone4SocialApp.Manager
+{
+    /// <summary>
+    /// Kinds of operation; only a change of registration info exists.
+    /// </summary>
+    public enum OperationType
+    {
+        RegisterInfoChange
+    }
+}

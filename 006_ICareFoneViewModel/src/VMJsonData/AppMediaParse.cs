@@ -1,0 +1,76 @@
+using System.Collections.Generic;
+using System.Globalization;
+using System.Linq;
+using ICareFone.ViewModel.Helpers;
+using ICareFone.Logic.Device;
+using TSFoundHelper = TS.Foundation.Helper;
+using TSFoundData = TS.Foundation.Data;
+using TSFoundBook = TS.Foundation.Data.Book;
+using TSFoundApp = TS.Foundation.Data.App;
+using TSFoundBookmark = TS.Foundation.Data.Bookmark;
+using TSFoundCalendar = TS.Foundation.Data.Calendar;
+using TSFoundCallHistory = TS.Foundation.Data.CallHistory;
+using TSFoundContact = TS.Foundation.Data.Contact;
+using TSFoundMessage = TS.Foundation.Data.Message;
+using TSFoundPhoto = TS.Foundation.Data.Photo;
+using TSFoundRingtone = TS.Foundation.Data.Ringtone;
+using TSFoundVoicememo = TS.Foundation.Data.VoiceMemo;
+using TSFoundReminder = TS.Foundation.Data.Reminder;
+using TSFileFoundHelper = TS.Foundation.Helper.FileHelper;
+using TSRemindersItem = TS.Common.ReminderSerializableType;
+using TSFoundSafariItemInfo = TS.Foundation.Data.Safari.SafariHistoryInfo;
+using TSFoundAppZipInfo = TS.Foundation.Data.App.AppZipInfo;
+using TSCommonHelper = TS.Common.Helper;
+using TSNoteInfo = TS.Common.NoteSerializableType;
+using ICareFone.ViewModel.VMDataModels.BackupDataModels;
+using TSFoundProgramAppInfo = TS.Foundation.Data.App.ProgramAppInfo;
+
+namespace ICareFone.ViewModel.VMJsonData
+{
+    /// <summary>
+    /// Appends app media records to items and keeps one BackupAppInfo per distinct media type in
+    /// apps.
+    /// </summary>
+    public class AppMediaParse : DataParseBase
+    {
+        public override void ParseJsonInfo(string info, List<TSFoundData.ISelectableItem> items, List<TSFoundData.ISelectableItem> apps)
+        {
+            if (string.IsNullOrEmpty(info))
+            {
+                return;
+            }
+
+            var messages = ParseMedia(info);
+            if (messages == null)
+            {
+                return;
+            }
+
+            foreach (var media in messages)
+            {
+                if (media != null)
+                {
+                    string applicationName = media.type;
+                    // apps may already hold entries from earlier calls. Matching on Application
+                    // keeps one app entry per media type.
+                    TSFoundData.ISelectableItem app = apps.FirstOrDefault(x => (x as BackupAppInfo)?.Application == applicationName);
+                    if (app == null)
+                    {
+                        // The first record of a new type supplies the cover. Later records of the
+                        // same type never change it.
+                        app = new BackupAppInfo { Application = applicationName, Cover = media.backup_path };
+                        apps.Add(app);
+                    }
+
+                    // A record the conversion rejects is dropped, but its app entry above has
+                    // already been added.
+                    BackupAppFileInfo info2 = ConvertAppFileInfo(media);
+                    if (info2 != null)
+                    {
+                        items.Add(info2);
+                    }
+                }
+            }
+        }
+    }
+}
