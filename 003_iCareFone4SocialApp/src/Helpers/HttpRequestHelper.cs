@@ -1,7 +1,5 @@
-using BugSplatDotNet;
 using CommonRegister.Helpers;
 using ICareFone.ViewModel;
-using ICareFone.ViewModel.Core;
 using System.Security;
 using System.Runtime.ExceptionServices;
 using System.Collections.Generic;

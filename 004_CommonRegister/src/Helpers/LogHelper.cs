@@ -1,5 +1,5 @@
-using CommonRegister.HelpersInternal;
 using System;
+using TS.Base;
 
 namespace CommonRegister.Helpers
 {
@@ -9,7 +9,7 @@ namespace CommonRegister.Helpers
     /// </summary>
     class LogHelper
     {
-        private static ILog _logger;
+        private static ILogBase _logger;
         private static string lastError = string.Empty;
         private static DateTime lastErrorTime = DateTime.Now;
         private static string lastException = string.Empty;
@@ -19,7 +19,7 @@ namespace CommonRegister.Helpers
             get;
             set;
         }
-        public static void InitLogger(ILog logger)
+        public static void InitLogger(ILogBase logger)
         {
             _logger = logger;
         }

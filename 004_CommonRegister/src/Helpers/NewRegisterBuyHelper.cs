@@ -1,7 +1,6 @@
 using CommonRegister.Enums;
 using CommonRegister.HelpersInternal;
 using CommonRegister.Models.HttpJsons;
-using CommonRegister.Res;
 using CommonRegister.Views.ViewControls;
 using CommonRegister.Web.JSObj;
 using DllWrapper.Register;
@@ -19,6 +18,20 @@ namespace CommonRegister.Helpers
         internal static readonly ViewModels.NewRegister.LogonViewModel LogonViewModel = new ViewModels.NewRegister.LogonViewModel();
         internal static readonly ViewModels.NewRegister.AccountInfoViewModel AccountInfoViewModel = new ViewModels.NewRegister.AccountInfoViewModel();
         internal static Window CurrentRegisterWin { get; set; }
+
+        /// <summary>
+        /// The account server's address: the setting CommonRegister.AccountDomain of the host's
+        /// runtime configuration (none set means no server is reached).
+        /// </summary>
+        public static string OutsideDomain
+        {
+            get { return AppContext.GetData("CommonRegister.AccountDomain") as string; }
+        }
+
+        /// <summary>
+        /// The account server the log-on and account requests go to; the host sets it at start.
+        /// </summary>
+        public static string AccountDomain { get; set; }
 
         public static bool IsRegisted
         {
@@ -232,7 +245,7 @@ namespace CommonRegister.Helpers
         /// Returns true when no user is logged in; otherwise true means device registration through
         /// the logon view model was refused.
         /// </summary>
-        public static bool IsExceedDeviceLimit(string[] deviceids)
+        public static bool IsExceedDeviceLimit(params string[] deviceids)
         {
             if (UserInfo == null)
             {

@@ -1,6 +1,5 @@
 using CommonRegister.HelpersInternal;
 using CommonRegister.Models.HttpJsons;
-using CommonRegister.Res;
 using CommonRegister.Views;
 using CommonRegister.Views.ViewControls;
 using DllWrapper.Register;
@@ -30,7 +29,7 @@ namespace CommonRegister.Helpers
         /// AutoCheckRegisterState replaces it.
         /// </summary>
         static CultureInfo _languageTP = new CultureInfo("en-us");
-        static Window owner = null;//窗口的宿主窗口
+        static Window owner;//窗口的宿主窗口
         /// <summary>
         /// Only when this is true does a failed validity check open the prompt window; opening the
         /// register windows directly clears it.

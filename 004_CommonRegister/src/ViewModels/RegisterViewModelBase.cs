@@ -6,11 +6,9 @@ using CommonRegister.Models;
 using CommonRegister.Enums;
 using System.Windows;
 using CommonRegister.Helpers;
-using CommonRegister.DataCollector;
 using CommonRegister.HelpersInternal;
 using CommonRegister.Converters;
 using CommonRegister.Models.HttpJsons;
-using CommonRegister.Properties;
 using System.Diagnostics;
 
 namespace CommonRegister.ViewModels

@@ -1,12 +1,9 @@
 using CommonRegister.Converters;
-using CommonRegister.DataCollector;
 using CommonRegister.Helpers;
 using CommonRegister.HelpersInternal;
-using CommonRegister.Controls.PageControls;
 using CommonRegister.Enums;
 using CommonRegister.Models;
 using CommonRegister.Models.HttpJsons;
-using CommonRegister.Properties;
 using DllWrapper.Weblog;
 using Newtonsoft.Json;
 using System.Net.Http;

@@ -59,7 +59,7 @@ namespace CommonRegister.Views.ViewControls
                 // whatever OrdersData holds.
                 LoadData();
 
-                if (viewData.ResultType == EnumMessageBoxResultType.Yes)
+                if (viewData.ResultType == EnumResultType.OK)
                 {
                     //页面上服务器请求加载账户的订单信息，服务器请求加载成功
                     CommonUrlAction.OnGACollect("PageOfOrders", "ResultOfInfoLoadForOrders", "InfoLoadSuc");

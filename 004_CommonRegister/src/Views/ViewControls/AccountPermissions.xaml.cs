@@ -59,7 +59,7 @@ namespace CommonRegister.Views.ViewControls
 
                 LoadData();
 
-                if (viewData.ResultType == EnumMessageBoxResultType.Yes)
+                if (viewData.ResultType == EnumResultType.OK)
                 {
                     //页面上服务器请求加载账户产品授权信息，服务器请求加载成功
                     CommonUrlAction.OnGACollect("PageOfProductPermission", "ResultOfInfoLoadForProductPermit", "InfoLoadSuc");

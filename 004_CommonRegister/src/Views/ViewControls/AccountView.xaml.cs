@@ -97,7 +97,7 @@ namespace CommonRegister.Views.ViewControls
                 // empty states.
                 this.gridLoading.Visibility = Visibility.Collapsed;
 
-                if (viewData.ResultType == EnumMessageBoxResultType.Yes)
+                if (viewData.ResultType == EnumResultType.OK)
                 {
                     //页面上服务器请求加载账户信息，服务器请求加载成功
                     CommonUrlAction.OnGACollect("PageOfAccountInfo", "InfoLoadSuc");

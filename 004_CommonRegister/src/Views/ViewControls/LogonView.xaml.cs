@@ -37,7 +37,7 @@ namespace CommonRegister.Views.ViewControls
             this.ParentWindow.ShowCloseWindow = true;
             // The result starts as UnknownError, so if the window closes before any result
             // arrives, the caller sees an error rather than a stale value from an earlier attempt.
-            vm.ViewData.ResultValue = EnumResultType.UnknownError;
+            vm.ViewData.ResultValue = (int)EnumResultType.UnknownError;
             contentPrensent.Content = ResourceDictionaryHelper.LogonBanner;
 
             CommonUrlAction.OnGACollect("LoginDialog", "OpenLoginDialog");

@@ -9,6 +9,7 @@ using CommonRegister.Models;
 using CommonRegister.Helpers;
 using CommonRegister.ViewModels;
 using CommonRegister.HelpersInternal;
+using CommonRegister.Views.ParentWindows;
 
 namespace CommonRegister.Views.ViewControls
 {

@@ -56,7 +56,7 @@ namespace CommonRegister.Views.ViewControls
         private void Browser_LoadCompleted(object sender, NavigationEventArgs e)
         {
             this.Dispatcher.Invoke(() => { 
-            var htmlDoc = browser.Document as mshtml.HTMLDocument;
+            dynamic htmlDoc = browser.Document;
             // A missing document, or a page whose title matches the browser's built-in error or
             // cancelled-navigation page, shows the error panel with its refresh button instead.
             if (htmlDoc == null|| htmlDoc.nameProp== "无法访问此页" || htmlDoc.nameProp == "导航已取消")

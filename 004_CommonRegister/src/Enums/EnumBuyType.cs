@@ -1,0 +1,13 @@
+namespace CommonRegister.Enums
+{
+    /// <summary>
+    /// Where a buy request came from.
+    /// </summary>
+    public enum EnumBuyType
+    {
+        AccountCenter,
+        Logon,
+        Register,
+        WebBrowser
+    }
+}

@@ -1,0 +1,12 @@
+namespace CommonRegister.Enums
+{
+    public enum EnumCommonRegisterOperateType
+    {
+        Completed,
+        GetAuth,
+        GetOrders,
+        GetPermissions,
+        LogOn,
+        LogOnBackground
+    }
+}

@@ -1,0 +1,7 @@
+namespace CommonRegister.Models.HttpJsons
+{
+    class AccountOrdersResponseData
+    {
+        public ProductOrderInfo[] orders { get; set; }
+    }
+}

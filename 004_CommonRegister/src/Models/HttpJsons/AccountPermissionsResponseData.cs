@@ -1,0 +1,7 @@
+namespace CommonRegister.Models.HttpJsons
+{
+    class AccountPermissionsResponseData
+    {
+        public ProductPermission[] products { get; set; }
+    }
+}

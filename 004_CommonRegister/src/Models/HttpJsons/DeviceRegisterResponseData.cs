@@ -1,0 +1,7 @@
+namespace CommonRegister.Models.HttpJsons
+{
+    class DeviceRegisterResponseData
+    {
+        public AuthInfo auth { get; set; }
+    }
+}
