@@ -98,6 +98,10 @@ namespace Tests.Register
         [Fact]
         public void AutoLogon_DeletesAnotherPcsRecord_AndARefusalLogsOut()
         {
+            var nothingStored = WaitFor(NewRegisterBuyHelper.AutoLogon, (o, d) => d.ResultType, EnumCommonRegisterOperateType.LogOnBackground);
+            Assert.Equal(EnumResultType.EmailFormatError, nothingStored);
+            Assert.False(NewRegisterBuyHelper.IsRegisted);
+
             var user = new LogonResponseData { email = "a@b.com", Password = NewCode("ABCDE-FGHIJ-KLMNO-PQRST-UVWX"), uid = "u1", token = "t1", RegisterPCID = "another-pc" };
             ConvertHelper.SetRegistryData("RegInfo", ConvertHelper.EncryptObject(user));
 
@@ -117,6 +121,23 @@ namespace Tests.Register
             Assert.Equal(EnumResultType.EmailError, result);
             Assert.Equal(1, server.Requests);
             Assert.False(NewRegisterBuyHelper.IsRegisted);
+        }
+
+        [Fact]
+        public void LogOnWithoutAnswer_KeepsTheStoredLogOnUntilItExpires()
+        {
+            server.Dispose();
+            foreach (long expireTime in new[] { 0L, 1L })
+            {
+                var user = new LogonResponseData { email = "a@b.com", Password = NewCode("ABCDE-FGHIJ-KLMNO-PQRST-UVWX"), uid = "u1", token = "t1", RegisterPCID = ConvertHelper.GetComputerUUID() };
+                user.auth.expire_time = expireTime;
+                ConvertHelper.SetRegistryData("RegInfo", ConvertHelper.EncryptObject(user));
+
+                var result = WaitFor(NewRegisterBuyHelper.AutoLogon, (o, d) => d.ResultType, EnumCommonRegisterOperateType.LogOnBackground);
+
+                Assert.Equal(expireTime == 0 ? EnumResultType.NetworkError : EnumResultType.LoginExpired, result);
+                Assert.Equal(expireTime == 0, NewRegisterBuyHelper.IsRegisted);
+            }
         }
 
         [Fact]
