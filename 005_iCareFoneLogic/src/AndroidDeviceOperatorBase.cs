@@ -1,7 +1,6 @@
 using ICareFone.Logic;
 
 using TS.Foundation;
-using TS.Foundation.Entity;
 using TS.Foundation.Enums;
 using TS.Service.ManagerEncaps;
 using TS.Common.Helper;

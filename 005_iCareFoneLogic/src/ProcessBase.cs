@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using TS.Service;
 using TS.Common.Helper;
-using TS.Service.Core;
 using TS.Foundation.Data;
 using TS.Foundation;
 using TS.Foundation.Data.Device;

@@ -9,7 +9,6 @@ using TS.Foundation.Message;
 using TS.Foundation.Message.Book;
 
 using TS.Foundation.Data.App;
-using TS.Foundation.Message.App;
 
 namespace ICareFone.Logic.Manager
 {

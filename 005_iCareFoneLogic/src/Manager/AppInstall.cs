@@ -6,7 +6,6 @@ using TS.Foundation.Data.Book;
 using TS.Foundation.Message;
 using TS.Foundation.Message.Book;
 
-using TS.Foundation.Message.App;
 
 namespace ICareFone.Logic.Manager
 {

@@ -2,7 +2,6 @@ using TS.Service.ManagerEncaps;
 using TS.Foundation.Message.Files;
 using TS.Common.Helper;
 
-using TS.Foundation.Message.App;
 using TS.Foundation.Data.App;
 
 namespace ICareFone.Logic.Manager

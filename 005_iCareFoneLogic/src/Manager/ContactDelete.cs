@@ -4,7 +4,6 @@ using TS.Foundation.Data.Contact;
 using TS.Foundation.Data.File;
 using TS.Foundation.Message.Contact;
 using TS.Service.ManagerEncaps;
-using Foundation.Core;
 namespace ICareFone.Logic.Manager
 {
     public class ContactDelete : ContactManagerBase

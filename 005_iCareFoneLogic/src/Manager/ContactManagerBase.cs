@@ -2,7 +2,6 @@ using TS.Foundation.Data.Contact;
 using TS.Foundation.Data.File;
 using TS.Foundation.Message.Contact;
 using TS.Service.ManagerEncaps;
-using Foundation.Core;
 using TS.Common.Helper;
 
 namespace ICareFone.Logic.Manager

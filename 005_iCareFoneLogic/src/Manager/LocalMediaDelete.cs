@@ -1,5 +1,3 @@
-using TS.Foundation.Message.Sync;
-
 namespace ICareFone.Logic.Manager
 {
     public class LocalMediaDelete : LocalMediaManagerBase

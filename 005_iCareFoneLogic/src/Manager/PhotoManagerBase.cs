@@ -4,7 +4,6 @@ using ICareFone.Logic.Common;
 using TS.Common.Helper;
 using TS.Foundation.Data.Photo;
 using TS.Service.ManagerEncaps;
-using TS.Service.Processor.Photo;
 
 namespace ICareFone.Logic.Manager
 {

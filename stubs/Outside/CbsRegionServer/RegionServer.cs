@@ -1,0 +1,107 @@
+// Stand-in for the company's map region server (CBS; not published) that MapcbsCacheExcuter asks: an HttpListener on
+// 127.0.0.1 that keeps the regions posted to it in memory and answers queries from them.
+//   POST /regions/update  {"lang","plt","ft":[{"pid","ft":[{"id","t","b","f"}]}]}   → {"status":0,"msg":"ok"}
+//   POST /regions/query   {"plt","lang","ft":[parent ids]}                          → {"status":0,"msg":"ok","body":{"lang","plt","ft":[…]}}
+// A request it cannot read answers status 1.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Text;
+using System.Threading.Tasks;
+using Newtonsoft.Json.Linq;
+
+namespace CbsRegionServer
+{
+    public sealed class RegionServer : IDisposable
+    {
+        // (language, place type, parent id) → region id → region
+        private readonly Dictionary<(string, short, long), Dictionary<long, JObject>> _regions = new Dictionary<(string, short, long), Dictionary<long, JObject>>();
+        private readonly HttpListener _listener = new HttpListener();
+
+        /// <summary>Starts listening on a free port of 127.0.0.1.</summary>
+        public RegionServer()
+        {
+            var probe = new TcpListener(IPAddress.Loopback, 0);
+            probe.Start();
+            int port = ((IPEndPoint)probe.LocalEndpoint).Port;
+            probe.Stop();
+            Address = "http://127.0.0.1:" + port + "/";
+            _listener.Prefixes.Add(Address);
+            _listener.Start();
+            Task.Run(Serve);
+        }
+
+        public string Address { get; }
+
+        private async Task Serve()
+        {
+            while (_listener.IsListening)
+            {
+                HttpListenerContext context;
+                try
+                {
+                    context = await _listener.GetContextAsync();
+                }
+                catch (Exception)
+                {
+                    return;
+                }
+                JObject answer;
+                try
+                {
+                    string body = new StreamReader(context.Request.InputStream, Encoding.UTF8).ReadToEnd();
+                    answer = Handle(context.Request.Url.AbsolutePath, JObject.Parse(body));
+                }
+                catch (Exception ex)
+                {
+                    answer = new JObject { ["status"] = 1, ["msg"] = ex.Message };
+                }
+                byte[] data = Encoding.UTF8.GetBytes(answer.ToString());
+                context.Response.ContentType = "application/json";
+                context.Response.OutputStream.Write(data, 0, data.Length);
+                context.Response.Close();
+            }
+        }
+
+        private JObject Handle(string path, JObject request)
+        {
+            string lang = (string)request["lang"];
+            short placeType = (short)request["plt"];
+            lock (_regions)
+            {
+                if (path == "/regions/update")
+                {
+                    foreach (JObject parent in request["ft"])
+                    {
+                        var key = (lang, placeType, (long)parent["pid"]);
+                        if (!_regions.TryGetValue(key, out var regions))
+                        {
+                            _regions[key] = regions = new Dictionary<long, JObject>();
+                        }
+                        foreach (JObject region in parent["ft"])
+                        {
+                            regions[(long)region["id"]] = region;
+                        }
+                    }
+                    return new JObject { ["status"] = 0, ["msg"] = "ok" };
+                }
+                if (path == "/regions/query")
+                {
+                    var found = request["ft"].Select(o => (long)o)
+                        .Where(pid => _regions.ContainsKey((lang, placeType, pid)))
+                        .Select(pid => new JObject { ["pid"] = pid, ["ft"] = new JArray(_regions[(lang, placeType, pid)].Values) });
+                    return new JObject { ["status"] = 0, ["msg"] = "ok", ["body"] = new JObject { ["lang"] = lang, ["plt"] = placeType, ["ft"] = new JArray(found) } };
+                }
+            }
+            return new JObject { ["status"] = 1, ["msg"] = "unknown path " + path };
+        }
+
+        public void Dispose()
+        {
+            _listener.Close();
+        }
+    }
+}

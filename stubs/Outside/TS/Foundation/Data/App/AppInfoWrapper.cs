@@ -1,0 +1,11 @@
+// Stand-in for the maker's TS.Foundation.Data.App.AppInfoWrapper (not published): an app installed on a device.
+
+namespace TS.Foundation.Data.App
+{
+    public class AppInfoWrapper
+    {
+        public string Identifier { get; set; }
+        public string Version { get; set; }
+        public long Size { get; set; }
+    }
+}

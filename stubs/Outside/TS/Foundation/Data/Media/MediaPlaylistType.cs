@@ -1,0 +1,16 @@
+// Stand-in for the maker's TS.Foundation.Data.Media.MediaPlaylistType (not published): the kind of a local media library playlist.
+
+namespace TS.Foundation.Data.Media
+{
+    public enum MediaPlaylistType
+    {
+        ALL,
+        DEFAULT,
+        FAVORITES,
+        NORMAL,
+        ONTHETOP,
+        RECENT,
+        STOREALBUM,
+        UNKNOW
+    }
+}

@@ -1,0 +1,31 @@
+using System.Collections.Generic;
+using System.IO;
+using ICareFone.Logic.Manager;
+using TS.Foundation.Data.Media;
+using Xunit;
+
+namespace Tests.Logic
+{
+    public class DeviceDataTests
+    {
+        [Fact]
+        public void MediaImportedToADevice_IsListedUntilDeleted()
+        {
+            string file = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName() + ".mp3");
+            File.WriteAllBytes(file, new byte[] { 1, 2, 3 });
+            var item = new DeviceMediaItem { FilePath = file };
+            var import = new MediaImport();
+
+            Assert.Equal(0, import.AddMediaItem("media-device", MediaType.MediaMusic, new List<DeviceMediaItem> { item }, 3));
+            Assert.Equal(1, import.SuccedCount);
+
+            var get = new MediaGet();
+            Assert.Equal(0, get.QueryMediaItem("media-device", MediaType.MediaMusic));
+            Assert.Equal(item.Id, Assert.Single(get.TypedMedias[MediaType.MediaMusic]).Id);
+
+            Assert.Equal(0, new MediaDelete().RemoveMediaItem("media-device", MediaType.MediaMusic, new List<long> { item.Id }));
+            get.QueryMediaItem("media-device", MediaType.MediaMusic);
+            Assert.Empty(get.TypedMedias);
+        }
+    }
+}
