@@ -86,7 +86,7 @@ namespace iCareFone.Logic.MapLocate.Base
         {
             // Uses half-open bounds. For a box from 10 to 20, x = 10 is inside and x = 20 is not,
             // so two touching boxes never both claim a shared edge.
-            return (_rect.Left <= x && x < _rect.Right) && (_rect.Top <= y && y < Rect.Bottom);
+            return (_rect.Left <= x && x < _rect.Right) && (_rect.Top <= y && y < _rect.Bottom);
         }
 
         public bool Contains(PointF point)
