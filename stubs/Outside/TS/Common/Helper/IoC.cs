@@ -1,4 +1,5 @@
-// Stand-in for the maker's TS.Common.Helper.IoC (not published): a simple singleton container.
+// Stand-in for the maker's TS.Common.Helper.IoC (not published): a small container of singletons.
+// A class asked for and not registered is created once with its parameterless constructor.
 using System;
 using System.Collections.Generic;
 
@@ -8,41 +9,30 @@ namespace TS.Common.Helper
     {
         private static readonly Dictionary<Type, object> _instances = new Dictionary<Type, object>();
 
+        public static T Get<T>()
+        {
+            return GetOrNewSigton<T>(true);
+        }
+
+        public static T GetOrNewSigton<T>(bool create = true)
+        {
+            lock (_instances)
+            {
+                object instance;
+                if (!_instances.TryGetValue(typeof(T), out instance) && create && !typeof(T).IsAbstract && typeof(T).GetConstructor(Type.EmptyTypes) != null)
+                {
+                    instance = Activator.CreateInstance(typeof(T));
+                    _instances[typeof(T)] = instance;
+                }
+                return (T)instance;
+            }
+        }
+
         public static void AddSigtonInstance<T>(T instance)
         {
             lock (_instances)
             {
                 _instances[typeof(T)] = instance;
-            }
-        }
-
-        /// <summary>
-        /// Returns the registered instance; a concrete class with a public parameterless
-        /// constructor is created and registered on first use, anything else gives default.
-        /// </summary>
-        public static T Get<T>()
-        {
-            Type type = typeof(T);
-            if (!type.IsAbstract && type.GetConstructor(Type.EmptyTypes) != null)
-            {
-                return GetOrNewSigton<T>();
-            }
-            lock (_instances)
-            {
-                return _instances.TryGetValue(type, out object value) ? (T)value : default(T);
-            }
-        }
-
-        public static T GetOrNewSigton<T>(bool isNew = true)
-        {
-            lock (_instances)
-            {
-                if (!_instances.TryGetValue(typeof(T), out object value))
-                {
-                    value = Activator.CreateInstance<T>();
-                    _instances[typeof(T)] = value;
-                }
-                return (T)value;
             }
         }
     }
