@@ -23,7 +23,7 @@ namespace iCareFone.Logic.MapLocate.Excuter
         }
 
         /// <summary>
-        /// Base address of the region server, e.g. "http://127.0.0.1:8080/". Empty means no server:
+        /// Base address of the region server ("http://host:port/"). Empty means no server:
         /// every query and update answers ConnectFailure without a request.
         /// </summary>
         public static string ServerAddress { get; set; } = string.Empty;
