@@ -6,7 +6,7 @@ namespace ICareFone.ViewModel.VMDatas
     /// <summary>
     /// Base run state for view-model operations: stop and run flags and the result.
     /// </summary>
-    public class VMDataBase : BaseModel
+    public class VMDataBase : NotifyModelBase
     {
         private bool _isStopping;
         public bool IsStopping

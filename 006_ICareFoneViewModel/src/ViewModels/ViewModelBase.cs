@@ -1,4 +1,5 @@
 using ICareFone.ViewModel.Enums;
+using ICareFone.ViewModel.Data;
 using ICareFone.ViewModel.VMDatas;
 using System;
 using System.Collections.Generic;

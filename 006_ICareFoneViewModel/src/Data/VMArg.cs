@@ -1,6 +1,6 @@
 using System;
 
-namespace ICareFone.ViewModel.VMDatas
+namespace ICareFone.ViewModel.Data
 {
     /// <summary>
     /// Event args that carry an input of type T1 and allow the handler to return a T2 through

@@ -1,0 +1,9 @@
+namespace ICareFone.ViewModel.Enums
+{
+    /// <summary>Kind of an authorisation request.</summary>
+    public enum AuthJsonType
+    {
+        ICloudPwd,
+        SmsVerificationCodes
+    }
+}

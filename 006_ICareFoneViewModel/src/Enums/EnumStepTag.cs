@@ -1,0 +1,8 @@
+namespace ICareFone.ViewModel.Enums
+{
+    /// <summary>Analytics step tag.</summary>
+    public enum EnumStepTag
+    {
+        Backup_Start
+    }
+}

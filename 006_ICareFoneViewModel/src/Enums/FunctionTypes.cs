@@ -1,0 +1,17 @@
+namespace ICareFone.ViewModel.Enums
+{
+    /// <summary>The function the user chose on the home page.</summary>
+    public enum FunctionTypes
+    {
+        BackUpSocialApp,
+        Backup,
+        BackupAndView,
+        Export,
+        RESTORE,
+        Restore,
+        RestoreSocialApp,
+        TRANSFER,
+        Transfer,
+        ViewChatHistory
+    }
+}

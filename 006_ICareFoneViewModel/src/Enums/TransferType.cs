@@ -1,0 +1,39 @@
+namespace ICareFone.ViewModel.Enums
+{
+    /// <summary>Source and target of a chat-app transfer.</summary>
+    public enum TransferType
+    {
+        None,
+        AndroidTocPhone,
+        AndroidToiPhone,
+        AndroidWAMToAndroidWAM,
+        AndroidWAToAndroidWAM,
+        CPhoneToAndroid,
+        CloudToIOS,
+        GBWhatsAppTransferAndToAnd,
+        GBWhatsAppTransferAndToAndWhatsApp,
+        GBWhatsAppTransferAndToiOS,
+        ToIOS,
+        TransferAndroidToiPhone,
+        TransferiPhoneToAndroid,
+        WAMToAndroidWAM,
+        WAToAndroidWAM,
+        WhatsAppTransferAndToAnd,
+        WhatsAppTransferAndToAndMerge,
+        WhatsAppTransferAndToiOS,
+        WhatsAppTransferAndToiOSMerge,
+        WhatsAppTransferiOSToAnd,
+        WhatsAppTransferiOSToAndMerge,
+        WhatsAppTransferiOSToiOS,
+        WhatsAppTransferiOSToiOSMerge,
+        WhatsBussinessTransferAndToAnd,
+        WhatsBussinessTransferAndToAndMerge,
+        WhatsBussinessTransferAndToiOS,
+        WhatsBussinessTransferAndToiOSMerge,
+        WhatsBussinessTransferiOSToAnd,
+        WhatsBussinessTransferiOSToAndMerge,
+        WhatsBussinessTransferiOSToiOS,
+        WhatsBussinessTransferiOSToiOSMerge,
+        iPhoneToAndroid
+    }
+}
