@@ -5,6 +5,20 @@ namespace ICareFone.ViewModel.Enums
     /// <summary>Analytics core-function name; the Description is the reported label.</summary>
     public enum EnumCoreFuncNameType
     {
+        [Description("WhatsApp")]
+        WhatsApp,
+        [Description("WhatsAppBusiness")]
+        WhatsAppBusiness,
+        [Description("GBWhatsApp")]
+        GBWhatsApp,
+        [Description("LINE")]
+        LINE,
+        [Description("Kik")]
+        Kik,
+        [Description("Viber")]
+        Viber,
+        [Description("WeChat")]
+        WeChat,
         [Description("DataTypeNone")]
         DataTypeNone,
         [Description("ICareFone")]

@@ -1,7 +1,9 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using TS.Common.Helper;
 using TS.Foundation.Helper;
+using TS.Service;
 
 namespace ICareFone.ViewModel.Helpers
 {
@@ -19,6 +21,14 @@ namespace ICareFone.ViewModel.Helpers
             }
 
             return  new AppConfigHelper(trailPath,null, null);          
+        }
+
+        /// <summary>
+        /// The items joined with the separator; empty for null.
+        /// </summary>
+        public static string CombineArrayString(IEnumerable<string> items, string separator)
+        {
+            return items == null ? string.Empty : string.Join(separator, items);
         }
     }
 }

@@ -1,7 +1,8 @@
 using TS.Common.Helper;
 using TS.Foundation.Data.Device;
 using TS.Service;
-using TS.Service.Device;
+using TS.Foundation.Data.AndroidDevice;
+using TS.Foundation.Data.iCloud;
 
 namespace ICareFone.ViewModel.Helpers
 {
@@ -110,8 +111,76 @@ namespace ICareFone.ViewModel.Helpers
             return IOSDeviceService.IsDeviceEncrypted(deviceId);
         }
 
+        /// <summary>
+        /// Any connected device, iOS or Android; null when the id is not connected.
+        /// </summary>
+        public static IDeviceContextBase GetDeviceContext(string deviceId)
+        {
+            return IOSDeviceService == null ? null : IOSDeviceService.GetDeviceContext(deviceId);
+        }
 
+        public static IAndroidContext GetAndroidContext(string deviceId)
+        {
+            return GetDeviceContext(deviceId) as IAndroidContext;
+        }
 
+        /// <summary>
+        /// The device's name with its type; empty when it is not connected.
+        /// </summary>
+        public static string GetDeviceName(string deviceId)
+        {
+            IDeviceContextBase context = GetDeviceContext(deviceId);
+            return context == null ? string.Empty : context.NameWithType;
+        }
 
+        public static string GetAndroidSerialNum(string deviceId)
+        {
+            IAndroidContext context = GetAndroidContext(deviceId);
+            return context == null ? string.Empty : context.SerialNumber;
+        }
+
+        /// <summary>
+        /// True when the iOS device is connected, unlocked and trusts this computer.
+        /// </summary>
+        public static bool IsIOSUnlockAndTrusted(string deviceId)
+        {
+            IDeviceContext context = GetIOSDeviceContext(deviceId);
+            return context != null && !context.IsLocked && context.IsTrust;
+        }
+
+        /// <summary>
+        /// True when the iCloud service is off on the connected iOS device.
+        /// </summary>
+        public static bool IsClosediCloud(string deviceId, iCloudType type)
+        {
+            IDeviceContext context = GetIOSDeviceContext(deviceId);
+            return context != null && !context.IsiCloudOn(type);
+        }
+
+        public static void UpdateDeviceJsonInfo()
+        {
+            if (IOSDeviceService != null)
+            {
+                IOSDeviceService.UpdateDeviceJsonInfo();
+            }
+        }
+
+        /// <summary>
+        /// "&lt;device class&gt;_&lt;iOS version&gt;", e.g. iPhone_17.2; Unknown when not connected.
+        /// </summary>
+        public static string GetIOSDeviceBrandAndSystem(string deviceId)
+        {
+            IDeviceContext context = GetIOSDeviceContext(deviceId);
+            return context == null || context.Property == null ? "Unknown" : context.Property.DeviceClass + "_" + context.Property.ProductVersion;
+        }
+
+        /// <summary>
+        /// "&lt;brand&gt;_&lt;Android version&gt;", e.g. samsung_14; Unknown when not connected.
+        /// </summary>
+        public static string GetAndroidDeviceBrandAndSystem(string deviceId)
+        {
+            IAndroidContext context = GetAndroidContext(deviceId);
+            return context == null ? "Unknown" : context.Brand + "_" + context.AndroidVersion;
+        }
     }
 }

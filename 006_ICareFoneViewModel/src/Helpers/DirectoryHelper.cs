@@ -3,6 +3,7 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Threading;
+using ICareFone.ViewModel.IViewDataModels;
 using TS.Common.Helper;
 using TS.Foundation.Helper;
 
@@ -22,6 +23,8 @@ namespace ICareFone.ViewModel.Helpers
 
         public static string CompanyName { get; set; } = "Peldabex";
         public static string AppProductName { get; set; } = "TS_iCarefone"; 
+        /// <summary>The program's former product name; its backup list is taken over (SocialAppsHelper.OldBackupListJSON).</summary>
+        public static string OldAppProductName { get; set; }
         public static readonly string EnvironmentAppDataPath = Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData);
         public static readonly string StartupPath = AppDomain.CurrentDomain.BaseDirectory;
 
@@ -197,6 +200,48 @@ namespace ICareFone.ViewModel.Helpers
                 }
             }
             return 0;
+        }
+
+        /// <summary>
+        /// The folder a run writes its backup into: the iOS backup folder, else the Android one,
+        /// else the cache folder.
+        /// </summary>
+        public static string GetTempFolder(IBackupViewData viewData)
+        {
+            if (viewData != null && !string.IsNullOrEmpty(viewData.IOSBackupfolder))
+            {
+                return viewData.IOSBackupfolder;
+            }
+            if (viewData != null && !string.IsNullOrEmpty(viewData.AndroidDecryptfolder))
+            {
+                return viewData.AndroidDecryptfolder;
+            }
+            return TempFolder;
+        }
+
+        /// <summary>
+        /// The drive of GetTempFolder, as GetPathRoot gives it.
+        /// </summary>
+        public static string GetTempDisk(IBackupViewData viewData, bool isShowSymbol)
+        {
+            return GetPathRoot(GetTempFolder(viewData), isShowSymbol);
+        }
+
+        /// <summary>
+        /// Copies a file into the folder under its own name with the suffix added; an existing copy
+        /// is replaced only with overwrite. A blank or missing source copies nothing.
+        /// </summary>
+        public static void CopyFileToFloder(string filePath, string folder, string suffix, bool overwrite)
+        {
+            if (string.IsNullOrEmpty(filePath) || !File.Exists(filePath))
+            {
+                return;
+            }
+            string target = Path.Combine(CreateFolder(folder), Path.GetFileName(filePath) + suffix);
+            if (overwrite || !File.Exists(target))
+            {
+                File.Copy(filePath, target, true);
+            }
         }
     }
 }

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Data.SQLite;
+using ICareFone.ViewModel.ViewModels.Backup;
 
 namespace ICareFone.ViewModel.Helpers
 {
@@ -64,11 +65,9 @@ namespace ICareFone.ViewModel.Helpers
                                 // remaining rows.
                                 long cloudState = (long)reader["ZCLOUDLOCALSTATE"];
                                 long kind = (long)reader["ZKIND"];
-                                // The "as" conversion yields null instead of throwing whenever the
-                                // boxed value is not an int, so width and height may be null even
-                                // when the column holds a value.
-                                int? width = reader["ZWIDTH"] as int?;
-                                int? height = reader["ZHEIGHT"] as int?;
+                                // SQLite hands integers back as Int64; a NULL gives null.
+                                int? width = reader["ZWIDTH"] is long w ? (int)w : (int?)null;
+                                int? height = reader["ZHEIGHT"] is long h ? (int)h : (int?)null;
                                 double? latitude = reader["ZLATITUDE"] as double?;
                                 double? longitude = reader["ZLONGITUDE"] as double?;
                                 string originalfilename = reader["ZORIGINALFILENAME"]?.ToString();

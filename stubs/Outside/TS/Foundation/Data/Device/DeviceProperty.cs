@@ -1,0 +1,10 @@
+// Stand-in for the property set of the maker's TS.Foundation.Data.Device.IDeviceContext (not published).
+namespace TS.Foundation.Data.Device
+{
+    public class DeviceProperty
+    {
+        public string DeviceClass { get; set; }
+
+        public string ProductVersion { get; set; }
+    }
+}

@@ -1,0 +1,19 @@
+// Stand-in for the maker's TS.Foundation.Data.Device.IDeviceContext (not published): a connected iOS device.
+using TS.Foundation.Data.iCloud;
+
+namespace TS.Foundation.Data.Device
+{
+    public interface IDeviceContext : IDeviceContextBase
+    {
+        bool IsLocked { get; }
+
+        bool IsTrust { get; }
+
+        DeviceProperty Property { get; }
+
+        /// <summary>
+        /// Whether the iCloud service is turned on on the device.
+        /// </summary>
+        bool IsiCloudOn(iCloudType type);
+    }
+}

@@ -1,0 +1,73 @@
+// Stand-in for the maker's device layer behind TS.Service.IDeviceService (not published): keeps the
+// devices it is told are connected (AddDevice/RemoveDevice) and answers from them.
+using System.Collections.Generic;
+using System.Linq;
+using TS.Foundation.Data.Device;
+
+namespace TS.Service
+{
+    public class DeviceService : IDeviceService
+    {
+        private readonly List<IDeviceContextBase> _devices = new List<IDeviceContextBase>();
+        private readonly HashSet<string> _encrypted = new HashSet<string>();
+
+        public void AddDevice(IDeviceContextBase device, bool backupEncrypted = false)
+        {
+            lock (_devices)
+            {
+                _devices.RemoveAll(d => d.DeviceID == device.DeviceID);
+                _devices.Add(device);
+                if (backupEncrypted)
+                {
+                    _encrypted.Add(device.DeviceID);
+                }
+            }
+        }
+
+        public void RemoveDevice(string deviceId)
+        {
+            lock (_devices)
+            {
+                _devices.RemoveAll(d => d.DeviceID == deviceId);
+                _encrypted.Remove(deviceId);
+            }
+        }
+
+        public IDeviceContext ActiveDevice
+        {
+            get { lock (_devices) { return _devices.OfType<IDeviceContext>().LastOrDefault(); } }
+        }
+
+        public IDeviceContext GetDevice(string deviceId)
+        {
+            return GetDeviceContext(deviceId) as IDeviceContext;
+        }
+
+        public IDeviceContextBase GetDeviceContext(string deviceId)
+        {
+            lock (_devices) { return _devices.FirstOrDefault(d => d.DeviceID == deviceId); }
+        }
+
+        public string GetDeviceID(IDeviceContext device)
+        {
+            return device == null ? string.Empty : device.DeviceID;
+        }
+
+        public bool IsDeviceConnected(string deviceId)
+        {
+            return GetDeviceContext(deviceId) != null;
+        }
+
+        public bool IsDeviceEncrypted(string deviceId)
+        {
+            lock (_devices) { return _encrypted.Contains(deviceId); }
+        }
+
+        /// <summary>
+        /// The names come from the device contexts themselves, so there is no table to re-read.
+        /// </summary>
+        public void UpdateDeviceJsonInfo()
+        {
+        }
+    }
+}

@@ -1,0 +1,28 @@
+// Stand-in for the maker's TS.Service.IDeviceService (not published): the connected devices.
+using TS.Foundation.Data.Device;
+
+namespace TS.Service
+{
+    public interface IDeviceService
+    {
+        IDeviceContext ActiveDevice { get; }
+
+        IDeviceContext GetDevice(string deviceId);
+
+        /// <summary>
+        /// Any connected device, iOS or Android.
+        /// </summary>
+        IDeviceContextBase GetDeviceContext(string deviceId);
+
+        string GetDeviceID(IDeviceContext device);
+
+        bool IsDeviceConnected(string deviceId);
+
+        bool IsDeviceEncrypted(string deviceId);
+
+        /// <summary>
+        /// Re-reads the model-name table the device names come from.
+        /// </summary>
+        void UpdateDeviceJsonInfo();
+    }
+}

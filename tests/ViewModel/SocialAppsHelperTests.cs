@@ -1,0 +1,45 @@
+using System;
+using System.IO;
+using ICareFone.ViewModel.Helpers;
+using TS.Foundation.Data.Backup;
+using Xunit;
+
+namespace Tests.ViewModel
+{
+    public class SocialAppsHelperTests
+    {
+        [Fact]
+        public void GetBackupInfo_ReadsABackupFolderAndRefusesAMissingOne()
+        {
+            string folder = Path.Combine(Path.GetTempPath(), "p006-backup-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(folder);
+            try
+            {
+                File.WriteAllText(Path.Combine(folder, "Info.plist"),
+                    "<plist><dict><key>Device Name</key><string>Anna's iPhone</string><key>Product Type</key><string>iPhone14,2</string>" +
+                    "<key>Unique Identifier</key><string>00008101</string></dict></plist>");
+                File.WriteAllText(Path.Combine(folder, "Manifest.plist"), "<plist><dict><key>IsEncrypted</key><true/></dict></plist>");
+                BackupFileInfo handed = null;
+
+                BackupFileInfo info = SocialAppsHelper.GetBackupInfo(folder, "iTunes", fi => handed = fi, false);
+
+                Assert.Same(info, handed);
+                Assert.Equal("Anna's iPhone", info.Name);
+                Assert.Equal("iPhone14,2", info.Model);
+                Assert.Equal("00008101", info.Uuid);
+                Assert.True(info.IsEncrypted);
+                Assert.True(info.IsIOSBackup);
+                Assert.Equal("iTunes", info.Owner);
+                Assert.True(info.Size > 0);
+
+                File.Delete(Path.Combine(folder, "Manifest.plist"));
+                Assert.False(SocialAppsHelper.ExistBackup(folder));
+                Assert.Null(SocialAppsHelper.GetBackupInfo(Path.Combine(folder, "missing"), "Other", null, true));
+            }
+            finally
+            {
+                Directory.Delete(folder, true);
+            }
+        }
+    }
+}
