@@ -228,7 +228,7 @@ namespace ICareFone.ViewModel.Helpers
         }
 
         /// <summary>
-        /// Copies a file into the folder under its own name with the suffix added; an existing copy
+        /// Copies a file into the folder under DiskHelper.GetFileName(path, '_') with the suffix added; an existing copy
         /// is replaced only with overwrite. A blank or missing source copies nothing.
         /// </summary>
         public static void CopyFileToFloder(string filePath, string folder, string suffix, bool overwrite)
@@ -237,7 +237,7 @@ namespace ICareFone.ViewModel.Helpers
             {
                 return;
             }
-            string target = Path.Combine(CreateFolder(folder), Path.GetFileName(filePath) + suffix);
+            string target = Path.Combine(CreateFolder(folder), DiskHelper.GetFileName(filePath, '_') + suffix);
             if (overwrite || !File.Exists(target))
             {
                 File.Copy(filePath, target, true);

@@ -3,7 +3,6 @@ using ICareFone.ViewModel.Enums;
 using TS.Foundation.Data.Restore;
 using TS.Foundation.Data;
 using TS.Foundation.Data.Media;
-using TS.Common.Helper.UIHelper;
 using ICareFone.ViewModel.VMDataModels.BackupDataModels;
 
 namespace ICareFone.ViewModel.VMDatas

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using ICareFone.ViewModel.Enums;
 using TS.Foundation.Data.Media;
-using TS.Common.Helper.UIHelper;
 
 namespace ICareFone.ViewModel.VMDatas
 {

@@ -5,29 +5,13 @@ using ICareFone.ViewModel.VMDataModels;
 using ICareFone.ViewModel.VMDataModels.BackupDataModels;
 using System.Runtime.Serialization;
 using ICareFone.ViewModel.Helpers;
-using ICareFone.Logic.Device;
 using TSFoundHelper = TS.Foundation.Helper;
 using TSFoundData = TS.Foundation.Data;
 using TSFoundBook = TS.Foundation.Data.Book;
-using TSFoundApp = TS.Foundation.Data.App;
-using TSFoundBookmark = TS.Foundation.Data.Bookmark;
-using TSFoundCalendar = TS.Foundation.Data.Calendar;
-using TSFoundCallHistory = TS.Foundation.Data.CallHistory;
-using TSFoundContact = TS.Foundation.Data.Contact;
-using TSFoundMessage = TS.Foundation.Data.Message;
-using TSFoundPhoto = TS.Foundation.Data.Photo;
-using TSFoundRingtone = TS.Foundation.Data.Ringtone;
-using TSFoundVoicememo = TS.Foundation.Data.VoiceMemo;
-using TSFoundReminder = TS.Foundation.Data.Reminder;
-using TSFileFoundHelper = TS.Foundation.Helper.FileHelper;
-using TSRemindersItem = TS.Common.ReminderSerializableType;
-using TSFoundSafariItemInfo = TS.Foundation.Data.Safari.SafariHistoryInfo;
-using TSFoundAppZipInfo = TS.Foundation.Data.App.AppZipInfo;
-using TSCommonHelper = TS.Common.Helper;
-using TSFoundProgramAppInfo = TS.Foundation.Data.App.ProgramAppInfo;
 
 namespace ICareFone.ViewModel.VMJsonData
 {
+    [DataContract]
     public class BookCallBackJsonInfo
     {
         [DataMember(Name = "book_items")]
@@ -36,6 +20,7 @@ namespace ICareFone.ViewModel.VMJsonData
         public int Size { get; set; }
     }
 
+    [DataContract]
     public class BookInfo
     {
         [DataMember(Name = "book_file_path")]

@@ -3,28 +3,11 @@ using System.Collections.Generic;
 using System.IO;
 using System.Globalization;
 using System.Linq;
-using ICareFone.Logic.Device;
 using ICareFone.ViewModel.Helpers;
 using TSCommonHelper = TS.Common.Helper;
-using TSFoundBook = TS.Foundation.Data.Book;
-using TSFoundBookmark = TS.Foundation.Data.Bookmark;
-using TSFoundCalendar = TS.Foundation.Data.Calendar;
-using TSFoundCallHistory = TS.Foundation.Data.CallHistory;
 using TSFoundContact = TS.Foundation.Data.Contact;
-using TSFoundMessage = TS.Foundation.Data.Message;
-using TSFoundPhoto = TS.Foundation.Data.Photo;
-using TSFoundReminder = TS.Foundation.Data.Reminder;
-using TSFoundRingtone = TS.Foundation.Data.Ringtone;
-using TSFoundSafariItemInfo = TS.Foundation.Data.Safari.SafariHistoryInfo;
-using TSFoundVoicememo = TS.Foundation.Data.VoiceMemo;
 using TSFoundHelper = TS.Foundation.Helper;
-using TSFileFoundHelper = TS.Foundation.Helper.FileHelper;
 using TSFoundData = TS.Foundation.Data;
-using TSFoundApp = TS.Foundation.Data.App;
-using TSFoundAppZipInfo = TS.Foundation.Data.App.AppZipInfo;
-using TSFoundProgramAppInfo = TS.Foundation.Data.App.ProgramAppInfo;
-using TSRemindersItem = TS.Common.ReminderSerializableType;
-using TSNoteInfo = TS.Common.NoteSerializableType;
 using ICareFone.ViewModel.VMDataModels.BackupDataModels;
 
 namespace ICareFone.ViewModel.VMJsonData

@@ -1,12 +1,9 @@
-using ICareFone.Logic.Helper;
-using ICareFone.Logic.SqliteWrapper;
 using ICareFone.ViewModel.Helpers;
 using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using ICareFone.ViewModel.VMDataModels.BackupDataModels;
-using TS.Service.ModelHelper;
 using TS.Foundation.Data.Contact;
 using TS.Common.Helper;
 using TS.Foundation.Helper;

@@ -1,19 +1,14 @@
-using ICareFone.Logic.Helper;
-using ICareFone.Logic.SqliteWrapper;
 using ICareFone.ViewModel.Helpers;
 using ICareFone.ViewModel.VMDataModels;
-using ICareFone.ViewModel.LocalizedHelper;
 using ICareFone.ViewModel.VMDataModels.BackupDataModels;
 using System;
 using System.Collections.Generic;
 using System.IO;
-using TS.Service.ModelHelper;
 using TS.Foundation.Data;
 using TS.Foundation.Data.Contact;
 using TS.Foundation.Data.AppFile;
 using TS.Foundation.Helper;
 using TS.Common.Helper;
-using TS.Service.UserData;
 using TS.Foundation.Data.Message;
 using TS.Foundation.Data.Attachment;
 

@@ -1,15 +1,12 @@
-using ICareFone.Logic.Helper;
 using ICareFone.ViewModel.Helpers;
 using System;
 using System.Collections.Generic;
 using System.IO;
 using ICareFone.ViewModel.VMDataModels.BackupDataModels;
-using TS.Service.ModelHelper;
 using TS.Foundation.Data;
 using TS.Foundation.Data.Contact;
 using TS.Foundation.Data.AppFile;
 using TS.Common.Helper;
-using TS.Service.UserData;
 using TS.Foundation.Data.Message;
 using TS.Foundation.Data.Attachment;
 using TS.Foundation.Helper;

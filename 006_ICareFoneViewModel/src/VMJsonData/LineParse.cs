@@ -1,5 +1,3 @@
-using ICareFone.Logic.Helper;
-using ICareFone.Logic.SqliteWrapper;
 using ICareFone.ViewModel.Helpers;
 using System;
 using System.Collections.Generic;
@@ -7,12 +5,10 @@ using System.IO;
 using System.Xml.Serialization;
 using System.Runtime.Serialization;
 using ICareFone.ViewModel.VMDataModels.BackupDataModels;
-using TS.Service.ModelHelper;
 using TS.Foundation.Data;
 using TS.Foundation.Data.Contact;
 using TS.Foundation.Data.AppFile;
 using TS.Common.Helper;
-using TS.Service.UserData;
 using TS.Foundation.Data.Message;
 using TS.Foundation.Data.Attachment;
 using TS.Foundation.Helper;
@@ -185,12 +181,14 @@ namespace ICareFone.ViewModel.VMJsonData
     /// The names in the DataMember attributes match the JSON keys; the property names differ from
     /// the keys.
     /// </summary>
+    [DataContract]
     public class LineMessagesRootObject
     {
         [DataMember(Name = "messages")]
         public List<LineMessage> Messages { get; set; }
     }
 
+    [DataContract]
     public class LineMessage
     {
         [DataMember(Name = "ZID")]
@@ -248,6 +246,7 @@ namespace ICareFone.ViewModel.VMJsonData
     /// <summary>
     /// Root of the Line scan JSON; only LineAccounts is read by LineParse.
     /// </summary>
+    [DataContract]
     public class LineObject
     {
         [DataMember(Name = "is_exist")]
@@ -260,6 +259,7 @@ namespace ICareFone.ViewModel.VMJsonData
         public int Size { get; set; }
     }
 
+    [DataContract]
     public class LineAccount
     {
         [DataMember(Name = "account_id")]
@@ -276,6 +276,7 @@ namespace ICareFone.ViewModel.VMJsonData
     /// Most of these fields are only carried through; ConvertNote reads SessionName, ChatId and
     /// MsgFileList.
     /// </summary>
+    [DataContract]
     public class LineChatSession
     {
         [DataMember(Name = "ZALERT")]

@@ -1,14 +1,11 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
-using ICareFone.Logic.Res;
 using ICareFone.ViewModel.Helpers;
-using ICareFone.ViewModel.Helpers.Media;
 using ICareFone.ViewModel.VMDataModels;
 using ICareFone.ViewModel.VMDataModels.BackupDataModels;
 using TS.Foundation.Data;
 using TS.Foundation.Data.AppFile;
-using TS.Foundation.Data.Media;
 using TS.Foundation.Data.Message;
 using TS.Foundation.Helper;
 

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
-using ICareFone.Logic.Res;
 using ICareFone.ViewModel.Helpers;
 using ICareFone.ViewModel.VMDataModels.BackupDataModels;
 using TS.Foundation.Data;

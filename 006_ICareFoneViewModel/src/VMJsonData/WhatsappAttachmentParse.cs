@@ -1,8 +1,6 @@
 using System;
 using System.IO;
 using System.Collections.Generic;
-using TS.Common.Helper.UIHelper;
-using TS.Foundation.Data.Media;
 using TS.Foundation.Helper;
 using TS.Foundation.Data.Attachment;
 using TS.Foundation.Data;

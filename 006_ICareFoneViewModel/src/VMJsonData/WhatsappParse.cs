@@ -1,11 +1,9 @@
 using System;
 using System.Collections.Generic;
-using TS.Foundation.Data.Media;
 using TS.Foundation.Helper;
 using TS.Foundation.Data.Message;
 using TS.Common.Helper;
 using TS.Foundation.Data;
-using TS.Common.Helper.UIHelper;
 using ICareFone.ViewModel.Helpers;
 using TS.Foundation.Data.AppFile;
 

@@ -10,6 +10,7 @@ using TS.Foundation.Helper;
 using TS.Service;
 using System.IO;
 using ICareFone.ViewModel.Helpers;
+using ICareFone.ViewModel.ViewModels.Backup;
 
 namespace ICareFone.ViewModel.VMJsonData
 {

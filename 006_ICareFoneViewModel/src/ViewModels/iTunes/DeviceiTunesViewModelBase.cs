@@ -10,7 +10,6 @@ using TS.Foundation.Data;
 using TS.Foundation.Data.Media;
 using TS.Foundation.Helper;
 using TS.Service;
-using WPFDevice;
 
 namespace ICareFone.ViewModel.ViewModels.iTunes
 {

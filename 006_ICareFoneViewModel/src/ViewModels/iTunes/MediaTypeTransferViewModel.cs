@@ -2,7 +2,6 @@ using ICareFone.Logic;
 using ICareFone.Logic.Manager;
 using ICareFone.ViewModel.Enums;
 using ICareFone.ViewModel.Helpers;
-using ICareFone.ViewModel.Resource;
 using ICareFone.ViewModel.ViewModels;
 using ICareFone.ViewModel.VMDatas;
 using System.Collections.Generic;
@@ -13,8 +12,6 @@ using TS.Common.Helper;
 using TS.Foundation.Data.Media;
 using TS.Foundation.Helper;
 using TS.Foundation.Data;
-using TS.Foundation.Data.iTune;
-using TS.Foundation.Data.Media.Tunes;
 
 namespace ICareFone.ViewModel.ViewModels.iTunes
 {

@@ -50,5 +50,23 @@ namespace TS.Common.Helper
                 .FirstOrDefault();
             return drive == null ? Path.GetPathRoot(Environment.CurrentDirectory) : drive.RootDirectory.FullName;
         }
+
+        /// <summary>
+        /// The file name of a path written with / or \ separators, with the characters a file name
+        /// cannot hold replaced by replacement.
+        /// </summary>
+        public static string GetFileName(string path, char replacement)
+        {
+            if (string.IsNullOrEmpty(path))
+            {
+                return string.Empty;
+            }
+            string name = path.Substring(path.LastIndexOfAny(new[] { '/', '\\' }) + 1);
+            foreach (char c in new[] { ':', '*', '?', '"', '<', '>', '|' })
+            {
+                name = name.Replace(c, replacement);
+            }
+            return name;
+        }
     }
 }

@@ -1,0 +1,44 @@
+// Stand-in for the maker's TS.Foundation.Data.Restore.RestoreOptionType (not published): a data kind of a backup.
+namespace TS.Foundation.Data.Restore
+{
+    public enum RestoreOptionType
+    {
+        None,
+        Contacts,
+        Messages,
+        SMSAttachment,
+        CallHistory,
+        Notes,
+        NoteAttachments,
+        Calendar,
+        Reminder,
+        Bookmark,
+        SafariHistory,
+        VoiceMails,
+        Voicememo,
+        Photos,
+        AppPhotos,
+        NbPhotoStream,
+        TransPhoto,
+        TransVideo,
+        TransCloudPhoto,
+        VideoAndMusic,
+        Music,
+        Video,
+        Podcasts,
+        AudioBook,
+        AudioBooks,
+        eBooks,
+        AppApplications,
+        AppData,
+        AppDocuments,
+        WhatsApp,
+        WhatsAppAttachment,
+        Line,
+        LineAttachment,
+        KIK,
+        KIKAttachment,
+        Viber,
+        ViberAttachment
+    }
+}

@@ -1,0 +1,86 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using ICareFone.ViewModel.VMDataModels.BackupDataModels;
+using ICareFone.ViewModel.VMJsonData;
+using TS.Foundation.Data;
+using TS.Foundation.Data.Book;
+using TS.Foundation.Data.Message;
+using Xunit;
+
+namespace Tests.ViewModel
+{
+    public class ParserTests : IDisposable
+    {
+        private readonly string _folder = Path.Combine(Path.GetTempPath(), "p006-parse-" + Guid.NewGuid().ToString("N"));
+
+        public ParserTests()
+        {
+            Directory.CreateDirectory(_folder);
+        }
+
+        public void Dispose()
+        {
+            Directory.Delete(_folder, true);
+        }
+
+        private string Write(string name, string text)
+        {
+            string path = Path.Combine(_folder, name);
+            File.WriteAllText(path, text);
+            return path;
+        }
+
+        private static string Json(string text)
+        {
+            return text.Replace('\'', '"');
+        }
+
+        [Fact]
+        public void WhatsAppParse_ReadsEachChatWithItsKeptMessages()
+        {
+            string media = Write("photo.jpg", "x");
+            string messages = Write("msgs.json", Json("{'messages':[" +
+                "{'type':'0','text':'hello','ZISFROMME':1,'ZMESSAGESTATUS':2,'send_date':1700000000}," +
+                "{'type':'1','media_backup':'" + media.Replace("\\", "\\\\") + "','media_path':'Media/photo.jpg','ZISFROMME':0,'ZMESSAGESTATUS':1,'send_date':1700000100}," +
+                "{'type':'4','text':'card','ZISFROMME':1,'ZMESSAGESTATUS':1}," +
+                "{'type':'7','text':'system notice'}]}"));
+            string info = Json("{'is_exist':true,'size':1,'whatsapp_chatsessions':[{'jid':'491701234@s.whatsapp.net','name':'Anna','ZLASTMESSAGEDATE':1700000100,'msg_file_list':['" + messages.Replace("\\", "\\\\") + "']},null]}");
+            var items = new List<ISelectableItem>();
+
+            new WhatsAppParse().ParseJsonInfo(info, items);
+
+            var chat = Assert.IsType<BackupMessageInfo>(Assert.Single(items));
+            Assert.Equal("Anna", chat.Title);
+            Assert.Equal("491701234@s.whatsapp.net", chat.Info.Phone);
+            var contents = chat.Info.Contents;
+            Assert.Equal(3, contents.Count);
+            Assert.Equal(("hello", MessageContentType.Text, MessageType.Sent), (contents[0].Content, contents[0].ContentTypeFlag, contents[0].Type));
+            Assert.Equal((media, MessageContentType.Image, "photo.jpg", MessageType.Received), (contents[1].Content, contents[1].ContentTypeFlag, contents[1].Title, contents[1].Type));
+            Assert.Equal((MessageContentType.ContactCardMessageType, MessageType.SendFail), (contents[2].ContentTypeFlag, contents[2].Type));
+            Assert.Equal(MessageContentType.ContactCardMessageType, chat.ContentType);
+        }
+
+        [Fact]
+        public void LineAndBooks_BindTheJsonNamesOfTheirDataMembers()
+        {
+            string messages = Write("line.json", Json("{'messages':[{'type':0,'text':'hi','is_from_me':1,'send_date':'0'},{'type':1,'backup_media':'missing.jpg'}]}"));
+            string line = Json("{'is_exist':true,'size':1,'line_accounts':[{'account_id':'a1','line_chat_sessions':[{'session_name':'Ken','chat_id':'c1','msg_file_list':['" + messages.Replace("\\", "\\\\") + "']}]}]}");
+            string book = Write("novel.PDF", "%PDF");
+            string books = Json("{'size':1,'book_items':[{'book_name':'Novel','book_file_path':'" + book.Replace("\\", "\\\\") + "'}]}");
+            var items = new List<ISelectableItem>();
+            var bookItems = new List<ISelectableItem>();
+
+            new LineParse().ParseJsonInfo(line, items);
+            new BooksParser().ParseJsonInfo(books, bookItems);
+
+            var chat = Assert.IsType<BackupMessageInfo>(Assert.Single(items));
+            Assert.Equal(("Ken", "c1"), (chat.Info.Name, chat.Info.LocalAccount));
+            var message = Assert.Single(chat.Info.Contents);
+            Assert.Equal(("hi", MessageType.Sent), (message.Content, message.Type));
+            var novel = Assert.IsType<BackupBooksInfo>(Assert.Single(bookItems)).Info;
+            Assert.Equal(("Novel", BookType.PDF, 4L), (novel.Name, novel.Type, novel.Size));
+        }
+    }
+}
