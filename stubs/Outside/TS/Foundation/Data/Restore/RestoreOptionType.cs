@@ -1,5 +1,4 @@
-// Stand-in for the maker's TS.Foundation.Data.Restore.RestoreOptionType (not published): a data category of a backup.
-
+// Stand-in for the maker's TS.Foundation.Data.Restore.RestoreOptionType (not published): a data kind of a backup.
 namespace TS.Foundation.Data.Restore
 {
     public enum RestoreOptionType
@@ -7,15 +6,39 @@ namespace TS.Foundation.Data.Restore
         None,
         Contacts,
         Messages,
+        SMSAttachment,
         CallHistory,
         Notes,
+        NoteAttachments,
         Calendar,
         Reminder,
         Bookmark,
         SafariHistory,
-        Photos,
         VoiceMails,
         Voicememo,
-        WhatsApp
+        Photos,
+        AppPhotos,
+        NbPhotoStream,
+        TransPhoto,
+        TransVideo,
+        TransCloudPhoto,
+        VideoAndMusic,
+        Music,
+        Video,
+        Podcasts,
+        AudioBook,
+        AudioBooks,
+        eBooks,
+        AppApplications,
+        AppData,
+        AppDocuments,
+        WhatsApp,
+        WhatsAppAttachment,
+        Line,
+        LineAttachment,
+        KIK,
+        KIKAttachment,
+        Viber,
+        ViberAttachment
     }
 }
