@@ -1,3 +1,4 @@
+using CommonRegister.Helpers;
 using System.Windows;
 using System.Windows.Controls;
 
@@ -19,6 +20,10 @@ namespace CommonRegister.Views.ParentWindows
             panel.Children.Add(view);
             Content = panel;
             ResizeMode = ResizeMode.NoResize;
+            if (ResourceDictionaryHelper.FontFamily != null)
+            {
+                FontFamily = ResourceDictionaryHelper.FontFamily;
+            }
         }
 
         public bool ShowCloseWindow
