@@ -89,7 +89,10 @@ namespace CommonRegister.HelpersInternal
                 {
                     Directory.Delete(path, true);
                 }
-                File.Delete(path);
+                else if (File.Exists(path))
+                {
+                    File.Delete(path);
+                }
                 return;
             }
             if (isKey)

@@ -12,7 +12,8 @@ namespace CommonRegister.HelpersInternal
     /// <summary>
     /// Calls the account server at NewRegisterBuyHelper.AccountDomain through the host's HTTP
     /// sender. The server answers {code, msg, data}; code 0 hands data on, any other code is
-    /// returned as it is, and no answer (or an HTTP error) gives NetworkError.
+    /// returned as it is, and no answer (an HTTP error, or a body that is not such JSON) gives
+    /// NetworkError.
     /// </summary>
     static class HttpClientHelper
     {
@@ -53,12 +54,22 @@ namespace CommonRegister.HelpersInternal
         private static int Answer<TData>(string url, Func<HttpResponseInfo> send, Action<TData> setData)
         {
             HttpResponseInfo response = HttpRequest == null ? null : send();
-            if (response == null || response.StatusCode < 200 || response.StatusCode >= 300)
+            ServerAnswer<TData> answer = null;
+            try
+            {
+                if (response != null && response.StatusCode >= 200 && response.StatusCode < 300)
+                {
+                    answer = JsonConvert.DeserializeObject<ServerAnswer<TData>>(response.Content);
+                }
+            }
+            catch (JsonException)
+            {
+            }
+            if (answer == null)
             {
                 LogHelper.WriteErrorLog("Http request failed:{0},status={1}", url, response?.StatusCode);
                 return (int)EnumResultType.NetworkError;
             }
-            var answer = JsonConvert.DeserializeObject<ServerAnswer<TData>>(response.Content);
             if (answer.code == (int)EnumResultType.OK)
             {
                 setData?.Invoke(answer.data);
