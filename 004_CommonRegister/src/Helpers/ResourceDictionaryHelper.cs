@@ -1,6 +1,7 @@
 using CommonRegister.Models;
 using System.Collections.Generic;
 using System.Globalization;
+using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media;
@@ -14,18 +15,22 @@ namespace CommonRegister.Helpers
     /// </summary>
     public static class ResourceDictionaryHelper
     {
+        /// <summary>
+        /// The texts the library shows. The ComRg_* ones come from the host's language resources;
+        /// the CommonRg_* ones (old register window) are English unless the host gives them.
+        /// </summary>
         private static readonly Dictionary<string, string> texts = new Dictionary<string, string>
         {
-            { "ComRg_Text_OK", "OK" },
-            { "ComRg_Text_Buy_Now", "Buy Now" },
-            { "ComRg_Text_chage_account", "Change Account" },
-            { "ComRg_Text_Network_abnormal_Please_make_sure_your_network_is_", "Network abnormal. Please make sure your network is connected." },
-            { "ComRg_Text_The_current_registration_has_exceeded_the_maximum_device", "The current registration has exceeded the maximum number of devices." },
-            { "ComRg_Text_Your_login_has_expired_Please_log_in_again_", "Your login has expired. Please log in again." },
-            { "ComRg_Text_Unlimited_Device_s_", "Unlimited device(s)" },
-            { "ComRg_Text_Unlimited_Computer_s_", "Unlimited computer(s)" },
-            { "ComRg_Text__0_Device_s_Total_1_Device_s_", "{0} device(s) used, {1} device(s) in total" },
-            { "ComRg_Text__0_Computer_s_Total_1_Computer_s_", "{0} computer(s) used, {1} computer(s) in total" },
+            { "ComRg_Text_OK", null },
+            { "ComRg_Text_Buy_Now", null },
+            { "ComRg_Text_chage_account", null },
+            { "ComRg_Text_Network_abnormal_Please_make_sure_your_network_is_", null },
+            { "ComRg_Text_The_current_registration_has_exceeded_the_maximum_device", null },
+            { "ComRg_Text_Your_login_has_expired_Please_log_in_again_", null },
+            { "ComRg_Text_Unlimited_Device_s_", null },
+            { "ComRg_Text_Unlimited_Computer_s_", null },
+            { "ComRg_Text__0_Device_s_Total_1_Device_s_", null },
+            { "ComRg_Text__0_Computer_s_Total_1_Computer_s_", null },
             { "CommonRg_ProductName", "" },
             { "CommonRg_WelcomeUse", "Welcome to {0}." },
             { "CommonRg_ContinueUsing", "Please register again to continue using {0}." },
@@ -79,7 +84,7 @@ namespace CommonRegister.Helpers
         internal static string GetText(string key)
         {
             string text;
-            return texts.TryGetValue(key, out text) ? text : key;
+            return texts.TryGetValue(key, out text) && text != null ? text : key;
         }
 
         public static void InitProductInfo(ProductInfo productInfo)
@@ -94,8 +99,8 @@ namespace CommonRegister.Helpers
         }
 
         /// <summary>
-        /// Sets the language and puts the texts into the application's resources, where the views
-        /// find them. Only English texts ship; other languages show them too.
+        /// Sets the language and takes the texts from the application's resources (the host loads
+        /// them per language); a text the host lacks is put there from this library.
         /// </summary>
         public static void InitLanguageResource(CultureInfo culture)
         {
@@ -103,9 +108,17 @@ namespace CommonRegister.Helpers
             IsArabel = culture.TwoLetterISOLanguageName == "ar";
             if (Application.Current != null)
             {
-                foreach (var text in texts)
+                foreach (var key in texts.Keys.ToList())
                 {
-                    Application.Current.Resources[text.Key] = text.Value;
+                    var hostText = Application.Current.TryFindResource(key) as string;
+                    if (hostText != null)
+                    {
+                        texts[key] = hostText;
+                    }
+                    else if (texts[key] != null)
+                    {
+                        Application.Current.Resources[key] = texts[key];
+                    }
                 }
             }
         }
