@@ -56,6 +56,7 @@ namespace iCareFone.Airplay.ViewModels
             {
                 return new RelayCommand<Frame>((p) =>
                 {
+                    NavigationHelper.Frame = p;
                     // Module.AppName must be set before this runs. The suffix is in 1–99 because
                     // Next's upper bound is exclusive, giving names such as "App-42".
                     Random r = new Random();
