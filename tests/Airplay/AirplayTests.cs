@@ -119,6 +119,12 @@ namespace Tests.Airplay
                 Assert.Null(service.CurrentConnection);
                 Assert.Contains("Tester-8", TSBonjourManager.Browse());
                 Assert.True(TSDeviceManager.Connect("127.0.0.3", "127.0.0.1", "Other", "device-2"));
+
+                // What the view asks when it cannot render: the receiver drops the device.
+                service.StopDevice();
+                Assert.Equal(ConnectionState.WaitForConnection, service.CurrentConnectionState);
+                Assert.Equal("127.0.0.3", disconnected.RemoteIP);
+                Assert.False(TSDeviceManager.SendFeedback());
             }
             finally
             {

@@ -36,16 +36,19 @@ namespace Renderer.Core
                 return;
             }
             bitmap.Lock();
+            int width = bitmap.PixelWidth;
+            int height = bitmap.PixelHeight;
+            int stride = bitmap.BackBufferStride;
             byte* source = (byte*)yuy2;
             byte* target = (byte*)bitmap.BackBuffer;
-            for (int y = 0; y < bitmap.PixelHeight; y++)
+            for (int y = 0; y < height; y++)
             {
-                for (int x = 0; x < bitmap.PixelWidth; x++)
+                for (int x = 0; x < width; x++)
                 {
-                    target[y * bitmap.BackBufferStride + x] = source[(y * bitmap.PixelWidth + x) * 2];
+                    target[y * stride + x] = source[(y * width + x) * 2];
                 }
             }
-            bitmap.AddDirtyRect(new Int32Rect(0, 0, bitmap.PixelWidth, bitmap.PixelHeight));
+            bitmap.AddDirtyRect(new Int32Rect(0, 0, width, height));
             bitmap.Unlock();
         }
 
