@@ -1,0 +1,171 @@
+using ICareFone.ViewModel.Enums;
+using ICareFone.ViewModel.Helpers;
+using ICareFone.ViewModel.ViewDataModels;
+using System;
+using System.IO;
+using TS.Common.Helper;
+using TS.Foundation.Apps.SocialApps.Local;
+using TS.Foundation.Data;
+using TS.Foundation.Data.AndroidDevice;
+using TS.Foundation.Data.Device;
+
+namespace ICareFone.ViewModel.ViewModels.Apps
+{
+    /// <summary>
+    /// A chat-app run between a source phone (device 1) and a target phone (device 2): the device
+    /// check before the run, and the backup and restore of the app's data that the runs share.
+    /// </summary>
+    public class AppBaseViewModel<T> : ProcessViewModelBase<T>
+        where T : BackupTransferViewData, new()
+    {
+        /// <summary>
+        /// Code of a phone without the app; the select views name the phone in their message.
+        /// </summary>
+        public const int AppNotInstalled = 100004;
+
+        private readonly AppDataBackup _appData = new AppDataBackup();
+
+        /// <summary>
+        /// The end of a run (the operation is the run's final one) with its result.
+        /// </summary>
+        public event Action<EnumOperateType_Transfer, RunInfo> RunCompleted;
+
+        /// <summary>
+        /// Makes the view model ready for a new run.
+        /// </summary>
+        public virtual void Init()
+        {
+            Reset();
+        }
+
+        public virtual void StartRun()
+        {
+        }
+
+        /// <summary>
+        /// Takes the phones given (null keeps the one set) and checks on a worker thread that each is
+        /// connected, unlocked and trusted and holds the app, then that the views let the target's
+        /// data be overwritten. The result (Code 0 when the run may start) goes to VMActionResult.
+        /// </summary>
+        public void CheckDeviceState(IDeviceContextBase device1 = null, IDeviceContextBase device2 = null)
+        {
+            if (device1 != null)
+            {
+                ViewData.DeviceContext1 = device1;
+                ViewData.DeviceID1 = device1.DeviceID;
+                ViewData.DeviceName1 = device1.NameWithType;
+            }
+            if (device2 != null)
+            {
+                ViewData.DeviceContext2 = device2;
+                ViewData.DeviceID2 = device2.DeviceID;
+                ViewData.DeviceName2 = device2.NameWithType;
+            }
+            RunInBackground(() =>
+            {
+                // The round's start and end carry the view data, each phone's its device id.
+                int code = RunStep(EnumOperateType_Transfer.CheckDeviceConnectWithDeviceID, () =>
+                {
+                    int result = 0;
+                    foreach (string id in new[] { ViewData.DeviceID1, ViewData.DeviceID2 })
+                    {
+                        if (result == 0 && !string.IsNullOrEmpty(id))
+                        {
+                            result = RunStep(EnumOperateType_Transfer.CheckDeviceConnectWithDeviceID, () => CheckDevice(id), id);
+                            if (result == 0)
+                            {
+                                result = RunStep(EnumOperateType_Transfer.CheckWhatsAppHasInstall, () => _appData.IsAppInstalled(id, AppId(id)) ? 0 : AppNotInstalled, id);
+                            }
+                        }
+                    }
+                    return result;
+                }, ViewData);
+                return code != 0 ? code : RunStep(EnumOperateType_Transfer.CheckGBWhatsApp, () => 0);
+            });
+        }
+
+        /// <summary>
+        /// 0 for a connected phone that can be used: an iPhone unlocked and trusting this computer,
+        /// an Android phone in running mode (USB debugging allowed).
+        /// </summary>
+        private static int CheckDevice(string deviceId)
+        {
+            IDeviceContextBase device = DeviceHelper.GetDeviceContext(deviceId);
+            if (device is IDeviceContext ios)
+            {
+                return ios.IsLocked ? (int)EnumErrorType.E100003 : !ios.IsTrust ? (int)EnumErrorType.E100002 : 0;
+            }
+            if (device is IAndroidContext android)
+            {
+                return android.ConnectMode == AndroidDeviceConnectMode.RuningMode ? 0
+                    : android.ConnectMode == AndroidDeviceConnectMode.ConnectModeAdb ? (int)EnumErrorType.E100002 : RefusedByView;
+            }
+            return (int)EnumErrorType.E00020;
+        }
+
+        /// <summary>
+        /// The app's id on the phone: WhatsApp or WhatsApp Business, for iOS or Android.
+        /// </summary>
+        protected static string AppId(string deviceId)
+        {
+            IDeviceContextBase device = DeviceHelper.GetDeviceContext(deviceId);
+            bool business = SocialAppsHelper.IsWhatsAppBusiness;
+            if (device != null && device.IsIOSDevice)
+            {
+                return business ? "net.whatsapp.WhatsAppSMB" : "net.whatsapp.WhatsApp";
+            }
+            return business ? "com.whatsapp.w4b" : "com.whatsapp";
+        }
+
+        /// <summary>
+        /// The folder given, or a new one in the cache folder when none is set.
+        /// </summary>
+        protected static string WorkFolder(string folder)
+        {
+            return string.IsNullOrEmpty(folder) ? DirectoryHelper.CreateFolder(DirectoryHelper.TempFolder, Guid.NewGuid().ToString("N")) : folder;
+        }
+
+        /// <summary>
+        /// Backs the app's data on the source phone up into the (emptied) folder.
+        /// </summary>
+        protected int BackupSource(string folder)
+        {
+            DiskHelper.DeleteDirectory(folder);
+            return _appData.BackupAppData(ViewData.DeviceID1, AppId(ViewData.DeviceID1), folder, OnVMProgressUpdated);
+        }
+
+        /// <summary>
+        /// Reads the backup's files; NoData when the chat database is not among them.
+        /// </summary>
+        protected int ReadBackup(string folder, string chatDatabase)
+        {
+            string[] files = Directory.GetFiles(folder, "*", SearchOption.AllDirectories);
+            for (int i = 0; i < files.Length; i++)
+            {
+                if (!OnVMProgressUpdated(i + 1, files.Length))
+                {
+                    return ConstMsgCode.CoreTransfer_OperationStop;
+                }
+            }
+            return File.Exists(Path.Combine(folder, chatDatabase)) ? 0 : (int)EnumErrorType.NoData;
+        }
+
+        /// <summary>
+        /// Replaces the app's data on the target phone with the folder's.
+        /// </summary>
+        protected int RestoreTarget(string folder)
+        {
+            return _appData.RestoreAppData(ViewData.DeviceID2, AppId(ViewData.DeviceID2), folder, OnVMProgressUpdated);
+        }
+
+        /// <summary>
+        /// Ends a run: RunCompleted with Transfer_Done, then on success the operation after which the
+        /// views show the success page.
+        /// </summary>
+        protected int FinishTransfer(int code)
+        {
+            RunCompleted?.Invoke(EnumOperateType_Transfer.Transfer_Done, new RunInfo(code, ViewData, 0, 0));
+            return code != 0 ? code : RunStep(EnumOperateType_Transfer.TsRuningLogViewDispaly, () => 0);
+        }
+    }
+}

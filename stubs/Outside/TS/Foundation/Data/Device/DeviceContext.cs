@@ -1,0 +1,33 @@
+// Stand-in for the maker's TS.Foundation.Data.Device.DeviceContext (not published): a connected iPhone
+// with the state the device layer keeps of it (lock, trust, iCloud services, properties).
+using System.Collections.Generic;
+using TS.Foundation.Data.iCloud;
+
+namespace TS.Foundation.Data.Device
+{
+    public class DeviceContext : IDeviceContext
+    {
+        public string DeviceID { get; set; }
+
+        public bool IsIOSDevice
+        {
+            get { return true; }
+        }
+
+        public string NameWithType { get; set; }
+
+        public bool IsLocked { get; set; }
+
+        public bool IsTrust { get; set; }
+
+        public DeviceProperty Property { get; set; } = new DeviceProperty();
+
+        /// <summary>The iCloud services turned on.</summary>
+        public HashSet<iCloudType> ICloudOn { get; } = new HashSet<iCloudType>();
+
+        public bool IsiCloudOn(iCloudType type)
+        {
+            return ICloudOn.Contains(type);
+        }
+    }
+}

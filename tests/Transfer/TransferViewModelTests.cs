@@ -1,0 +1,197 @@
+using System;
+using System.Collections.Concurrent;
+using System.Collections.Generic;
+using System.IO;
+using System.Text;
+using ICareFone.ViewModel;
+using ICareFone.ViewModel.Data;
+using ICareFone.ViewModel.Enums;
+using ICareFone.ViewModel.Helpers;
+using ICareFone.ViewModel.ViewDataModels;
+using ICareFone.ViewModel.ViewModels;
+using ICareFone.ViewModel.ViewModels.Apps;
+using TS.Common.Helper;
+using TS.Foundation;
+using TS.Foundation.Apps.SocialApps.Local;
+using TS.Foundation.Data;
+using TS.Foundation.Data.AndroidDevice;
+using TS.Foundation.Data.Device;
+using TS.Service;
+using Xunit;
+
+namespace Tests.Transfer
+{
+    /// <summary>
+    /// The same-platform WhatsApp transfers through their view models, as the select and run views drive them.
+    /// </summary>
+    public class TransferViewModelTests : IDisposable
+    {
+        private class Android : IAndroidContext
+        {
+            public string DeviceID { get; set; }
+            public bool IsIOSDevice => false;
+            public string NameWithType => "Android " + DeviceID;
+            public AndroidDeviceConnectMode ConnectMode { get; set; } = AndroidDeviceConnectMode.RuningMode;
+            public string SerialNumber => DeviceID;
+            public string Brand => "google";
+            public string AndroidVersion => "14";
+        }
+
+        private readonly DeviceService _devices = (DeviceService)IoC.Get<ApplicationContext>().GetDeviceService();
+        private readonly AppDataBackup _apps = new AppDataBackup();
+        private readonly string _folder = Path.Combine(Path.GetTempPath(), "p010-" + Guid.NewGuid().ToString("N"));
+        private readonly string _id = Guid.NewGuid().ToString("N");
+        private readonly List<EnumOperateType_Transfer> _started = new List<EnumOperateType_Transfer>();
+        private readonly BlockingCollection<RunInfo> _results = new BlockingCollection<RunInfo>();
+        private readonly Action<EnumOperateType_Transfer, VMArg<object, bool>> _onStarted;
+        private readonly Action<RunInfo> _onResult;
+        private EnumOperateType_Transfer _refuse = EnumOperateType_Transfer.NONE;
+        private object _viewData;
+
+        public TransferViewModelTests()
+        {
+            SocialAppsHelper.CurrentAppType = RestoreAppType.WhatsApp;
+            _onStarted = (op, arg) =>
+            {
+                lock (_started) { _started.Add(op); }
+                arg.ReturnObj = op != _refuse;
+            };
+            _onResult = r => { if (r.Obj == _viewData) _results.Add(r); };
+            ProcessViewModelBase.VMActionProcessStartedWithArg += _onStarted;
+            ProcessViewModelBase.VMActionResult += _onResult;
+        }
+
+        public void Dispose()
+        {
+            ProcessViewModelBase.VMActionProcessStartedWithArg -= _onStarted;
+            ProcessViewModelBase.VMActionResult -= _onResult;
+            foreach (string id in new[] { "src", "tgt" })
+            {
+                _devices.RemoveDevice(_id + id);
+            }
+            if (Directory.Exists(_folder)) Directory.Delete(_folder, true);
+        }
+
+        private T Connect<T>(T device) where T : IDeviceContextBase
+        {
+            _devices.AddDevice(device);
+            return device;
+        }
+
+        private DeviceContext IPhone(string name)
+        {
+            return Connect(new DeviceContext { DeviceID = _id + name, NameWithType = "iPhone " + name, IsTrust = true });
+        }
+
+        private int Result(Action run)
+        {
+            run();
+            Assert.True(_results.TryTake(out RunInfo result, 10000), "no result");
+            return result.Code;
+        }
+
+        private static byte[] Bytes(string text)
+        {
+            return Encoding.UTF8.GetBytes(text);
+        }
+
+        [Fact]
+        public void AndroidToAndroid_TargetEndsWithTheSourceChatsLessTheLeftOutMedia()
+        {
+            var vm = new TransferAndToAndViewMode<BackupTransferViewData>();
+            _viewData = vm.ViewData;
+            vm.ViewData.AndroidDecryptfolder = _folder;
+            var steps = new List<string>();
+            var ends = new List<RunInfo>();
+            vm.StepCompleted += (name, info) => steps.Add(name + info.Code);
+            vm.RunCompleted += (op, info) => ends.Add(info);
+            Android src = Connect(new Android { DeviceID = _id + "src" }), tgt = Connect(new Android { DeviceID = _id + "tgt" });
+            _apps.WriteAppFile(src.DeviceID, "com.whatsapp", "databases/msgstore.db", Bytes("Anna: hi|Ben: hello"));
+            _apps.WriteAppFile(src.DeviceID, "com.whatsapp", "Media/WhatsApp Images/IMG-1.jpg", Bytes("jpg"));
+            _apps.WriteAppFile(src.DeviceID, "com.whatsapp", "Media/WhatsApp Video/VID-1.mp4", Bytes("mp4"));
+            _apps.WriteAppFile(tgt.DeviceID, "com.whatsapp", "databases/msgstore.db", Bytes("old chats"));
+
+            Assert.Equal(0, Result(() => vm.CheckDeviceState(src, tgt)));
+            vm.Init();
+            Assert.Equal(0, Result(vm.StartRun));
+            Assert.Equal(new[] { EnumOperateType_Transfer.AndBackupNow, EnumOperateType_Transfer.Trans_AndTransfering_SocialAPP }, _started.GetRange(_started.Count - 2, 2));
+            vm.ViewData.AttachmentTypeItems = new List<AttachmentDataType> { AttachmentDataType.Video };
+            Assert.Equal(0, Result(vm.PushFiles));
+
+            Assert.Equal("Anna: hi|Ben: hello", Encoding.UTF8.GetString(_apps.ReadAppFile(tgt.DeviceID, "com.whatsapp", "databases/msgstore.db")));
+            Assert.NotNull(_apps.ReadAppFile(tgt.DeviceID, "com.whatsapp", "Media/WhatsApp Images/IMG-1.jpg"));
+            Assert.Null(_apps.ReadAppFile(tgt.DeviceID, "com.whatsapp", "Media/WhatsApp Video/VID-1.mp4"));
+            Assert.Equal(new[] { "Backup0", "ReadData0", "Transfer0" }, steps);
+            Assert.Equal(0, Assert.Single(ends).Code);
+            Assert.Equal(EnumOperateType_Transfer.TsRuningLogViewDispaly, _started[_started.Count - 1]);
+        }
+
+        [Fact]
+        public void IPhoneToIPhone_TargetEndsWithTheSourceChats()
+        {
+            var vm = new TransferIosToIosViewModel<BackupTransferViewData>();
+            _viewData = vm.ViewData;
+            vm.ViewData.IOSBackupfolder = _folder;
+            DeviceContext src = IPhone("src"), tgt = IPhone("tgt");
+            _apps.WriteAppFile(src.DeviceID, "net.whatsapp.WhatsApp", "ChatStorage.sqlite", Bytes("Anna: hi"));
+            _apps.InstallApp(tgt.DeviceID, "net.whatsapp.WhatsApp");
+
+            Assert.Equal(0, Result(() => vm.CheckDeviceState(src, tgt)));
+            vm.Init();
+            Assert.Equal(0, Result(vm.StartRun));
+            Assert.Null(_apps.ReadAppFile(tgt.DeviceID, "net.whatsapp.WhatsApp", "ChatStorage.sqlite"));
+            Assert.Equal(0, Result(vm.RestoreToIOS));
+
+            Assert.Equal("Anna: hi", Encoding.UTF8.GetString(_apps.ReadAppFile(tgt.DeviceID, "net.whatsapp.WhatsApp", "ChatStorage.sqlite")));
+            Assert.Contains(EnumOperateType_Transfer.InstalledWhatsApp, _started);
+            Assert.Contains(EnumOperateType_Transfer.Transfering_AndroidToIOS_WhatsApp, _started);
+        }
+
+        /// <summary>
+        /// The device check refuses, with the code the select views branch on, and no run step starts.
+        /// </summary>
+        [Fact]
+        public void DeviceCheck_RefusesMissingLockedUntrustedAndAppLessPhonesAndAViewRefusal()
+        {
+            var vm = new TransferIosToIosViewModel<BackupTransferViewData>();
+            _viewData = vm.ViewData;
+            DeviceContext src = IPhone("src");
+            var tgt = new DeviceContext { DeviceID = _id + "tgt", NameWithType = "iPhone tgt", IsTrust = true };
+            _apps.InstallApp(src.DeviceID, "net.whatsapp.WhatsApp");
+
+            Assert.Equal(20, Result(() => vm.CheckDeviceState(src, tgt)));
+            Connect(tgt);
+            Assert.Equal(100004, Result(() => vm.CheckDeviceState()));
+            _apps.InstallApp(tgt.DeviceID, "net.whatsapp.WhatsApp");
+            src.IsLocked = true;
+            Assert.Equal(100003, Result(() => vm.CheckDeviceState()));
+            src.IsLocked = false;
+            tgt.IsTrust = false;
+            Assert.Equal(100002, Result(() => vm.CheckDeviceState()));
+            tgt.IsTrust = true;
+            _refuse = EnumOperateType_Transfer.CheckGBWhatsApp;
+            Assert.Equal(ProcessViewModelBase<BackupTransferViewData>.RefusedByView, Result(() => vm.CheckDeviceState()));
+            _refuse = EnumOperateType_Transfer.NONE;
+            Assert.Equal(0, Result(() => vm.CheckDeviceState()));
+
+            Assert.DoesNotContain(EnumOperateType_Transfer.InstalledWhatsApp, _started);
+        }
+
+        [Fact]
+        public void AndroidToAndroid_SourceWithoutChatsEndsWithNoDataBeforeTheTarget()
+        {
+            var vm = new TransferAndToAndViewMode<BackupTransferViewData>();
+            _viewData = vm.ViewData;
+            vm.ViewData.AndroidDecryptfolder = _folder;
+            Android src = Connect(new Android { DeviceID = _id + "src" }), tgt = Connect(new Android { DeviceID = _id + "tgt" });
+            _apps.InstallApp(src.DeviceID, "com.whatsapp");
+            _apps.WriteAppFile(tgt.DeviceID, "com.whatsapp", "databases/msgstore.db", Bytes("old chats"));
+
+            Assert.Equal(0, Result(() => vm.CheckDeviceState(src, tgt)));
+            Assert.Equal((int)EnumErrorType.NoData, Result(vm.StartRun));
+
+            Assert.Equal("old chats", Encoding.UTF8.GetString(_apps.ReadAppFile(tgt.DeviceID, "com.whatsapp", "databases/msgstore.db")));
+            Assert.DoesNotContain(EnumOperateType_Transfer.TsRuningLogViewDispaly, _started);
+        }
+    }
+}
