@@ -27,13 +27,11 @@ using System.Threading.Tasks;
 using System.Windows;
 using System.Windows.Threading;
 using TS.Common.Helper;
-using TS.Toolkit.Common;
 using IOPath = System.IO.Path;
 using ControlLib = TS.ControlLib;
 using TS.Common.AntiCrackImpl;
 using System.Net.Http;
 using Microsoft.Web.WebView2.Core;
-using ICareFone.Encaps.Helpers;
 using iCareFone.Logic;
 
 namespace iCareFone4SocialApp

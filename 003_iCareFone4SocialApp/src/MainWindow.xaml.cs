@@ -9,7 +9,6 @@ using iCareFone4SocialApp.Views.Analysis;
 using iCareFone4SocialApp.Views.Backup;
 using iCareFone4SocialApp.Views.Dialogs;
 using iCareFone4SocialApp.Views.Menu;
-using iCareFone4SocialApp.Views.Menu.Controls;
 using iCareFone4SocialApp.Views.Restore;
 using System;
 using System.CodeDom.Compiler;

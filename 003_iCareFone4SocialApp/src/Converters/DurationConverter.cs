@@ -3,7 +3,6 @@ using System;
 using System.Collections.Concurrent;
 using System.Windows;
 using TS.Common.Helper;
-using TS.Common.SqliteHelper;
 using TS.ControlLib.Converters;
 
 

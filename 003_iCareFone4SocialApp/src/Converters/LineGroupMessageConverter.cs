@@ -7,7 +7,6 @@ using ICareFone.ViewModel.Helpers;
 using ICareFone.ViewModel.Enums;
 using ICareFone.ViewModel.ViewModels;
 using System.Windows.Controls.Primitives;
-using TS.Common.SqliteHelper;
 using TS.Common.Helper;
 using System.Windows;
 

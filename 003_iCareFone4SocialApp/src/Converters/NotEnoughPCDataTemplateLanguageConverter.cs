@@ -1,7 +1,6 @@
 using System;
 using iCareFone4SocialApp.Helpers;
 using System.Resources;
-using UpdateCommon;
 using TS.ControlLib.Converters;
 
 namespace iCareFone4SocialApp.Converters

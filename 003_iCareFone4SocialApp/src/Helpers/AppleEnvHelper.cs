@@ -1,6 +1,4 @@
-using iTunesRepairCommon.Helpers;
 using TS.Common.Helper;
-using TS.Common.iOSUtil;
 using ICareFone.ViewModel.Helpers;
 
 namespace iCareFone4SocialApp.Helpers

@@ -1,4 +1,3 @@
-using BugSplatDotNet;
 using CommonRegister.Helpers;
 using ICareFone.ViewModel;
 using ICareFone.ViewModel.Core;

@@ -3,7 +3,6 @@ using ICareFone.ViewModel.Data;
 using ICareFone.ViewModel.Helpers;
 using ICareFone.ViewModel.IViewDataModels;
 using ICareFone.ViewModel.ViewDataModels;
-using TS.Base.Model.Config;
 using TS.Common.Helper;
 using TS.Foundation.Data;
 using TS.Foundation.Data.Device;

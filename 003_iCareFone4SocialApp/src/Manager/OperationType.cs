@@ -1,8 +1,4 @@
 using log4net;
-using RegisterAndLog;
-using TSMessages;
-using iCareFone4SocialApp.Domain;
-using iCareFone4SocialApp.Service;
 using System.Windows;
 
 namespace iCareFone4SocialApp.Manager

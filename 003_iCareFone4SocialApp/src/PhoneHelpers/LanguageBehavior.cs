@@ -5,7 +5,6 @@ using System.Windows.Controls;
 using TS.MvvmLight.Common;
 using TS.MvvmLight.Common.Controls;
 using TS.MvvmLight.Interactivity;
-using TS.Resource;
 
 namespace iCareFone4SocialApp.PhoneHelpers
 {

@@ -1,4 +1,3 @@
-using iCareFone4SocialApp.LineCore;
 
 namespace iCareFone4SocialApp.ViewDataModels
 {

@@ -8,7 +8,6 @@ using iCareFone4SocialApp.Helpers;
 using iCareFone4SocialApp.Helpers.BackupHelper;
 using iCareFone4SocialApp.Helpers.TransferHelper;
 using iCareFone4SocialApp.ViewDataModels;
-using iCareFone4SocialApp.ViewDataModels.FunctionDataViews;
 using iCareFone4SocialApp.Views.Backup;
 using ICareFone.ViewModel;
 using ICareFone.ViewModel.Data;

@@ -1,5 +1,5 @@
 using TS.ControlLib.Helpers;
-using Microsoft.Windows.Shell;
+using System.Windows.Shell;
 using System;
 using System.CodeDom.Compiler;
 using System.Resources;
