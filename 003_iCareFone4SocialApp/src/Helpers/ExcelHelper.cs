@@ -6,7 +6,6 @@ using System.IO;
 using System.Linq;
 using System.Text;
 using System.Web.Script.Serialization;
-using System.Windows;
 using Microsoft.Win32;
 using NPOI.HPSF;
 using NPOI.HSSF.UserModel;
@@ -943,7 +942,7 @@ namespace iCareFone4SocialApp.Helpers
                                 case CellType.Numeric:
                                     if (DateUtil.IsCellDateFormatted(fromCell))
                                     {
-                                        toCell.SetCellValue(fromCell.DateCellValue);
+                                        toCell.SetCellValue(fromCell.DateCellValue.Value);
                                     }
                                     else
                                     {

@@ -101,6 +101,14 @@ namespace iCareFone4SocialApp.Helpers
         /// </summary>
         internal int CurrentStepIndex { get; set; } = -1;
 
+        internal virtual void StartRun()
+        {
+        }
+
+        internal virtual void UpdateUI()
+        {
+        }
+
         protected void StartRunViewModelOnView(ViewsBase view)
         {
             // Nothing runs until a view model has been assigned, normally by
