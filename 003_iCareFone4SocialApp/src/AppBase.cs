@@ -119,7 +119,7 @@ namespace iCareFone4SocialApp
                 if(ControlLib.Enums.EnumMessageButton.MessageBoxButtonYes ==
                     ControlLib.Dialogs.TSMessageBox.ShowTwoButtonMessageBox(AppViewHelper.GetAppResourceStr("version_is_cracked"), AppViewHelper.GetAppResourceStr("down_load"), AppViewHelper.GetAppResourceStr("cancel_button"), ControlLib.Enums.EnumMessageImage.Notice_Erro))
                 {
-                    var flag = CBSHelper.JumpLink(TSCommon.ProductLinkType.Download);
+                    CBSHelper.JumpLink(TSCommon.ProductLinkType.Download);
                 }
             
                 logger.Warn("anti crack"); 
@@ -338,12 +338,12 @@ namespace iCareFone4SocialApp
         }
         private static void InstallJumpLink()
         {
-            var flag = Register.Weblog.Instance().CheckWebPageUrlOnStart();
-            if (flag == Register.WebPage.register)
+            var flag = CommonRegister.Helpers.NewRegisterBuyHelper.CheckWebPageUrlOnStart();
+            if (flag == DllWrapper.Register.WebPage.register)
             {
                 CBSHelper.JumpLink(TSCommon.ProductLinkType.Register);
             }
-            else if (flag == Register.WebPage.download)
+            else if (flag == DllWrapper.Register.WebPage.download)
             {
                 CBSHelper.JumpLink(TSCommon.ProductLinkType.Download);
             }

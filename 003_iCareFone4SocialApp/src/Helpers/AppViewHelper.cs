@@ -82,7 +82,7 @@ namespace iCareFone4SocialApp.Helpers
             // The Arabic flag and culture are pushed to the other components before language
             // resources and fonts are rebuilt, so those steps see the new language.
             ApplicationHelper.IsArab = LanguageService.IsArab;
-            TSCommon.Instance().ChangedLanguage(LanguageService.CurrentCultureInfo);
+            TSCommon.CommonHelperRef.Instance().ChangedLanguage(LanguageService.CurrentCultureInfo);
             ResourceDictionaryHelper.InitLanguageResource(GetLanguageInfo());
             if (LanguageService.IsArab)
             {
@@ -634,19 +634,19 @@ namespace iCareFone4SocialApp.Helpers
         public static void JumpUserDefineLink(string key)
         {
             LogHelper.WriteLog(string.Format("CBSHelper.JumpLink:Type={0},key={1}", ProductLinkType.UserDefine, key));
-            TSCommon.Instance().JumpLink(ProductLinkType.UserDefine, key);
+            TSCommon.CommonHelperRef.Instance().JumpLink(ProductLinkType.UserDefine, key);
         }
         public static void JumpLink(ProductLinkType type)
         {
             LogHelper.WriteLog(string.Format("CBSHelper.JumpLink:Type={0}", type));
-            TSCommon.Instance().JumpLink(type, string.Empty);
+            TSCommon.CommonHelperRef.Instance().JumpLink(type, string.Empty);
             LogHelper.WriteLog("CBSHelper.JumpLink end");
         }
 
         public static void RequestLink(ProductLinkType type)
         {
             LogHelper.WriteLog(string.Format("CBSHelper.RequestLink:Type={0}", type));
-            TSCommon.Instance().RequestLink(type, string.Empty);
+            TSCommon.CommonHelperRef.Instance().RequestLink(type, string.Empty);
             LogHelper.WriteLog("CBSHelper.RequestLink end");
         }
     }

@@ -64,7 +64,7 @@ namespace iCareFone4SocialApp.Helpers
                     return;
                 }
 
-                int pid = TSCommon.Instance().GetPID();
+                int pid = TSCommon.CommonHelperRef.Instance().GetPID();
 
                 // ConfigureAwait(false) keeps the continuation off the UI thread; nothing after
                 // this touches controls.

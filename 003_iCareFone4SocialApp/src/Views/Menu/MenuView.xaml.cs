@@ -102,7 +102,7 @@ namespace iCareFone4SocialApp.Views.Menu
 
                 // The update check on load and the one in Menu_Update_Click build the same
                 // language and pid pair; only the UpdaterHelper entry point differs.
-                int pid = TSCommon.__nca5b25da1ca0d18ff8ad9751.Instance().GetPID();
+                int pid = TSCommon.CommonHelperRef.Instance().GetPID();
                 LogHelper.WriteLog(String.Format("CheckUpdate languageType={0},pid={1}", language, pid));
                 UpdaterHelper.CheckUpdateWithAutoCheck(language, pid, Application.Current.MainWindow);
 
@@ -395,7 +395,7 @@ namespace iCareFone4SocialApp.Views.Menu
         {
             var language = AppViewHelper.GetLanguageInfo();
 
-            int pid = TSCommon.__nca5b25da1ca0d18ff8ad9751.Instance().GetPID();
+            int pid = TSCommon.CommonHelperRef.Instance().GetPID();
             LogHelper.WriteLog(String.Format("CheckUpdate languageType={0},pid={1}", language, pid));
             UpdaterHelper.CheckUpdateWithMenu(language, pid, Application.Current.MainWindow);
         }

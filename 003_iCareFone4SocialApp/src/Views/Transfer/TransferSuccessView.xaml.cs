@@ -74,7 +74,7 @@ namespace iCareFone4SocialApp.Views.Transfer
 
         protected override void OnViewUpdateUI()
         {
-            GetHomeAddress = TSCommon.GlobalHelper.Instance().GetHomeAddressForAboutShow();
+            GetHomeAddress = TSCommon.CommonHelperRef.Instance().GetHomeAddressForAboutShow();
             if (this._viewData != null)
             {
                 String deviceName1 = iCareFone4SocialApp.Helpers.AppViewHelper.GetColorText(_viewData.DeviceName1, "#06CFC8");
