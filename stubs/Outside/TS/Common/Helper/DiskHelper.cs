@@ -104,7 +104,8 @@ namespace TS.Common.Helper
         }
 
         /// <summary>
-        /// The file name of a path (either slash), with characters a file name cannot hold replaced by the given one.
+        /// The file name of a path written with / or \ separators, with the characters a file name
+        /// cannot hold replaced by replacement.
         /// </summary>
         public static string GetFileName(string path, char replacement)
         {
@@ -112,8 +113,8 @@ namespace TS.Common.Helper
             {
                 return string.Empty;
             }
-            string name = path.Substring(path.LastIndexOfAny(new[] { '\\', '/' }) + 1);
-            foreach (char c in Path.GetInvalidFileNameChars())
+            string name = path.Substring(path.LastIndexOfAny(new[] { '/', '\\' }) + 1);
+            foreach (char c in new[] { ':', '*', '?', '"', '<', '>', '|' })
             {
                 name = name.Replace(c, replacement);
             }

@@ -1,5 +1,5 @@
-// Stand-in for the maker's TS.Common.Helper.StorageExtension (not published): a byte count as a
-// readable size ("512 B", "1.5 KB", "2.25 GB"; 1024 to a step).
+// Stand-in for the maker's TS.Common.Helper.StorageExtension (not published): a byte count as text
+// such as "1.5 MB".
 using System.Globalization;
 
 namespace TS.Common.Helper
@@ -16,17 +16,17 @@ namespace TS.Common.Helper
                 size /= 1024;
                 unit++;
             }
-            return size.ToString("0.##", CultureInfo.InvariantCulture) + " " + Units[unit];
+            return (unit == 0 ? size.ToString("0", CultureInfo.InvariantCulture) : size.ToString("0.##", CultureInfo.InvariantCulture)) + " " + Units[unit];
         }
 
         public static string ToStorage(this long size)
         {
-            return ((double)size).ToStorage();
+            return ToStorage((double)size);
         }
 
         public static string ToStorage(this ulong size)
         {
-            return ((double)size).ToStorage();
+            return ToStorage((double)size);
         }
     }
 }
