@@ -4,7 +4,6 @@ using TS.Common.Helper;
 using TS.ControlLib.Helpers;
 using TS.Foundation.Data.AndroidDevice;
 using TS.Foundation.Data.Device;
-using TS.Foundation.Message.AndroidDevice;
 using System;
 using System.Windows;
 

@@ -37,7 +37,6 @@ using TS.Foundation.Data.Backup;
 using System.Net.Http;
 using TS.Common;
 using CommonRegister;
-using TS.Foundation.Data.Database;
 using Microsoft.Web.WebView2.Core;
 using TSCommon;
 

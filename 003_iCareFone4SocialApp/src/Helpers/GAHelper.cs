@@ -13,8 +13,6 @@ using UpdateCom;
 using TS.Common.Helper;
 using ICareFone.ViewModel.Helpers;
 using System.Windows;
-using ICareFone.View.Common;
-using TS.Foundation.Common;
 using DllWrapper.Weblog;
 using System.Threading;
 using ICareFone.ViewModel.Models;

@@ -9,7 +9,6 @@ using TS.Foundation.Data.Device;
 using TS.Foundation.Enums;
 using iCareFone4SocialApp.Views;
 using iCareFone4SocialApp.ViewDataModels;
-using iCareFone4SocialApp.Resources.Language;
 using log4net;
 using System;
 using System.Collections.Generic;

@@ -10,8 +10,6 @@ using TS.Common.Helper;
 using TS.Foundation;
 using TS.Foundation.Data;
 using TS.Foundation.Data.iTunes;
-using TS.Foundation.Data.Tool;
-using TS.Foundation.Helpers;
 using TSCommon;
 
 namespace iCareFone4SocialApp.Views

@@ -8,7 +8,6 @@ using System.Windows.Media.Imaging;
 using TS.Common.Helper;
 using TS.ControlLib.ViewData.Model;
 using TS.Foundation;
-using TS.Foundation.Data.Tool;
 using TSCommon;
 
 namespace iCareFone4SocialApp.Views

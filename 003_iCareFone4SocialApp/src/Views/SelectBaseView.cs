@@ -7,7 +7,6 @@ using iCareFone4SocialApp.Helpers.TransferHelper;
 using iCareFone4SocialApp.ViewDataModels;
 using iCareFone4SocialApp.Views.Dialogs;
 using log4net;
-using TS.Foundation.Apps.SocialApps.Local;
 using TS.Common.Helper;
 using TS.ControlLib.Helpers;
 using TS.Foundation.Data.Device;
@@ -24,7 +23,6 @@ using System.Windows.Controls;
 using ICareFone.ViewModel.Data;
 using TS.Foundation.Data;
 using CommonRegister.Helpers;
-using TS.Foundation.Apps.SocialApps.Local.WhatsApp;
 using ICareFone.ViewModel.Helpers;
 using ICareFone.ViewModel.Enums;
 

@@ -1,6 +1,6 @@
 // Stand-in for the maker's UpdateCom.Helpers.LogHelper (not published): the updater's logger, set by the
 // program.
-using TS.Common;
+using TS.Base;
 
 namespace UpdateCom.Helpers
 {
