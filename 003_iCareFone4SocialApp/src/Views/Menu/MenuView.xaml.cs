@@ -9,7 +9,6 @@ using System.Windows.Controls;
 using System.Windows.Input;
 using System.Windows.Media.Animation;
 
-using iCareFone4SocialApp.ViewModels.Menu;
 using ICareFone.ViewModel.Enums;
 using CommonRegister.Helpers;
 using iCareFone4SocialApp.Helpers;
@@ -31,21 +30,16 @@ using log4net;
 using TS.Common;
 using System.Windows.Threading;
 using ICareFone.ViewModel.Helpers;
-using iCareFone4SocialApp.ViewModels.Dialog;
-using TSAgentSupport;
 using System.Management;
 using TS.ControlLib.Enums;
 using ICareFone.ViewModel.ViewDataModels;
 using ICareFone.ViewModel.ViewModels.Apps;
 using ICareFone.ViewModel.ViewModels.Lost;
-using DllWrapper.Proxy;
-using ICareFone.DataCommon.Enums;
 using ICareFone.ViewModel.ViewModels;
 using CommonRegister.Enums;
 using TS.ControlLib.Helpers;
 using QRCoder;
 using System.Windows.Interop;
-using TunesTrans.ViewModels;
 using iCareFone4SocialApp.Helpers;
 using ICareFone.ViewModel.Extention;
 
@@ -108,7 +102,7 @@ namespace iCareFone4SocialApp.Views.Menu
 
                 // The update check on load and the one in Menu_Update_Click build the same
                 // language and pid pair; only the UpdaterHelper entry point differs.
-                int pid = TSCommon.__nca5b25da1ca0d18ff8ad9751.Instance().GetPID();
+                int pid = TSCommon.CommonHelperRef.Instance().GetPID();
                 LogHelper.WriteLog(String.Format("CheckUpdate languageType={0},pid={1}", language, pid));
                 UpdaterHelper.CheckUpdateWithAutoCheck(language, pid, Application.Current.MainWindow);
 
@@ -401,7 +395,7 @@ namespace iCareFone4SocialApp.Views.Menu
         {
             var language = AppViewHelper.GetLanguageInfo();
 
-            int pid = TSCommon.__nca5b25da1ca0d18ff8ad9751.Instance().GetPID();
+            int pid = TSCommon.CommonHelperRef.Instance().GetPID();
             LogHelper.WriteLog(String.Format("CheckUpdate languageType={0},pid={1}", language, pid));
             UpdaterHelper.CheckUpdateWithMenu(language, pid, Application.Current.MainWindow);
         }
