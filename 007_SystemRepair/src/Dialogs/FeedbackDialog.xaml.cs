@@ -6,7 +6,6 @@ using System.Threading.Tasks;
 using System.Windows;
 using System.Windows.Controls;
 using TS.Framework.Core;
-using TS.Native;
 using TS.Service;
 using TS.UI.Controls;
 using TS.UI.Controls.Buttons;
@@ -42,7 +41,7 @@ namespace SystemRepair.Dialogs
             var appContext = IoC.Get<ApplicationContext>();
             this.Title = appContext.AppName;
             var languageService = IoC.Get<ILanguageService>();
-            int languageKey = languageService.GetCurrentLanguageFlag();
+            string languageKey = languageService.GetCurrentLanguageFlag();
             PRODUCT_ID = WebHelp.GetPid(languageKey);
             // For example, BaseDirectory\logs\<AppName>.log.
             LOG_FILE = System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "logs", appContext.AppName + ".log");
@@ -200,7 +199,7 @@ namespace SystemRepair.Dialogs
         {
             if (succeed)
             {
-                WorkStep = FeedbackStep.Success;
+                WorkStep = FeedbackStep.Succeed;
             }
             else
             {

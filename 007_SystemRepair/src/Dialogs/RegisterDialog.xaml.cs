@@ -10,8 +10,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media;
 using System.Windows.Media.Effects;
-using TS.Foundation;
-using TS.Foundation.Constants;
 using TS.Framework.Core;
 using TS.Framework.Helper;
 using TS.Service;

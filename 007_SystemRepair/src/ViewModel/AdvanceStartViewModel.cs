@@ -9,7 +9,6 @@ namespace SystemRepair.ViewModel
     using TS.UI.Navigations;
     using SystemRepair.Views;
     using TS.Service;
-    using TS.Common.Entities;
     using TS.Service.Device;
     using GA;
 

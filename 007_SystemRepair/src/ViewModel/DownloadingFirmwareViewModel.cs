@@ -19,7 +19,6 @@ using TS.Service;
 using TS.Service.Device;
 using TS.Service.UtilFunc;
 using TS.Service.UpdateManager;
-using TS.Service.UpdateManager.Aria2Exec;
 using System.Timers;
 using System.Threading.Tasks;
 using Timer = System.Timers.Timer;

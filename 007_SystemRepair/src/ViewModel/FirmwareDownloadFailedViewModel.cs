@@ -3,7 +3,6 @@ using System.Windows;
 using System.Windows.Input;
 using System.Windows.Threading;
 using TS.Framework.Core;
-using TS.Foundation.Core;
 using TS.Framework.Helper;
 using TS.Service;
 using TS.Service.Device;

@@ -1,0 +1,68 @@
+// Stand-in for the maker's TS.Service.ApplicationContext (not published): the host's services as
+// the plug-in reaches them through IoC.
+using System.Diagnostics;
+using TS.Framework.Core;
+
+namespace TS.Service
+{
+    public class ApplicationContext
+    {
+        private readonly IDeviceService _DeviceService;
+        private readonly FirmwareServer _FirmwareServer;
+        private readonly EventAggregator _EventAggregator = new EventAggregator();
+        private readonly RegisterManager _RegisterManager;
+        private ISystemRepair _SystemRepair;
+
+        public ApplicationContext(string appName, IDeviceService deviceService, FirmwareServer firmwareServer)
+        {
+            AppName = appName;
+            _DeviceService = deviceService;
+            _FirmwareServer = firmwareServer;
+            _RegisterManager = new RegisterManager(_EventAggregator);
+        }
+
+        public string AppName { get; private set; }
+
+        public IDeviceService GetDeviceService()
+        {
+            return _DeviceService;
+        }
+
+        public EventAggregator GetEventAggregator()
+        {
+            return _EventAggregator;
+        }
+
+        public RegisterManager GetRegisterManager()
+        {
+            return _RegisterManager;
+        }
+
+        /// <summary>
+        /// The current repair session, opened for the active device on first use.
+        /// </summary>
+        public ISystemRepair GetSystemRepair()
+        {
+            if (_SystemRepair == null)
+            {
+                _SystemRepair = new SystemRepairSession(_DeviceService, _FirmwareServer);
+            }
+            return _SystemRepair;
+        }
+
+        public void DisposeSystemRepair()
+        {
+            var session = _SystemRepair as SystemRepairSession;
+            _SystemRepair = null;
+            if (session != null)
+            {
+                session.Dispose();
+            }
+        }
+
+        public void WriteLog(string format, params object[] args)
+        {
+            Trace.WriteLine(args.Length == 0 ? format : string.Format(format, args));
+        }
+    }
+}

@@ -1,0 +1,9 @@
+// Stand-in for the maker's TS.Service.ILanguageService (not published): localized strings.
+namespace TS.Service
+{
+    public interface ILanguageService
+    {
+        string GetString(string key);
+        string GetCurrentLanguageFlag();
+    }
+}

@@ -1,0 +1,11 @@
+// Stand-in for the maker's TS.UI.Navigations.NavigationFailedEventArgs (not published).
+using System;
+
+namespace TS.UI.Navigations
+{
+    public class NavigationFailedEventArgs : EventArgs
+    {
+        public Uri Source { get; set; }
+        public Exception Exception { get; set; }
+    }
+}
