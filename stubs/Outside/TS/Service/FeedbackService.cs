@@ -13,11 +13,6 @@ namespace TS.Service
 
         public event FeedbackCompletedEventHandler FeedbackCompletedEvent;
 
-        public static string[][] Received
-        {
-            get { lock (_Received) { return _Received.ToArray(); } }
-        }
-
         public void ReportFile(string productId, string file, ref string zipFile)
         {
             zipFile = Path.Combine(Path.GetTempPath(), productId + "_" + Path.GetFileNameWithoutExtension(Path.GetRandomFileName()) + ".zip");

@@ -21,13 +21,5 @@ namespace TS.Service
                 _Reports.Add(category + "/" + action + "/" + label);
             }
         }
-
-        public string[] GetReports()
-        {
-            lock (_Reports)
-            {
-                return _Reports.ToArray();
-            }
-        }
     }
 }

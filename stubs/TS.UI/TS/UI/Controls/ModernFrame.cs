@@ -24,12 +24,6 @@ namespace TS.UI.Controls
         public event EventHandler<NavigationEventArgs> Navigated;
         public event EventHandler<NavigationFailedEventArgs> NavigationFailed;
 
-        public Uri Source
-        {
-            get { return _History.Count == 0 ? null : _History[_History.Count - 1]; }
-            set { Navigate(value, NavigationType.New); }
-        }
-
         private void BrowseBack(object parameter)
         {
             var target = parameter == null ? null : ToUri(parameter);

@@ -29,7 +29,7 @@ namespace TS.UI.Dialogs.MessageViewer
             Content = panel;
         }
 
-        public MessageViewerResult Result { get; private set; }
+        private MessageViewerResult Result { get; set; }
 
         public static MessageViewerResult Show(Window owner, string caption, string message, MessageViewerImage image, MessageViewerButton button, string button1, string button2 = null)
         {
