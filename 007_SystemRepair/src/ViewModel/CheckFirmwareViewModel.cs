@@ -6,6 +6,7 @@ using System.Windows.Input;
 using System.Windows.Threading;
 using FolderBrowserDialog = System.Windows.Forms.FolderBrowserDialog;
 using DialogResult = System.Windows.Forms.DialogResult;
+using IoC = TS.Framework.Core.IoC;
 using System.Collections.Generic;
 
 using System.ComponentModel.Composition;

@@ -1,7 +1,7 @@
-// Stand-in for the maker's TS.Service.ApplicationContext (not published): the host's services as
-// the plug-in reaches them through IoC.
-using System.Diagnostics;
-using TS.Framework.Core;
+// Stand-in for the maker's TS.Service.ApplicationContext (not published): the framework's shared
+// services, taken from IoC, and the system-repair host's services as the plug-in reaches them.
+using TS.Common.Helper;
+using TS.Service.ManagerEncaps;
 
 namespace TS.Service
 {
@@ -9,9 +9,14 @@ namespace TS.Service
     {
         private readonly IDeviceService _DeviceService;
         private readonly FirmwareServer _FirmwareServer;
-        private readonly EventAggregator _EventAggregator = new EventAggregator();
+        private readonly TS.Framework.Core.EventAggregator _EventAggregator = new TS.Framework.Core.EventAggregator();
         private readonly RegisterManager _RegisterManager;
         private ISystemRepair _SystemRepair;
+
+        public ApplicationContext()
+            : this(null, new DeviceService(), new FirmwareServer())
+        {
+        }
 
         public ApplicationContext(string appName, IDeviceService deviceService, FirmwareServer firmwareServer)
         {
@@ -23,12 +28,17 @@ namespace TS.Service
 
         public string AppName { get; private set; }
 
+        public AppManager GetAppManager()
+        {
+            return IoC.GetOrNewSigton<AppManager>(true);
+        }
+
         public IDeviceService GetDeviceService()
         {
             return _DeviceService;
         }
 
-        public EventAggregator GetEventAggregator()
+        public TS.Framework.Core.EventAggregator GetEventAggregator()
         {
             return _EventAggregator;
         }
@@ -62,7 +72,7 @@ namespace TS.Service
 
         public void WriteLog(string format, params object[] args)
         {
-            Trace.WriteLine(args.Length == 0 ? format : string.Format(format, args));
+            LogHelper.WriteLog(format, args);
         }
     }
 }
