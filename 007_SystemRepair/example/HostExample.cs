@@ -19,7 +19,7 @@ public static class HostExample
     public static void Main()
     {
         var devices = new DeviceService();
-        devices.Connect(new DeviceContext("0001", "iPhone (iPhone 8)", "iPhone10,1", DeviceMode.Normal_Mode, "15.0"));
+        devices.AddDevice(new DeviceContext("0001", "iPhone (iPhone 8)", "iPhone10,1", DeviceMode.Normal_Mode, "15.0"));
         var context = new ApplicationContext("System Repair", devices, new FirmwareServer());
 
         var container = new CompositionContainer(new AssemblyCatalog(typeof(SystemRepairMainViewModel).Assembly));

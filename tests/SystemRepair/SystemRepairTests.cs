@@ -35,7 +35,7 @@ namespace Tests.SystemRepair
             }
             var server = new FirmwareServer();
             server.Publish("iPhone10,1", new FirmwareRelease { ProductVersion = "15.0", Url = "http://127.0.0.1:1/iPhone10,1_15.0.ipsw", Sha1 = Convert.ToHexString(SHA1.HashData(File.ReadAllBytes(_Package))) });
-            _Devices.Connect(_Device);
+            _Devices.AddDevice(_Device);
             _Context = new ApplicationContext("System Repair", _Devices, server);
             var language = new LanguageService("en");
             Caliburn.Micro.IoC.GetInstance = (type, key) => type == typeof(ApplicationContext) ? _Context : type == typeof(ILanguageService) ? language : null;
@@ -92,13 +92,13 @@ namespace Tests.SystemRepair
         {
             _Context.GetSystemRepair().CheckFirmwareInfo();
             UsePackage();
-            _Devices.Disconnect("dev1");
+            _Devices.RemoveDevice("dev1");
             var repairing = new RepairingViewModel();
             repairing.Activate();
             WaitFor(() => _Context.GetSystemRepair().IsWaitingForConnect);
             Assert.Equal("14.0", _Device.FirmwareInfo.ProductVersion);
 
-            _Devices.Connect(_Device);
+            _Devices.AddDevice(_Device);
             repairing.Deactivate(true);
             repairing.Activate();
             WaitFor(() => repairing.RepairProgress == 100);

@@ -10,6 +10,7 @@ namespace SystemRepair.ViewModel
     using SystemRepair.Views;
     using TS.Service;
     using TS.Service.Device;
+    using TS.Foundation.Data.Device;
     using GA;
 
     [Export(typeof(AdvanceStartViewModel))]

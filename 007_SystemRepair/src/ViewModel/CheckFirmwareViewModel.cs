@@ -21,6 +21,7 @@ using TS.UI.Controls;
 using TS.UI.Dialogs.MessageViewer;
 using TS.Service;
 using TS.Service.Device;
+using TS.Foundation.Data.Device;
 using TS.Service.UtilFunc;
 using System.Threading.Tasks;
 

@@ -1,7 +1,6 @@
 // Stand-in for the maker's TS.Service.AppConfigHelper (not published): reads and writes the
-// appSettings entries of a .config file.
+// appSettings of a .NET-style config file (<configuration><appSettings><add key value/>).
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using System.Xml.Linq;
 
@@ -9,48 +8,42 @@ namespace TS.Service
 {
     public class AppConfigHelper
     {
-        private readonly string _Path;
+        private readonly string _path;
 
-        public AppConfigHelper(string path)
+        public AppConfigHelper(string path, string section = null, string group = null)
         {
-            _Path = path;
+            _path = path;
         }
 
         /// <summary>
-        /// The value of the key, or null when the file or the key is missing.
+        /// The value stored under the key, or null when the key is missing.
         /// </summary>
         public string ReadConfig(string key)
         {
-            var entry = Find(Load(), key);
-            return entry == null ? null : (string)entry.Attribute("value");
+            XElement add = Load().Root.Element("appSettings")?.Elements("add").FirstOrDefault(e => (string)e.Attribute("key") == key);
+            return (string)add?.Attribute("value");
         }
 
-        public void WriteConfig(KeyValuePair<string, string> setting)
+        public void WriteConfig(KeyValuePair<string, string> item)
         {
-            var doc = Load();
-            var entry = Find(doc, setting.Key);
-            if (entry == null)
+            XDocument doc = Load();
+            XElement settings = doc.Root.Element("appSettings");
+            if (settings == null)
             {
-                entry = new XElement("add", new XAttribute("key", setting.Key));
-                doc.Root.Element("appSettings").Add(entry);
+                doc.Root.Add(settings = new XElement("appSettings"));
             }
-            entry.SetAttributeValue("value", setting.Value);
-            doc.Save(_Path);
+            XElement add = settings.Elements("add").FirstOrDefault(e => (string)e.Attribute("key") == item.Key);
+            if (add == null)
+            {
+                settings.Add(add = new XElement("add", new XAttribute("key", item.Key)));
+            }
+            add.SetAttributeValue("value", item.Value);
+            doc.Save(_path);
         }
 
         private XDocument Load()
         {
-            var doc = File.Exists(_Path) ? XDocument.Load(_Path) : new XDocument(new XElement("configuration"));
-            if (doc.Root.Element("appSettings") == null)
-            {
-                doc.Root.Add(new XElement("appSettings"));
-            }
-            return doc;
-        }
-
-        private static XElement Find(XDocument doc, string key)
-        {
-            return doc.Root.Element("appSettings").Elements("add").FirstOrDefault(e => (string)e.Attribute("key") == key);
+            return System.IO.File.Exists(_path) ? XDocument.Load(_path) : new XDocument(new XElement("configuration"));
         }
     }
 }

@@ -1,13 +1,17 @@
-// Stand-in for the maker's TS.Service.ApplicationContext (not published): the framework's shared
-// services, taken from IoC, and the system-repair host's services as the plug-in reaches them.
+// Stand-in for the maker's TS.Service.ApplicationContext (not published): the program's services.
+// It owns one device service (the device stand-in) and logs through log4net; for the system-repair
+// plug-in it also holds the firmware server, the register manager and the repair session.
+using log4net;
 using TS.Common.Helper;
+using TS.Foundation;
 using TS.Service.ManagerEncaps;
 
 namespace TS.Service
 {
     public class ApplicationContext
     {
-        private readonly IDeviceService _DeviceService;
+        private static readonly ILog _log = LogManager.GetLogger("TS.Service");
+        private readonly IDeviceService _deviceService;
         private readonly FirmwareServer _FirmwareServer;
         private readonly TS.Framework.Core.EventAggregator _EventAggregator = new TS.Framework.Core.EventAggregator();
         private readonly RegisterManager _RegisterManager;
@@ -21,7 +25,7 @@ namespace TS.Service
         public ApplicationContext(string appName, IDeviceService deviceService, FirmwareServer firmwareServer)
         {
             AppName = appName;
-            _DeviceService = deviceService;
+            _deviceService = deviceService;
             _FirmwareServer = firmwareServer;
             _RegisterManager = new RegisterManager(_EventAggregator);
         }
@@ -35,7 +39,15 @@ namespace TS.Service
 
         public IDeviceService GetDeviceService()
         {
-            return _DeviceService;
+            return _deviceService;
+        }
+
+        /// <summary>
+        /// No media decoder stands in here: answers null, and callers treat the length as unknown.
+        /// </summary>
+        public IMediaAnalysizer GetMediaAnalysizer()
+        {
+            return null;
         }
 
         public TS.Framework.Core.EventAggregator GetEventAggregator()
@@ -55,7 +67,7 @@ namespace TS.Service
         {
             if (_SystemRepair == null)
             {
-                _SystemRepair = new SystemRepairSession(_DeviceService, _FirmwareServer);
+                _SystemRepair = new SystemRepairSession(_deviceService, _FirmwareServer);
             }
             return _SystemRepair;
         }
@@ -70,9 +82,9 @@ namespace TS.Service
             }
         }
 
-        public void WriteLog(string format, params object[] args)
+        public void WriteLog(string message, params object[] args)
         {
-            LogHelper.WriteLog(format, args);
+            _log.Info(args.Length == 0 ? message : string.Format(message, args));
         }
     }
 }

@@ -1,67 +1,86 @@
-// Stand-in for the maker's device service (not published): keeps the devices the host reports
-// connected; the last connected one is active.
+// Stand-in for the maker's device layer behind TS.Service.IDeviceService (not published): keeps the
+// devices it is told are connected (AddDevice/RemoveDevice), answers from them and reports each change.
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using TS.Service.Device;
+using TS.Foundation.Data.Device;
 
 namespace TS.Service
 {
     public class DeviceService : IDeviceService
     {
-        private readonly Dictionary<string, DeviceContext> _Devices = new Dictionary<string, DeviceContext>();
+        private readonly List<IDeviceContextBase> _devices = new List<IDeviceContextBase>();
+        private readonly HashSet<string> _encrypted = new HashSet<string>();
 
         /// <summary>
         /// Raised with the device id and whether it is now connected.
         /// </summary>
         public event Action<string, bool> ConnectionChanged;
 
-        public IDeviceContext ActiveDevice { get; private set; }
-
-        public void Connect(DeviceContext device)
+        public void AddDevice(IDeviceContextBase device, bool backupEncrypted = false)
         {
-            lock (_Devices)
+            lock (_devices)
             {
-                _Devices[device.ID] = device;
-                ActiveDevice = device;
+                _devices.RemoveAll(d => d.DeviceID == device.DeviceID);
+                _devices.Add(device);
+                if (backupEncrypted)
+                {
+                    _encrypted.Add(device.DeviceID);
+                }
             }
-            ConnectionChanged?.Invoke(device.ID, true);
+            ConnectionChanged?.Invoke(device.DeviceID, true);
         }
 
-        public void Disconnect(string id)
+        public void RemoveDevice(string deviceId)
         {
-            lock (_Devices)
+            lock (_devices)
             {
-                _Devices.Remove(id);
-                ActiveDevice = _Devices.Values.LastOrDefault();
+                _devices.RemoveAll(d => d.DeviceID == deviceId);
+                _encrypted.Remove(deviceId);
             }
-            ConnectionChanged?.Invoke(id, false);
+            ConnectionChanged?.Invoke(deviceId, false);
         }
 
-        public IDeviceContext GetDevice(string id)
+        public IDeviceContext ActiveDevice
         {
-            lock (_Devices)
-            {
-                DeviceContext device;
-                return id != null && _Devices.TryGetValue(id, out device) ? device : null;
-            }
+            get { lock (_devices) { return _devices.OfType<IDeviceContext>().LastOrDefault(); } }
+        }
+
+        public IDeviceContext GetDevice(string deviceId)
+        {
+            return GetDeviceContext(deviceId) as IDeviceContext;
+        }
+
+        public IDeviceContextBase GetDeviceContext(string deviceId)
+        {
+            lock (_devices) { return _devices.FirstOrDefault(d => d.DeviceID == deviceId); }
         }
 
         public string GetDeviceID(IDeviceContext device)
         {
-            var known = device as DeviceContext;
-            return known == null ? null : known.ID;
+            return device == null ? string.Empty : device.DeviceID;
         }
 
         public string GetDeviceType(IDeviceContext device)
         {
-            var known = device as DeviceContext;
-            return known == null ? null : known.ProductType;
+            return device == null || device.Property == null ? null : device.Property.ProductType;
         }
 
-        public bool IsDeviceConnected(string id)
+        public bool IsDeviceConnected(string deviceId)
         {
-            return GetDevice(id) != null;
+            return GetDeviceContext(deviceId) != null;
+        }
+
+        public bool IsDeviceEncrypted(string deviceId)
+        {
+            lock (_devices) { return _encrypted.Contains(deviceId); }
+        }
+
+        /// <summary>
+        /// The names come from the device contexts themselves, so there is no table to re-read.
+        /// </summary>
+        public void UpdateDeviceJsonInfo()
+        {
         }
     }
 }

@@ -1,14 +1,33 @@
 // Stand-in for the maker's TS.Service.IDeviceService (not published): the connected devices.
-using TS.Service.Device;
+using TS.Foundation.Data.Device;
 
 namespace TS.Service
 {
     public interface IDeviceService
     {
         IDeviceContext ActiveDevice { get; }
-        IDeviceContext GetDevice(string id);
+
+        IDeviceContext GetDevice(string deviceId);
+
+        /// <summary>
+        /// Any connected device, iOS or Android.
+        /// </summary>
+        IDeviceContextBase GetDeviceContext(string deviceId);
+
         string GetDeviceID(IDeviceContext device);
+
+        /// <summary>
+        /// The model identifier of the device.
+        /// </summary>
         string GetDeviceType(IDeviceContext device);
-        bool IsDeviceConnected(string id);
+
+        bool IsDeviceConnected(string deviceId);
+
+        bool IsDeviceEncrypted(string deviceId);
+
+        /// <summary>
+        /// Re-reads the model-name table the device names come from.
+        /// </summary>
+        void UpdateDeviceJsonInfo();
     }
 }

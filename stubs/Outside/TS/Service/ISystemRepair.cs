@@ -2,7 +2,7 @@
 // device: firmware query, download, check, extraction and flash, each reporting to its callback.
 using System.Windows;
 using TS.Common.Helper;
-using TS.Service.Device;
+using TS.Foundation.Data.Device;
 using TS.Service.UpdateManager;
 
 namespace TS.Service

@@ -11,6 +11,7 @@ using System.Threading;
 using System.Threading.Tasks;
 using System.Windows;
 using TS.Common.Helper;
+using TS.Foundation.Data.Device;
 using TS.Service.Device;
 using TS.Service.UpdateManager;
 
@@ -212,8 +213,8 @@ namespace TS.Service
                 if (device != null)
                 {
                     device.Mode = DeviceMode.Normal_Mode;
-                    device.FirmwareInfo.ProductVersion = FirmwareVersion;
                 }
+                RepairDevice.FirmwareInfo.ProductVersion = FirmwareVersion;
                 processor?.OnRepairCompleted((int)Error.NO_ERROR);
             });
             return (int)Error.NO_ERROR;
