@@ -1,24 +1,17 @@
-// Stand-in for the maker's storage-size extension (not published): a byte count as "1.5 MB".
+// Stand-in for the maker's storage-size extension as TS.Framework.Util offers it (not published):
+// hands on to TS.Common.Helper.StorageExtension.
 namespace TS.Framework.Util
 {
     public static class StorageExtension
     {
-        private static readonly string[] Units = { "B", "KB", "MB", "GB", "TB" };
-
         public static string ToStorage(this double size)
         {
-            int unit = 0;
-            while (size >= 1024 && unit < Units.Length - 1)
-            {
-                size /= 1024;
-                unit++;
-            }
-            return string.Format("{0:0.##} {1}", size, Units[unit]);
+            return TS.Common.Helper.StorageExtension.ToStorage(size);
         }
 
         public static string ToStorage(this long size)
         {
-            return ((double)size).ToStorage();
+            return TS.Common.Helper.StorageExtension.ToStorage(size);
         }
     }
 }
