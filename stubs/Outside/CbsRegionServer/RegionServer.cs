@@ -5,65 +5,26 @@
 // A request it cannot read answers status 1.
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using System.Net;
-using System.Net.Sockets;
-using System.Text;
-using System.Threading.Tasks;
+using LoopbackServers;
 using Newtonsoft.Json.Linq;
 
 namespace CbsRegionServer
 {
-    public sealed class RegionServer : IDisposable
+    public sealed class RegionServer : JsonServer
     {
         // (language, place type, parent id) → region id → region
         private readonly Dictionary<(string, short, long), Dictionary<long, JObject>> _regions = new Dictionary<(string, short, long), Dictionary<long, JObject>>();
-        private readonly HttpListener _listener = new HttpListener();
 
         /// <summary>Starts listening on a free port of 127.0.0.1.</summary>
-        public RegionServer()
+        public RegionServer() : base("status")
         {
-            var probe = new TcpListener(IPAddress.Loopback, 0);
-            probe.Start();
-            int port = ((IPEndPoint)probe.LocalEndpoint).Port;
-            probe.Stop();
-            Address = "http://127.0.0.1:" + port + "/";
-            _listener.Prefixes.Add(Address);
-            _listener.Start();
-            Task.Run(Serve);
         }
 
-        public string Address { get; }
-
-        private async Task Serve()
+        protected override JObject Handle(HttpListenerRequest request, string body)
         {
-            while (_listener.IsListening)
-            {
-                HttpListenerContext context;
-                try
-                {
-                    context = await _listener.GetContextAsync();
-                }
-                catch (Exception)
-                {
-                    return;
-                }
-                JObject answer;
-                try
-                {
-                    string body = new StreamReader(context.Request.InputStream, Encoding.UTF8).ReadToEnd();
-                    answer = Handle(context.Request.Url.AbsolutePath, JObject.Parse(body));
-                }
-                catch (Exception ex)
-                {
-                    answer = new JObject { ["status"] = 1, ["msg"] = ex.Message };
-                }
-                byte[] data = Encoding.UTF8.GetBytes(answer.ToString());
-                context.Response.ContentType = "application/json";
-                context.Response.OutputStream.Write(data, 0, data.Length);
-                context.Response.Close();
-            }
+            return Handle(request.Url.AbsolutePath, JObject.Parse(body));
         }
 
         private JObject Handle(string path, JObject request)
@@ -97,11 +58,6 @@ namespace CbsRegionServer
                 }
             }
             return new JObject { ["status"] = 1, ["msg"] = "unknown path " + path };
-        }
-
-        public void Dispose()
-        {
-            _listener.Close();
         }
     }
 }
