@@ -11,6 +11,11 @@ namespace iCareFone4SocialApp.Helpers
 {
     public class HttpFileUploaderHelper
     {
+        /// <summary>
+        /// Address of the log-upload server (setting); tests point it at this machine.
+        /// </summary>
+        public static string UploadAddress { get; set; } = "http://logs.example/v1/productLogUpload";
+
         public static async Task<bool> UploadFile(string content)
         {
             try
@@ -24,7 +29,7 @@ namespace iCareFone4SocialApp.Helpers
                 File.WriteAllText(filePath, content);
                 using (var httpClient = new HttpClient())
                 {
-                    Uri uri = new Uri("http://logs.example/v1/productLogUpload");
+                    Uri uri = new Uri(UploadAddress);
                     MultipartFormDataContent content1 = new MultipartFormDataContent();
                     content1.Add(new StringContent("transfer"), "product_id");
                     content1.Add(new StringContent("1.0.0.0"), "version");

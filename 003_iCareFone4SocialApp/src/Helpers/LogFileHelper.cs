@@ -1,5 +1,4 @@
 using ICareFone.ViewModel;
-using ICareFone.ViewModel.Core;
 using System;
 using System.Diagnostics;
 using System.IO;

@@ -1,0 +1,47 @@
+using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using System.Threading.Tasks;
+using iCareFone4SocialApp.Helpers;
+using Xunit;
+
+namespace Tests.Menu
+{
+    /// <summary>
+    /// The GBWhatsApp download address goes to the log-upload server as a text file; here the
+    /// server is a listener on this machine.
+    /// </summary>
+    public class GBWhatsAppUploadTests
+    {
+        [Fact]
+        public async Task UploadFile_PostsTheAddressAndReportsTheServersAnswer()
+        {
+            var probe = new TcpListener(IPAddress.Loopback, 0);
+            probe.Start();
+            int port = ((IPEndPoint)probe.LocalEndpoint).Port;
+            probe.Stop();
+            using (var listener = new HttpListener())
+            {
+                listener.Prefixes.Add($"http://127.0.0.1:{port}/");
+                listener.Start();
+                HttpFileUploaderHelper.UploadAddress = $"http://127.0.0.1:{port}/v1/productLogUpload";
+
+                var upload = HttpFileUploaderHelper.UploadFile("https://gb.example/app.apk");
+                var context = await listener.GetContextAsync();
+                string body = new StreamReader(context.Request.InputStream).ReadToEnd();
+                context.Response.Close();
+
+                Assert.True(await upload);
+                Assert.Equal("/v1/productLogUpload", context.Request.Url.AbsolutePath);
+                Assert.Contains("gbwhatsapp_url", body);
+                Assert.Contains("https://gb.example/app.apk", body);
+
+                upload = HttpFileUploaderHelper.UploadFile("https://gb.example/other.apk");
+                context = await listener.GetContextAsync();
+                context.Response.StatusCode = 500;
+                context.Response.Close();
+                Assert.False(await upload);
+            }
+        }
+    }
+}
