@@ -106,7 +106,7 @@ namespace ICareFone.ViewModel.ViewModels.Apps
         /// <summary>
         /// The app's id on the phone: WhatsApp or WhatsApp Business, for iOS or Android.
         /// </summary>
-        protected static string AppId(string deviceId)
+        protected virtual string AppId(string deviceId)
         {
             IDeviceContextBase device = DeviceHelper.GetDeviceContext(deviceId);
             bool business = SocialAppsHelper.IsWhatsAppBusiness;

@@ -1,0 +1,23 @@
+using ICareFone.ViewModel.ViewDataModels;
+
+namespace ICareFone.ViewModel.ViewModels.Apps
+{
+    /// <summary>
+    /// Android to iPhone for a backup with end-to-end encryption: the same run whose key is the
+    /// 64-digit key read off the phone (GenerateWhatsAppKey), with the operations the end-to-end step
+    /// helper follows.
+    /// </summary>
+    public class TransferEndToEndAndToIosViewMode<T> : TransferAndToIosViewMode<T>
+        where T : BackupTransferViewData, new()
+    {
+        public TransferEndToEndAndToIosViewMode()
+        {
+            BackupOperate = EnumOperateType_Transfer.start_backup_download_zip;
+            VerifyOperate = EnumOperateType_Transfer.start_wa_recover1;
+            KeyOperate = EnumOperateType_Transfer.start_decrypted_wa_data;
+            ConvertOperate = EnumOperateType_Transfer.start_rebulid_db;
+            DatabaseOperate = EnumOperateType_Transfer.start_rebulid_db1;
+            RestoreOperate = EnumOperateType_Transfer.start_clean_whatsapp;
+        }
+    }
+}

@@ -1,0 +1,284 @@
+using System;
+using System.Collections.Concurrent;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Text;
+using ICareFone.ViewModel;
+using ICareFone.ViewModel.Data;
+using ICareFone.ViewModel.Enums;
+using ICareFone.ViewModel.Helpers;
+using ICareFone.ViewModel.ViewDataItemModels;
+using ICareFone.ViewModel.ViewDataModels;
+using ICareFone.ViewModel.ViewModels;
+using ICareFone.ViewModel.ViewModels.Apps;
+using ICareFone.ViewModel.ViewModels.Apps.GBWhatsApp;
+using TS.Common.Helper;
+using TS.Foundation;
+using TS.Foundation.Apps.SocialApps.Local;
+using TS.Foundation.Apps.SocialApps.Local.WhatsApp;
+using TS.Foundation.Data;
+using TS.Foundation.Data.AndroidDevice;
+using TS.Foundation.Data.Device;
+using TS.Service;
+using Xunit;
+
+namespace Tests.Transfer
+{
+    /// <summary>
+    /// The cross-platform, merge and GBWhatsApp transfers through their view models, driven as the key and step views drive them.
+    /// </summary>
+    [Collection("Transfer")]
+    public class CrossPlatformTransferTests : IDisposable
+    {
+        private class Android : IAndroidContext
+        {
+            public string DeviceID { get; set; }
+            public bool IsIOSDevice => false;
+            public string NameWithType => "Android " + DeviceID;
+            public AndroidDeviceConnectMode ConnectMode => AndroidDeviceConnectMode.RuningMode;
+            public string SerialNumber => DeviceID;
+            public string Brand => "google";
+            public string AndroidVersion => "14";
+        }
+
+        private const string Key = "00112233445566778899AABBCCDDEEFF00112233445566778899AABBCCDDEEFF";
+        private const string WA = "com.whatsapp", IosWA = "net.whatsapp.WhatsApp";
+        private readonly DeviceService _devices = (DeviceService)IoC.Get<ApplicationContext>().GetDeviceService();
+        private readonly AppDataBackup _apps = new AppDataBackup();
+        private readonly WhatsAppBackupCrypt _crypt = new WhatsAppBackupCrypt();
+        private readonly WhatsAppKeyService _server = new WhatsAppKeyService();
+        private readonly string _id = Guid.NewGuid().ToString("N");
+        private readonly string _folder = Path.Combine(Path.GetTempPath(), "p011-" + Guid.NewGuid().ToString("N"));
+        private readonly string _phone = "44" + new Random().Next(10000000, 99999999);
+        private readonly List<EnumOperateType_Transfer> _started = new List<EnumOperateType_Transfer>();
+        private readonly BlockingCollection<RunInfo> _results = new BlockingCollection<RunInfo>();
+        private readonly Action<EnumOperateType_Transfer, VMArg<object, bool>> _onStarted;
+        private readonly Action<RunInfo> _onResult;
+        private object _viewData;
+
+        public CrossPlatformTransferTests()
+        {
+            SocialAppsHelper.CurrentAppType = RestoreAppType.WhatsApp;
+            _onStarted = (op, arg) => { lock (_started) { _started.Add(op); } };
+            _onResult = r => { if (r.Obj == _viewData) _results.Add(r); };
+            ProcessViewModelBase.VMActionProcessStartedWithArg += _onStarted;
+            ProcessViewModelBase.VMActionResult += _onResult;
+        }
+
+        public void Dispose()
+        {
+            ProcessViewModelBase.VMActionProcessStartedWithArg -= _onStarted;
+            ProcessViewModelBase.VMActionResult -= _onResult;
+            _devices.RemoveDevice(_id + "src");
+            _devices.RemoveDevice(_id + "tgt");
+            if (Directory.Exists(_folder)) Directory.Delete(_folder, true);
+        }
+
+        /// <summary>
+        /// The run's work folders in the test's folder (the program's cache folder is Windows-only).
+        /// </summary>
+        private void Folders(BackupTransferViewData data)
+        {
+            data.AndroidEncryptfolder = Path.Combine(_folder, data.GetHashCode() + "enc");
+            data.AndroidDecryptfolder = Path.Combine(_folder, data.GetHashCode() + "dec");
+            data.IOSBackupfolder = Path.Combine(_folder, data.GetHashCode() + "ios");
+        }
+
+        private string Connect(string name, bool ios)
+        {
+            string id = _id + name;
+            _devices.AddDevice(ios ? new DeviceContext { DeviceID = id, NameWithType = "iPhone", IsTrust = true } : new Android { DeviceID = id });
+            return id;
+        }
+
+        private int Result(Action run)
+        {
+            run();
+            Assert.True(_results.TryTake(out RunInfo result, 10000), "no result");
+            return result.Code;
+        }
+
+        private EnumOperateType_Transfer LastStarted => _started[_started.Count - 1];
+
+        private static byte[] Bytes(params string[] lines) => Encoding.UTF8.GetBytes(string.Join("\n", lines));
+
+        private string Text(string device, string app, string path) => Encoding.UTF8.GetString(_apps.ReadAppFile(device, app, path) ?? new byte[0]);
+
+        /// <summary>
+        /// Connects both phones, checks them as the select view does and picks the Android phone's newest backup as the backup view does.
+        /// </summary>
+        private void Start<T>(T vm, string src, string tgt, string android) where T : AppBaseViewModel<BackupTransferViewData>
+        {
+            _viewData = vm.ViewData;
+            Folders(vm.ViewData);
+            Assert.Equal(0, Result(() => vm.CheckDeviceState(DeviceHelper.GetDeviceContext(src), DeviceHelper.GetDeviceContext(tgt))));
+            vm.Init();
+            if (android != null)
+            {
+                var files = new AndroidFilesViewModel<FileModel>();
+                _viewData = files.ViewData;
+                Assert.Equal((int)EnumAdbResult.Success, Result(() => files.GetAllCryptFiles(DeviceHelper.GetAndroidSerialNum(android), ".crypt", EnumOperateType_Transfer.LoadAllBackupsList)));
+                FileModel backup = files.ViewData.Items.OrderByDescending(o => o.FileTime).First();
+                vm.ViewData.DeviceCrypt12FilePath = backup.FilePath;
+                vm.ViewData.Crypt12FilePath = Path.Combine(vm.ViewData.AndroidEncryptfolder, backup.FileTime.ToString("yyyy-MM-dd-HHmmss") + ".crypt15");
+                _viewData = vm.ViewData;
+            }
+            vm.ViewData.PhoneCountryCode = _phone.Substring(0, 2);
+            vm.ViewData.PhoneNumber = _phone.Substring(2);
+            Assert.Equal(0, Result(vm.StartRun));
+        }
+
+        [Fact]
+        public void AndroidToIPhone_CodeFromTheKeyServerOpensTheBackup_TargetGetsTheChatsLessTheLeftOutMedia()
+        {
+            string src = Connect("src", false), tgt = Connect("tgt", true);
+            _crypt.CreateBackup(src, "WhatsApp", Bytes("Anna: hi", "Ben: hello"), Key);
+            _apps.WriteAppFile(src, WA, "Media/WhatsApp Images/IMG-1.jpg", Bytes("jpg"));
+            _apps.WriteAppFile(src, WA, "Media/WhatsApp Video/VID-1.mp4", Bytes("mp4"));
+            _apps.WriteAppFile(tgt, IosWA, "ChatStorage.sqlite", Bytes("old"));
+            _server.RegisterAccount(_phone, Key);
+            var vm = new TransferAndToIosViewMode<BackupTransferViewData>();
+
+            Start(vm, src, tgt, src);
+            Assert.Equal(EnumOperateType_Transfer.FoundBackup_Android, LastStarted);
+            Assert.NotEqual(0, vm.CheckLocalExistWhatsAppKey().Code);
+            Assert.Equal((int)EnumErrorType.E100024, Result(vm.CheckWhatsAppKey));
+            Assert.Equal(0, Result(() => vm.RegistWhatsAppKey(_server.SentCode(_phone))));
+            Assert.Equal(0, Result(vm.StartConvertData));
+            vm.ViewData.AttachmentTypeItems = new List<AttachmentDataType> { AttachmentDataType.Video };
+            Assert.Equal(0, Result(() => vm.UpdateFiles(EnumOperateType_Transfer.FileTransferring_LINE_Android_to_Ios)));
+            Assert.Equal(EnumOperateType_Transfer.ConvertToSendBackup_LINEChatsOnly_Android_to_Ios, LastStarted);
+            Assert.Equal(0, Result(vm.RestoreToIOS));
+
+            Assert.Equal("Anna: hi\nBen: hello", Text(tgt, IosWA, "ChatStorage.sqlite").Trim());
+            Assert.Equal("jpg", Text(tgt, IosWA, "Message/Media/WhatsApp Images/IMG-1.jpg"));
+            Assert.Null(_apps.ReadAppFile(tgt, IosWA, "Message/Media/WhatsApp Video/VID-1.mp4"));
+            Assert.Equal(EnumOperateType_Transfer.TsRuningLogViewDispaly, LastStarted);
+        }
+
+        /// <summary>
+        /// The key server gives the backup's key for the code it sent only, once; the 64-digit key opens the backup only when it is its key.
+        /// </summary>
+        [Fact]
+        public void KeyVerification_RefusesWrongOrUsedCodesUnknownNumbersAndWrongKeys()
+        {
+            string src = Connect("src", false), tgt = Connect("tgt", true);
+            _crypt.CreateBackup(src, "WhatsApp", Bytes("Anna: hi"), Key);
+            _apps.InstallApp(src, WA);
+            _apps.InstallApp(tgt, IosWA);
+            var vm = new TransferAndToIosViewMode<BackupTransferViewData>();
+            Start(vm, src, tgt, src);
+
+            Assert.Equal((int)EnumErrorType.E100008, Result(vm.CheckWhatsAppKey));
+            _server.RegisterAccount(_phone, Key);
+            Assert.Equal((int)EnumErrorType.E100024, Result(vm.GetSMSVerificationCode));
+            string code = _server.SentCode(_phone);
+            Assert.Equal((int)EnumErrorType.E100038, Result(() => vm.RegistWhatsAppKey(code == "000000" ? "000001" : "000000")));
+            Assert.Equal(0, Result(() => vm.RegistWhatsAppKey(code)));
+            Assert.Equal((int)EnumErrorType.E100038, Result(() => vm.RegistWhatsAppKey(code)));
+            Assert.Equal((int)EnumOperateOrderType.Success, vm.CheckLocalExistWhatsAppKey().Code);
+
+            Assert.Equal((int)EnumErrorType.E100039, Result(() => vm.GenerateWhatsAppKey(Key.Replace('0', '1'))));
+            Assert.Equal((int)EnumErrorType.E100039, vm.GenerateCheckWhatsAppKey(EnumOperateType_Transfer.EndtoEnd_64Key_Restroe, "not a key").Code);
+            Assert.Equal(0, Result(() => vm.GenerateWhatsAppKey(Key.Insert(4, " "))));
+        }
+
+        [Fact]
+        public void IPhoneToAndroid_TargetGetsTheChatsAndAttachments()
+        {
+            string src = Connect("src", true), tgt = Connect("tgt", false);
+            _apps.WriteAppFile(src, IosWA, "ChatStorage.sqlite", Bytes("Anna: hi", "Ben: hello"));
+            _apps.WriteAppFile(src, IosWA, "Message/Media/WhatsApp Images/IMG-1.jpg", Bytes("jpg"));
+            _apps.WriteAppFile(tgt, WA, "databases/msgstore.db", Bytes("old"));
+            var vm = new TransferIosToAndViewMode<BackupTransferViewData>();
+
+            Start(vm, src, tgt, null);
+            Assert.Equal(EnumOperateType_Transfer.WhatsApp_General_AccountChanged_IOS_to_Android, LastStarted);
+            Assert.Equal(0, Result(vm.StartConvertData));
+
+            Assert.Equal("Anna: hi\nBen: hello", Text(tgt, WA, "databases/msgstore.db").Trim());
+            Assert.Equal("jpg", Text(tgt, WA, "Media/WhatsApp Images/IMG-1.jpg"));
+            Assert.Contains(EnumOperateType_Transfer.Transfering_IosToAndroid_WhatsApp, _started);
+        }
+
+        [Fact]
+        public void MergeAndroidToIPhone_TargetKeepsItsChatsAndGetsTheSources()
+        {
+            string src = Connect("src", false), tgt = Connect("tgt", true);
+            _crypt.CreateBackup(src, "WhatsApp", Bytes("Anna: hi", "Both: same"), Key);
+            _apps.InstallApp(src, WA);
+            _apps.WriteAppFile(tgt, IosWA, "ChatStorage.sqlite", Bytes("Cleo: mine", "Both: same"));
+            _apps.WriteAppFile(tgt, IosWA, MergeDatabaseViewModel<BackupTransferViewData>.AccountFile, Bytes(_phone));
+            var vm = new WhatsApp_MergeTransferAndToiOSViewModel<BackupTransferViewData>();
+
+            Start(vm, src, tgt, src);
+            Assert.Equal(EnumOperateType_Transfer.TransferVerify, LastStarted);
+            Assert.Equal((int)EnumErrorType.E100019, vm.MatchAccount(tgt, "4400000000"));
+            Assert.Equal((int)EnumErrorType.E00000, vm.MatchAccount(tgt, _phone));
+            Assert.Equal(0, Result(() => vm.GenerateWhatsAppKey(Key)));
+            Assert.Equal(0, Result(vm.StartConvertData));
+            Assert.Equal(0, Result(vm.StartMergeDatabase));
+            Assert.Equal(0, Result(() => vm.UpdateFiles(EnumOperateType_Transfer.Ios_PushWhatsAppRTEMediaFiles)));
+            Assert.Equal(0, Result(vm.RestoreToIOS));
+
+            Assert.Equal("Cleo: mine\nBoth: same\nAnna: hi", Text(tgt, IosWA, "ChatStorage.sqlite").Trim());
+            Assert.Contains(EnumOperateType_Transfer.PushDataBase, _started);
+        }
+
+        [Fact]
+        public void MergeIPhoneToAndroid_TargetKeepsItsChatsAndGetsTheSources()
+        {
+            string src = Connect("src", true), tgt = Connect("tgt", false);
+            _apps.WriteAppFile(src, IosWA, "ChatStorage.sqlite", Bytes("Anna: hi"));
+            _apps.WriteAppFile(src, IosWA, "Message/Media/WhatsApp Images/IMG-1.jpg", Bytes("jpg"));
+            _apps.WriteAppFile(tgt, WA, "Media/WhatsApp Images/IMG-2.jpg", Bytes("own"));
+            _crypt.CreateBackup(tgt, "WhatsApp", Bytes("Cleo: mine"), Key);
+            var vm = new WhatsApp_MergeTransferiOSToAndViewModel<BackupTransferViewData>();
+
+            Start(vm, src, tgt, tgt);
+            Assert.Equal(EnumOperateType_Transfer.WhatsApp_BackupAppAccountVerify, LastStarted);
+            Assert.Equal(WhatsAppBackupCrypt.NotDecrypted, Result(vm.StartConvertData));
+            Assert.Equal(0, Result(() => vm.GenerateWhatsAppKey(Key)));
+            Assert.Equal(0, Result(vm.StartConvertData));
+            Assert.Equal(0, Result(vm.StartMergeDatabase));
+            Assert.Equal(0, Result(vm.PushFiles));
+
+            Assert.Equal("Cleo: mine\nAnna: hi", Text(tgt, WA, "databases/msgstore.db").Trim());
+            Assert.Equal("own", Text(tgt, WA, "Media/WhatsApp Images/IMG-2.jpg"));
+            Assert.Equal("jpg", Text(tgt, WA, "Media/WhatsApp Images/IMG-1.jpg"));
+        }
+
+        [Fact]
+        public void GBWhatsAppToWhatsApp_AndroidAndIPhoneTargetsGetTheGBChats()
+        {
+            string src = Connect("src", false), tgt = Connect("tgt", false);
+            _apps.WriteAppFile(src, "com.gbwhatsapp", "databases/msgstore.db", Bytes("Anna: gb"));
+            _apps.InstallApp(tgt, WA);
+            var vm = new GBWhatsAppAndToWhasAppAndViewMode<BackupTransferViewData>();
+            Start(vm, src, tgt, null);
+            Assert.Equal(0, Result(vm.PushFiles));
+            Assert.Equal("Anna: gb", Text(tgt, WA, "databases/msgstore.db"));
+
+            _devices.RemoveDevice(tgt);
+            tgt = Connect("tgt", true);
+            _apps.InstallApp(tgt, IosWA);
+            var ios = new EndToEndGBWAAndToWAiOSViewMode<BackupTransferViewData>();
+            string backup = _crypt.CreateBackup(src, "GBWhatsApp", Bytes("Anna: gb"), Key);
+            _viewData = ios.ViewData;
+            Folders(ios.ViewData);
+            Assert.Equal(0, Result(() => ios.CheckDeviceState(DeviceHelper.GetDeviceContext(src), DeviceHelper.GetDeviceContext(tgt))));
+            ios.Init();
+            ios.ViewData.DeviceCrypt12FilePath = backup;
+            ios.ViewData.Crypt12FilePath = Path.Combine(ios.ViewData.AndroidEncryptfolder, "gb.crypt15");
+            Assert.Equal(0, Result(ios.StartRun));
+            Assert.Equal(EnumOperateType_Transfer.start_wa_recover1, LastStarted);
+            Assert.Equal(0, Result(() => ios.GenerateWhatsAppKey(Key)));
+            Assert.Equal(0, Result(ios.StartConvertData));
+            Assert.Equal(0, Result(() => ios.UpdateFiles(EnumOperateType_Transfer.start_restore_whatsapp)));
+            Assert.Equal(0, Result(ios.RestoreToIOS));
+            Assert.Equal("Anna: gb", Text(tgt, IosWA, "ChatStorage.sqlite").Trim());
+            Assert.Contains(EnumOperateType_Transfer.start_clean_whatsapp, _started);
+        }
+    }
+}
