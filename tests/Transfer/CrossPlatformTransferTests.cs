@@ -273,7 +273,13 @@ namespace Tests.Transfer
             ios.ViewData.Crypt12FilePath = Path.Combine(ios.ViewData.AndroidEncryptfolder, "gb.crypt15");
             Assert.Equal(0, Result(ios.StartRun));
             Assert.Equal(EnumOperateType_Transfer.start_wa_recover1, LastStarted);
-            Assert.Equal(0, Result(() => ios.GenerateWhatsAppKey(Key)));
+            var ocr = new PaddleOCRSharpLibraryViewModel<BackupTransferViewData>();
+            _viewData = ocr.ViewData;
+            ocr.ViewData.AndroidDecryptfolder = ios.ViewData.AndroidEncryptfolder;
+            new AndroidScreen().Show(src, "Your 64-digit encryption key\n" + string.Join(" ", Enumerable.Range(0, 16).Select(i => Key.Substring(i * 4, 4))));
+            Assert.Equal(0, Result(() => ocr.ScreencapToPCOCR(src)));
+            _viewData = ios.ViewData;
+            Assert.Equal(0, Result(() => ios.GenerateWhatsAppKey(ocr.ViewData.AndroidWAEndToEnd64Key)));
             Assert.Equal(0, Result(ios.StartConvertData));
             Assert.Equal(0, Result(() => ios.UpdateFiles(EnumOperateType_Transfer.start_restore_whatsapp)));
             Assert.Equal(0, Result(ios.RestoreToIOS));

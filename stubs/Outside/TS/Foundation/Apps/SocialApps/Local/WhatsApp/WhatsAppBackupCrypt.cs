@@ -1,8 +1,8 @@
 // Stand-in for the maker's native Android WhatsApp backup SDK (not published): keeps the encrypted chat backups
 // that the chat apps leave in each phone's shared storage (serial number → path → bytes and time), copies one
-// to this computer and decrypts it with the account's 64-digit backup key (AES-256-GCM with the key's 32 bytes; nonce and
-// tag before the data). Answers 20 when the phone is not connected (no serial number), 19 when the progress callback asks to stop, and
-// -7 when the key does not open the backup.
+// to this computer and decrypts it with the account's 64-digit backup key (AES-256-GCM with the key's 32 bytes;
+// nonce and tag before the data). Answers 20 when the phone is not connected (no serial number), 19 when the
+// progress callback asks to stop, and -7 when the key does not open the backup.
 using System;
 using System.Collections.Generic;
 using System.IO;
