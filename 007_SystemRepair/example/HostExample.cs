@@ -10,6 +10,7 @@ using System.Windows.Input;
 using SystemRepair;
 using SystemRepair.Views;
 using TS.Service;
+using TS.Foundation.Data.Device;
 using TS.Service.Device;
 using TS.UI.Presentations;
 

@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Threading;
 using System.Threading.Tasks;
 using AccountServer;
 using CommonRegister.Enums;
@@ -76,6 +77,8 @@ namespace Tests.Register
 
         private static EnumResultType LogOn(string email, string code)
         {
+            // The ended event comes before the view model clears IsRunning; a call while it runs is skipped.
+            SpinWait.SpinUntil(() => !NewRegisterBuyHelper.LogonViewModel.ViewData.IsRunning, 5000);
             return WaitFor(() => NewRegisterBuyHelper.LogonViewModel.LogonOnByEmail(email, code), (o, d) => d.ResultType, EnumCommonRegisterOperateType.LogOn);
         }
 

@@ -6,6 +6,7 @@ using System.Threading;
 using SystemRepair.ViewModel;
 using SystemRepair.WebSites;
 using TS.Service;
+using TS.Foundation.Data.Device;
 using TS.Service.Device;
 using Xunit;
 

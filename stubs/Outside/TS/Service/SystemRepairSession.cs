@@ -209,7 +209,7 @@ namespace TS.Service
                     }
                     processor?.OnRepairProgress(0, i + 1, files.Length, Path.GetFileName(files[i]));
                 }
-                var device = RepairDevice as TS.Service.Device.DeviceContext;
+                var device = RepairDevice as DeviceContext;
                 if (device != null)
                 {
                     device.Mode = DeviceMode.Normal_Mode;

@@ -1,5 +1,6 @@
 // Stand-in for the maker's TS.Foundation.Data.Device.DeviceContext (not published): a connected iPhone
-// with the state the device layer keeps of it (lock, trust, iCloud services, properties).
+// with the state the device layer keeps of it (lock, trust, iCloud services, properties,
+// mode; the repair session changes its mode and system version).
 using System.Collections.Generic;
 using TS.Foundation.Data.iCloud;
 using TS.Service.Device;
@@ -8,6 +9,19 @@ namespace TS.Foundation.Data.Device
 {
     public class DeviceContext : IDeviceContext
     {
+        public DeviceContext()
+        {
+        }
+
+        public DeviceContext(string id, string nameWithType, string productType, DeviceMode mode, string productVersion)
+        {
+            DeviceID = id;
+            NameWithType = nameWithType;
+            Mode = mode;
+            Property = new DeviceProperty { ProductType = productType, ProductVersion = productVersion };
+            IsTrust = true;
+        }
+
         public string DeviceID { get; set; }
 
         public bool IsIOSDevice
