@@ -1,10 +1,14 @@
 using ICareFone.ViewModel.Enums;
 using ICareFone.ViewModel.Helpers;
 using ICareFone.ViewModel.ViewDataModels;
+using ICareFone.ViewModel.ViewDataItemModels;
 using System;
 using System.IO;
+using System.Linq;
+using System.Threading;
 using TS.Common.Helper;
 using TS.Foundation.Apps.SocialApps.Local;
+using TS.Foundation.Apps.SocialApps.Local.WhatsApp;
 using TS.Foundation.Data;
 using TS.Foundation.Data.AndroidDevice;
 using TS.Foundation.Data.Device;
@@ -166,6 +170,37 @@ namespace ICareFone.ViewModel.ViewModels.Apps
         {
             RunCompleted?.Invoke(EnumOperateType_Transfer.Transfer_Done, new RunInfo(code, ViewData, 0, 0));
             return code != 0 ? code : RunStep(EnumOperateType_Transfer.TsRuningLogViewDispaly, () => 0);
+        }
+
+        /// <summary>
+        /// Before the key is read off the phone again: takes the app's newest encrypted backup on the
+        /// phone when it is newer than the one picked (Obj its FileInfo; Obj null when there is none),
+        /// E00020 for a phone not connected, E00019 once cancelled, E100012 when it cannot be copied.
+        /// </summary>
+        public RunInfo RefreshAndroidBackup(string serial, long currentTimeStamp, CancellationToken token)
+        {
+            if (string.IsNullOrEmpty(serial))
+            {
+                return new RunInfo((int)EnumErrorType.E00020);
+            }
+            WhatsAppBackupCrypt crypt = new WhatsAppBackupCrypt();
+            Tuple<string, long, DateTime> newest = crypt.GetBackupFiles(serial, AndroidFilesViewModel<FileModel>.BackupFolder, ".crypt")
+                .Where(o => new DateTimeOffset(o.Item3).ToUnixTimeSeconds() > currentTimeStamp).OrderByDescending(o => o.Item3).FirstOrDefault();
+            if (token.IsCancellationRequested)
+            {
+                return new RunInfo((int)EnumErrorType.E00019);
+            }
+            if (newest == null)
+            {
+                return new RunInfo((int)EnumErrorType.E00000);
+            }
+            if (crypt.PullBackup(serial, newest.Item1, ViewData.Crypt12FilePath, (done, total) => !token.IsCancellationRequested) != 0)
+            {
+                return new RunInfo(token.IsCancellationRequested ? (int)EnumErrorType.E00019 : (int)EnumErrorType.E100012);
+            }
+            ViewData.DeviceCrypt12FilePath = newest.Item1;
+            ViewData.AndroidBackupTimeStamp = new DateTimeOffset(newest.Item3).ToUnixTimeSeconds();
+            return new RunInfo((int)EnumErrorType.E00000, new TS.Foundation.Data.File.FileInfo { Path = newest.Item1, Size = newest.Item2 }, 1, 1);
         }
     }
 }
