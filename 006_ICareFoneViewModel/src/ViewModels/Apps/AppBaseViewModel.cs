@@ -202,5 +202,13 @@ namespace ICareFone.ViewModel.ViewModels.Apps
             ViewData.AndroidBackupTimeStamp = new DateTimeOffset(newest.Item3).ToUnixTimeSeconds();
             return new RunInfo((int)EnumErrorType.E00000, new TS.Foundation.Data.File.FileInfo { Path = newest.Item1, Size = newest.Item2 }, 1, 1);
         }
+
+        /// <summary>
+        /// Types the text into the field the Android phone shows (adb input); Code 0 once typed.
+        /// </summary>
+        public RunInfo AdbInputStringToDevice(string serial, string text)
+        {
+            return new RunInfo(new AndroidScreen().InputText(serial, text));
+        }
     }
 }

@@ -1,6 +1,7 @@
 // Stand-in for the maker's Android screen capture over adb (not published): keeps what each phone (by serial
 // number) shows and captures it into an image file of this computer; the image holds the screen's text, which
-// the PaddleOCREngine stand-in reads back. Answers 20 for a phone that is not connected (no serial number).
+// the PaddleOCREngine stand-in reads back; text typed in (adb input) joins what the phone shows. Answers 20 for a
+// phone that is not connected (no serial number).
 using System.Collections.Generic;
 using System.IO;
 using System.Text;
@@ -15,6 +16,16 @@ namespace TS.Foundation.Data.AndroidDevice
         public void Show(string serial, string text)
         {
             lock (_screens) { _screens[serial] = text; }
+        }
+
+        public int InputText(string serial, string text)
+        {
+            if (string.IsNullOrEmpty(serial))
+            {
+                return 20;
+            }
+            lock (_screens) { _screens[serial] = (_screens.TryGetValue(serial, out string shown) ? shown : "") + text; }
+            return 0;
         }
 
         public int Capture(string serial, string imageFile)
