@@ -184,6 +184,29 @@ namespace Tests.Transfer
             Assert.Equal(0, Result(() => vm.GenerateWhatsAppKey(Key.Insert(4, " "))));
         }
 
+        /// <summary>
+        /// Before the key is read off the phone again, only a backup newer than the one picked replaces it.
+        /// </summary>
+        [Fact]
+        public void RefreshAndroidBackup_TakesOnlyABackupNewerThanThePickedOne()
+        {
+            string src = Connect("src", false);
+            _crypt.CreateBackup(src, "WhatsApp", Bytes("newer"), Key);
+            var vm = new TransferAndToIosViewMode<BackupTransferViewData>();
+            vm.ViewData.Crypt12FilePath = Path.Combine(_folder, "picked.crypt15");
+            long now = DateTimeOffset.UtcNow.ToUnixTimeSeconds();
+
+            RunInfo none = vm.RefreshAndroidBackup(src, now + 60, System.Threading.CancellationToken.None);
+            Assert.Equal(0, none.Code);
+            Assert.Null(none.Obj);
+            Assert.False(File.Exists(vm.ViewData.Crypt12FilePath));
+            RunInfo newer = vm.RefreshAndroidBackup(src, now - 60, System.Threading.CancellationToken.None);
+            Assert.IsType<TS.Foundation.Data.File.FileInfo>(newer.Obj);
+            Assert.True(File.Exists(vm.ViewData.Crypt12FilePath));
+            Assert.Equal("WhatsApp/Databases/msgstore.db.crypt15", vm.ViewData.DeviceCrypt12FilePath);
+            Assert.Equal((int)EnumErrorType.E00020, vm.RefreshAndroidBackup("", now - 60, System.Threading.CancellationToken.None).Code);
+        }
+
         [Fact]
         public void IPhoneToAndroid_TargetGetsTheChatsAndAttachments()
         {

@@ -25,6 +25,9 @@ namespace iCareFone4SocialApp.Helpers.TransferHelper
     /// </summary>
     public class AndToIosViewHelper : KeyViewerHelperBase
     {
+        // The seven steps of the merge transfers' progress.
+        protected const int STEP_COUNT7 = 7, STEP_INDEX0 = 0, STEP_INDEX1 = 1, STEP_INDEX2 = 2, STEP_INDEX3 = 3, STEP_INDEX4 = 4, STEP_INDEX5 = 5, STEP_INDEX6 = 6;
+
         protected TransferAttachmentDataTypeView dataTypeView;
 
         protected BackupAndroidView _androidBackupView;
