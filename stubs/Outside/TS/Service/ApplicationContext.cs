@@ -1,14 +1,19 @@
-// Stand-in for the maker's TS.Service.ApplicationContext (not published): the program's services.
-// It owns one device service (the device stand-in) and logs through log4net.
-using log4net;
+// Stand-in for the maker's TS.Service.ApplicationContext (not published): the framework's shared
+// services, taken from IoC. It owns one device service (the device stand-in).
+using TS.Common.Helper;
 using TS.Foundation;
+using TS.Service.ManagerEncaps;
 
 namespace TS.Service
 {
     public class ApplicationContext
     {
-        private static readonly ILog _log = LogManager.GetLogger("TS.Service");
         private readonly DeviceService _deviceService = new DeviceService();
+
+        public AppManager GetAppManager()
+        {
+            return IoC.GetOrNewSigton<AppManager>(true);
+        }
 
         public IDeviceService GetDeviceService()
         {
@@ -23,9 +28,9 @@ namespace TS.Service
             return null;
         }
 
-        public void WriteLog(string message, params object[] args)
+        public void WriteLog(string format, params object[] args)
         {
-            _log.Info(args.Length == 0 ? message : string.Format(message, args));
+            LogHelper.WriteLog(format, args);
         }
     }
 }

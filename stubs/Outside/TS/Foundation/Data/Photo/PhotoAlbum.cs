@@ -16,5 +16,7 @@ namespace TS.Foundation.Data.Photo
         public int PhotosCount { get; set; }
 
         public List<PhotoInfo> Photos { get; set; }
+
+        public List<string> ThumPaths { get; set; }
     }
 }

@@ -1,8 +1,10 @@
-// Stand-in for the maker's TS.Foundation.Data.Photo.PhotoAlbumType (not published): the kind number of
-// an album as the backup scan reports it.
+// Stand-in for the maker's TS.Foundation.Data.Photo.PhotoAlbumType (not published): the kind of a photo album; bit 2 marks an album the companion app keeps.
+
 namespace TS.Foundation.Data.Photo
 {
-    public enum PhotoAlbumType : ulong
+    public enum PhotoAlbumType
     {
+        CameraRoll = 1,
+        AppAlbum = 2
     }
 }

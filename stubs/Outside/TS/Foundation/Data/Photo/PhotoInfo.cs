@@ -62,5 +62,7 @@ namespace TS.Foundation.Data.Photo
         public PhotoAlbumType AlbumType { get; set; }
 
         public Dictionary<string, PhotoAlbumType> AlbumUuids { get; set; }
+
+        public List<PhotoAlbum> Albums { get; set; }
     }
 }
