@@ -11,13 +11,11 @@ namespace ICareFone.ViewModel.ViewModels.Backup
     using System.Linq;
     using TS.Common.Helper;
     using TS.Foundation.Data;
-    using TS.Foundation.Data.DeviceConfig;
     using TS.Foundation.Data.Photo;
     using TS.Foundation.Data.Restore;
     using TS.Foundation.Enums;
     using TS.Foundation.Helper;
     using TS.Service.NamedPipes;
-    using TS.Service.Service.Backup;
 
     public class AnalysisBackupViewModel : ViewModelBase<AnalysisVMData>
     {

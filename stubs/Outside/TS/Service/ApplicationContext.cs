@@ -2,6 +2,7 @@
 // services, taken from IoC. It owns one device service (the device stand-in).
 using TS.Common.Helper;
 using TS.Foundation;
+using TS.Foundation.Data.Media;
 using TS.Service.ManagerEncaps;
 
 namespace TS.Service
@@ -13,6 +14,11 @@ namespace TS.Service
         public AppManager GetAppManager()
         {
             return IoC.GetOrNewSigton<AppManager>(true);
+        }
+
+        public IDeviceMediaManager GetDeviceMediaManager()
+        {
+            return IoC.GetOrNewSigton<DeviceMediaManager>(true);
         }
 
         public IDeviceService GetDeviceService()

@@ -22,6 +22,14 @@ namespace TS.Common.Helper
             }
         }
 
+        public static void DeleteFile(string path)
+        {
+            if (File.Exists(path))
+            {
+                File.Delete(path);
+            }
+        }
+
         /// <summary>
         /// Total size in bytes of the files under the folder, 0 when it is missing.
         /// </summary>

@@ -8,6 +8,14 @@ namespace TS.Common.Helper
     public static class ObjSerializer
     {
         /// <summary>
+        /// The object in a JSON file; default when the file is missing.
+        /// </summary>
+        public static T JsonFileToObject<T>(string path)
+        {
+            return File.Exists(path) ? Newtonsoft.Json.JsonConvert.DeserializeObject<T>(File.ReadAllText(path)) : default(T);
+        }
+
+        /// <summary>
         /// The object of the given type in an XML file (XmlSerializer).
         /// </summary>
         public static object LoadXml(string path, Type type)

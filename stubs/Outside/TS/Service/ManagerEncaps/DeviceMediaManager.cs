@@ -11,7 +11,7 @@ using TS.Foundation.Message.Media;
 
 namespace TS.Service.ManagerEncaps
 {
-    public class DeviceMediaManager
+    public class DeviceMediaManager : IDeviceMediaManager
     {
         private class Library
         {
@@ -176,6 +176,19 @@ namespace TS.Service.ManagerEncaps
         {
             item = File.Exists(localPath) ? new DeviceMediaItem { FilePath = localPath, FileSize = new FileInfo(localPath).Length, MediaType = (MediaType)type } : null;
             return item != null;
+        }
+
+        bool IDeviceMediaManager.GetMediaInfo(int type, string localPath, ref DeviceMediaItem item)
+        {
+            DeviceMediaItem found;
+            if (!GetMediaInfo(type, localPath, out found))
+            {
+                return false;
+            }
+            item.FilePath = found.FilePath;
+            item.FileSize = found.FileSize;
+            item.MediaType = found.MediaType;
+            return true;
         }
 
         /// <summary>The stand-in device keeps no thumbnails: always 100000.</summary>

@@ -10,5 +10,11 @@ namespace TS.Foundation.Data.Media
         public long FileSize { get; set; }
         public MediaType MediaType { get; set; }
         public List<DeviceMediaPlaylist> Playlists { get; set; }
+        public string Title { get; set; }
+        public string Album { get; set; }
+        public string Artist { get; set; }
+        public string FileExtend { get; set; }
+        public string FileType { get; set; }
+        public double TimeLen { get; set; }
     }
 }

@@ -8,5 +8,7 @@ namespace TS.Foundation.Data.Media
         public long Id { get; set; }
         public string Name { get; set; }
         public List<DeviceMediaItem> Medias { get; set; }
+        public int Index { get; set; }
+        public int Total { get; set; }
     }
 }

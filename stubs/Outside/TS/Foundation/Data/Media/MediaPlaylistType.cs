@@ -11,6 +11,14 @@ namespace TS.Foundation.Data.Media
         ONTHETOP,
         RECENT,
         STOREALBUM,
-        UNKNOW
+        UNKNOW,
+        iTunesPlaylist,
+        MediaTypeIPTAudiobooks,
+        MediaTypeIPTFolder,
+        MediaTypeIPTMovieCollections,
+        MediaTypeIPTMusicVideos,
+        MediaTypeIPTPodcasts,
+        MediaTypeIPTTVShows,
+        MediaTypeIPTVoiceMemos
     }
 }
