@@ -1,5 +1,6 @@
-// Stand-in for the maker's TS.Service.ApplicationContext (not published): the framework's shared
-// services, taken from IoC. It owns one device service (the device stand-in).
+// Stand-in for the maker's TS.Service.ApplicationContext (not published): the program's services.
+// It owns one device service (the device stand-in) and logs through log4net.
+using log4net;
 using TS.Common.Helper;
 using TS.Foundation;
 using TS.Foundation.Data.Media;
@@ -9,6 +10,7 @@ namespace TS.Service
 {
     public class ApplicationContext
     {
+        private static readonly ILog _log = LogManager.GetLogger("TS.Service");
         private readonly DeviceService _deviceService = new DeviceService();
 
         public AppManager GetAppManager()
@@ -34,9 +36,9 @@ namespace TS.Service
             return null;
         }
 
-        public void WriteLog(string format, params object[] args)
+        public void WriteLog(string message, params object[] args)
         {
-            LogHelper.WriteLog(format, args);
+            _log.Info(args.Length == 0 ? message : string.Format(message, args));
         }
     }
 }

@@ -1,4 +1,4 @@
-// Stand-in for the maker's TS.Foundation.Data.Photo.PhotoAlbum (not published): an album in a backup.
+// Stand-in for the maker's TS.Foundation.Data.Photo.PhotoAlbum (not published): an album in a backup or on a device.
 using System.Collections.Generic;
 
 namespace TS.Foundation.Data.Photo

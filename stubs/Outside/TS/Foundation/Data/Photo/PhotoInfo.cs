@@ -1,4 +1,4 @@
-// Stand-in for the maker's TS.Foundation.Data.Photo.PhotoInfo (not published): a photo or video in a backup.
+// Stand-in for the maker's TS.Foundation.Data.Photo.PhotoInfo (not published): a photo or video in a backup or on a device (Path is its device path).
 using System;
 using System.Collections.Generic;
 
