@@ -1,8 +1,16 @@
-// Stand-in for the analytics library's GA.Category (not published): the category of a reported event.
+// Stand-in for the maker's analytics categories GA.Category (not published).
 namespace GA
 {
     public enum Category
     {
-        iTunes
+        DRCompany,
+        Event,
+        iTunes,
+        Page,
+        Repair,
+        SYSREPAIR,
+        System,
+        System_Repair,
+        trial,
     }
 }

@@ -1,26 +1,40 @@
-// Stand-in for the maker's analytics client TS.Service.WebLogService (not published): sends nothing;
-// it keeps the events reported to it.
+// Stand-in for the maker's analytics client TS.Service.WebLogService (not published): keeps every
+// report in its own list instead of sending it.
 using System.Collections.Generic;
-using GA;
 
 namespace TS.Service
 {
     public class WebLogService
     {
-        private static readonly WebLogService _instance = new WebLogService();
-
-        public List<string> Reports { get; } = new List<string>();
+        private static readonly WebLogService _Instance = new WebLogService();
+        private readonly List<string> _Reports = new List<string>();
 
         public static WebLogService GetInstance()
         {
-            return _instance;
+            return _Instance;
         }
 
-        public void GAReport(Category category, string action, string label, bool immediately = false)
+        public void GAReport(GA.Category category, object action, string label)
         {
-            lock (Reports)
+            lock (_Reports)
             {
-                Reports.Add(category + "/" + action + "/" + label);
+                _Reports.Add(category + "/" + action + "/" + label);
+            }
+        }
+
+        /// <summary>
+        /// The last flag (sent at once or queued) makes no difference here: every report is kept.
+        /// </summary>
+        public void GAReport(GA.Category category, object action, string label, bool immediately)
+        {
+            GAReport(category, action, label);
+        }
+
+        public string[] GetReports()
+        {
+            lock (_Reports)
+            {
+                return _Reports.ToArray();
             }
         }
     }
