@@ -89,8 +89,8 @@ namespace ICareFone.ViewModel.ViewModels.iTunes
 								    }
 								}
 						        return ResultCode.Succeed;
-                             },
-                             ViewData.MediaType, false));                                            
+                             }),
+                             ViewData.MediaType, false);                                             
             }));
 		}
 		
@@ -475,7 +475,7 @@ namespace ICareFone.ViewModel.ViewModels.iTunes
 						if(playlist == null)
 						{
 						    Thread.Sleep(100);
-							if(deviceMediaImporter.AddMediaPlaylist(ViewData.DeviceID, MediaType.Audio, playlistname, out playListid) == ResultCode.Succeed)
+							if(deviceMediaImporter.AddMediaPlaylist(ViewData.DeviceID, MediaType.Audio, playlistname, ref playListid) == ResultCode.Succeed)
 							{
 								//add to device play list
 								playlist = new DeviceMediaPlaylist();
@@ -515,7 +515,7 @@ namespace ICareFone.ViewModel.ViewModels.iTunes
 					if(playlist == null)
 					{
 					    Thread.Sleep(200);
-						if(deviceMediaImporter.AddMediaPlaylist(ViewData.DeviceID, MediaType.Audio, playlistname, out playListid) == ResultCode.Succeed)
+						if(deviceMediaImporter.AddMediaPlaylist(ViewData.DeviceID, MediaType.Audio, playlistname, ref playListid) == ResultCode.Succeed)
 						{
 						    //add to device play list
 						    playlist = new DeviceMediaPlaylist();
@@ -574,7 +574,7 @@ namespace ICareFone.ViewModel.ViewModels.iTunes
                         playlistdic.Add(playlistname, playlist.Id);
                     }
                 }
-				if(deviceMediaImporter.AddMultiMediaPlaylist(ViewData.DeviceID, MediaType.Audio, newPlayListNames, out newPlayListIds) == ResultCode.Succeed)
+				if(deviceMediaImporter.AddMultiMediaPlaylist(ViewData.DeviceID, MediaType.Audio, newPlayListNames, ref newPlayListIds) == ResultCode.Succeed)
 				{
 				    if(newPlayListIds != null)
 					{

@@ -22,6 +22,24 @@ namespace TS.Common.Helper
             }
         }
 
+        public static string Combined(string folder, string name)
+        {
+            return Path.Combine(folder, name);
+        }
+
+        /// <summary>
+        /// The path itself when no file stands there, else the first free "name (n).ext" from n = start + 1.
+        /// </summary>
+        public static string GenerateLoadFileName(string path, int start)
+        {
+            string result = path;
+            for (int n = start + 1; File.Exists(result); n++)
+            {
+                result = Path.Combine(Path.GetDirectoryName(path), Path.GetFileNameWithoutExtension(path) + " (" + n + ")" + Path.GetExtension(path));
+            }
+            return result;
+        }
+
         public static void DeleteFile(string path)
         {
             if (File.Exists(path))

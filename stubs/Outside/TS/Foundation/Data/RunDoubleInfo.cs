@@ -1,11 +1,10 @@
-// Stand-in for the maker's TS.Foundation.Data.RunDoubleInfo (not published): progress counted in items and in bytes.
+// Stand-in for the maker's TS.Foundation.Data.RunDoubleInfo (not published): progress counted in items
+// and in bytes; it is reported wherever a RunInfo is.
 namespace TS.Foundation.Data
 {
-    public class RunDoubleInfo
+    public class RunDoubleInfo : RunInfo
     {
         public double DoneSize { get; set; }
         public long TotalSize { get; set; }
-        public int SucceedOrDoneCount { get; set; }
-        public int TotalCount { get; set; }
     }
 }
