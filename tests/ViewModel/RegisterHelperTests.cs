@@ -6,6 +6,7 @@ using Xunit;
 
 namespace Tests.ViewModel
 {
+    [Collection("Trial counts")]
     public class RegisterHelperTests
     {
         [Fact]

@@ -1,5 +1,6 @@
 // Stand-in for the maker's TS.Service.ManagerEncaps.DeviceMediaManager (not published): keeps each device's media
-// items and playlists in memory. Added files are read from this PC and stored under /iTunes_Control/Music/; queries
+// items and playlists in memory. Added files are read from this PC and stored under /iTunes_Control/Music/ (in the
+// device's files too); a query for a family of kinds finds each kind in it. Queries
 // raise Started, one Next per item (again per playlist holding it) and hand out copies.
 using System;
 using System.Collections.Generic;
@@ -32,6 +33,14 @@ namespace TS.Service.ManagerEncaps
         public event Action<QueryDevicePlaylistNextMessage> ActionQueryDevicePlaylistNext;
         public event Action<QueryDevicePlaylistFailureMessage> ActionQueryDevicePlaylistFailure;
 
+        /// <summary>
+        /// A query for a kind finds that kind and, for a family of kinds (MediaType bits), each kind in it.
+        /// </summary>
+        private static bool Matches(int itemType, int queryType)
+        {
+            return itemType == queryType || (itemType & queryType) != 0;
+        }
+
         private static DeviceMediaItem Copy(DeviceMediaItem item)
         {
             return new DeviceMediaItem { Id = item.Id, FilePath = item.FilePath, FileSize = item.FileSize, MediaType = item.MediaType };
@@ -58,6 +67,7 @@ namespace TS.Service.ManagerEncaps
                 long size = new FileInfo(files[i]).Length;
                 var item = new DeviceMediaItem { Id = library.NextId++, FilePath = "/iTunes_Control/Music/" + Path.GetFileName(files[i]), FileSize = size, MediaType = (MediaType)type };
                 library.Items.Add(item);
+                new FileManager().PutFileData(deviceId, item.FilePath, File.ReadAllBytes(files[i]), size);
                 Playlist(deviceId, type, playlistId)?.Medias.Add(item);
                 ActionAddDeviceMediaItemProgress?.Invoke(new AddDeviceMediaItemProgressMessage { progressInfo = new ProgressInfo { Number = i + 1, Percent = 100, TotalSize = size, UploadSize = size } });
                 ActionAddDeviceItemSuccess?.Invoke(new AddDeviceItemSuccessMessage { MediaFile = files[i], MediaID = item.Id });
@@ -68,7 +78,7 @@ namespace TS.Service.ManagerEncaps
         public int QueryMediaItem(string deviceId, int type)
         {
             Library library = DeviceStore.Of(_devices, deviceId);
-            List<DeviceMediaItem> items = library.Items.Where(o => (int)o.MediaType == type).ToList();
+            List<DeviceMediaItem> items = library.Items.Where(o => Matches((int)o.MediaType, type)).ToList();
             ActionQueryDeviceItemStarted?.Invoke(new QueryDeviceItemStartedMessage { QueryType = (MediaType)type, TotalCount = items.Count });
             foreach (DeviceMediaItem item in items)
             {
@@ -83,7 +93,7 @@ namespace TS.Service.ManagerEncaps
 
         public int QueryMediaPlaylist(string deviceId, int type)
         {
-            List<DeviceMediaPlaylist> playlists = DeviceStore.Of(_devices, deviceId).Playlists.Where(o => o.Value == type).Select(o => o.Key).ToList();
+            List<DeviceMediaPlaylist> playlists = DeviceStore.Of(_devices, deviceId).Playlists.Where(o => Matches(o.Value, type)).Select(o => o.Key).ToList();
             ActionQueryDevicePlaylistStarted?.Invoke(new QueryDevicePlaylistStartedMessage { TotalCount = playlists.Count });
             playlists.ForEach(o => ActionQueryDevicePlaylistNext?.Invoke(new QueryDevicePlaylistNextMessage { Item = new DeviceMediaPlaylist { Id = o.Id, Name = o.Name } }));
             return 0;

@@ -1,6 +1,7 @@
 // Stand-in for the maker's TS.Foundation.Data.Media.MediaType (not published): the kind of a media
-// file as bits; the named families (书籍 books, 媒体资料库 media library, 照片视频 photo video,
-// 铃声 ringtones, 音乐 music, 视频音乐照片铃声书籍 all) are unions of the kinds.
+// file as bits. The categories the iTunes views show are 音乐 (music), 媒体资料库 (media library,
+// the audio kind that carries the playlists), 照片视频 (photo and video: the family CombinMediaType
+// folds video kinds into), 铃声 (ringtones), 书籍 (books); 视频音乐照片铃声书籍 is all of them.
 using System;
 
 namespace TS.Foundation.Data.Media
@@ -22,10 +23,10 @@ namespace TS.Foundation.Data.Media
         UnKown = 0x200000,
         Unknown = 0x400000,
         铃声 = 0x4000,
-        书籍 = 0x8000,
-        音乐 = MediaMusic | Audio,
-        照片视频 = PhotoAibum | MediaVideo | MediaMovie | MediaTVShow | VideoFile,
-        媒体资料库 = MediaMusic | MediaVideo | MediaPodcast | BookAudio | MediaTVShow | MediaRecord | MediaMovie,
-        视频音乐照片铃声书籍 = 照片视频 | 音乐 | 铃声 | 书籍 | MediaPodcast | BookAudio | MediaRecord
+        书籍 = BookAudio,
+        音乐 = MediaMusic,
+        媒体资料库 = Audio,
+        照片视频 = PhotoAibum | MediaTVShow | MediaPodcast | MediaMovie | VideoFile | MediaVideo,
+        视频音乐照片铃声书籍 = 照片视频 | 音乐 | 媒体资料库 | 铃声 | 书籍 | BookAudio | MediaRecord
     }
 }

@@ -1,0 +1,71 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Threading;
+using ICareFone.ViewModel.Helpers;
+using ICareFone.ViewModel.ViewModels;
+using ICareFone.ViewModel.ViewModels.iTunes;
+using ICareFone.ViewModel.VMDatas;
+using TS.Common.Helper;
+using TS.Foundation.Data.Media;
+using TS.Service.ManagerEncaps;
+using Xunit;
+
+namespace Tests.ViewModel
+{
+    /// <summary>
+    /// The trial count is read with the live licence state, which another test class changes for a
+    /// moment: these run alone.
+    /// </summary>
+    [CollectionDefinition("Trial counts", DisableParallelization = true)]
+    public class TrialCountCollection
+    {
+    }
+
+    [Collection("Trial counts")]
+    public class ITunesTransferTests
+    {
+        [Fact]
+        public void DeviceToITunes_ExportsTheNewSongsUpToTheTrialCount()
+        {
+            string root = Path.Combine(Path.GetTempPath(), "p006-itunes-" + Guid.NewGuid().ToString("N"));
+            string config = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Trail.config");
+            Directory.CreateDirectory(root);
+            string[] songs = Enumerable.Range(1, 3).Select(i => Path.Combine(root, "song" + i + ".mp3")).ToArray();
+            for (int i = 0; i < songs.Length; i++)
+            {
+                File.WriteAllBytes(songs[i], new byte[10 * (i + 1)]);
+            }
+            File.WriteAllText(config, "<configuration><appSettings><add key=\"TransportToiTunesRemaindFiles\" value=\"2\" /></appSettings></configuration>");
+            string product = DirectoryHelper.AppProductName;
+            DirectoryHelper.AppProductName = Path.Combine(root, "app");
+            var done = new AutoResetEvent(false);
+            var viewModel = new DeviceToITunesViewModel<MediaTypeTransferVMData>("itunes-dev");
+            Action<ICareFone.ViewModel.Enums.EnumResultType, VMDataBase> ended = (r, d) => { if (d == viewModel.ViewData) done.Set(); };
+            ViewModelBase.VMActionResult += ended;
+            try
+            {
+                IoC.GetOrNewSigton<DeviceMediaManager>(true).AddMediaItem("itunes-dev", (int)MediaType.MediaMusic, 0, songs);
+
+                viewModel.Scan();
+                Assert.True(done.WaitOne(TimeSpan.FromSeconds(30)));
+                var music = viewModel.MediaTypeTransferViewModels.Single(vm => vm.ViewData.MediaType == MediaType.音乐).ViewData;
+                Assert.Equal(3, music.DeviceMedias.Count);
+                Assert.True(music.IsSelected);
+
+                viewModel.Transfer();
+                Assert.True(done.WaitOne(TimeSpan.FromSeconds(30)));
+                Assert.Equal(2, music.SuccessCount);
+                Assert.Equal(2, Directory.GetFiles(DirectoryHelper.ITunesFilesFolder).Length);
+                Assert.Equal(0, RegisterHelper.GetTrialCount(TrailDialogCallerType.MediaToiTunes, FunctionRegisterState.NoRegisted));
+            }
+            finally
+            {
+                ViewModelBase.VMActionResult -= ended;
+                DirectoryHelper.AppProductName = product;
+                File.Delete(config);
+                Directory.Delete(root, true);
+            }
+        }
+    }
+}
