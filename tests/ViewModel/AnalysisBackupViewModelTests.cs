@@ -10,6 +10,7 @@ using Xunit;
 
 namespace Tests.ViewModel
 {
+    [Collection("Shared folders and trial counts")]
     public class AnalysisBackupViewModelTests
     {
         [Fact]

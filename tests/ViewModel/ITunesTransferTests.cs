@@ -14,15 +14,15 @@ using Xunit;
 namespace Tests.ViewModel
 {
     /// <summary>
-    /// The trial count is read with the live licence state, which another test class changes for a
-    /// moment: these run alone.
+    /// These change the program's folders (DirectoryHelper.AppProductName) or read the trial count
+    /// with the live licence state, which another test class changes for a moment: they run alone.
     /// </summary>
-    [CollectionDefinition("Trial counts", DisableParallelization = true)]
+    [CollectionDefinition("Shared folders and trial counts", DisableParallelization = true)]
     public class TrialCountCollection
     {
     }
 
-    [Collection("Trial counts")]
+    [Collection("Shared folders and trial counts")]
     public class ITunesTransferTests
     {
         [Fact]

@@ -6,7 +6,7 @@ using Xunit;
 
 namespace Tests.ViewModel
 {
-    [Collection("Trial counts")]
+    [Collection("Shared folders and trial counts")]
     public class RegisterHelperTests
     {
         [Fact]

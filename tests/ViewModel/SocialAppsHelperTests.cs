@@ -6,6 +6,7 @@ using Xunit;
 
 namespace Tests.ViewModel
 {
+    [Collection("Shared folders and trial counts")]
     public class SocialAppsHelperTests
     {
         [Fact]
@@ -39,6 +40,31 @@ namespace Tests.ViewModel
             finally
             {
                 Directory.Delete(folder, true);
+            }
+        }
+
+        [Fact]
+        public void DeleteCacheFolders_EmptiesTheCacheAfterARun_AndRemovesItAtExit()
+        {
+            string product = DirectoryHelper.AppProductName;
+            DirectoryHelper.AppProductName = Path.Combine(Path.GetTempPath(), "p006-cache-" + Guid.NewGuid().ToString("N"));
+            try
+            {
+                string temp = DirectoryHelper.TempFolder;
+                Directory.CreateDirectory(Path.Combine(temp, "AnalysisTemp"));
+                File.WriteAllText(Path.Combine(temp, "DeviceMedias_Audio"), "[]");
+
+                SocialAppsHelper.DeleteCacheFolders(false);
+                Assert.True(Directory.Exists(temp));
+                Assert.Empty(Directory.GetFileSystemEntries(temp));
+
+                SocialAppsHelper.DeleteCacheFolders();
+                Assert.False(Directory.Exists(temp));
+            }
+            finally
+            {
+                Directory.Delete(DirectoryHelper.AppProductName, true);
+                DirectoryHelper.AppProductName = product;
             }
         }
     }
