@@ -6,6 +6,7 @@ using System.Windows.Input;
 using System.Windows.Threading;
 using FolderBrowserDialog = System.Windows.Forms.FolderBrowserDialog;
 using DialogResult = System.Windows.Forms.DialogResult;
+using IoC = TS.Framework.Core.IoC;
 using System.Collections.Generic;
 
 using System.ComponentModel.Composition;
@@ -20,6 +21,7 @@ using TS.UI.Controls;
 using TS.UI.Dialogs.MessageViewer;
 using TS.Service;
 using TS.Service.Device;
+using TS.Foundation.Data.Device;
 using TS.Service.UtilFunc;
 using System.Threading.Tasks;
 

@@ -1,5 +1,6 @@
 // Stand-in for the maker's device layer behind TS.Service.IDeviceService (not published): keeps the
-// devices it is told are connected (AddDevice/RemoveDevice) and answers from them.
+// devices it is told are connected (AddDevice/RemoveDevice), answers from them and reports each change.
+using System;
 using System.Collections.Generic;
 using System.Linq;
 using TS.Foundation.Data.Device;
@@ -10,6 +11,11 @@ namespace TS.Service
     {
         private readonly List<IDeviceContextBase> _devices = new List<IDeviceContextBase>();
         private readonly HashSet<string> _encrypted = new HashSet<string>();
+
+        /// <summary>
+        /// Raised with the device id and whether it is now connected.
+        /// </summary>
+        public event Action<string, bool> ConnectionChanged;
 
         public void AddDevice(IDeviceContextBase device, bool backupEncrypted = false)
         {
@@ -22,6 +28,7 @@ namespace TS.Service
                     _encrypted.Add(device.DeviceID);
                 }
             }
+            ConnectionChanged?.Invoke(device.DeviceID, true);
         }
 
         public void RemoveDevice(string deviceId)
@@ -31,6 +38,7 @@ namespace TS.Service
                 _devices.RemoveAll(d => d.DeviceID == deviceId);
                 _encrypted.Remove(deviceId);
             }
+            ConnectionChanged?.Invoke(deviceId, false);
         }
 
         public IDeviceContext ActiveDevice
@@ -51,6 +59,11 @@ namespace TS.Service
         public string GetDeviceID(IDeviceContext device)
         {
             return device == null ? string.Empty : device.DeviceID;
+        }
+
+        public string GetDeviceType(IDeviceContext device)
+        {
+            return device == null || device.Property == null ? null : device.Property.ProductType;
         }
 
         public bool IsDeviceConnected(string deviceId)

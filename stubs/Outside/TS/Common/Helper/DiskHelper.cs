@@ -22,32 +22,6 @@ namespace TS.Common.Helper
             }
         }
 
-        public static string Combined(string folder, string name)
-        {
-            return Path.Combine(folder, name);
-        }
-
-        /// <summary>
-        /// The path itself when no file stands there, else the first free "name (n).ext" from n = start + 1.
-        /// </summary>
-        public static string GenerateLoadFileName(string path, int start)
-        {
-            string result = path;
-            for (int n = start + 1; File.Exists(result); n++)
-            {
-                result = Path.Combine(Path.GetDirectoryName(path), Path.GetFileNameWithoutExtension(path) + " (" + n + ")" + Path.GetExtension(path));
-            }
-            return result;
-        }
-
-        public static void DeleteFile(string path)
-        {
-            if (File.Exists(path))
-            {
-                File.Delete(path);
-            }
-        }
-
         /// <summary>
         /// Total size in bytes of the files under the folder, 0 when it is missing.
         /// </summary>
@@ -58,6 +32,21 @@ namespace TS.Common.Helper
                 return 0;
             }
             return new DirectoryInfo(path).EnumerateFiles("*", SearchOption.AllDirectories).Sum(f => f.Length);
+        }
+
+        /// <summary>
+        /// Free bytes on the drive that holds the folder; 0 when it cannot be read.
+        /// </summary>
+        public static long GetSpecifyDirectoryFreeSpace(string directory)
+        {
+            try
+            {
+                return new DriveInfo(Path.GetPathRoot(Path.GetFullPath(directory))).AvailableFreeSpace;
+            }
+            catch (Exception)
+            {
+                return 0;
+            }
         }
 
         public static long GetHardDiskFreeSpace(string drive)
@@ -75,6 +64,58 @@ namespace TS.Common.Helper
                 .OrderByDescending(d => d.AvailableFreeSpace)
                 .FirstOrDefault();
             return drive == null ? Path.GetPathRoot(Environment.CurrentDirectory) : drive.RootDirectory.FullName;
+        }
+
+        public static string Combined(string path1, string path2)
+        {
+            return Path.Combine(path1, path2);
+        }
+
+        /// <summary>
+        /// Creates the folder when missing and returns its path.
+        /// </summary>
+        public static string CreateFolder(string path)
+        {
+            Directory.CreateDirectory(path);
+            return path;
+        }
+
+        /// <summary>
+        /// Copies every file and sub-folder of the source folder into the target folder.
+        /// </summary>
+        public static void CopyDirectory(string source, string target)
+        {
+            Directory.CreateDirectory(target);
+            foreach (string dir in Directory.GetDirectories(source, "*", SearchOption.AllDirectories))
+            {
+                Directory.CreateDirectory(Path.Combine(target, Path.GetRelativePath(source, dir)));
+            }
+            foreach (string file in Directory.GetFiles(source, "*", SearchOption.AllDirectories))
+            {
+                File.Copy(file, Path.Combine(target, Path.GetRelativePath(source, file)), true);
+            }
+        }
+
+        public static void DeleteFile(string path)
+        {
+            if (File.Exists(path))
+            {
+                File.Delete(path);
+            }
+        }
+
+        /// <summary>
+        /// The path itself when no file holds it, else the first free "name (n).ext" counting from index + 1.
+        /// </summary>
+        public static string GenerateLoadFileName(string path, int index)
+        {
+            string result = path;
+            while (File.Exists(result))
+            {
+                index++;
+                result = Path.Combine(Path.GetDirectoryName(path), Path.GetFileNameWithoutExtension(path) + " (" + index + ")" + Path.GetExtension(path));
+            }
+            return result;
         }
 
         /// <summary>
