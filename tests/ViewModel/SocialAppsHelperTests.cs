@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using ICareFone.ViewModel.Helpers;
+using TS.Common.Helper;
 using TS.Foundation.Data.Backup;
 using Xunit;
 
@@ -10,10 +11,12 @@ namespace Tests.ViewModel
     public class SocialAppsHelperTests
     {
         [Fact]
-        public void GetBackupInfo_ReadsABackupFolderAndRefusesAMissingOne()
+        public void GetBackupInfo_ReadsABackupFolderForTheList_AndRefusesAMissingOne()
         {
             string folder = Path.Combine(Path.GetTempPath(), "p006-backup-" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(folder);
+            string product = DirectoryHelper.AppProductName;
+            DirectoryHelper.AppProductName = folder + "-app";
             try
             {
                 File.WriteAllText(Path.Combine(folder, "Info.plist"),
@@ -33,12 +36,19 @@ namespace Tests.ViewModel
                 Assert.Equal("iTunes", info.Owner);
                 Assert.True(info.Size > 0);
 
+                ObjSerializer.AddorReplaceItem(info, SocialAppsHelper.BackupListJSON, x => x.Path == info.Path);
+                Assert.Equal("00008101", Assert.Single(ObjSerializer.GetJsonList<BackupFileInfo>(SocialAppsHelper.BackupListJSON)).Uuid);
+                ObjSerializer.RemoveItem<BackupFileInfo>(SocialAppsHelper.BackupListJSON, x => x.Path == info.Path);
+                Assert.Empty(ObjSerializer.GetJsonList<BackupFileInfo>(SocialAppsHelper.BackupListJSON));
+
                 File.Delete(Path.Combine(folder, "Manifest.plist"));
                 Assert.False(SocialAppsHelper.ExistBackup(folder));
                 Assert.Null(SocialAppsHelper.GetBackupInfo(Path.Combine(folder, "missing"), "Other", null, true));
             }
             finally
             {
+                Directory.Delete(DirectoryHelper.AppProductName, true);
+                DirectoryHelper.AppProductName = product;
                 Directory.Delete(folder, true);
             }
         }
