@@ -69,7 +69,10 @@ namespace Tests.Transfer
             {
                 _devices.RemoveDevice(_id + id);
             }
-            if (Directory.Exists(_folder)) Directory.Delete(_folder, true);
+            foreach (string folder in new[] { _folder, _folder + "-crypt" })
+            {
+                if (Directory.Exists(folder)) Directory.Delete(folder, true);
+            }
         }
 
         private T Connect<T>(T device) where T : IDeviceContextBase
@@ -101,6 +104,7 @@ namespace Tests.Transfer
             var vm = new TransferAndToAndViewMode<BackupTransferViewData>();
             _viewData = vm.ViewData;
             vm.ViewData.AndroidDecryptfolder = _folder;
+            vm.ViewData.AndroidEncryptfolder = _folder + "-crypt";
             var steps = new List<string>();
             var ends = new List<RunInfo>();
             vm.StepCompleted += (name, info) => steps.Add(name + info.Code);

@@ -52,11 +52,11 @@ namespace iCareFone4SocialApp.Views.Transfer
                 // The Tag carries the thumbnail for the video guide button. The restore or
                 // transfer image is picked from the current function type, not from the transfer
                 // type.
-                tb_VideoGuide.Tag = ICareFone.ViewModel.Helpers.SocialAppsHelper.CurrentFunType == ICareFone.ViewModel.Enums.FunctionTypes.RESTORE ? waRestoreBitmapImage : waTransferBitmapImage;
+                tb_VideoGuide.Tag = ICareFone.ViewModel.Helpers.SocialAppsHelper.CurrentFunType == ICareFone.ViewModel.Enums.FunctionTypes.Restore ? waRestoreBitmapImage : waTransferBitmapImage;
             }
             else if (ICareFone.ViewModel.Helpers.SocialAppsHelper.IsWhatsAppBusiness)
             {
-                tb_VideoGuide.Tag = ICareFone.ViewModel.Helpers.SocialAppsHelper.CurrentFunType == ICareFone.ViewModel.Enums.FunctionTypes.RESTORE ? wabRestoreBitmapImage : wabTransferBitmapImage;
+                tb_VideoGuide.Tag = ICareFone.ViewModel.Helpers.SocialAppsHelper.CurrentFunType == ICareFone.ViewModel.Enums.FunctionTypes.Restore ? wabRestoreBitmapImage : wabTransferBitmapImage;
             }
         }
 
@@ -181,14 +181,14 @@ namespace iCareFone4SocialApp.Views.Transfer
                 }
                 // RESTORE mode ignores the message built above. It always shows the restore
                 // wording plus the phone number, whatever the transfer type.
-                if (ICareFone.ViewModel.Helpers.SocialAppsHelper.CurrentFunType == ICareFone.ViewModel.Enums.FunctionTypes.RESTORE)
+                if (ICareFone.ViewModel.Helpers.SocialAppsHelper.CurrentFunType == ICareFone.ViewModel.Enums.FunctionTypes.Restore)
                 {
                     string restore_content = string.Format(iCareFone4SocialApp.Helpers.AppViewHelper.GetAppResourceStr("whatsApp_data_has_been_restore"), deviceName2);
                     string content = string.Format(iCareFone4SocialApp.Helpers.AppViewHelper.GetAppResourceStr("follow_steps_below_restore_data"), deviceName2);
                     tsTitle.BBCode = iCareFone4SocialApp.Helpers.AppViewHelper.GetAppResourceStr("restore_successful");
                     tsInfo.BBCode = restore_content + iCareFone4SocialApp.Helpers.AppViewHelper.GetSpaceString() + content + iCareFone4SocialApp.Helpers.AppViewHelper.GetSpaceString() + phoneNumber + iCareFone4SocialApp.Helpers.AppViewHelper.GetSpaceString() + string.Format(iCareFone4SocialApp.Helpers.AppViewHelper.GetAppResourceStr("please_share"));
                 }
-                else if (ICareFone.ViewModel.Helpers.SocialAppsHelper.CurrentFunType == ICareFone.ViewModel.Enums.FunctionTypes.TRANSFER)
+                else if (ICareFone.ViewModel.Helpers.SocialAppsHelper.CurrentFunType == ICareFone.ViewModel.Enums.FunctionTypes.Transfer)
                 {
                     switch (_viewData.TransferType)
                     {

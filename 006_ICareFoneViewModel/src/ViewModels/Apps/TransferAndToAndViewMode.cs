@@ -36,11 +36,21 @@ namespace ICareFone.ViewModel.ViewModels.Apps
             ViewData.TransferType = "WATransfer_AtoA";
         }
 
+        /// <summary>
+        /// Also sets the folders the run and its views use (the backup goes to AndroidDecryptfolder).
+        /// </summary>
+        public override void Init()
+        {
+            base.Init();
+            ViewData.AndroidEncryptfolder = WorkFolder(ViewData.AndroidEncryptfolder);
+            ViewData.AndroidDecryptfolder = WorkFolder(ViewData.AndroidDecryptfolder);
+        }
+
         public override void StartRun()
         {
             RunInBackground(() =>
             {
-                string folder = ViewData.AndroidDecryptfolder = WorkFolder(ViewData.AndroidDecryptfolder);
+                string folder = ViewData.AndroidDecryptfolder;
                 int code = RunStep(EnumOperateType_Transfer.AndBackupNow, () => BackupSource(folder));
                 OnStepCompleted("Backup", new RunInfo(code));
                 if (code == 0)

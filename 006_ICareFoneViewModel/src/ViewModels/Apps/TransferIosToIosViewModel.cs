@@ -16,11 +16,20 @@ namespace ICareFone.ViewModel.ViewModels.Apps
             ViewData.TransferType = "WATransfer_iOStoiOS";
         }
 
+        /// <summary>
+        /// Also sets the folder the backup goes to.
+        /// </summary>
+        public override void Init()
+        {
+            base.Init();
+            ViewData.IOSBackupfolder = WorkFolder(ViewData.IOSBackupfolder);
+        }
+
         public override void StartRun()
         {
             RunInBackground(() =>
             {
-                string folder = ViewData.IOSBackupfolder = WorkFolder(ViewData.IOSBackupfolder);
+                string folder = ViewData.IOSBackupfolder;
                 int code = RunStep(EnumOperateType_Transfer.InstalledWhatsApp, () =>
                 {
                     int result = BackupSource(folder);
