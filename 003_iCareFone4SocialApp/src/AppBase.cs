@@ -27,13 +27,11 @@ using System.Threading.Tasks;
 using System.Windows;
 using System.Windows.Threading;
 using TS.Common.Helper;
-using TS.Toolkit.Common;
 using IOPath = System.IO.Path;
 using ControlLib = TS.ControlLib;
 using TS.Common.AntiCrackImpl;
 using System.Net.Http;
 using Microsoft.Web.WebView2.Core;
-using ICareFone.Encaps.Helpers;
 using iCareFone.Logic;
 
 namespace iCareFone4SocialApp
@@ -121,7 +119,7 @@ namespace iCareFone4SocialApp
                 if(ControlLib.Enums.EnumMessageButton.MessageBoxButtonYes ==
                     ControlLib.Dialogs.TSMessageBox.ShowTwoButtonMessageBox(AppViewHelper.GetAppResourceStr("version_is_cracked"), AppViewHelper.GetAppResourceStr("down_load"), AppViewHelper.GetAppResourceStr("cancel_button"), ControlLib.Enums.EnumMessageImage.Notice_Erro))
                 {
-                    var flag = CBSHelper.JumpLink(TSCommon.ProductLinkType.Download);
+                    CBSHelper.JumpLink(TSCommon.ProductLinkType.Download);
                 }
             
                 logger.Warn("anti crack"); 
@@ -340,12 +338,12 @@ namespace iCareFone4SocialApp
         }
         private static void InstallJumpLink()
         {
-            var flag = Register.Weblog.Instance().CheckWebPageUrlOnStart();
-            if (flag == Register.WebPage.register)
+            var flag = CommonRegister.Helpers.NewRegisterBuyHelper.CheckWebPageUrlOnStart();
+            if (flag == DllWrapper.Register.WebPage.register)
             {
                 CBSHelper.JumpLink(TSCommon.ProductLinkType.Register);
             }
-            else if (flag == Register.WebPage.download)
+            else if (flag == DllWrapper.Register.WebPage.download)
             {
                 CBSHelper.JumpLink(TSCommon.ProductLinkType.Download);
             }

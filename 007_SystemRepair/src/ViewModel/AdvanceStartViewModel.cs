@@ -9,8 +9,8 @@ namespace SystemRepair.ViewModel
     using TS.UI.Navigations;
     using SystemRepair.Views;
     using TS.Service;
-    using TS.Common.Entities;
     using TS.Service.Device;
+    using TS.Foundation.Data.Device;
     using GA;
 
     [Export(typeof(AdvanceStartViewModel))]

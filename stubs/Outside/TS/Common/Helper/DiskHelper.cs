@@ -34,6 +34,21 @@ namespace TS.Common.Helper
             return new DirectoryInfo(path).EnumerateFiles("*", SearchOption.AllDirectories).Sum(f => f.Length);
         }
 
+        /// <summary>
+        /// Free bytes on the drive that holds the folder; 0 when it cannot be read.
+        /// </summary>
+        public static long GetSpecifyDirectoryFreeSpace(string directory)
+        {
+            try
+            {
+                return new DriveInfo(Path.GetPathRoot(Path.GetFullPath(directory))).AvailableFreeSpace;
+            }
+            catch (Exception)
+            {
+                return 0;
+            }
+        }
+
         public static long GetHardDiskFreeSpace(string drive)
         {
             return string.IsNullOrEmpty(drive) ? 0 : new DriveInfo(drive).AvailableFreeSpace;
@@ -49,6 +64,58 @@ namespace TS.Common.Helper
                 .OrderByDescending(d => d.AvailableFreeSpace)
                 .FirstOrDefault();
             return drive == null ? Path.GetPathRoot(Environment.CurrentDirectory) : drive.RootDirectory.FullName;
+        }
+
+        public static string Combined(string path1, string path2)
+        {
+            return Path.Combine(path1, path2);
+        }
+
+        /// <summary>
+        /// Creates the folder when missing and returns its path.
+        /// </summary>
+        public static string CreateFolder(string path)
+        {
+            Directory.CreateDirectory(path);
+            return path;
+        }
+
+        /// <summary>
+        /// Copies every file and sub-folder of the source folder into the target folder.
+        /// </summary>
+        public static void CopyDirectory(string source, string target)
+        {
+            Directory.CreateDirectory(target);
+            foreach (string dir in Directory.GetDirectories(source, "*", SearchOption.AllDirectories))
+            {
+                Directory.CreateDirectory(Path.Combine(target, Path.GetRelativePath(source, dir)));
+            }
+            foreach (string file in Directory.GetFiles(source, "*", SearchOption.AllDirectories))
+            {
+                File.Copy(file, Path.Combine(target, Path.GetRelativePath(source, file)), true);
+            }
+        }
+
+        public static void DeleteFile(string path)
+        {
+            if (File.Exists(path))
+            {
+                File.Delete(path);
+            }
+        }
+
+        /// <summary>
+        /// The path itself when no file holds it, else the first free "name (n).ext" counting from index + 1.
+        /// </summary>
+        public static string GenerateLoadFileName(string path, int index)
+        {
+            string result = path;
+            while (File.Exists(result))
+            {
+                index++;
+                result = Path.Combine(Path.GetDirectoryName(path), Path.GetFileNameWithoutExtension(path) + " (" + index + ")" + Path.GetExtension(path));
+            }
+            return result;
         }
 
         /// <summary>

@@ -2,6 +2,7 @@
 // with the state the device layer keeps of it (lock, trust, iCloud services, properties).
 using System.Collections.Generic;
 using TS.Foundation.Data.iCloud;
+using TS.Service.Device;
 
 namespace TS.Foundation.Data.Device
 {
@@ -21,6 +22,13 @@ namespace TS.Foundation.Data.Device
         public bool IsTrust { get; set; }
 
         public DeviceProperty Property { get; set; } = new DeviceProperty();
+
+        public DeviceMode Mode { get; set; }
+
+        public DeviceProperty FirmwareInfo
+        {
+            get { return Property; }
+        }
 
         /// <summary>The iCloud services turned on.</summary>
         public HashSet<iCloudType> ICloudOn { get; } = new HashSet<iCloudType>();
