@@ -7,7 +7,7 @@ using ICareFone.ViewModel;
 using ICareFone.ViewModel.Data;
 using ICareFone.ViewModel.Enums;
 using ICareFone.ViewModel.Helpers;
-using ICareFone.ViewModel.ViewDataModels;
+using iCareFone4SocialApp.ViewDataModels;
 using ICareFone.ViewModel.ViewModels;
 using ICareFone.ViewModel.ViewModels.Apps;
 using TS.Common.Helper;
@@ -101,7 +101,7 @@ namespace Tests.Transfer
         [Fact]
         public void AndroidToAndroid_TargetEndsWithTheSourceChatsLessTheLeftOutMedia()
         {
-            var vm = new TransferAndToAndViewMode<BackupTransferViewData>();
+            var vm = new TransferAndToAndViewMode<TransferViewData>();
             _viewData = vm.ViewData;
             vm.ViewData.AndroidDecryptfolder = _folder;
             vm.ViewData.AndroidEncryptfolder = _folder + "-crypt";
@@ -133,7 +133,7 @@ namespace Tests.Transfer
         [Fact]
         public void IPhoneToIPhone_TargetEndsWithTheSourceChats()
         {
-            var vm = new TransferIosToIosViewModel<BackupTransferViewData>();
+            var vm = new TransferIosToIosViewModel<TransferViewData>();
             _viewData = vm.ViewData;
             vm.ViewData.IOSBackupfolder = _folder;
             DeviceContext src = IPhone("src"), tgt = IPhone("tgt");
@@ -157,7 +157,7 @@ namespace Tests.Transfer
         [Fact]
         public void DeviceCheck_RefusesMissingLockedUntrustedAndAppLessPhonesAndAViewRefusal()
         {
-            var vm = new TransferIosToIosViewModel<BackupTransferViewData>();
+            var vm = new TransferIosToIosViewModel<TransferViewData>();
             _viewData = vm.ViewData;
             DeviceContext src = IPhone("src");
             var tgt = new DeviceContext { DeviceID = _id + "tgt", NameWithType = "iPhone tgt", IsTrust = true };
@@ -174,7 +174,7 @@ namespace Tests.Transfer
             Assert.Equal(100002, Result(() => vm.CheckDeviceState()));
             tgt.IsTrust = true;
             _refuse = EnumOperateType_Transfer.CheckGBWhatsApp;
-            Assert.Equal(ProcessViewModelBase<BackupTransferViewData>.RefusedByView, Result(() => vm.CheckDeviceState()));
+            Assert.Equal(ProcessViewModelBase<TransferViewData>.RefusedByView, Result(() => vm.CheckDeviceState()));
             _refuse = EnumOperateType_Transfer.NONE;
             Assert.Equal(0, Result(() => vm.CheckDeviceState()));
 
@@ -184,7 +184,7 @@ namespace Tests.Transfer
         [Fact]
         public void AndroidToAndroid_SourceWithoutChatsEndsWithNoDataBeforeTheTarget()
         {
-            var vm = new TransferAndToAndViewMode<BackupTransferViewData>();
+            var vm = new TransferAndToAndViewMode<TransferViewData>();
             _viewData = vm.ViewData;
             vm.ViewData.AndroidDecryptfolder = _folder;
             Android src = Connect(new Android { DeviceID = _id + "src" }), tgt = Connect(new Android { DeviceID = _id + "tgt" });
