@@ -8,6 +8,7 @@ using TS.Foundation.Apps.SocialApps.Local;
 using TS.Foundation.Data;
 using TS.Foundation.Data.AndroidDevice;
 using TS.Foundation.Data.Device;
+using TS.Service;
 
 namespace ICareFone.ViewModel.ViewModels.Apps
 {
@@ -40,6 +41,14 @@ namespace ICareFone.ViewModel.ViewModels.Apps
 
         public virtual void StartRun()
         {
+        }
+
+        /// <summary>
+        /// Types the text on the Android phone with the serial number (the key the user would type).
+        /// </summary>
+        public RunInfo AdbInputStringToDevice(string serialNumber, string text)
+        {
+            return new RunInfo(new AdbService().InputText(serialNumber, text), ViewData, 0, 0);
         }
 
         /// <summary>

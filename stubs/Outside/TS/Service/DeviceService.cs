@@ -41,6 +41,14 @@ namespace TS.Service
             ConnectionChanged?.Invoke(deviceId, false);
         }
 
+        /// <summary>
+        /// The connected devices.
+        /// </summary>
+        public List<IDeviceContextBase> Devices
+        {
+            get { lock (_devices) { return _devices.ToList(); } }
+        }
+
         public IDeviceContext ActiveDevice
         {
             get { lock (_devices) { return _devices.OfType<IDeviceContext>().LastOrDefault(); } }
