@@ -9,6 +9,7 @@ using ICareFone.ViewModel.Enums;
 using ICareFone.ViewModel.Helpers;
 using iCareFone4SocialApp.ViewDataModels;
 using ICareFone.ViewModel.ViewModels;
+using ICareFone.ViewModel.ViewDataItemModels;
 using ICareFone.ViewModel.ViewModels.Apps;
 using TS.Common.Helper;
 using TS.Foundation;
@@ -101,6 +102,16 @@ namespace Tests.Transfer
         [Fact]
         public void AndroidToAndroid_TargetEndsWithTheSourceChatsLessTheLeftOutMedia()
         {
+            Android src = Connect(new Android { DeviceID = _id + "src" }), tgt = Connect(new Android { DeviceID = _id + "tgt" });
+            _apps.WriteAppFile(src.DeviceID, "com.whatsapp", "Databases/msgstore.db.crypt14", Bytes("Anna: hi|Ben: hello"));
+            _apps.WriteAppFile(src.DeviceID, "com.whatsapp", "Media/WhatsApp Images/IMG-1.jpg", Bytes("jpg"));
+            _apps.WriteAppFile(src.DeviceID, "com.whatsapp", "Media/WhatsApp Video/VID-1.mp4", Bytes("mp4"));
+            _apps.WriteAppFile(tgt.DeviceID, "com.whatsapp", "Databases/msgstore.db.crypt14", Bytes("old chats"));
+            var files = new AndroidFilesViewModel<FileModel>();
+            _viewData = files.ViewData;
+            Assert.Equal(0, Result(() => files.GetAllCryptFiles(src.SerialNumber, ".crypt", EnumOperateType_Transfer.LoadAllBackupsList)));
+            FileModel picked = Assert.Single(files.ViewData.Items);
+
             var vm = new TransferAndToAndViewMode<TransferViewData>();
             _viewData = vm.ViewData;
             vm.ViewData.AndroidDecryptfolder = _folder;
@@ -109,20 +120,15 @@ namespace Tests.Transfer
             var ends = new List<RunInfo>();
             vm.StepCompleted += (name, info) => steps.Add(name + info.Code);
             vm.RunCompleted += (op, info) => ends.Add(info);
-            Android src = Connect(new Android { DeviceID = _id + "src" }), tgt = Connect(new Android { DeviceID = _id + "tgt" });
-            _apps.WriteAppFile(src.DeviceID, "com.whatsapp", "databases/msgstore.db", Bytes("Anna: hi|Ben: hello"));
-            _apps.WriteAppFile(src.DeviceID, "com.whatsapp", "Media/WhatsApp Images/IMG-1.jpg", Bytes("jpg"));
-            _apps.WriteAppFile(src.DeviceID, "com.whatsapp", "Media/WhatsApp Video/VID-1.mp4", Bytes("mp4"));
-            _apps.WriteAppFile(tgt.DeviceID, "com.whatsapp", "databases/msgstore.db", Bytes("old chats"));
-
             Assert.Equal(0, Result(() => vm.CheckDeviceState(src, tgt)));
             vm.Init();
+            vm.ViewData.DeviceCrypt12FilePath = picked.FilePath;
             Assert.Equal(0, Result(vm.StartRun));
             Assert.Equal(new[] { EnumOperateType_Transfer.AndBackupNow, EnumOperateType_Transfer.Trans_AndTransfering_SocialAPP }, _started.GetRange(_started.Count - 2, 2));
             vm.ViewData.AttachmentTypeItems = new List<AttachmentDataType> { AttachmentDataType.Video };
             Assert.Equal(0, Result(vm.PushFiles));
 
-            Assert.Equal("Anna: hi|Ben: hello", Encoding.UTF8.GetString(_apps.ReadAppFile(tgt.DeviceID, "com.whatsapp", "databases/msgstore.db")));
+            Assert.Equal("Anna: hi|Ben: hello", Encoding.UTF8.GetString(_apps.ReadAppFile(tgt.DeviceID, "com.whatsapp", "Databases/msgstore.db.crypt14")));
             Assert.NotNull(_apps.ReadAppFile(tgt.DeviceID, "com.whatsapp", "Media/WhatsApp Images/IMG-1.jpg"));
             Assert.Null(_apps.ReadAppFile(tgt.DeviceID, "com.whatsapp", "Media/WhatsApp Video/VID-1.mp4"));
             Assert.Equal(new[] { "Backup0", "ReadData0", "Transfer0" }, steps);
@@ -182,19 +188,23 @@ namespace Tests.Transfer
         }
 
         [Fact]
-        public void AndroidToAndroid_SourceWithoutChatsEndsWithNoDataBeforeTheTarget()
+        public void AndroidToAndroid_SourceWithoutTheBackupEndsWithNoDataBeforeTheTarget()
         {
+            Android src = Connect(new Android { DeviceID = _id + "src" }), tgt = Connect(new Android { DeviceID = _id + "tgt" });
+            _apps.WriteAppFile(src.DeviceID, "com.whatsapp", "Media/WhatsApp Images/IMG-1.jpg", Bytes("jpg"));
+            _apps.WriteAppFile(tgt.DeviceID, "com.whatsapp", "Databases/msgstore.db.crypt14", Bytes("old chats"));
+            var files = new AndroidFilesViewModel<FileModel>();
+            _viewData = files.ViewData;
+            Assert.Equal((int)EnumErrorType.NoData, Result(() => files.GetAllCryptFiles(src.SerialNumber, ".crypt", EnumOperateType_Transfer.LoadAllBackupsList)));
+
             var vm = new TransferAndToAndViewMode<TransferViewData>();
             _viewData = vm.ViewData;
             vm.ViewData.AndroidDecryptfolder = _folder;
-            Android src = Connect(new Android { DeviceID = _id + "src" }), tgt = Connect(new Android { DeviceID = _id + "tgt" });
-            _apps.InstallApp(src.DeviceID, "com.whatsapp");
-            _apps.WriteAppFile(tgt.DeviceID, "com.whatsapp", "databases/msgstore.db", Bytes("old chats"));
-
+            vm.ViewData.DeviceCrypt12FilePath = "Databases/msgstore.db.crypt14";
             Assert.Equal(0, Result(() => vm.CheckDeviceState(src, tgt)));
             Assert.Equal((int)EnumErrorType.NoData, Result(vm.StartRun));
 
-            Assert.Equal("old chats", Encoding.UTF8.GetString(_apps.ReadAppFile(tgt.DeviceID, "com.whatsapp", "databases/msgstore.db")));
+            Assert.Equal("old chats", Encoding.UTF8.GetString(_apps.ReadAppFile(tgt.DeviceID, "com.whatsapp", "Databases/msgstore.db.crypt14")));
             Assert.DoesNotContain(EnumOperateType_Transfer.TsRuningLogViewDispaly, _started);
         }
     }

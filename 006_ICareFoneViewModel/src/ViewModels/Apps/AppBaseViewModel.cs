@@ -19,11 +19,6 @@ namespace ICareFone.ViewModel.ViewModels.Apps
     public class AppBaseViewModel<T> : ProcessViewModelBase<T>
         where T : BackupTransferViewData, new()
     {
-        /// <summary>
-        /// Code of a phone without the app; the select views name the phone in their message.
-        /// </summary>
-        public const int AppNotInstalled = 100004;
-
         private readonly AppDataBackup _appData = new AppDataBackup();
 
         /// <summary>
@@ -83,7 +78,7 @@ namespace ICareFone.ViewModel.ViewModels.Apps
                             result = RunStep(EnumOperateType_Transfer.CheckDeviceConnectWithDeviceID, () => CheckDevice(id), id);
                             if (result == 0)
                             {
-                                result = RunStep(EnumOperateType_Transfer.CheckWhatsAppHasInstall, () => _appData.IsAppInstalled(id, AppId(id)) ? 0 : AppNotInstalled, id);
+                                result = RunStep(EnumOperateType_Transfer.CheckWhatsAppHasInstall, () => _appData.IsAppInstalled(id, SocialAppIds.Of(id)) ? 0 : SocialAppIds.NotInstalled, id);
                             }
                         }
                     }
@@ -113,20 +108,6 @@ namespace ICareFone.ViewModel.ViewModels.Apps
         }
 
         /// <summary>
-        /// The app's id on the phone: WhatsApp or WhatsApp Business, for iOS or Android.
-        /// </summary>
-        protected static string AppId(string deviceId)
-        {
-            IDeviceContextBase device = DeviceHelper.GetDeviceContext(deviceId);
-            bool business = SocialAppsHelper.IsWhatsAppBusiness;
-            if (device != null && device.IsIOSDevice)
-            {
-                return business ? "net.whatsapp.WhatsAppSMB" : "net.whatsapp.WhatsApp";
-            }
-            return business ? "com.whatsapp.w4b" : "com.whatsapp";
-        }
-
-        /// <summary>
         /// The folder given, or a new one in the cache folder when none is set.
         /// </summary>
         protected static string WorkFolder(string folder)
@@ -140,7 +121,7 @@ namespace ICareFone.ViewModel.ViewModels.Apps
         protected int BackupSource(string folder)
         {
             DiskHelper.DeleteDirectory(folder);
-            return _appData.BackupAppData(ViewData.DeviceID1, AppId(ViewData.DeviceID1), folder, OnVMProgressUpdated);
+            return _appData.BackupAppData(ViewData.DeviceID1, SocialAppIds.Of(ViewData.DeviceID1), folder, OnVMProgressUpdated);
         }
 
         /// <summary>
@@ -164,7 +145,7 @@ namespace ICareFone.ViewModel.ViewModels.Apps
         /// </summary>
         protected int RestoreTarget(string folder)
         {
-            return _appData.RestoreAppData(ViewData.DeviceID2, AppId(ViewData.DeviceID2), folder, OnVMProgressUpdated);
+            return _appData.RestoreAppData(ViewData.DeviceID2, SocialAppIds.Of(ViewData.DeviceID2), folder, OnVMProgressUpdated);
         }
 
         /// <summary>

@@ -10,8 +10,9 @@ using TS.Foundation.Data;
 namespace ICareFone.ViewModel.ViewModels.Apps
 {
     /// <summary>
-    /// WhatsApp (Business) from an Android phone to another: StartRun backs the source up and reads
-    /// the backup; after the user picks the attachment kinds, PushFiles puts the data on the target.
+    /// WhatsApp (Business) from an Android phone to another: once the user has picked the app's backup
+    /// on the source (DeviceCrypt12FilePath), StartRun backs the source up and reads the backup; after
+    /// the user picks the attachment kinds, PushFiles puts the data on the target.
     /// </summary>
     public class TransferAndToAndViewMode<T> : AppBaseViewModel<T>, IPushFileViewModel<T>
         where T : BackupTransferViewData, new()
@@ -55,7 +56,7 @@ namespace ICareFone.ViewModel.ViewModels.Apps
                 OnStepCompleted("Backup", new RunInfo(code));
                 if (code == 0)
                 {
-                    code = RunStep(EnumOperateType_Transfer.Trans_AndTransfering_SocialAPP, () => ReadBackup(folder, "databases/msgstore.db"));
+                    code = RunStep(EnumOperateType_Transfer.Trans_AndTransfering_SocialAPP, () => ReadBackup(folder, ViewData.DeviceCrypt12FilePath));
                     OnStepCompleted("ReadData", new RunInfo(code));
                 }
                 return code == 0 ? 0 : FinishTransfer(code);

@@ -14,8 +14,7 @@ namespace TS.Service
 
         public int InputText(string serialNumber, string text)
         {
-            DeviceService devices = (DeviceService)IoC.Get<ApplicationContext>().GetDeviceService();
-            IAndroidContext phone = devices.Devices.OfType<IAndroidContext>().FirstOrDefault(o => o.SerialNumber == serialNumber);
+            IAndroidContext phone = IoC.Get<ApplicationContext>().GetDeviceService().Devices.OfType<IAndroidContext>().FirstOrDefault(o => o.SerialNumber == serialNumber);
             if (phone == null)
             {
                 return 20;

@@ -1,4 +1,5 @@
 // Stand-in for the maker's TS.Service.IDeviceService (not published): the connected devices.
+using System.Collections.Generic;
 using TS.Foundation.Data.Device;
 
 namespace TS.Service
@@ -6,6 +7,11 @@ namespace TS.Service
     public interface IDeviceService
     {
         IDeviceContext ActiveDevice { get; }
+
+        /// <summary>
+        /// The connected devices.
+        /// </summary>
+        List<IDeviceContextBase> Devices { get; }
 
         IDeviceContext GetDevice(string deviceId);
 

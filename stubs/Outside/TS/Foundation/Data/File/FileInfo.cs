@@ -7,5 +7,6 @@ namespace TS.Foundation.Data.File
         public string Path { get; set; }
         public bool IsDirectory { get; set; }
         public long Size { get; set; }
+        public System.DateTime ModifyTime { get; set; }
     }
 }

@@ -1,5 +1,5 @@
 // Stand-in for the maker's native chat-app backup/restore SDK (not published): keeps each device's app data in
-// memory (device id → app id → relative path → bytes). BackupAppData copies an app's data from a connected phone
+// memory (device id → app id → relative path → bytes and time written). BackupAppData copies an app's data from a connected phone
 // into a folder of this computer; RestoreAppData replaces the app's data on a connected phone with a folder's
 // files. Both answer 20 when the phone is not connected, 100004 when the app is not installed, and 19 when the
 // progress callback asks to stop.
@@ -15,6 +15,7 @@ namespace TS.Foundation.Apps.SocialApps.Local
     public class AppDataBackup
     {
         private static readonly Dictionary<string, Dictionary<string, byte[]>> _apps = new Dictionary<string, Dictionary<string, byte[]>>();
+        private static readonly Dictionary<string, DateTime> _times = new Dictionary<string, DateTime>();
 
         private static Dictionary<string, byte[]> App(string deviceId, string appId, bool install)
         {
@@ -26,6 +27,14 @@ namespace TS.Foundation.Apps.SocialApps.Local
                     _apps[key] = files = new Dictionary<string, byte[]>();
                 }
                 return files;
+            }
+        }
+
+        private static void Written(string deviceId, string appId, string path)
+        {
+            lock (_times)
+            {
+                _times[deviceId + "\n" + appId + "\n" + path] = DateTime.Now;
             }
         }
 
@@ -47,6 +56,24 @@ namespace TS.Foundation.Apps.SocialApps.Local
             lock (files)
             {
                 files[path] = data;
+            }
+            Written(deviceId, appId, path);
+        }
+
+        /// <summary>The app's files (path, size, time written); null when the app is not installed.</summary>
+        public List<TS.Foundation.Data.File.FileInfo> ListAppFiles(string deviceId, string appId)
+        {
+            Dictionary<string, byte[]> files = App(deviceId, appId, false);
+            if (files == null)
+            {
+                return null;
+            }
+            lock (files)
+            {
+                lock (_times)
+                {
+                    return files.Select(o => new TS.Foundation.Data.File.FileInfo { Path = o.Key, Size = o.Value.Length, ModifyTime = _times[deviceId + "\n" + appId + "\n" + o.Key] }).ToList();
+                }
             }
         }
 
@@ -112,7 +139,7 @@ namespace TS.Foundation.Apps.SocialApps.Local
             lock (files)
             {
                 files.Clear();
-                restored.ToList().ForEach(o => files[o.Key] = o.Value);
+                restored.ToList().ForEach(o => { files[o.Key] = o.Value; Written(deviceId, appId, o.Key); });
             }
             return 0;
         }
