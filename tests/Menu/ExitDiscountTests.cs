@@ -11,7 +11,7 @@ namespace Tests.Menu
     /// The exit offer's prices come from the price server (the stand-in on this machine, which
     /// answers unpaid plans). The service address is a static setting, so these run one at a time.
     /// </summary>
-    [Collection("ExitDiscount")]
+    [Collection("Menu")]
     public class ExitDiscountTests
     {
         private static readonly ExitDiscountConfig Config = new ExitDiscountConfig { ActivityId = 7, MonthGoodsId = 11, YearGoodsId = 12, LifetimeGoodsId = 13 };

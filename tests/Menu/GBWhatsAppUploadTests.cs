@@ -11,6 +11,7 @@ namespace Tests.Menu
     /// The GBWhatsApp download address goes to the log-upload server as a text file; here the
     /// server is a listener on this machine.
     /// </summary>
+    [Collection("Menu")]
     public class GBWhatsAppUploadTests
     {
         [Fact]
