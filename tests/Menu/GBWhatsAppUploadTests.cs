@@ -1,6 +1,4 @@
 using System.IO;
-using System.Net;
-using System.Net.Sockets;
 using System.Threading.Tasks;
 using iCareFone4SocialApp.Helpers;
 using Xunit;
@@ -17,15 +15,9 @@ namespace Tests.Menu
         [Fact]
         public async Task UploadFile_PostsTheAddressAndReportsTheServersAnswer()
         {
-            var probe = new TcpListener(IPAddress.Loopback, 0);
-            probe.Start();
-            int port = ((IPEndPoint)probe.LocalEndpoint).Port;
-            probe.Stop();
-            using (var listener = new HttpListener())
+            using (var listener = Loopback.Listen(out string address))
             {
-                listener.Prefixes.Add($"http://127.0.0.1:{port}/");
-                listener.Start();
-                HttpFileUploaderHelper.UploadAddress = $"http://127.0.0.1:{port}/v1/productLogUpload";
+                HttpFileUploaderHelper.UploadAddress = address + "v1/productLogUpload";
 
                 var upload = HttpFileUploaderHelper.UploadFile("https://gb.example/app.apk");
                 var context = await listener.GetContextAsync();

@@ -19,10 +19,10 @@ namespace Tests.Menu
     [Collection("Menu")]
     public class ProxyTests
     {
-        private static async Task<int> Run(System.Action start)
+        private static async Task<int> Run(ProxyViewModel<ViewDataBase> vm, System.Action start)
         {
             var result = new TaskCompletionSource<int>();
-            System.Action<RunInfo> handler = r => result.TrySetResult(r.Code);
+            System.Action<RunInfo> handler = r => { if (r.Obj == vm.ViewData) result.TrySetResult(r.Code); };
             ProcessViewModelBase.VMActionResult += handler;
             try
             {
@@ -45,19 +45,19 @@ namespace Tests.Menu
             try
             {
                 var vm = new ProxyViewModel<ViewDataBase>();
-                Assert.Equal(0, await Run(() => vm.TestProxy("127.0.0.1", port)));
+                Assert.Equal(0, await Run(vm, () => vm.TestProxy("127.0.0.1", port)));
                 Assert.Same(before, HttpClient.DefaultProxy);
 
-                Assert.Equal(0, await Run(() => vm.SetProxy("127.0.0.1", port, EnumOperateType_Transfer.SetProxy)));
+                Assert.Equal(0, await Run(vm, () => vm.SetProxy("127.0.0.1", port, EnumOperateType_Transfer.SetProxy)));
                 Assert.Equal(new System.Uri("http://127.0.0.1:" + port + "/"), HttpClient.DefaultProxy.GetProxy(new System.Uri("http://example.com/")));
 
                 proxy.Stop();
                 IWebProxy applied = HttpClient.DefaultProxy;
-                Assert.NotEqual(0, await Run(() => vm.SetProxy("127.0.0.1", port)));
-                Assert.NotEqual(0, await Run(() => vm.SetProxy("127.0.0.1", "port")));
+                Assert.NotEqual(0, await Run(vm, () => vm.SetProxy("127.0.0.1", port)));
+                Assert.NotEqual(0, await Run(vm, () => vm.SetProxy("127.0.0.1", "port")));
                 Assert.Same(applied, HttpClient.DefaultProxy);
 
-                Assert.Equal(0, await Run(() => vm.SetProxy("", "")));
+                Assert.Equal(0, await Run(vm, () => vm.SetProxy("", "")));
                 Assert.True(HttpClient.DefaultProxy.IsBypassed(new System.Uri("http://example.com/")));
             }
             finally
