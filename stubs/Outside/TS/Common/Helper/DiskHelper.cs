@@ -34,6 +34,21 @@ namespace TS.Common.Helper
             return new DirectoryInfo(path).EnumerateFiles("*", SearchOption.AllDirectories).Sum(f => f.Length);
         }
 
+        /// <summary>
+        /// Free bytes on the drive that holds the folder; 0 when it cannot be read.
+        /// </summary>
+        public static long GetSpecifyDirectoryFreeSpace(string directory)
+        {
+            try
+            {
+                return new DriveInfo(Path.GetPathRoot(Path.GetFullPath(directory))).AvailableFreeSpace;
+            }
+            catch (Exception)
+            {
+                return 0;
+            }
+        }
+
         public static long GetHardDiskFreeSpace(string drive)
         {
             return string.IsNullOrEmpty(drive) ? 0 : new DriveInfo(drive).AvailableFreeSpace;
@@ -119,11 +134,6 @@ namespace TS.Common.Helper
                 name = name.Replace(c, replacement);
             }
             return name;
-        }
-
-        public static long GetSpecifyDirectoryFreeSpace(string path)
-        {
-            return GetHardDiskFreeSpace(Path.GetPathRoot(Path.GetFullPath(path)));
         }
     }
 }
