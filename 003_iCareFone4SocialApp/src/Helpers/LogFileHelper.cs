@@ -14,7 +14,7 @@ namespace iCareFone4SocialApp.Helpers
 
             foreach (string str in Directory.GetFiles(src))
             {
-                string path = saveFilePath + "\\" + Path.GetFileName(str);
+                string path = Path.Combine(saveFilePath, Path.GetFileName(str));
                 if (!File.Exists(path))
                     File.Copy(str, path, true);
             }
