@@ -8,7 +8,6 @@ using ICareFone.ViewModel;
 using ICareFone.ViewModel.Data;
 using ICareFone.ViewModel.Enums;
 using ICareFone.ViewModel.Helpers;
-using ICareFone.ViewModel.ViewDataItemModels;
 using ICareFone.ViewModel.ViewDataModels;
 using ICareFone.ViewModel.ViewModels;
 using ICareFone.ViewModel.ViewModels.Apps;
@@ -106,24 +105,16 @@ namespace Tests.Transfer
         private string Text(string device, string app, string path) => Encoding.UTF8.GetString(_apps.ReadAppFile(device, app, path) ?? new byte[0]);
 
         /// <summary>
-        /// Connects both phones, checks them as the select view does and picks the Android phone's newest backup as the backup view does.
+        /// Checks both phones as the select view does and gives the run the backup picked in the backup view.
         /// </summary>
-        private void Start<T>(T vm, string src, string tgt, string android) where T : AppBaseViewModel<BackupTransferViewData>
+        private void Start<T>(T vm, string src, string tgt, string backup) where T : AppBaseViewModel<BackupTransferViewData>
         {
             _viewData = vm.ViewData;
             Folders(vm.ViewData);
             Assert.Equal(0, Result(() => vm.CheckDeviceState(DeviceHelper.GetDeviceContext(src), DeviceHelper.GetDeviceContext(tgt))));
             vm.Init();
-            if (android != null)
-            {
-                var files = new AndroidFilesViewModel<FileModel>();
-                _viewData = files.ViewData;
-                Assert.Equal((int)EnumAdbResult.Success, Result(() => files.GetAllCryptFiles(DeviceHelper.GetAndroidSerialNum(android), ".crypt", EnumOperateType_Transfer.LoadAllBackupsList)));
-                FileModel backup = files.ViewData.Items.OrderByDescending(o => o.FileTime).First();
-                vm.ViewData.DeviceCrypt12FilePath = backup.FilePath;
-                vm.ViewData.Crypt12FilePath = Path.Combine(vm.ViewData.AndroidEncryptfolder, backup.FileTime.ToString("yyyy-MM-dd-HHmmss") + ".crypt15");
-                _viewData = vm.ViewData;
-            }
+            vm.ViewData.DeviceCrypt12FilePath = backup;
+            vm.ViewData.Crypt12FilePath = Path.Combine(vm.ViewData.AndroidEncryptfolder, "picked.crypt15");
             vm.ViewData.PhoneCountryCode = _phone.Substring(0, 2);
             vm.ViewData.PhoneNumber = _phone.Substring(2);
             Assert.Equal(0, Result(vm.StartRun));
@@ -133,14 +124,14 @@ namespace Tests.Transfer
         public void AndroidToIPhone_CodeFromTheKeyServerOpensTheBackup_TargetGetsTheChatsLessTheLeftOutMedia()
         {
             string src = Connect("src", false), tgt = Connect("tgt", true);
-            _crypt.CreateBackup(src, "WhatsApp", Bytes("Anna: hi", "Ben: hello"), Key);
+            string backup = _crypt.CreateBackup(src, WA, Bytes("Anna: hi", "Ben: hello"), Key);
             _apps.WriteAppFile(src, WA, "Media/WhatsApp Images/IMG-1.jpg", Bytes("jpg"));
             _apps.WriteAppFile(src, WA, "Media/WhatsApp Video/VID-1.mp4", Bytes("mp4"));
             _apps.WriteAppFile(tgt, IosWA, "ChatStorage.sqlite", Bytes("old"));
             _server.RegisterAccount(_phone, Key);
             var vm = new TransferAndToIosViewMode<BackupTransferViewData>();
 
-            Start(vm, src, tgt, src);
+            Start(vm, src, tgt, backup);
             Assert.Equal(EnumOperateType_Transfer.FoundBackup_Android, LastStarted);
             Assert.NotEqual(0, vm.CheckLocalExistWhatsAppKey().Code);
             Assert.Equal((int)EnumErrorType.E100024, Result(vm.CheckWhatsAppKey));
@@ -164,11 +155,10 @@ namespace Tests.Transfer
         public void KeyVerification_RefusesWrongOrUsedCodesUnknownNumbersAndWrongKeys()
         {
             string src = Connect("src", false), tgt = Connect("tgt", true);
-            _crypt.CreateBackup(src, "WhatsApp", Bytes("Anna: hi"), Key);
-            _apps.InstallApp(src, WA);
+            string backup = _crypt.CreateBackup(src, WA, Bytes("Anna: hi"), Key);
             _apps.InstallApp(tgt, IosWA);
             var vm = new TransferAndToIosViewMode<BackupTransferViewData>();
-            Start(vm, src, tgt, src);
+            Start(vm, src, tgt, backup);
 
             Assert.Equal((int)EnumErrorType.E100008, Result(vm.CheckWhatsAppKey));
             _server.RegisterAccount(_phone, Key);
@@ -191,7 +181,7 @@ namespace Tests.Transfer
         public void RefreshAndroidBackup_TakesOnlyABackupNewerThanThePickedOne()
         {
             string src = Connect("src", false);
-            _crypt.CreateBackup(src, "WhatsApp", Bytes("newer"), Key);
+            _crypt.CreateBackup(src, WA, Bytes("newer"), Key);
             var vm = new TransferAndToIosViewMode<BackupTransferViewData>();
             vm.ViewData.Crypt12FilePath = Path.Combine(_folder, "picked.crypt15");
             long now = DateTimeOffset.UtcNow.ToUnixTimeSeconds();
@@ -203,7 +193,7 @@ namespace Tests.Transfer
             RunInfo newer = vm.RefreshAndroidBackup(src, now - 60, System.Threading.CancellationToken.None);
             Assert.IsType<TS.Foundation.Data.File.FileInfo>(newer.Obj);
             Assert.True(File.Exists(vm.ViewData.Crypt12FilePath));
-            Assert.Equal("WhatsApp/Databases/msgstore.db.crypt15", vm.ViewData.DeviceCrypt12FilePath);
+            Assert.Equal("Databases/msgstore.db.crypt15", vm.ViewData.DeviceCrypt12FilePath);
             Assert.Equal((int)EnumErrorType.E00020, vm.RefreshAndroidBackup("", now - 60, System.Threading.CancellationToken.None).Code);
         }
 
@@ -229,13 +219,12 @@ namespace Tests.Transfer
         public void MergeAndroidToIPhone_TargetKeepsItsChatsAndGetsTheSources()
         {
             string src = Connect("src", false), tgt = Connect("tgt", true);
-            _crypt.CreateBackup(src, "WhatsApp", Bytes("Anna: hi", "Both: same"), Key);
-            _apps.InstallApp(src, WA);
+            string backup = _crypt.CreateBackup(src, WA, Bytes("Anna: hi", "Both: same"), Key);
             _apps.WriteAppFile(tgt, IosWA, "ChatStorage.sqlite", Bytes("Cleo: mine", "Both: same"));
             _apps.WriteAppFile(tgt, IosWA, MergeDatabaseViewModel<BackupTransferViewData>.AccountFile, Bytes(_phone));
             var vm = new WhatsApp_MergeTransferAndToiOSViewModel<BackupTransferViewData>();
 
-            Start(vm, src, tgt, src);
+            Start(vm, src, tgt, backup);
             Assert.Equal(EnumOperateType_Transfer.TransferVerify, LastStarted);
             Assert.Equal((int)EnumErrorType.E100019, vm.MatchAccount(tgt, "4400000000"));
             Assert.Equal((int)EnumErrorType.E00000, vm.MatchAccount(tgt, _phone));
@@ -256,10 +245,10 @@ namespace Tests.Transfer
             _apps.WriteAppFile(src, IosWA, "ChatStorage.sqlite", Bytes("Anna: hi"));
             _apps.WriteAppFile(src, IosWA, "Message/Media/WhatsApp Images/IMG-1.jpg", Bytes("jpg"));
             _apps.WriteAppFile(tgt, WA, "Media/WhatsApp Images/IMG-2.jpg", Bytes("own"));
-            _crypt.CreateBackup(tgt, "WhatsApp", Bytes("Cleo: mine"), Key);
+            string backup = _crypt.CreateBackup(tgt, WA, Bytes("Cleo: mine"), Key);
             var vm = new WhatsApp_MergeTransferiOSToAndViewModel<BackupTransferViewData>();
 
-            Start(vm, src, tgt, tgt);
+            Start(vm, src, tgt, backup);
             Assert.Equal(EnumOperateType_Transfer.WhatsApp_BackupAppAccountVerify, LastStarted);
             Assert.Equal(WhatsAppBackupCrypt.NotDecrypted, Result(vm.StartConvertData));
             Assert.Equal(0, Result(() => vm.GenerateWhatsAppKey(Key)));
@@ -276,30 +265,23 @@ namespace Tests.Transfer
         public void GBWhatsAppToWhatsApp_AndroidAndIPhoneTargetsGetTheGBChats()
         {
             string src = Connect("src", false), tgt = Connect("tgt", false);
-            _apps.WriteAppFile(src, "com.gbwhatsapp", "databases/msgstore.db", Bytes("Anna: gb"));
+            string backup = _crypt.CreateBackup(src, "com.gbwhatsapp", Bytes("Anna: gb"), Key);
             _apps.InstallApp(tgt, WA);
             var vm = new GBWhatsAppAndToWhasAppAndViewMode<BackupTransferViewData>();
-            Start(vm, src, tgt, null);
+            Start(vm, src, tgt, backup);
             Assert.Equal(0, Result(vm.PushFiles));
-            Assert.Equal("Anna: gb", Text(tgt, WA, "databases/msgstore.db"));
+            Assert.Equal(_apps.ReadAppFile(src, "com.gbwhatsapp", backup), _apps.ReadAppFile(tgt, WA, backup));
 
             _devices.RemoveDevice(tgt);
             tgt = Connect("tgt", true);
             _apps.InstallApp(tgt, IosWA);
             var ios = new EndToEndGBWAAndToWAiOSViewMode<BackupTransferViewData>();
-            string backup = _crypt.CreateBackup(src, "GBWhatsApp", Bytes("Anna: gb"), Key);
-            _viewData = ios.ViewData;
-            Folders(ios.ViewData);
-            Assert.Equal(0, Result(() => ios.CheckDeviceState(DeviceHelper.GetDeviceContext(src), DeviceHelper.GetDeviceContext(tgt))));
-            ios.Init();
-            ios.ViewData.DeviceCrypt12FilePath = backup;
-            ios.ViewData.Crypt12FilePath = Path.Combine(ios.ViewData.AndroidEncryptfolder, "gb.crypt15");
-            Assert.Equal(0, Result(ios.StartRun));
+            Start(ios, src, tgt, backup);
             Assert.Equal(EnumOperateType_Transfer.start_wa_recover1, LastStarted);
             var ocr = new PaddleOCRSharpLibraryViewModel<BackupTransferViewData>();
             _viewData = ocr.ViewData;
             ocr.ViewData.AndroidDecryptfolder = ios.ViewData.AndroidEncryptfolder;
-            new AndroidScreen().Show(src, "Your 64-digit encryption key\n" + string.Join(" ", Enumerable.Range(0, 16).Select(i => Key.Substring(i * 4, 4))));
+            new AdbService().Show(src, "Your 64-digit encryption key\n" + string.Join(" ", Enumerable.Range(0, 16).Select(i => Key.Substring(i * 4, 4))));
             Assert.Equal(0, Result(() => ocr.ScreencapToPCOCR(src)));
             _viewData = ios.ViewData;
             Assert.Equal(0, Result(() => ios.GenerateWhatsAppKey(ocr.ViewData.AndroidWAEndToEnd64Key)));

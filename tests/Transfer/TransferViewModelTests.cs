@@ -7,8 +7,9 @@ using ICareFone.ViewModel;
 using ICareFone.ViewModel.Data;
 using ICareFone.ViewModel.Enums;
 using ICareFone.ViewModel.Helpers;
-using ICareFone.ViewModel.ViewDataModels;
+using iCareFone4SocialApp.ViewDataModels;
 using ICareFone.ViewModel.ViewModels;
+using ICareFone.ViewModel.ViewDataItemModels;
 using ICareFone.ViewModel.ViewModels.Apps;
 using TS.Common.Helper;
 using TS.Foundation;
@@ -70,7 +71,10 @@ namespace Tests.Transfer
             {
                 _devices.RemoveDevice(_id + id);
             }
-            if (Directory.Exists(_folder)) Directory.Delete(_folder, true);
+            foreach (string folder in new[] { _folder, _folder + "-crypt" })
+            {
+                if (Directory.Exists(folder)) Directory.Delete(folder, true);
+            }
         }
 
         private T Connect<T>(T device) where T : IDeviceContextBase
@@ -99,27 +103,33 @@ namespace Tests.Transfer
         [Fact]
         public void AndroidToAndroid_TargetEndsWithTheSourceChatsLessTheLeftOutMedia()
         {
-            var vm = new TransferAndToAndViewMode<BackupTransferViewData>();
+            Android src = Connect(new Android { DeviceID = _id + "src" }), tgt = Connect(new Android { DeviceID = _id + "tgt" });
+            _apps.WriteAppFile(src.DeviceID, "com.whatsapp", "Databases/msgstore.db.crypt14", Bytes("Anna: hi|Ben: hello"));
+            _apps.WriteAppFile(src.DeviceID, "com.whatsapp", "Media/WhatsApp Images/IMG-1.jpg", Bytes("jpg"));
+            _apps.WriteAppFile(src.DeviceID, "com.whatsapp", "Media/WhatsApp Video/VID-1.mp4", Bytes("mp4"));
+            _apps.WriteAppFile(tgt.DeviceID, "com.whatsapp", "Databases/msgstore.db.crypt14", Bytes("old chats"));
+            var files = new AndroidFilesViewModel<FileModel>();
+            _viewData = files.ViewData;
+            Assert.Equal(0, Result(() => files.GetAllCryptFiles(src.SerialNumber, ".crypt", EnumOperateType_Transfer.LoadAllBackupsList)));
+            FileModel picked = Assert.Single(files.ViewData.Items);
+
+            var vm = new TransferAndToAndViewMode<TransferViewData>();
             _viewData = vm.ViewData;
             vm.ViewData.AndroidDecryptfolder = _folder;
+            vm.ViewData.AndroidEncryptfolder = _folder + "-crypt";
             var steps = new List<string>();
             var ends = new List<RunInfo>();
             vm.StepCompleted += (name, info) => steps.Add(name + info.Code);
             vm.RunCompleted += (op, info) => ends.Add(info);
-            Android src = Connect(new Android { DeviceID = _id + "src" }), tgt = Connect(new Android { DeviceID = _id + "tgt" });
-            _apps.WriteAppFile(src.DeviceID, "com.whatsapp", "databases/msgstore.db", Bytes("Anna: hi|Ben: hello"));
-            _apps.WriteAppFile(src.DeviceID, "com.whatsapp", "Media/WhatsApp Images/IMG-1.jpg", Bytes("jpg"));
-            _apps.WriteAppFile(src.DeviceID, "com.whatsapp", "Media/WhatsApp Video/VID-1.mp4", Bytes("mp4"));
-            _apps.WriteAppFile(tgt.DeviceID, "com.whatsapp", "databases/msgstore.db", Bytes("old chats"));
-
             Assert.Equal(0, Result(() => vm.CheckDeviceState(src, tgt)));
             vm.Init();
+            vm.ViewData.DeviceCrypt12FilePath = picked.FilePath;
             Assert.Equal(0, Result(vm.StartRun));
             Assert.Equal(new[] { EnumOperateType_Transfer.AndBackupNow, EnumOperateType_Transfer.Trans_AndTransfering_SocialAPP }, _started.GetRange(_started.Count - 2, 2));
             vm.ViewData.AttachmentTypeItems = new List<AttachmentDataType> { AttachmentDataType.Video };
             Assert.Equal(0, Result(vm.PushFiles));
 
-            Assert.Equal("Anna: hi|Ben: hello", Encoding.UTF8.GetString(_apps.ReadAppFile(tgt.DeviceID, "com.whatsapp", "databases/msgstore.db")));
+            Assert.Equal("Anna: hi|Ben: hello", Encoding.UTF8.GetString(_apps.ReadAppFile(tgt.DeviceID, "com.whatsapp", "Databases/msgstore.db.crypt14")));
             Assert.NotNull(_apps.ReadAppFile(tgt.DeviceID, "com.whatsapp", "Media/WhatsApp Images/IMG-1.jpg"));
             Assert.Null(_apps.ReadAppFile(tgt.DeviceID, "com.whatsapp", "Media/WhatsApp Video/VID-1.mp4"));
             Assert.Equal(new[] { "Backup0", "ReadData0", "Transfer0" }, steps);
@@ -130,7 +140,7 @@ namespace Tests.Transfer
         [Fact]
         public void IPhoneToIPhone_TargetEndsWithTheSourceChats()
         {
-            var vm = new TransferIosToIosViewModel<BackupTransferViewData>();
+            var vm = new TransferIosToIosViewModel<TransferViewData>();
             _viewData = vm.ViewData;
             vm.ViewData.IOSBackupfolder = _folder;
             DeviceContext src = IPhone("src"), tgt = IPhone("tgt");
@@ -154,7 +164,7 @@ namespace Tests.Transfer
         [Fact]
         public void DeviceCheck_RefusesMissingLockedUntrustedAndAppLessPhonesAndAViewRefusal()
         {
-            var vm = new TransferIosToIosViewModel<BackupTransferViewData>();
+            var vm = new TransferIosToIosViewModel<TransferViewData>();
             _viewData = vm.ViewData;
             DeviceContext src = IPhone("src");
             var tgt = new DeviceContext { DeviceID = _id + "tgt", NameWithType = "iPhone tgt", IsTrust = true };
@@ -171,7 +181,7 @@ namespace Tests.Transfer
             Assert.Equal(100002, Result(() => vm.CheckDeviceState()));
             tgt.IsTrust = true;
             _refuse = EnumOperateType_Transfer.CheckGBWhatsApp;
-            Assert.Equal(ProcessViewModelBase<BackupTransferViewData>.RefusedByView, Result(() => vm.CheckDeviceState()));
+            Assert.Equal(ProcessViewModelBase<TransferViewData>.RefusedByView, Result(() => vm.CheckDeviceState()));
             _refuse = EnumOperateType_Transfer.NONE;
             Assert.Equal(0, Result(() => vm.CheckDeviceState()));
 
@@ -179,19 +189,23 @@ namespace Tests.Transfer
         }
 
         [Fact]
-        public void AndroidToAndroid_SourceWithoutChatsEndsWithNoDataBeforeTheTarget()
+        public void AndroidToAndroid_SourceWithoutTheBackupEndsWithNoDataBeforeTheTarget()
         {
-            var vm = new TransferAndToAndViewMode<BackupTransferViewData>();
+            Android src = Connect(new Android { DeviceID = _id + "src" }), tgt = Connect(new Android { DeviceID = _id + "tgt" });
+            _apps.WriteAppFile(src.DeviceID, "com.whatsapp", "Media/WhatsApp Images/IMG-1.jpg", Bytes("jpg"));
+            _apps.WriteAppFile(tgt.DeviceID, "com.whatsapp", "Databases/msgstore.db.crypt14", Bytes("old chats"));
+            var files = new AndroidFilesViewModel<FileModel>();
+            _viewData = files.ViewData;
+            Assert.Equal((int)EnumErrorType.NoData, Result(() => files.GetAllCryptFiles(src.SerialNumber, ".crypt", EnumOperateType_Transfer.LoadAllBackupsList)));
+
+            var vm = new TransferAndToAndViewMode<TransferViewData>();
             _viewData = vm.ViewData;
             vm.ViewData.AndroidDecryptfolder = _folder;
-            Android src = Connect(new Android { DeviceID = _id + "src" }), tgt = Connect(new Android { DeviceID = _id + "tgt" });
-            _apps.InstallApp(src.DeviceID, "com.whatsapp");
-            _apps.WriteAppFile(tgt.DeviceID, "com.whatsapp", "databases/msgstore.db", Bytes("old chats"));
-
+            vm.ViewData.DeviceCrypt12FilePath = "Databases/msgstore.db.crypt14";
             Assert.Equal(0, Result(() => vm.CheckDeviceState(src, tgt)));
             Assert.Equal((int)EnumErrorType.NoData, Result(vm.StartRun));
 
-            Assert.Equal("old chats", Encoding.UTF8.GetString(_apps.ReadAppFile(tgt.DeviceID, "com.whatsapp", "databases/msgstore.db")));
+            Assert.Equal("old chats", Encoding.UTF8.GetString(_apps.ReadAppFile(tgt.DeviceID, "com.whatsapp", "Databases/msgstore.db.crypt14")));
             Assert.DoesNotContain(EnumOperateType_Transfer.TsRuningLogViewDispaly, _started);
         }
     }

@@ -1,18 +1,22 @@
 using System;
 using System.IO;
 using ICareFone.ViewModel.Helpers;
+using TS.Common.Helper;
 using TS.Foundation.Data.Backup;
 using Xunit;
 
 namespace Tests.ViewModel
 {
+    [Collection("Shared folders and trial counts")]
     public class SocialAppsHelperTests
     {
         [Fact]
-        public void GetBackupInfo_ReadsABackupFolderAndRefusesAMissingOne()
+        public void GetBackupInfo_ReadsABackupFolderForTheList_AndRefusesAMissingOne()
         {
             string folder = Path.Combine(Path.GetTempPath(), "p006-backup-" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(folder);
+            string product = DirectoryHelper.AppProductName;
+            DirectoryHelper.AppProductName = folder + "-app";
             try
             {
                 File.WriteAllText(Path.Combine(folder, "Info.plist"),
@@ -32,13 +36,45 @@ namespace Tests.ViewModel
                 Assert.Equal("iTunes", info.Owner);
                 Assert.True(info.Size > 0);
 
+                ObjSerializer.AddorReplaceItem(info, SocialAppsHelper.BackupListJSON, x => x.Path == info.Path);
+                Assert.Equal("00008101", Assert.Single(ObjSerializer.GetJsonList<BackupFileInfo>(SocialAppsHelper.BackupListJSON)).Uuid);
+                ObjSerializer.RemoveItem<BackupFileInfo>(SocialAppsHelper.BackupListJSON, x => x.Path == info.Path);
+                Assert.Empty(ObjSerializer.GetJsonList<BackupFileInfo>(SocialAppsHelper.BackupListJSON));
+
                 File.Delete(Path.Combine(folder, "Manifest.plist"));
                 Assert.False(SocialAppsHelper.ExistBackup(folder));
                 Assert.Null(SocialAppsHelper.GetBackupInfo(Path.Combine(folder, "missing"), "Other", null, true));
             }
             finally
             {
+                Directory.Delete(DirectoryHelper.AppProductName, true);
+                DirectoryHelper.AppProductName = product;
                 Directory.Delete(folder, true);
+            }
+        }
+
+        [Fact]
+        public void DeleteCacheFolders_EmptiesTheCacheAfterARun_AndRemovesItAtExit()
+        {
+            string product = DirectoryHelper.AppProductName;
+            DirectoryHelper.AppProductName = Path.Combine(Path.GetTempPath(), "p006-cache-" + Guid.NewGuid().ToString("N"));
+            try
+            {
+                string temp = DirectoryHelper.TempFolder;
+                Directory.CreateDirectory(Path.Combine(temp, "AnalysisTemp"));
+                File.WriteAllText(Path.Combine(temp, "DeviceMedias_Audio"), "[]");
+
+                SocialAppsHelper.DeleteCacheFolders(false);
+                Assert.True(Directory.Exists(temp));
+                Assert.Empty(Directory.GetFileSystemEntries(temp));
+
+                SocialAppsHelper.DeleteCacheFolders();
+                Assert.False(Directory.Exists(temp));
+            }
+            finally
+            {
+                Directory.Delete(DirectoryHelper.AppProductName, true);
+                DirectoryHelper.AppProductName = product;
             }
         }
     }

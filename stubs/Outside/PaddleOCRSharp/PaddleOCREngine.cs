@@ -1,5 +1,5 @@
 // Stand-in for the PaddleOCRSharp text recognition library (not among the packages served here): reads the text of
-// an image made by the AndroidScreen stand-in.
+// an image made by the AdbService stand-in's screen capture.
 using System.IO;
 using System.Text;
 

@@ -1,54 +1,54 @@
 using ICareFone.ViewModel.Data;
+using ICareFone.ViewModel.Enums;
 using ICareFone.ViewModel.Helpers;
 using ICareFone.ViewModel.ViewDataItemModels;
 using ICareFone.ViewModel.VMDatas;
 using System;
-using TS.Foundation.Apps.SocialApps.Local.WhatsApp;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using TS.Foundation.Apps.SocialApps.Local;
+using TS.Foundation.Data.AndroidDevice;
 
 namespace ICareFone.ViewModel.ViewModels.Apps
 {
     /// <summary>
-    /// Lists the encrypted chat backups the current app left on an Android phone (ViewData.Items); the
-    /// views name each one (VMArg&lt;DateTime, FileModel&gt; through VMActonCommunicate).
+    /// The chat app's own backups on an Android phone (its .crypt files), for the user to pick one.
     /// </summary>
     public class AndroidFilesViewModel<T> : ProcessViewModelBase<ListItemsVMData<T>>
-        where T : FileModel, new()
+        where T : FileModel
     {
-        private readonly WhatsAppBackupCrypt _crypt = new WhatsAppBackupCrypt();
-
         /// <summary>
-        /// The folder of the phone's storage in which the current app leaves its backups.
+        /// Lists on a worker thread the app's files on the phone whose extension starts with the one
+        /// given; the view builds each item from the file's time (VMActonCommunicate). The result is
+        /// 0 with items, NoData without, 20 when the phone is gone and 100004 without the app.
         /// </summary>
-        public static string BackupFolder
-        {
-            get { return SocialAppsHelper.IsGBWhatsApp ? "GBWhatsApp" : SocialAppsHelper.IsWhatsAppBusiness ? "WhatsApp Business" : "WhatsApp"; }
-        }
-
-        /// <summary>
-        /// The backups whose extension starts with the one given; ends with EnumAdbResult.Success, or
-        /// Unknow_ERROR when there is none, E00020 when the phone is not connected.
-        /// </summary>
-        public void GetAllCryptFiles(string serial, string extension, EnumOperateType_Transfer oper)
+        public void GetAllCryptFiles(string serialNumber, string extension, EnumOperateType_Transfer oper)
         {
             RunInBackground(() => RunStep(oper, () =>
             {
                 ViewData.Items.Clear();
-                if (string.IsNullOrEmpty(serial))
+                IAndroidContext phone = DeviceHelper.IOSDeviceService.Devices.OfType<IAndroidContext>().FirstOrDefault(o => o.SerialNumber == serialNumber);
+                if (phone == null)
                 {
-                    return (int)Enums.EnumErrorType.E00020;
+                    return (int)EnumErrorType.E00020;
                 }
-                foreach (Tuple<string, long, DateTime> file in _crypt.GetBackupFiles(serial, BackupFolder, extension))
+                List<TS.Foundation.Data.File.FileInfo> files = new AppDataBackup().ListAppFiles(phone.DeviceID, SocialAppIds.Of(phone.DeviceID));
+                if (files == null)
                 {
-                    DateTime time = file.Item3.ToLocalTime();
-                    VMArg<DateTime, FileModel> name = new VMArg<DateTime, FileModel>(time);
-                    VMActonCommunicate?.Invoke(name);
-                    T item = name.ReturnObj as T ?? new T { FileTime = time };
-                    item.FilePath = file.Item1;
-                    item.FileSize = file.Item2;
-                    item.FileTimeStamp = new DateTimeOffset(file.Item3).ToUnixTimeSeconds();
-                    ViewData.Items.Add(item);
+                    return SocialAppIds.NotInstalled;
                 }
-                return (int)(ViewData.Items.Count > 0 ? EnumAdbResult.Success : EnumAdbResult.Unknow_ERROR);
+                foreach (TS.Foundation.Data.File.FileInfo file in files.Where(o => Path.GetExtension(o.Path).StartsWith(extension, StringComparison.OrdinalIgnoreCase)))
+                {
+                    VMArg<DateTime, FileModel> args = new VMArg<DateTime, FileModel>(file.ModifyTime);
+                    VMActonCommunicate?.Invoke(args);
+                    FileModel model = args.ReturnObj ?? new FileModel { FileTime = file.ModifyTime, FileName = Path.GetFileName(file.Path) };
+                    model.FilePath = file.Path;
+                    model.FileSize = file.Size;
+                    model.FileTimeStamp = new DateTimeOffset(file.ModifyTime).ToUnixTimeSeconds();
+                    ViewData.Items.Add((T)model);
+                }
+                return ViewData.Items.Count > 0 ? 0 : (int)EnumErrorType.NoData;
             }));
         }
     }

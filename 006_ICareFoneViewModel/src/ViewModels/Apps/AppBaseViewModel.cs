@@ -1,17 +1,17 @@
 using ICareFone.ViewModel.Enums;
 using ICareFone.ViewModel.Helpers;
 using ICareFone.ViewModel.ViewDataModels;
-using ICareFone.ViewModel.ViewDataItemModels;
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Threading;
 using TS.Common.Helper;
 using TS.Foundation.Apps.SocialApps.Local;
-using TS.Foundation.Apps.SocialApps.Local.WhatsApp;
 using TS.Foundation.Data;
 using TS.Foundation.Data.AndroidDevice;
 using TS.Foundation.Data.Device;
+using TS.Service;
 
 namespace ICareFone.ViewModel.ViewModels.Apps
 {
@@ -22,11 +22,6 @@ namespace ICareFone.ViewModel.ViewModels.Apps
     public class AppBaseViewModel<T> : ProcessViewModelBase<T>
         where T : BackupTransferViewData, new()
     {
-        /// <summary>
-        /// Code of a phone without the app; the select views name the phone in their message.
-        /// </summary>
-        public const int AppNotInstalled = 100004;
-
         private readonly AppDataBackup _appData = new AppDataBackup();
 
         /// <summary>
@@ -44,6 +39,14 @@ namespace ICareFone.ViewModel.ViewModels.Apps
 
         public virtual void StartRun()
         {
+        }
+
+        /// <summary>
+        /// Types the text on the Android phone with the serial number (the key the user would type).
+        /// </summary>
+        public RunInfo AdbInputStringToDevice(string serialNumber, string text)
+        {
+            return new RunInfo(new AdbService().InputText(serialNumber, text), ViewData, 0, 0);
         }
 
         /// <summary>
@@ -78,7 +81,7 @@ namespace ICareFone.ViewModel.ViewModels.Apps
                             result = RunStep(EnumOperateType_Transfer.CheckDeviceConnectWithDeviceID, () => CheckDevice(id), id);
                             if (result == 0)
                             {
-                                result = RunStep(EnumOperateType_Transfer.CheckWhatsAppHasInstall, () => _appData.IsAppInstalled(id, AppId(id)) ? 0 : AppNotInstalled, id);
+                                result = RunStep(EnumOperateType_Transfer.CheckWhatsAppHasInstall, () => _appData.IsAppInstalled(id, AppId(id)) ? 0 : SocialAppIds.NotInstalled, id);
                             }
                         }
                     }
@@ -108,17 +111,11 @@ namespace ICareFone.ViewModel.ViewModels.Apps
         }
 
         /// <summary>
-        /// The app's id on the phone: WhatsApp or WhatsApp Business, for iOS or Android.
+        /// The chat app's id on the phone (a run between two apps gives each phone its own).
         /// </summary>
         protected virtual string AppId(string deviceId)
         {
-            IDeviceContextBase device = DeviceHelper.GetDeviceContext(deviceId);
-            bool business = SocialAppsHelper.IsWhatsAppBusiness;
-            if (device != null && device.IsIOSDevice)
-            {
-                return business ? "net.whatsapp.WhatsAppSMB" : "net.whatsapp.WhatsApp";
-            }
-            return business ? "com.whatsapp.w4b" : "com.whatsapp";
+            return SocialAppIds.Of(deviceId);
         }
 
         /// <summary>
@@ -175,40 +172,30 @@ namespace ICareFone.ViewModel.ViewModels.Apps
         /// <summary>
         /// Before the key is read off the phone again: takes the app's newest encrypted backup on the
         /// phone when it is newer than the one picked (Obj its FileInfo; Obj null when there is none),
-        /// E00020 for a phone not connected, E00019 once cancelled, E100012 when it cannot be copied.
+        /// E00020 for a phone not connected, E00019 once cancelled.
         /// </summary>
         public RunInfo RefreshAndroidBackup(string serial, long currentTimeStamp, CancellationToken token)
         {
-            if (string.IsNullOrEmpty(serial))
+            IAndroidContext phone = DeviceHelper.IOSDeviceService.Devices.OfType<IAndroidContext>().FirstOrDefault(o => o.SerialNumber == serial);
+            if (phone == null)
             {
                 return new RunInfo((int)EnumErrorType.E00020);
             }
-            WhatsAppBackupCrypt crypt = new WhatsAppBackupCrypt();
-            Tuple<string, long, DateTime> newest = crypt.GetBackupFiles(serial, AndroidFilesViewModel<FileModel>.BackupFolder, ".crypt")
-                .Where(o => new DateTimeOffset(o.Item3).ToUnixTimeSeconds() > currentTimeStamp).OrderByDescending(o => o.Item3).FirstOrDefault();
+            TS.Foundation.Data.File.FileInfo newest = (_appData.ListAppFiles(phone.DeviceID, AppId(phone.DeviceID)) ?? new List<TS.Foundation.Data.File.FileInfo>())
+                .Where(o => Path.GetExtension(o.Path).StartsWith(".crypt") && new DateTimeOffset(o.ModifyTime).ToUnixTimeSeconds() > currentTimeStamp)
+                .OrderByDescending(o => o.ModifyTime).FirstOrDefault();
             if (token.IsCancellationRequested)
             {
                 return new RunInfo((int)EnumErrorType.E00019);
             }
-            if (newest == null)
+            if (newest != null)
             {
-                return new RunInfo((int)EnumErrorType.E00000);
+                Directory.CreateDirectory(Path.GetDirectoryName(ViewData.Crypt12FilePath));
+                File.WriteAllBytes(ViewData.Crypt12FilePath, _appData.ReadAppFile(phone.DeviceID, AppId(phone.DeviceID), newest.Path));
+                ViewData.DeviceCrypt12FilePath = newest.Path;
+                ViewData.AndroidBackupTimeStamp = new DateTimeOffset(newest.ModifyTime).ToUnixTimeSeconds();
             }
-            if (crypt.PullBackup(serial, newest.Item1, ViewData.Crypt12FilePath, (done, total) => !token.IsCancellationRequested) != 0)
-            {
-                return new RunInfo(token.IsCancellationRequested ? (int)EnumErrorType.E00019 : (int)EnumErrorType.E100012);
-            }
-            ViewData.DeviceCrypt12FilePath = newest.Item1;
-            ViewData.AndroidBackupTimeStamp = new DateTimeOffset(newest.Item3).ToUnixTimeSeconds();
-            return new RunInfo((int)EnumErrorType.E00000, new TS.Foundation.Data.File.FileInfo { Path = newest.Item1, Size = newest.Item2 }, 1, 1);
-        }
-
-        /// <summary>
-        /// Types the text into the field the Android phone shows (adb input); Code 0 once typed.
-        /// </summary>
-        public RunInfo AdbInputStringToDevice(string serial, string text)
-        {
-            return new RunInfo(new AndroidScreen().InputText(serial, text));
+            return new RunInfo((int)EnumErrorType.E00000, newest, 0, 0);
         }
     }
 }

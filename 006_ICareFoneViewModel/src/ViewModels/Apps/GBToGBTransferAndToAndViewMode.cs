@@ -8,8 +8,6 @@ namespace ICareFone.ViewModel.ViewModels.Apps
     public class GBToGBTransferAndToAndViewMode<T> : TransferAndToAndViewMode<T>
         where T : BackupTransferViewData, new()
     {
-        public const string GBWhatsAppId = "com.gbwhatsapp";
-
         public GBToGBTransferAndToAndViewMode()
         {
             ViewData.TransferType = "WATransfer_GBToGBAtoA";
@@ -17,7 +15,7 @@ namespace ICareFone.ViewModel.ViewModels.Apps
 
         protected override string AppId(string deviceId)
         {
-            return GBWhatsAppId;
+            return SocialAppIds.GBWhatsApp;
         }
     }
 }

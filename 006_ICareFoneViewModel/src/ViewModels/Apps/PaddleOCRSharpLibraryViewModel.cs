@@ -3,7 +3,7 @@ using ICareFone.ViewModel.ViewDataModels;
 using PaddleOCRSharp;
 using System.IO;
 using System.Text.RegularExpressions;
-using TS.Foundation.Data.AndroidDevice;
+using TS.Service;
 
 namespace ICareFone.ViewModel.ViewModels.Apps
 {
@@ -14,7 +14,7 @@ namespace ICareFone.ViewModel.ViewModels.Apps
     public class PaddleOCRSharpLibraryViewModel<T> : AppBaseViewModel<T>
         where T : BackupTransferViewData, new()
     {
-        private readonly AndroidScreen _screen = new AndroidScreen();
+        private readonly AdbService _adb = new AdbService();
 
         /// <summary>
         /// Ends with Recognition_EndToEnd_64Key for the capture and Recognition_EndToEnd_64Key_Agane for
@@ -25,7 +25,7 @@ namespace ICareFone.ViewModel.ViewModels.Apps
             RunInBackground(() =>
             {
                 string image = ViewData.AndroidWAEndToEndImagePath = Path.Combine(WorkFolder(ViewData.AndroidDecryptfolder), "64key.png");
-                int code = RunStep(EnumOperateType_Transfer.Recognition_EndToEnd_64Key, () => _screen.Capture(serial, image));
+                int code = RunStep(EnumOperateType_Transfer.Recognition_EndToEnd_64Key, () => _adb.Screencap(serial, image));
                 if (code == 0)
                 {
                     code = RunStep(EnumOperateType_Transfer.Recognition_EndToEnd_64Key_Agane, () =>

@@ -1,6 +1,5 @@
 using ICareFone.ViewModel.Data;
 using ICareFone.ViewModel.Enums;
-using ICareFone.ViewModel.ViewDataModels;
 using ICareFone.ViewModel.VMDatas;
 using System;
 using System.Threading.Tasks;

@@ -1,6 +1,5 @@
 using ICareFone.ViewModel.Data;
 using ICareFone.ViewModel.Enums;
-using ICareFone.ViewModel.Helpers;
 using ICareFone.ViewModel.IViewModel;
 using ICareFone.ViewModel.ViewDataModels;
 using Newtonsoft.Json;
@@ -89,17 +88,22 @@ namespace ICareFone.ViewModel.ViewModels.Apps
         }
 
         /// <summary>
-        /// Copies the picked encrypted backup and backs the app's data of the Android phone up without
-        /// its database, which only the backup's key opens.
+        /// Backs the app's data of the Android phone up, without its database, which only the picked
+        /// encrypted backup's key opens, and copies that backup (DeviceCrypt12FilePath) to Crypt12FilePath.
         /// </summary>
         protected int BackupAndroid()
         {
             string folder = ViewData.AndroidDecryptfolder;
-            int code = _crypt.PullBackup(DeviceHelper.GetAndroidSerialNum(AndroidDeviceID), ViewData.DeviceCrypt12FilePath, ViewData.Crypt12FilePath, OnVMProgressUpdated);
+            DiskHelper.DeleteDirectory(folder);
+            int code = AppData.BackupAppData(AndroidDeviceID, AppId(AndroidDeviceID), folder, OnVMProgressUpdated);
             if (code == 0)
             {
-                DiskHelper.DeleteDirectory(folder);
-                code = AppData.BackupAppData(AndroidDeviceID, AppId(AndroidDeviceID), folder, OnVMProgressUpdated);
+                code = ReadBackup(folder, ViewData.DeviceCrypt12FilePath ?? "");
+            }
+            if (code == 0)
+            {
+                Directory.CreateDirectory(Path.GetDirectoryName(ViewData.Crypt12FilePath));
+                File.Copy(Path.Combine(folder, ViewData.DeviceCrypt12FilePath), ViewData.Crypt12FilePath, true);
                 DiskHelper.DeleteDirectory(Path.Combine(folder, Path.GetDirectoryName(AndroidDatabase)));
             }
             return code;

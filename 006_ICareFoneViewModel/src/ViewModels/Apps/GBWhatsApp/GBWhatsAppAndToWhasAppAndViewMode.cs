@@ -10,7 +10,7 @@ namespace ICareFone.ViewModel.ViewModels.Apps.GBWhatsApp
     {
         protected override string AppId(string deviceId)
         {
-            return deviceId == ViewData.DeviceID1 ? GBToGBTransferAndToAndViewMode<T>.GBWhatsAppId : base.AppId(deviceId);
+            return deviceId == ViewData.DeviceID1 ? SocialAppIds.GBWhatsApp : SocialAppIds.WhatsApp(deviceId);
         }
     }
 }
