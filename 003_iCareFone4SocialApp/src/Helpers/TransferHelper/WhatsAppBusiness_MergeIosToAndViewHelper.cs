@@ -1,7 +1,6 @@
 using ICareFone.ViewModel;
 using ICareFone.ViewModel.Data;
 using ICareFone.ViewModel.IViewModel;
-using ICareFone.ViewModel.Models;
 using ICareFone.ViewModel.ViewModels.Apps;
 using ICareFone.ViewModel.ViewDataModels;
 using System;
@@ -12,7 +11,6 @@ using TS.Foundation.Data;
 using TS.Foundation.Data.Device;
 using iCareFone4SocialApp.ViewDataModels;
 using iCareFone4SocialApp.Views.Transfer;
-using TS.Common.Foundation;
 using System.Windows;
 
 namespace iCareFone4SocialApp.Helpers.TransferHelper

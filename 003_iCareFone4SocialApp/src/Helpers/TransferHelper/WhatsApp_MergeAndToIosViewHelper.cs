@@ -7,12 +7,8 @@ using System.Collections.Generic;
 using TS.Common;
 using TS.Foundation.Data;
 using TS.Foundation.Data.Device;
-using TS.Foundation.Data.Device.Interface;
-using TS.Foundation.Data.Interface;
-using TS.Foundation.Data.ParaType.Apps;
 using iCareFone4SocialApp.ViewDataModels;
 using iCareFone4SocialApp.Views.Transfer;
-using ToolkitSupport;
 
 namespace iCareFone4SocialApp.Helpers.TransferHelper
 {

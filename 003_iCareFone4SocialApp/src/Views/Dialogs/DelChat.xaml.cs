@@ -1,7 +1,5 @@
 using System.Windows;
 using System.Windows.Controls;
-using iCareFone4SocialApp.ViewModels.Transfer;
-using iCareFone4SocialApp.ViewModels.Restore;
 
 namespace iCareFone4SocialApp.Views.Dialogs
 {

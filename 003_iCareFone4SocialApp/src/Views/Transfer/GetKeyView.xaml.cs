@@ -9,7 +9,6 @@ using iCareFone4SocialApp.Assets.Cnotrol;
 using iCareFone4SocialApp.Helpers;
 using iCareFone4SocialApp.Views.Dialogs;
 using iCareFone4SocialApp.ViewDataModels;
-using RegisterAndLog;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
@@ -38,8 +37,6 @@ using TS.Foundation.Data;
 using TS.Foundation.Data.AndroidDevice;
 using TS.Foundation.Data.File;
 using TS.Foundation.Enums;
-using TS.Foundation.JsonData;
-using TS.Foundation.Message.AndroidDevice;
 
 namespace iCareFone4SocialApp.Views.Transfer
 {
