@@ -5,7 +5,6 @@ using System.IO;
 using System.Linq;
 using System.Text;
 using ICareFone.ViewModel;
-using ICareFone.ViewModel.Data;
 using ICareFone.ViewModel.Enums;
 using ICareFone.ViewModel.Helpers;
 using ICareFone.ViewModel.ViewDataModels;
@@ -50,24 +49,24 @@ namespace Tests.Transfer
         private readonly string _id = Guid.NewGuid().ToString("N");
         private readonly string _folder = Path.Combine(Path.GetTempPath(), "p011-" + Guid.NewGuid().ToString("N"));
         private readonly string _phone = "44" + new Random().Next(10000000, 99999999);
-        private readonly List<EnumOperateType_Transfer> _started = new List<EnumOperateType_Transfer>();
+        private readonly List<EnumOperateType_Transfer> _ended = new List<EnumOperateType_Transfer>();
         private readonly BlockingCollection<RunInfo> _results = new BlockingCollection<RunInfo>();
-        private readonly Action<EnumOperateType_Transfer, VMArg<object, bool>> _onStarted;
+        private readonly Action<EnumOperateType_Transfer, RunInfo> _onEnded;
         private readonly Action<RunInfo> _onResult;
         private object _viewData;
 
         public CrossPlatformTransferTests()
         {
             SocialAppsHelper.CurrentAppType = RestoreAppType.WhatsApp;
-            _onStarted = (op, arg) => { lock (_started) { _started.Add(op); } };
+            _onEnded = (op, r) => { if (r.Obj == _viewData) lock (_ended) { _ended.Add(op); } };
             _onResult = r => { if (r.Obj == _viewData) _results.Add(r); };
-            ProcessViewModelBase.VMActionProcessStartedWithArg += _onStarted;
+            ProcessViewModelBase.VMActionProcessEnded += _onEnded;
             ProcessViewModelBase.VMActionResult += _onResult;
         }
 
         public void Dispose()
         {
-            ProcessViewModelBase.VMActionProcessStartedWithArg -= _onStarted;
+            ProcessViewModelBase.VMActionProcessEnded -= _onEnded;
             ProcessViewModelBase.VMActionResult -= _onResult;
             _devices.RemoveDevice(_id + "src");
             _devices.RemoveDevice(_id + "tgt");
@@ -98,7 +97,7 @@ namespace Tests.Transfer
             return result.Code;
         }
 
-        private EnumOperateType_Transfer LastStarted => _started[_started.Count - 1];
+        private EnumOperateType_Transfer LastEnded => _ended[_ended.Count - 1];
 
         private static byte[] Bytes(params string[] lines) => Encoding.UTF8.GetBytes(string.Join("\n", lines));
 
@@ -132,20 +131,20 @@ namespace Tests.Transfer
             var vm = new TransferAndToIosViewMode<BackupTransferViewData>();
 
             Start(vm, src, tgt, backup);
-            Assert.Equal(EnumOperateType_Transfer.FoundBackup_Android, LastStarted);
+            Assert.Equal(EnumOperateType_Transfer.FoundBackup_Android, LastEnded);
             Assert.NotEqual(0, vm.CheckLocalExistWhatsAppKey().Code);
             Assert.Equal((int)EnumErrorType.E100024, Result(vm.CheckWhatsAppKey));
             Assert.Equal(0, Result(() => vm.RegistWhatsAppKey(_server.SentCode(_phone))));
             Assert.Equal(0, Result(vm.StartConvertData));
             vm.ViewData.AttachmentTypeItems = new List<AttachmentDataType> { AttachmentDataType.Video };
             Assert.Equal(0, Result(() => vm.UpdateFiles(EnumOperateType_Transfer.FileTransferring_LINE_Android_to_Ios)));
-            Assert.Equal(EnumOperateType_Transfer.ConvertToSendBackup_LINEChatsOnly_Android_to_Ios, LastStarted);
+            Assert.Equal(EnumOperateType_Transfer.ConvertToSendBackup_LINEChatsOnly_Android_to_Ios, LastEnded);
             Assert.Equal(0, Result(vm.RestoreToIOS));
 
             Assert.Equal("Anna: hi\nBen: hello", Text(tgt, IosWA, "ChatStorage.sqlite").Trim());
             Assert.Equal("jpg", Text(tgt, IosWA, "Message/Media/WhatsApp Images/IMG-1.jpg"));
             Assert.Null(_apps.ReadAppFile(tgt, IosWA, "Message/Media/WhatsApp Video/VID-1.mp4"));
-            Assert.Equal(EnumOperateType_Transfer.TsRuningLogViewDispaly, LastStarted);
+            Assert.Equal(EnumOperateType_Transfer.TsRuningLogViewDispaly, LastEnded);
         }
 
         /// <summary>
@@ -207,12 +206,12 @@ namespace Tests.Transfer
             var vm = new TransferIosToAndViewMode<BackupTransferViewData>();
 
             Start(vm, src, tgt, null);
-            Assert.Equal(EnumOperateType_Transfer.WhatsApp_General_AccountChanged_IOS_to_Android, LastStarted);
+            Assert.Equal(EnumOperateType_Transfer.WhatsApp_General_AccountChanged_IOS_to_Android, LastEnded);
             Assert.Equal(0, Result(vm.StartConvertData));
 
             Assert.Equal("Anna: hi\nBen: hello", Text(tgt, WA, "databases/msgstore.db").Trim());
             Assert.Equal("jpg", Text(tgt, WA, "Media/WhatsApp Images/IMG-1.jpg"));
-            Assert.Contains(EnumOperateType_Transfer.Transfering_IosToAndroid_WhatsApp, _started);
+            Assert.Contains(EnumOperateType_Transfer.Transfering_IosToAndroid_WhatsApp, _ended);
         }
 
         [Fact]
@@ -225,7 +224,7 @@ namespace Tests.Transfer
             var vm = new WhatsApp_MergeTransferAndToiOSViewModel<BackupTransferViewData>();
 
             Start(vm, src, tgt, backup);
-            Assert.Equal(EnumOperateType_Transfer.TransferVerify, LastStarted);
+            Assert.Equal(EnumOperateType_Transfer.TransferVerify, LastEnded);
             Assert.Equal((int)EnumErrorType.E100019, vm.MatchAccount(tgt, "4400000000"));
             Assert.Equal((int)EnumErrorType.E00000, vm.MatchAccount(tgt, _phone));
             Assert.Equal(0, Result(() => vm.GenerateWhatsAppKey(Key)));
@@ -235,7 +234,7 @@ namespace Tests.Transfer
             Assert.Equal(0, Result(vm.RestoreToIOS));
 
             Assert.Equal("Cleo: mine\nBoth: same\nAnna: hi", Text(tgt, IosWA, "ChatStorage.sqlite").Trim());
-            Assert.Contains(EnumOperateType_Transfer.PushDataBase, _started);
+            Assert.Contains(EnumOperateType_Transfer.PushDataBase, _ended);
         }
 
         [Fact]
@@ -249,7 +248,7 @@ namespace Tests.Transfer
             var vm = new WhatsApp_MergeTransferiOSToAndViewModel<BackupTransferViewData>();
 
             Start(vm, src, tgt, backup);
-            Assert.Equal(EnumOperateType_Transfer.WhatsApp_BackupAppAccountVerify, LastStarted);
+            Assert.Equal(EnumOperateType_Transfer.WhatsApp_BackupAppAccountVerify, LastEnded);
             Assert.Equal(WhatsAppBackupCrypt.NotDecrypted, Result(vm.StartConvertData));
             Assert.Equal(0, Result(() => vm.GenerateWhatsAppKey(Key)));
             Assert.Equal(0, Result(vm.StartConvertData));
@@ -277,7 +276,7 @@ namespace Tests.Transfer
             _apps.InstallApp(tgt, IosWA);
             var ios = new EndToEndGBWAAndToWAiOSViewMode<BackupTransferViewData>();
             Start(ios, src, tgt, backup);
-            Assert.Equal(EnumOperateType_Transfer.start_wa_recover1, LastStarted);
+            Assert.Equal(EnumOperateType_Transfer.start_wa_recover1, LastEnded);
             var ocr = new PaddleOCRSharpLibraryViewModel<BackupTransferViewData>();
             _viewData = ocr.ViewData;
             ocr.ViewData.AndroidDecryptfolder = ios.ViewData.AndroidEncryptfolder;
@@ -289,7 +288,7 @@ namespace Tests.Transfer
             Assert.Equal(0, Result(() => ios.UpdateFiles(EnumOperateType_Transfer.start_restore_whatsapp)));
             Assert.Equal(0, Result(ios.RestoreToIOS));
             Assert.Equal("Anna: gb", Text(tgt, IosWA, "ChatStorage.sqlite").Trim());
-            Assert.Contains(EnumOperateType_Transfer.start_clean_whatsapp, _started);
+            Assert.Contains(EnumOperateType_Transfer.start_clean_whatsapp, _ended);
         }
     }
 }
