@@ -8,7 +8,6 @@ using System.Globalization;
 using System.Linq;
 using System.Threading;
 using System.Web;
-using UserInfoModel = CommonRegister.Models.UserInfoModel;
 using UpdateCom;
 using TS.Common.Helper;
 using ICareFone.ViewModel.Helpers;
