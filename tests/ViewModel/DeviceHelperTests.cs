@@ -18,6 +18,8 @@ namespace Tests.ViewModel
             public bool IsLocked { get; set; }
             public bool IsTrust { get; set; }
             public DeviceProperty Property { get; set; }
+            public TS.Service.Device.DeviceMode Mode { get; set; }
+            public DeviceProperty FirmwareInfo { get { return Property; } }
             public bool FindMyOn { get; set; }
             public bool IsiCloudOn(iCloudType type) { return type == iCloudType.Find_My_iPhone && FindMyOn; }
         }

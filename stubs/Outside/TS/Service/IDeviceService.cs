@@ -16,6 +16,11 @@ namespace TS.Service
 
         string GetDeviceID(IDeviceContext device);
 
+        /// <summary>
+        /// The model identifier of the device.
+        /// </summary>
+        string GetDeviceType(IDeviceContext device);
+
         bool IsDeviceConnected(string deviceId);
 
         bool IsDeviceEncrypted(string deviceId);

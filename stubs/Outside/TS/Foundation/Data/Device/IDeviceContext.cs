@@ -1,5 +1,6 @@
 // Stand-in for the maker's TS.Foundation.Data.Device.IDeviceContext (not published): a connected iOS device.
 using TS.Foundation.Data.iCloud;
+using TS.Service.Device;
 
 namespace TS.Foundation.Data.Device
 {
@@ -10,6 +11,16 @@ namespace TS.Foundation.Data.Device
         bool IsTrust { get; }
 
         DeviceProperty Property { get; }
+
+        /// <summary>
+        /// Normal, recovery or DFU mode.
+        /// </summary>
+        DeviceMode Mode { get; }
+
+        /// <summary>
+        /// The system the device runs: the same set as Property.
+        /// </summary>
+        DeviceProperty FirmwareInfo { get; }
 
         /// <summary>
         /// Whether the iCloud service is turned on on the device.
