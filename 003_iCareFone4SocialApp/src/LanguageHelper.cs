@@ -3,8 +3,6 @@ using System.Linq;
 using System.Windows;
 
 using ICareFone.Logic;
-using ICareFone.ViewModel.ViewModels.Apps.Modules.DataTransfer.Visualization;
-using ICareFone.ViewModel.ViewModels.Apps.Modules.APPTransfer;
 
 namespace iCareFone4SocialApp
 {

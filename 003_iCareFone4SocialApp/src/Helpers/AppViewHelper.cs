@@ -42,7 +42,7 @@ using TSCommon;
 
 namespace iCareFone4SocialApp.Helpers
 {
-    public class AppViewHelper
+    public static class AppViewHelper
     {
         private static System.Windows.Media.FontFamily CurrentFontFamily;
 
@@ -111,7 +111,7 @@ namespace iCareFone4SocialApp.Helpers
                 win.FontFamily = CurrentFontFamily;
             }
         }
-        public static string GetAppResourceStr(string titleResource)
+        public static string GetAppResourceStr(this string titleResource)
         {
             try
             {
@@ -143,7 +143,7 @@ namespace iCareFone4SocialApp.Helpers
             }
         }
 
-        internal static string GetColorText(string text, string color = "#06CFC8")
+        internal static string GetColorText(this string text, string color = "#06CFC8")
         {
             return string.Format("[color={1}]{0}[/color]", text, color);
         }

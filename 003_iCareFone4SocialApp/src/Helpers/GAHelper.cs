@@ -14,7 +14,6 @@ using ICareFone.ViewModel.Helpers;
 using System.Windows;
 using DllWrapper.Weblog;
 using System.Threading;
-using ICareFone.ViewModel.Models;
 using log4net;
 using TSMonitorCLR;
 using CommonRegister.Helpers;

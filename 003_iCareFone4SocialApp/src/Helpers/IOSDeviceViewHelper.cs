@@ -5,6 +5,7 @@ using TS.ControlLib.Enums;
 using TS.ControlLib.Helpers;
 using TS.Common.Helper;
 using TS.Foundation.Data.Device;
+using TS.Service.Device;
 using TS.Foundation.Data.iCloud;
 using iCareFone4SocialApp.Views.Dialogs;
 

@@ -6,8 +6,6 @@ using System.Windows.Controls;
 using TS.ControlLib.Controls;
 using TS.Common.Helper;
 using TSCommon;
-using ICareFone.ViewModel.ViewModels.Menu;
-using ICareFone.ViewModel.Commands;
 
 namespace iCareFone4SocialApp.Views.Menu
 {

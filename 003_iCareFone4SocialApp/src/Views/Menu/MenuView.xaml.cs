@@ -19,7 +19,6 @@ using TS.ControlLib.Dialogs;
 using TS.ControlLib.Controls;
 using CommonRegister.ViewModels;
 using DllWrapper.Register;
-using ICareFone.ViewModel.ViewModels.Menu;
 using TSCommon;
 using UpdateCom.Helpers;
 using LogHelper = TS.Common.Helper.LogHelper;
@@ -34,14 +33,12 @@ using System.Management;
 using TS.ControlLib.Enums;
 using ICareFone.ViewModel.ViewDataModels;
 using ICareFone.ViewModel.ViewModels.Apps;
-using ICareFone.ViewModel.ViewModels.Lost;
 using ICareFone.ViewModel.ViewModels;
 using CommonRegister.Enums;
 using TS.ControlLib.Helpers;
 using QRCoder;
 using System.Windows.Interop;
 using iCareFone4SocialApp.Helpers;
-using ICareFone.ViewModel.Extention;
 
 namespace iCareFone4SocialApp.Views.Menu
 {

@@ -80,6 +80,11 @@ namespace TS.Common.Helper
             _log.Error(message, ex);
         }
 
+        public static void Fatal(object message)
+        {
+            _log.Fatal(message);
+        }
+
         public static void Fatal(string message, Exception ex)
         {
             _log.Fatal(message, ex);

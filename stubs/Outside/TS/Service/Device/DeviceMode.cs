@@ -1,5 +1,5 @@
 // Stand-in for the maker's TS.Service.Device.DeviceMode (not published): the modes an iOS device
-// is found in.
+// is found in. 003 names two of them Normal and DFU.
 namespace TS.Service.Device
 {
     public enum DeviceMode
@@ -8,5 +8,8 @@ namespace TS.Service.Device
         Recovery,
         NormalRecovery_Mode,
         DFU_Mode,
+        Disconnect_iOS,
+        Normal = Normal_Mode,
+        DFU = DFU_Mode,
     }
 }
