@@ -11,6 +11,7 @@ namespace GA
         public const string DownloadFirmware = "DownloadFirmware";
         public const string DRContact2019 = "DRContact2019";
         public const string FirmwareDonwloadDone = "FirmwareDonwloadDone";
+        public const string iTunes_start = "iTunes_start";
         public const string OpenModeSuccess = "OpenModeSuccess";
         public const string SelectPackage = "SelectPackage";
         public const string ServiceFail = "ServiceFail";

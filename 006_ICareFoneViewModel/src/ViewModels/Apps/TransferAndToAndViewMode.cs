@@ -10,8 +10,9 @@ using TS.Foundation.Data;
 namespace ICareFone.ViewModel.ViewModels.Apps
 {
     /// <summary>
-    /// WhatsApp (Business) from an Android phone to another: StartRun backs the source up and reads
-    /// the backup; after the user picks the attachment kinds, PushFiles puts the data on the target.
+    /// WhatsApp (Business) from an Android phone to another: once the user has picked the app's backup
+    /// on the source (DeviceCrypt12FilePath), StartRun backs the source up and reads the backup; after
+    /// the user picks the attachment kinds, PushFiles puts the data on the target.
     /// </summary>
     public class TransferAndToAndViewMode<T> : AppBaseViewModel<T>, IPushFileViewModel<T>
         where T : BackupTransferViewData, new()
@@ -36,16 +37,26 @@ namespace ICareFone.ViewModel.ViewModels.Apps
             ViewData.TransferType = "WATransfer_AtoA";
         }
 
+        /// <summary>
+        /// Also sets the folders the run and its views use (the backup goes to AndroidDecryptfolder).
+        /// </summary>
+        public override void Init()
+        {
+            base.Init();
+            ViewData.AndroidEncryptfolder = WorkFolder(ViewData.AndroidEncryptfolder);
+            ViewData.AndroidDecryptfolder = WorkFolder(ViewData.AndroidDecryptfolder);
+        }
+
         public override void StartRun()
         {
             RunInBackground(() =>
             {
-                string folder = ViewData.AndroidDecryptfolder = WorkFolder(ViewData.AndroidDecryptfolder);
+                string folder = ViewData.AndroidDecryptfolder;
                 int code = RunStep(EnumOperateType_Transfer.AndBackupNow, () => BackupSource(folder));
                 OnStepCompleted("Backup", new RunInfo(code));
                 if (code == 0)
                 {
-                    code = RunStep(EnumOperateType_Transfer.Trans_AndTransfering_SocialAPP, () => ReadBackup(folder, "databases/msgstore.db"));
+                    code = RunStep(EnumOperateType_Transfer.Trans_AndTransfering_SocialAPP, () => ReadBackup(folder, ViewData.DeviceCrypt12FilePath));
                     OnStepCompleted("ReadData", new RunInfo(code));
                 }
                 return code == 0 ? 0 : FinishTransfer(code);
