@@ -2,8 +2,11 @@ using ICareFone.ViewModel.Enums;
 using ICareFone.ViewModel.Helpers;
 using ICareFone.ViewModel.ViewDataModels;
 using System;
+using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using TS.Common.Helper;
+using TS.Foundation;
 using TS.Foundation.Apps.SocialApps.Local;
 using TS.Foundation.Data;
 using TS.Foundation.Data.AndroidDevice;
@@ -29,6 +32,21 @@ namespace ICareFone.ViewModel.ViewModels.Apps
         /// The end of a run (the operation is the run's final one) with its result.
         /// </summary>
         public event Action<EnumOperateType_Transfer, RunInfo> RunCompleted;
+
+        /// <summary>
+        /// The media folder (by the end of its name, e.g. "Media/WhatsApp Video") of each kind the
+        /// user can leave out.
+        /// </summary>
+        private static readonly Dictionary<AttachmentDataType, string> MediaFolders = new Dictionary<AttachmentDataType, string>
+        {
+            { AttachmentDataType.AnimatedGifs, " Animated Gifs" },
+            { AttachmentDataType.Audio, " Audio" },
+            { AttachmentDataType.Document, " Documents" },
+            { AttachmentDataType.Images, " Images" },
+            { AttachmentDataType.Stickers, " Stickers" },
+            { AttachmentDataType.Video, " Video" },
+            { AttachmentDataType.VoiceNotes, " Voice Notes" }
+        };
 
         /// <summary>
         /// Makes the view model ready for a new run.
@@ -109,12 +127,33 @@ namespace ICareFone.ViewModel.ViewModels.Apps
         protected static string AppId(string deviceId)
         {
             IDeviceContextBase device = DeviceHelper.GetDeviceContext(deviceId);
+            return AppId(device != null && device.IsIOSDevice);
+        }
+
+        /// <summary>
+        /// The app's id on an iPhone (Kik and Viber too) or on an Android phone.
+        /// </summary>
+        protected static string AppId(bool ios)
+        {
             bool business = SocialAppsHelper.IsWhatsAppBusiness;
-            if (device != null && device.IsIOSDevice)
+            if (ios)
             {
+                if (SocialAppsHelper.CurrentAppType == RestoreAppType.Kik || SocialAppsHelper.CurrentAppType == RestoreAppType.Viber)
+                {
+                    return SocialAppsHelper.CurrentAppType == RestoreAppType.Kik ? "com.kik.chat" : "com.viber";
+                }
                 return business ? "net.whatsapp.WhatsAppSMB" : "net.whatsapp.WhatsApp";
             }
             return business ? "com.whatsapp.w4b" : "com.whatsapp";
+        }
+
+        /// <summary>
+        /// Puts the selected backup's app data into the folder for the target phone (see
+        /// BackupFolderHelper.PrepareBackup).
+        /// </summary>
+        protected int PrepareSelectedBackup(string folder, bool toIOS)
+        {
+            return BackupFolderHelper.PrepareBackup(SocialAppsHelper.CurrentSelectedBackup, BackupFolderHelper.Domain(AppId(true)), folder, toIOS, OnVMProgressUpdated);
         }
 
         /// <summary>
@@ -151,6 +190,28 @@ namespace ICareFone.ViewModel.ViewModels.Apps
         }
 
         /// <summary>
+        /// Notes the space a download needs (MinRequiredSpace); 0 when the drive of the run's folder
+        /// has more free, else LowSpace.
+        /// </summary>
+        public int CheckDiskSpace(long size)
+        {
+            ViewData.MinRequiredSpace = size;
+            return DiskHelper.GetSpecifyDirectoryFreeSpace(DirectoryHelper.GetTempFolder(ViewData)) > size ? 0 : (int)EnumErrorType.LowSpace;
+        }
+
+        /// <summary>
+        /// Drops the media folders of the kinds left out (ViewData.AttachmentTypeItems) from the folder.
+        /// </summary>
+        protected void LeaveOutMedia(string folder)
+        {
+            foreach (string media in Directory.GetDirectories(folder, "*", SearchOption.AllDirectories)
+                .Where(o => ViewData.AttachmentTypeItems.Any(t => MediaFolders.ContainsKey(t) && o.EndsWith(MediaFolders[t]))))
+            {
+                DiskHelper.DeleteDirectory(media);
+            }
+        }
+
+        /// <summary>
         /// Replaces the app's data on the target phone with the folder's.
         /// </summary>
         protected int RestoreTarget(string folder)
@@ -159,12 +220,20 @@ namespace ICareFone.ViewModel.ViewModels.Apps
         }
 
         /// <summary>
-        /// Ends a run: RunCompleted with Transfer_Done, then on success the operation after which the
+        /// The operation RunCompleted names at the end of the run.
+        /// </summary>
+        protected virtual EnumOperateType_Transfer DoneOperation
+        {
+            get { return EnumOperateType_Transfer.Transfer_Done; }
+        }
+
+        /// <summary>
+        /// Ends a run: RunCompleted with DoneOperation, then on success the operation after which the
         /// views show the success page.
         /// </summary>
         protected int FinishTransfer(int code)
         {
-            RunCompleted?.Invoke(EnumOperateType_Transfer.Transfer_Done, new RunInfo(code, ViewData, 0, 0));
+            RunCompleted?.Invoke(DoneOperation, new RunInfo(code, ViewData, 0, 0));
             return code != 0 ? code : RunStep(EnumOperateType_Transfer.TsRuningLogViewDispaly, () => 0);
         }
     }

@@ -1,6 +1,6 @@
 using ICareFone.ViewModel.Data;
 using ICareFone.ViewModel.Enums;
-using ICareFone.ViewModel.ViewDataModels;
+using ICareFone.ViewModel.VMDatas;
 using System;
 using System.Threading.Tasks;
 using TS.Foundation.Data;
@@ -13,7 +13,7 @@ namespace ICareFone.ViewModel.ViewModels.Apps
     /// through the ProcessViewModelBase hub.
     /// </summary>
     public class ProcessViewModelBase<T> : ProcessViewModelBase
-        where T : ViewDataBase, new()
+        where T : VMDataBase, new()
     {
         /// <summary>
         /// Code of an operation a view refused; the view has shown its own message.

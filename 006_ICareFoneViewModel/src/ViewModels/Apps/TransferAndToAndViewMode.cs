@@ -1,10 +1,5 @@
-using ICareFone.ViewModel.Enums;
 using ICareFone.ViewModel.IViewModel;
 using ICareFone.ViewModel.ViewDataModels;
-using System.Collections.Generic;
-using System.IO;
-using System.Linq;
-using TS.Common.Helper;
 using TS.Foundation.Data;
 
 namespace ICareFone.ViewModel.ViewModels.Apps
@@ -16,21 +11,6 @@ namespace ICareFone.ViewModel.ViewModels.Apps
     public class TransferAndToAndViewMode<T> : AppBaseViewModel<T>, IPushFileViewModel<T>
         where T : BackupTransferViewData, new()
     {
-        /// <summary>
-        /// The media folder (by the end of its name, e.g. "Media/WhatsApp Video") of each kind the
-        /// user can leave out.
-        /// </summary>
-        private static readonly Dictionary<AttachmentDataType, string> MediaFolders = new Dictionary<AttachmentDataType, string>
-        {
-            { AttachmentDataType.AnimatedGifs, " Animated Gifs" },
-            { AttachmentDataType.Audio, " Audio" },
-            { AttachmentDataType.Document, " Documents" },
-            { AttachmentDataType.Images, " Images" },
-            { AttachmentDataType.Stickers, " Stickers" },
-            { AttachmentDataType.Video, " Video" },
-            { AttachmentDataType.VoiceNotes, " Voice Notes" }
-        };
-
         public TransferAndToAndViewMode()
         {
             ViewData.TransferType = "WATransfer_AtoA";
@@ -63,11 +43,7 @@ namespace ICareFone.ViewModel.ViewModels.Apps
                 string folder = ViewData.AndroidDecryptfolder;
                 int code = RunStep(EnumOperateType_Transfer.AndRestoring, () =>
                 {
-                    foreach (string media in Directory.GetDirectories(folder, "*", SearchOption.AllDirectories)
-                        .Where(o => ViewData.AttachmentTypeItems.Any(t => MediaFolders.ContainsKey(t) && o.EndsWith(MediaFolders[t]))))
-                    {
-                        DiskHelper.DeleteDirectory(media);
-                    }
+                    LeaveOutMedia(folder);
                     return RestoreTarget(folder);
                 });
                 OnStepCompleted("Transfer", new RunInfo(code));

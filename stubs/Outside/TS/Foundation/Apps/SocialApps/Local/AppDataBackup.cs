@@ -77,6 +77,12 @@ namespace TS.Foundation.Apps.SocialApps.Local
             {
                 items = files.ToList();
             }
+            return WriteFiles(items, folder, progress);
+        }
+
+        /// <summary>Writes the files (relative path → bytes) into the folder; 19 when the progress callback asks to stop.</summary>
+        public static int WriteFiles(List<KeyValuePair<string, byte[]>> items, string folder, Func<int, int, bool> progress)
+        {
             Directory.CreateDirectory(folder);
             for (int i = 0; i < items.Count; i++)
             {

@@ -1,0 +1,265 @@
+using System;
+using System.Collections.Concurrent;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Text;
+using ICareFone.ViewModel;
+using ICareFone.ViewModel.Data;
+using ICareFone.ViewModel.Enums;
+using ICareFone.ViewModel.Helpers;
+using ICareFone.ViewModel.ViewDataItemModels;
+using ICareFone.ViewModel.ViewDataModels;
+using ICareFone.ViewModel.ViewModels;
+using ICareFone.ViewModel.ViewModels.Apps;
+using TS.Common.Helper;
+using TS.Foundation;
+using TS.Foundation.Apps.SocialApps.Cloud;
+using TS.Foundation.Apps.SocialApps.Local;
+using TS.Foundation.Data;
+using TS.Foundation.Data.AndroidDevice;
+using TS.Foundation.Data.Backup;
+using TS.Foundation.Data.Device;
+using TS.Service;
+using TSCommon.iCloud;
+using Xunit;
+
+namespace Tests.Backup
+{
+    /// <summary>
+    /// Backups to this computer (from a phone, Google Drive, iCloud) and restores of them to a phone,
+    /// through their view models as the backup and restore views drive them. The runs report through
+    /// the static hub, so the classes whose tests watch it run one after another.
+    /// </summary>
+    [Collection("ViewModelRuns")]
+    public class BackupRestoreViewModelTests : IDisposable
+    {
+        private class Android : IAndroidContext
+        {
+            public string DeviceID { get; set; }
+            public bool IsIOSDevice => false;
+            public string NameWithType => "Android " + DeviceID;
+            public AndroidDeviceConnectMode ConnectMode => AndroidDeviceConnectMode.RuningMode;
+            public string SerialNumber => DeviceID;
+            public string Brand => "google";
+            public string AndroidVersion => "14";
+        }
+
+        private const string IOSApp = "net.whatsapp.WhatsApp", AndroidApp = "com.whatsapp";
+        private readonly DeviceService _devices = (DeviceService)IoC.Get<ApplicationContext>().GetDeviceService();
+        private readonly AppDataBackup _apps = new AppDataBackup();
+        private readonly string _folder = Path.Combine(Path.GetTempPath(), "p012-" + Guid.NewGuid().ToString("N"));
+        private readonly string _id = Guid.NewGuid().ToString("N");
+        private readonly string _product = DirectoryHelper.AppProductName;
+        private readonly List<EnumOperateType_Transfer> _started = new List<EnumOperateType_Transfer>();
+        private readonly BlockingCollection<RunInfo> _results = new BlockingCollection<RunInfo>();
+        private readonly Action<EnumOperateType_Transfer, VMArg<object, bool>> _onStarted;
+        private readonly Action<RunInfo> _onResult;
+        private object _viewData;
+
+        public BackupRestoreViewModelTests()
+        {
+            SocialAppsHelper.CurrentAppType = RestoreAppType.WhatsApp;
+            // The backup list goes to the test's folder.
+            DirectoryHelper.AppProductName = _folder;
+            _onStarted = (op, arg) => { lock (_started) { _started.Add(op); } };
+            _onResult = r => { if (r.Obj == _viewData) _results.Add(r); };
+            ProcessViewModelBase.VMActionProcessStartedWithArg += _onStarted;
+            ProcessViewModelBase.VMActionResult += _onResult;
+        }
+
+        public void Dispose()
+        {
+            ProcessViewModelBase.VMActionProcessStartedWithArg -= _onStarted;
+            ProcessViewModelBase.VMActionResult -= _onResult;
+            DirectoryHelper.AppProductName = _product;
+            SocialAppsHelper.CurrentSelectedBackup = null;
+            foreach (string id in new[] { "src", "tgt" })
+            {
+                _devices.RemoveDevice(_id + id);
+            }
+            if (Directory.Exists(_folder)) Directory.Delete(_folder, true);
+        }
+
+        private IDeviceContextBase Phone(string name, bool ios)
+        {
+            IDeviceContextBase device = ios ? new DeviceContext { DeviceID = _id + name, NameWithType = "iPhone " + name, IsTrust = true } : new Android { DeviceID = _id + name };
+            _devices.AddDevice(device);
+            return device;
+        }
+
+        private string Folder(string name)
+        {
+            return Path.Combine(_folder, name);
+        }
+
+        /// <summary>Runs the call and waits for the result of the view model's run.</summary>
+        private int Result(object viewData, Action run)
+        {
+            _viewData = viewData;
+            run();
+            Assert.True(_results.TryTake(out RunInfo result, 10000), "no result");
+            return result.Code;
+        }
+
+        private string Text(string deviceId, string appId, string path)
+        {
+            byte[] data = _apps.ReadAppFile(deviceId, appId, path);
+            return data == null ? null : Encoding.UTF8.GetString(data);
+        }
+
+        private static Dictionary<string, byte[]> Files(params string[] pathsAndTexts)
+        {
+            var files = new Dictionary<string, byte[]>();
+            for (int i = 0; i < pathsAndTexts.Length; i += 2) files[pathsAndTexts[i]] = Encoding.UTF8.GetBytes(pathsAndTexts[i + 1]);
+            return files;
+        }
+
+        private static BackupFileInfo ListEntry(string path)
+        {
+            return ObjSerializer.GetJsonList<BackupFileInfo>(SocialAppsHelper.BackupListJSON).Single(o => o.Path == path);
+        }
+
+        /// <summary>
+        /// Backs the source phone up with the view model, the run ending at the success page; the backup's list entry.
+        /// </summary>
+        private BackupFileInfo BackUp<T>(T vm, IDeviceContextBase source) where T : AppBaseViewModel<BackupTransferViewData>
+        {
+            vm.ViewData.IOSBackupfolder = vm.ViewData.AndroidDecryptfolder = Folder("backup");
+            Assert.Equal(0, Result(vm.ViewData, () => vm.CheckDeviceState(source)));
+            Assert.Equal(0, Result(vm.ViewData, vm.StartRun));
+            Assert.Equal(EnumOperateType_Transfer.TsRuningLogViewDispaly, _started.Last());
+            return ListEntry(source.IsIOSDevice ? vm.ViewData.IOSBackupfolder : vm.ViewData.AndroidDecryptfolder);
+        }
+
+        [Fact]
+        public void IPhoneBackup_WritesAnIPhoneBackupListedAsTheSelectedOne_ThatRestoresToAnotherIPhone()
+        {
+            IDeviceContextBase src = Phone("src", true), tgt = Phone("tgt", true);
+            _apps.WriteAppFile(src.DeviceID, IOSApp, "ChatStorage.sqlite", Encoding.UTF8.GetBytes("Anna: hi"));
+            _apps.InstallApp(tgt.DeviceID, IOSApp);
+
+            BackupFileInfo entry = BackUp(new IOSBackupViewModel<BackupTransferViewData>(), src);
+
+            Assert.True(entry.IsIOSBackup);
+            Assert.Equal("iPhone src", entry.Name);
+            Assert.Equal("Device", entry.BackupSource);
+            Assert.True(File.Exists(Path.Combine(entry.Path, "Manifest.db")));
+            Assert.Equal(entry.Path, SocialAppsHelper.CurrentSelectedBackup.Path);
+
+            var restore = new RestoreIosToIosViewModel<BackupTransferViewData>();
+            restore.ViewData.IOSBackupfolder = Folder("restore");
+            Assert.Equal(0, Result(restore.ViewData, () => restore.CheckDeviceState(null, tgt)));
+            Assert.Equal(0, Result(restore.ViewData, restore.StartRun));
+            Assert.Equal("Anna: hi", Text(tgt.DeviceID, IOSApp, "ChatStorage.sqlite"));
+        }
+
+        [Fact]
+        public void AndroidBackup_RestoresToAnIPhoneConvertedLessTheLeftOutMedia_AndToAnAndroidPhone()
+        {
+            IDeviceContextBase src = Phone("src", false), tgt = Phone("tgt", true);
+            _apps.WriteAppFile(src.DeviceID, AndroidApp, "databases/msgstore.db", Encoding.UTF8.GetBytes("Ben: hello"));
+            _apps.WriteAppFile(src.DeviceID, AndroidApp, "Media/WhatsApp Images/IMG-1.jpg", Encoding.UTF8.GetBytes("jpg"));
+            _apps.WriteAppFile(src.DeviceID, AndroidApp, "Media/WhatsApp Video/VID-1.mp4", Encoding.UTF8.GetBytes("mp4"));
+            _apps.InstallApp(tgt.DeviceID, IOSApp);
+
+            BackupFileInfo entry = BackUp(new AndroidBackupViewModel<BackupTransferViewData>(), src);
+            Assert.False(entry.IsIOSBackup);
+
+            var toIos = new RestoreAndToIosViewModel<BackupTransferViewData>();
+            toIos.ViewData.AndroidDecryptfolder = Folder("android");
+            toIos.ViewData.IOSBackupfolder = Folder("ios");
+            Assert.Equal(0, Result(toIos.ViewData, () => toIos.CheckDeviceState(null, tgt)));
+            Assert.Equal(0, Result(toIos.ViewData, toIos.StartRun));
+            toIos.ViewData.AttachmentTypeItems = new List<AttachmentDataType> { AttachmentDataType.Video };
+            Assert.Equal(0, Result(toIos.ViewData, toIos.StartConvertData));
+            Assert.Equal(0, Result(toIos.ViewData, toIos.RestoreToIOS));
+            Assert.Equal("Ben: hello", Text(tgt.DeviceID, IOSApp, "ChatStorage.sqlite"));
+            Assert.Equal("jpg", Text(tgt.DeviceID, IOSApp, "Message/Media/WhatsApp Images/IMG-1.jpg"));
+            Assert.Null(Text(tgt.DeviceID, IOSApp, "Message/Media/WhatsApp Video/VID-1.mp4"));
+
+            _apps.WriteAppFile(src.DeviceID, AndroidApp, "databases/msgstore.db", Encoding.UTF8.GetBytes("changed"));
+            var toAndroid = new RestoreAndToAndViewModel<BackupTransferViewData>();
+            toAndroid.ViewData.AndroidDecryptfolder = Folder("android2");
+            Assert.Equal(0, Result(toAndroid.ViewData, () => toAndroid.CheckDeviceState(null, src)));
+            Assert.Equal(0, Result(toAndroid.ViewData, toAndroid.StartRun));
+            Assert.Equal(0, Result(toAndroid.ViewData, toAndroid.PushFiles));
+            Assert.Equal("Ben: hello", Text(src.DeviceID, AndroidApp, "databases/msgstore.db"));
+        }
+
+        [Fact]
+        public void IPhoneBackupRestoredToAndroid_IsConverted()
+        {
+            IDeviceContextBase src = Phone("src", true), tgt = Phone("tgt", false);
+            _apps.WriteAppFile(src.DeviceID, IOSApp, "ChatStorage.sqlite", Encoding.UTF8.GetBytes("Anna: hi"));
+            _apps.InstallApp(tgt.DeviceID, AndroidApp);
+            BackUp(new IOSBackupViewModel<BackupTransferViewData>(), src);
+
+            var restore = new RestoreIosToAndViewModel<BackupTransferViewData>();
+            restore.ViewData.AndroidDecryptfolder = Folder("restore");
+            Assert.Equal(0, Result(restore.ViewData, () => restore.CheckDeviceState(null, tgt)));
+            Assert.Equal(0, Result(restore.ViewData, restore.StartRun));
+            Assert.Equal(EnumOperateType_Transfer.StartEndToEndGetKeyViewOperation, _started.Last());
+            Assert.Equal(0, Result(restore.ViewData, restore.PushFiles));
+            Assert.Equal("Anna: hi", Text(tgt.DeviceID, AndroidApp, "databases/msgstore.db"));
+        }
+
+        [Fact]
+        public void GoogleDriveBackup_RefusesAWrongPassword_ListsTheAccountsBackups_AndDownloadsTheChosenOne()
+        {
+            string account = _id + "@gmail.example";
+            CloudBackupStore.Google.AddAccount(account, "secret");
+            CloudBackupStore.Google.AddBackup(account, new CloudBackup { Name = "old", PhoneNumber = "+1 555", Time = new DateTime(2024, 1, 1), Files = Files("Media/a.jpg", "jpg") });
+            CloudBackupStore.Google.AddBackup(account, new CloudBackup { Name = "new", PhoneNumber = "+1 555", Time = new DateTime(2025, 1, 1), Files = Files("databases/msgstore.db", "Cleo: hey") });
+            var vm = new GoogleBackupViewModel<BackupTransferViewData>();
+            var files = new GoogleFilesViewModel<GoogleBackupFileModel>();
+
+            Assert.Equal((int)ICloudLoginSyncCode.AccountOrPwdError, Result(vm.ViewData, () => vm.Login(account, "wrong")));
+            Assert.Equal(0, Result(vm.ViewData, () => vm.Login(account, "secret")));
+            Assert.Equal(0, Result(files.ViewData, files.QueryWhatsAppBackups));
+            Assert.Equal(new[] { "new", "old" }, files.ViewData.Items.Select(o => o.FileName));
+            Assert.Equal(new[] { true, false }, files.ViewData.Items.Select(o => o.IsSupported));
+
+            vm.PrepareBackup(files.ViewData.Items[0]);
+            Assert.Equal(0, Result(files.ViewData, () => files.StartDownload(files.ViewData.Items[0])));
+            vm.ViewData.AndroidDecryptfolder = Folder("backup");
+            Assert.Equal(0, Result(vm.ViewData, vm.StartRun));
+            BackupFileInfo entry = ListEntry(vm.ViewData.AndroidDecryptfolder);
+            Assert.Equal("Google", entry.BackupSource);
+            Assert.Equal("Cleo: hey", File.ReadAllText(Path.Combine(entry.Path, "databases", "msgstore.db")));
+        }
+
+        [Fact]
+        public void ICloudBackup_AsksForTheTwoStepCode_ListsTheBackups_AndMakesTheChosenOneAnIPhoneBackup()
+        {
+            string account = _id + "@icloud.example";
+            CloudBackupStore.ICloud.AddAccount(account, "secret", "123456", "+1 555");
+            CloudBackupStore.ICloud.AddBackup(account, new CloudBackup { Name = "iPhone", PhoneNumber = "+1 555", Time = DateTime.Now, Files = Files("ChatStorage.sqlite.enc", "Dan: yo") });
+            var vm = new ICloudViewModel<BackupTransferViewData>();
+            var files = new ICloudFilesViewModel<FileModel>();
+            var signIns = new List<int>();
+            files.RunCompleted += (op, info) => signIns.Add(info.Code);
+
+            Assert.Equal((int)ICloudLoginSyncCode.AccountOrPwdError, Result(files.ViewData, () => files.Login(account, "wrong")));
+            Assert.Equal((int)ICloudLoginSyncCode.NeedDoubleVerify, Result(files.ViewData, () => files.Login(account, "secret")));
+            string phone = null;
+            Assert.Equal(0, files.SendVerifyCode((int)EnumDoubleVerify.TrustedBySmsNumber, ref phone).Code);
+            Assert.Equal("+1 555", phone);
+            Assert.Equal(0, Result(files.ViewData, () => files.ValidatePhoneNumber("123456")));
+            Assert.Equal(EnumOperateType_Transfer.StartAuthProcess, _started.Last());
+
+            vm.ViewData.IOSBackupfolder = Folder("backup");
+            Assert.Equal(0, Result(vm.ViewData, vm.StartRun));
+            FileModel chosen = Assert.Single(vm.ICloudFiles);
+            vm.ViewData.DeviceName1 = chosen.PhoneNumber;
+            vm.ViewData.Crypt12FilePath = Path.Combine(chosen.FilePath, "ChatStorage.sqlite.enc");
+            Assert.True(vm.TryGetBackupEncryptType(vm.ViewData.Crypt12FilePath, out bool isTwelve) && isTwelve);
+            Assert.Equal(0, Result(vm.ViewData, vm.StartConvertData));
+
+            BackupFileInfo entry = SocialAppsHelper.CurrentSelectedBackup;
+            Assert.Equal("iCloud", ListEntry(entry.Path).BackupSource);
+            Assert.True(entry.IsIOSBackup);
+            Assert.Equal(new[] { 1, 2, 0 }, signIns);
+        }
+    }
+}
