@@ -261,5 +261,30 @@ namespace Tests.Backup
             Assert.True(entry.IsIOSBackup);
             Assert.Equal(new[] { 1, 2, 0 }, signIns);
         }
+    
+        /// <summary>
+        /// An encrypted iTunes backup opens only with its password, and so does the iPhone's backup encryption.
+        /// </summary>
+        [Fact]
+        public void EncryptedBackupAndPhone_RefuseAWrongPassword_AndOpenWithTheRightOne()
+        {
+            IDeviceContextBase src = Phone("src", true);
+            _apps.WriteAppFile(src.DeviceID, IOSApp, "ChatStorage.sqlite", Encoding.UTF8.GetBytes("Anna: hi"));
+            string backup = BackUp(new IOSBackupViewModel<BackupTransferViewData>(), src).Path;
+            new ITunesBackupDecryptor().Encrypt(backup, "pw");
+            var decrypt = new iTunesBackupViewModel<ViewDataBase>();
+
+            Assert.True(SocialAppsHelper.GetBackupInfo(backup, "iTunes", null, false).IsEncrypted);
+            Assert.Equal(1, Result(decrypt.ViewData, () => decrypt.DecryptiTunesBackup(backup, Folder("plain"), "wrong")));
+            Assert.Equal(0, Result(decrypt.ViewData, () => decrypt.DecryptiTunesBackup(backup, Folder("plain"), "pw")));
+            Assert.False(SocialAppsHelper.GetBackupInfo(Folder("plain"), "iTunes", null, false).IsEncrypted);
+
+            _devices.AddDevice(src, true, "pw");
+            var phone = new IOSViewModelBase<ViewDataBase>();
+            Assert.Equal(1, Result(phone.ViewData, () => phone.RemoveIOSPassword(src.DeviceID, "wrong")));
+            Assert.True(DeviceHelper.IsIOSDeviceEncrypted(src.DeviceID));
+            Assert.Equal(0, Result(phone.ViewData, () => phone.RemoveIOSPassword(src.DeviceID, "pw")));
+            Assert.False(DeviceHelper.IsIOSDeviceEncrypted(src.DeviceID));
+        }
     }
 }

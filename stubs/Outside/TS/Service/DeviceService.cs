@@ -1,5 +1,6 @@
 // Stand-in for the maker's device layer behind TS.Service.IDeviceService (not published): keeps the
-// devices it is told are connected (AddDevice/RemoveDevice), answers from them and reports each change.
+// devices it is told are connected (AddDevice/RemoveDevice, with the iPhone backup password if one is set),
+// answers from them and reports each change.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -10,14 +11,14 @@ namespace TS.Service
     public class DeviceService : IDeviceService
     {
         private readonly List<IDeviceContextBase> _devices = new List<IDeviceContextBase>();
-        private readonly HashSet<string> _encrypted = new HashSet<string>();
+        private readonly Dictionary<string, string> _encrypted = new Dictionary<string, string>();
 
         /// <summary>
         /// Raised with the device id and whether it is now connected.
         /// </summary>
         public event Action<string, bool> ConnectionChanged;
 
-        public void AddDevice(IDeviceContextBase device, bool backupEncrypted = false)
+        public void AddDevice(IDeviceContextBase device, bool backupEncrypted = false, string backupPassword = null)
         {
             lock (_devices)
             {
@@ -25,7 +26,7 @@ namespace TS.Service
                 _devices.Add(device);
                 if (backupEncrypted)
                 {
-                    _encrypted.Add(device.DeviceID);
+                    _encrypted[device.DeviceID] = backupPassword;
                 }
             }
             ConnectionChanged?.Invoke(device.DeviceID, true);
@@ -73,7 +74,21 @@ namespace TS.Service
 
         public bool IsDeviceEncrypted(string deviceId)
         {
-            lock (_devices) { return _encrypted.Contains(deviceId); }
+            lock (_devices) { return _encrypted.ContainsKey(deviceId); }
+        }
+
+        public int RemoveBackupPassword(string deviceId, string password)
+        {
+            lock (_devices)
+            {
+                string known;
+                if (_encrypted.TryGetValue(deviceId, out known) && known != password)
+                {
+                    return 1;
+                }
+                _encrypted.Remove(deviceId);
+                return 0;
+            }
         }
 
         /// <summary>

@@ -26,6 +26,11 @@ namespace TS.Service
         bool IsDeviceEncrypted(string deviceId);
 
         /// <summary>
+        /// Turns the iPhone's backup encryption off: 0 when done (or already off), 1 when the password is refused.
+        /// </summary>
+        int RemoveBackupPassword(string deviceId, string password);
+
+        /// <summary>
         /// Re-reads the model-name table the device names come from.
         /// </summary>
         void UpdateDeviceJsonInfo();
