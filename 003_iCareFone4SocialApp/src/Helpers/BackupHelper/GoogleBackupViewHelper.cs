@@ -78,9 +78,9 @@ namespace iCareFone4SocialApp.Helpers.BackupHelper
             // abandoned run leaves it true.
             SocialAppsHelper.IsBackupingGoogle = true;
             GAHelper.ReportGA(GAHelper.BP105020);
-            // The login view reports completion through the view model's OnStepCompleted, which
-            // leads on to ShowProgressSuccess.
-            _androidBackupView = new GoogleLogin(ViewModel.OnStepCompleted);
+            // The login view signs in through the view model; a sign-in that went through leads on
+            // to ShowProgressSuccess.
+            _androidBackupView = new GoogleLogin(ViewModel);
             ChangeProgress(0, null, _androidBackupView);
         }
 
@@ -240,7 +240,7 @@ namespace iCareFone4SocialApp.Helpers.BackupHelper
 
         internal override void ShowSuccessView()
         {
-            this.MainWindow.ChangeView(new BackupSuccessView(ViewData));
+            MainWindow.ChangeView(new BackupSuccessView(ViewData));
             SocialAppsHelper.IsBackupingGoogle = false;
         }
         #endregion

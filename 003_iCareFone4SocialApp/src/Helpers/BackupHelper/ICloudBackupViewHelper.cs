@@ -262,7 +262,7 @@ namespace iCareFone4SocialApp.Helpers.BackupHelper
 
         internal override void ShowSuccessView()
         {
-            this.MainWindow.ChangeView(new BackupSuccessView(ViewData));
+            MainWindow.ChangeView(new BackupSuccessView(ViewData));
         }
         #endregion
     }

@@ -125,7 +125,7 @@ namespace iCareFone4SocialApp.Views.Backup
             }
             else
             {
-                MainWindow.CurrentMain.ChangeToRestoreView();
+                MainWindow.CurrentMain.ChangeToRestoreView(null);
             }
             MainWindow.CurrentMain.ChangeTitle("");
         }

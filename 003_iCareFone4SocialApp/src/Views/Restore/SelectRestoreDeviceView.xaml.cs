@@ -241,7 +241,7 @@ namespace iCareFone4SocialApp.Views.Restore
                         _viewModel = new RestoreIosToAndViewModel<TransferViewData>();
                         _viewHelper = new RestoreIOSToAndViewHelper();
                     }
-                    else if (SocialAppsHelper.IsGBWhatsApp)//如果是GB的备份
+                    else if (SocialAppsHelper.IsGBWhatsApp && !(this is SelectRestoreDeviceGBToWAView))//如果是GB的备份
                     {
                         _viewModel = new RestoreAndGBToAndGBViewModel<TransferViewData>();
                         _viewHelper = new RestoreAndToAndViewHelper();
