@@ -21,6 +21,11 @@ namespace ICareFone.ViewModel.ViewModels.Apps
             get { return EnumOperateType_Transfer.AndroidRestore_Done; }
         }
 
+        protected override EnumOperateType_Transfer PushOperation
+        {
+            get { return EnumOperateType_Transfer.PushBackupToTargetDevice; }
+        }
+
         public override void StartRun()
         {
             RunInBackground(() =>

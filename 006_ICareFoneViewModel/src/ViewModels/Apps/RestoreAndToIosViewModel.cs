@@ -25,6 +25,11 @@ namespace ICareFone.ViewModel.ViewModels.Apps
             get { return EnumOperateType_Transfer.IosRestore_Done; }
         }
 
+        protected override EnumOperateType_Transfer RestoreOperation
+        {
+            get { return EnumOperateType_Transfer.PushUserDataFileOperation; }
+        }
+
         public override void StartRun()
         {
             RunInBackground(() =>

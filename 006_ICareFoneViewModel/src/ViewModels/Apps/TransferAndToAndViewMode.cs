@@ -36,12 +36,20 @@ namespace ICareFone.ViewModel.ViewModels.Apps
         /// Drops the media folders of the kinds left out (ViewData.AttachmentTypeItems) from the backup,
         /// then restores it to the target.
         /// </summary>
+        /// <summary>
+        /// The operation PushFiles runs under.
+        /// </summary>
+        protected virtual EnumOperateType_Transfer PushOperation
+        {
+            get { return EnumOperateType_Transfer.AndRestoring; }
+        }
+
         public void PushFiles()
         {
             RunInBackground(() =>
             {
                 string folder = ViewData.AndroidDecryptfolder;
-                int code = RunStep(EnumOperateType_Transfer.AndRestoring, () =>
+                int code = RunStep(PushOperation, () =>
                 {
                     LeaveOutMedia(folder);
                     return RestoreTarget(folder);

@@ -31,11 +31,19 @@ namespace ICareFone.ViewModel.ViewModels.Apps
             });
         }
 
+        /// <summary>
+        /// The operation RestoreToIOS runs under.
+        /// </summary>
+        protected virtual EnumOperateType_Transfer RestoreOperation
+        {
+            get { return EnumOperateType_Transfer.Transfering_AndroidToIOS_WhatsApp; }
+        }
+
         public void RestoreToIOS()
         {
             RunInBackground(() =>
             {
-                int code = RunStep(EnumOperateType_Transfer.Transfering_AndroidToIOS_WhatsApp, () => RestoreTarget(ViewData.IOSBackupfolder));
+                int code = RunStep(RestoreOperation, () => RestoreTarget(ViewData.IOSBackupfolder));
                 OnStepCompleted("Restore", new RunInfo(code));
                 return FinishTransfer(code);
             });
