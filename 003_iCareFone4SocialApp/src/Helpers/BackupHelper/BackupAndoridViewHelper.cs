@@ -7,7 +7,6 @@ using iCareFone4SocialApp.Views.Backup;
 using System.Collections.Generic;
 using TS.Foundation.Business.Logs;
 using TS.Foundation.Data;
-using TS.Foundation.DataHandler;
 
 namespace iCareFone4SocialApp.Helpers.BackupHelper
 {

@@ -10,15 +10,11 @@ using iCareFone4SocialApp.Views;
 using iCareFone4SocialApp.Views.Backup;
 using System;
 using System.Windows;
-using TS.ControlLib.Helper.UrlHelpers;
 using TS.ControlLib.Helpers;
 using TS.ControlLib.ViewData.Model;
 using TS.Foundation.Business.Logs;
 using TS.Foundation.Data;
 using TS.Foundation.Data.Device;
-using TS.Foundation.DataHandler;
-using TS.Foundation.Ios.Message;
-using static TS.Common.Helper.SystemHelp.SystemHelpr;
 
 namespace iCareFone4SocialApp.Helpers.BackupHelper
 {

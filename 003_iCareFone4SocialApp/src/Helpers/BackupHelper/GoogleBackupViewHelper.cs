@@ -7,8 +7,6 @@ using ICareFone.ViewModel.Helpers;
 using ICareFone.ViewModel.ViewModels;
 using ICareFone.ViewModel.ViewModels.Apps;
 using iCareFone4SocialApp.Helpers.TransferHelper;
-using iCareFone4SocialApp.Resources;
-using iCareFone4SocialApp.UpdateActions;
 using iCareFone4SocialApp.ViewDataModels;
 using iCareFone4SocialApp.Views.Backup;
 using iCareFone4SocialApp.Views.Transfer;

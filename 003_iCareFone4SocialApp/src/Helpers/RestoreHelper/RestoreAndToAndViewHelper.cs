@@ -5,7 +5,6 @@ using iCareFone4SocialApp.Helpers.TransferHelper;
 using iCareFone4SocialApp.ViewDataModels;
 using iCareFone4SocialApp.Views.Transfer;
 using TS.Foundation.Data;
-using TS.Foundation.DataHandler;
 
 namespace iCareFone4SocialApp.Helpers.RestoreHelper
 {

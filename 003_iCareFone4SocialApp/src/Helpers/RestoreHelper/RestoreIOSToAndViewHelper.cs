@@ -9,7 +9,6 @@ using iCareFone4SocialApp.Views.Transfer;
 using System;
 using System.Collections.Generic;
 using TS.Foundation.Data;
-using TS.Foundation.DataHandler;
 
 namespace iCareFone4SocialApp.Helpers.RestoreHelper
 {

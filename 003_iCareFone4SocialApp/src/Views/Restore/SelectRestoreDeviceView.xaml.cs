@@ -1,12 +1,9 @@
-using ICareFone.View.Common;
 using ICareFone.ViewModel;
-using ICareFone.ViewModel.Commands;
 using ICareFone.ViewModel.Enums;
 using ICareFone.ViewModel.Helpers;
 using ICareFone.ViewModel.ViewModels;
 using ICareFone.ViewModel.ViewModels.Apps;
 using iCareFone4SocialApp.Helpers;
-using iCareFone4SocialApp.Helpers.CommandHelper;
 using iCareFone4SocialApp.Helpers.RestoreHelper;
 using iCareFone4SocialApp.ViewDataModels;
 using iCareFone4SocialApp.Views.Backup;

@@ -1,11 +1,10 @@
-using ICareFone.ImageHelper;
 using ICareFone.ViewModel;
 using ICareFone.ViewModel.Enums;
 using ICareFone.ViewModel.ViewDataItemModels;
 using ICareFone.ViewModel.ViewModels.Apps;
 using iCareFone4SocialApp.Helpers;
 using iCareFone4SocialApp.Properties;
-using iCareFone4SocialApp.Tool;
+using iCareFone4SocialApp.ViewDataModels;
 using System;
 using System.Collections.Generic;
 using System.Web;

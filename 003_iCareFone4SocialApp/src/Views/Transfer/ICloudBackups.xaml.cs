@@ -1,6 +1,5 @@
 using iCareFone4SocialApp.Helpers;
 using iCareFone4SocialApp.ViewDataModels;
-using ICareFone.View.Common.Core;
 using ICareFone.ViewModel.Enums;
 using ICareFone.ViewModel.Helpers;
 using ICareFone.ViewModel.ViewDataItemModels;
