@@ -3,13 +3,11 @@ using System.Collections.Generic;
 using System.Windows;
 using ICareFone.ViewModel;
 using ICareFone.ViewModel.Data;
-using ICareFone.ViewModel.Data.TransferData;
 using ICareFone.ViewModel.Helpers;
 using ICareFone.ViewModel.ViewDataItemModels;
 using ICareFone.ViewModel.ViewModels;
 using ICareFone.ViewModel.ViewModels.Apps;
 using iCareFone4SocialApp.Helpers.TransferHelper;
-using iCareFone4SocialApp.Resources;
 using iCareFone4SocialApp.ViewDataModels;
 using iCareFone4SocialApp.Views.Backup;
 using iCareFone4SocialApp.Views.Transfer;
@@ -262,7 +260,7 @@ namespace iCareFone4SocialApp.Helpers.BackupHelper
 
         internal override void ShowSuccessView()
         {
-            this.MainWindow.ChangeView(new BackupSuccessView(ViewData));
+            MainWindow.ChangeView(new BackupSuccessView(ViewData));
         }
         #endregion
     }
