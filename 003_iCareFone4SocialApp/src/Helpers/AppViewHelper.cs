@@ -1,11 +1,10 @@
 using CommonRegister.Helpers;
 using CommonRegister.Models;
-using iCareFone4SocialApp.Models;
 using iCareFone4SocialApp.Views.Dialogs;
 using ICareFone.ViewModel.Helpers;
 using Microsoft.VisualBasic;
 using Microsoft.Win32;
-using Microsoft.Windows.Shell;
+using System.Windows.Shell;
 using System;
 using System.IO;
 using System.Reflection;
@@ -37,9 +36,7 @@ using TS.Foundation.Data;
 using TS.Foundation.Data.Backup;
 using System.Net.Http;
 using TS.Common;
-using TS.ControlLib.Win32;
 using CommonRegister;
-using TS.Foundation.Data.Database;
 using Microsoft.Web.WebView2.Core;
 using TSCommon;
 
@@ -84,7 +81,7 @@ namespace iCareFone4SocialApp.Helpers
             // The Arabic flag and culture are pushed to the other components before language
             // resources and fonts are rebuilt, so those steps see the new language.
             ApplicationHelper.IsArab = LanguageService.IsArab;
-            TSCommon.Instance().ChangedLanguage(LanguageService.CurrentCultureInfo);
+            TSCommon.CommonHelperRef.Instance().ChangedLanguage(LanguageService.CurrentCultureInfo);
             ResourceDictionaryHelper.InitLanguageResource(GetLanguageInfo());
             if (LanguageService.IsArab)
             {
@@ -636,19 +633,19 @@ namespace iCareFone4SocialApp.Helpers
         public static void JumpUserDefineLink(string key)
         {
             LogHelper.WriteLog(string.Format("CBSHelper.JumpLink:Type={0},key={1}", ProductLinkType.UserDefine, key));
-            TSCommon.Instance().JumpLink(ProductLinkType.UserDefine, key);
+            TSCommon.CommonHelperRef.Instance().JumpLink(ProductLinkType.UserDefine, key);
         }
         public static void JumpLink(ProductLinkType type)
         {
             LogHelper.WriteLog(string.Format("CBSHelper.JumpLink:Type={0}", type));
-            TSCommon.Instance().JumpLink(type, string.Empty);
+            TSCommon.CommonHelperRef.Instance().JumpLink(type, string.Empty);
             LogHelper.WriteLog("CBSHelper.JumpLink end");
         }
 
         public static void RequestLink(ProductLinkType type)
         {
             LogHelper.WriteLog(string.Format("CBSHelper.RequestLink:Type={0}", type));
-            TSCommon.Instance().RequestLink(type, string.Empty);
+            TSCommon.CommonHelperRef.Instance().RequestLink(type, string.Empty);
             LogHelper.WriteLog("CBSHelper.RequestLink end");
         }
     }

@@ -3,14 +3,12 @@ using ICareFone.ViewModel.Data;
 using ICareFone.ViewModel.Helpers;
 using ICareFone.ViewModel.IViewDataModels;
 using ICareFone.ViewModel.ViewDataModels;
-using TS.Base.Model.Config;
 using TS.Common.Helper;
 using TS.Foundation.Data;
 using TS.Foundation.Data.Device;
 using TS.Foundation.Enums;
 using iCareFone4SocialApp.Views;
 using iCareFone4SocialApp.ViewDataModels;
-using iCareFone4SocialApp.Resources.Language;
 using log4net;
 using System;
 using System.Collections.Generic;
@@ -101,6 +99,14 @@ namespace iCareFone4SocialApp.Helpers
         /// -1 means no step is in progress.
         /// </summary>
         internal int CurrentStepIndex { get; set; } = -1;
+
+        internal virtual void StartRun()
+        {
+        }
+
+        internal virtual void UpdateUI()
+        {
+        }
 
         protected void StartRunViewModelOnView(ViewsBase view)
         {

@@ -51,6 +51,58 @@ namespace TS.Common.Helper
             return drive == null ? Path.GetPathRoot(Environment.CurrentDirectory) : drive.RootDirectory.FullName;
         }
 
+        public static string Combined(string path1, string path2)
+        {
+            return Path.Combine(path1, path2);
+        }
+
+        /// <summary>
+        /// Creates the folder when missing and returns its path.
+        /// </summary>
+        public static string CreateFolder(string path)
+        {
+            Directory.CreateDirectory(path);
+            return path;
+        }
+
+        /// <summary>
+        /// Copies every file and sub-folder of the source folder into the target folder.
+        /// </summary>
+        public static void CopyDirectory(string source, string target)
+        {
+            Directory.CreateDirectory(target);
+            foreach (string dir in Directory.GetDirectories(source, "*", SearchOption.AllDirectories))
+            {
+                Directory.CreateDirectory(Path.Combine(target, Path.GetRelativePath(source, dir)));
+            }
+            foreach (string file in Directory.GetFiles(source, "*", SearchOption.AllDirectories))
+            {
+                File.Copy(file, Path.Combine(target, Path.GetRelativePath(source, file)), true);
+            }
+        }
+
+        public static void DeleteFile(string path)
+        {
+            if (File.Exists(path))
+            {
+                File.Delete(path);
+            }
+        }
+
+        /// <summary>
+        /// The path itself when no file holds it, else the first free "name (n).ext" counting from index + 1.
+        /// </summary>
+        public static string GenerateLoadFileName(string path, int index)
+        {
+            string result = path;
+            while (File.Exists(result))
+            {
+                index++;
+                result = Path.Combine(Path.GetDirectoryName(path), Path.GetFileNameWithoutExtension(path) + " (" + index + ")" + Path.GetExtension(path));
+            }
+            return result;
+        }
+
         /// <summary>
         /// The file name of a path written with / or \ separators, with the characters a file name
         /// cannot hold replaced by replacement.
@@ -67,6 +119,11 @@ namespace TS.Common.Helper
                 name = name.Replace(c, replacement);
             }
             return name;
+        }
+
+        public static long GetSpecifyDirectoryFreeSpace(string path)
+        {
+            return GetHardDiskFreeSpace(Path.GetPathRoot(Path.GetFullPath(path)));
         }
     }
 }

@@ -36,5 +36,53 @@ namespace TS.Common.Helper
         {
             _log.Error(message, ex);
         }
+
+        /// <summary>
+        /// With it set, Debug lines are written too.
+        /// </summary>
+        public static bool IsLogTest { get; set; }
+
+        public static void WriteLog(object obj)
+        {
+            _log.Info(obj);
+        }
+
+        public static void Debug(object message)
+        {
+            if (IsLogTest)
+            {
+                _log.Info(message);
+            }
+        }
+
+        public static void Info(object message)
+        {
+            _log.Info(message);
+        }
+
+        public static void Warn(object message)
+        {
+            _log.Warn(message);
+        }
+
+        public static void Warn(string message, Exception ex)
+        {
+            _log.Warn(message, ex);
+        }
+
+        public static void Error(object message)
+        {
+            _log.Error(message);
+        }
+
+        public static void Error(string message, Exception ex)
+        {
+            _log.Error(message, ex);
+        }
+
+        public static void Fatal(string message, Exception ex)
+        {
+            _log.Fatal(message, ex);
+        }
     }
 }
