@@ -4,6 +4,7 @@ using System.IO;
 using System.Linq;
 using System.Security.Cryptography;
 using System.Text;
+using System.Threading;
 using ICareFone.ViewModel.Enums;
 using ICareFone.ViewModel.ViewDataModels;
 using ICareFone.ViewModel.ViewModels.Analysis;
@@ -50,8 +51,8 @@ namespace Tests.Analysis
 
         private AnalysisViewData Analyse(AnalysisBackupViewModel<AnalysisViewData> viewModel)
         {
-            viewModel.StartAnalysis(_backup).Wait();
-            Assert.False(viewModel.ViewData.IsRunning);
+            viewModel.StartAnalysis(_backup);
+            Assert.True(SpinWait.SpinUntil(() => !viewModel.ViewData.IsRunning, 10000));
             return viewModel.ViewData;
         }
 

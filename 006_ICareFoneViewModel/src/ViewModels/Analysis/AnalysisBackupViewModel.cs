@@ -4,14 +4,12 @@ using System.Data;
 using System.IO;
 using System.Linq;
 using System.Text.RegularExpressions;
-using System.Threading;
-using System.Threading.Tasks;
 using ICareFone.ViewModel.Enums;
 using ICareFone.ViewModel.Helpers;
 using ICareFone.ViewModel.ViewDataItemModels;
 using ICareFone.ViewModel.ViewDataModels;
+using ICareFone.ViewModel.ViewModels.Apps;
 using TS.Foundation.Data;
-using TS.Foundation.Helper;
 
 namespace ICareFone.ViewModel.ViewModels.Analysis
 {
@@ -20,31 +18,27 @@ namespace ICareFone.ViewModel.ViewModels.Analysis
     /// lists of the backup viewer. Each app's view model reads its own database in ParseBackup; an
     /// iOS backup's files are found through its Manifest.db, any other folder by name.
     /// </summary>
-    public abstract class AnalysisBackupViewModel<T> : ProcessViewModelBase
+    public abstract class AnalysisBackupViewModel<T> : ProcessViewModelBase<T>
         where T : AnalysisViewData, new()
     {
-        /// <summary>
-        /// Result code of a run the user stopped; the viewer leaves on it.
-        /// </summary>
-        public const int StopCode = 19;
-
         /// <summary>
         /// Result code of a run that found no data of the app in the backup.
         /// </summary>
         public const int NoDataCode = 1;
 
+        private static readonly BackupAnalysisType[] MediaTypes = { BackupAnalysisType.Photo, BackupAnalysisType.Video, BackupAnalysisType.Sticker, BackupAnalysisType.Audio, BackupAnalysisType.Document, BackupAnalysisType.File, BackupAnalysisType.LinksType };
+
         private static readonly Regex UrlRegex = new Regex(@"(https?://|www\.)[^\s""'<>]+", RegexOptions.IgnoreCase);
 
         private static readonly DateTime AppleEpoch = new DateTime(2001, 1, 1, 0, 0, 0, DateTimeKind.Utc);
 
-        private CancellationTokenSource _cancel = new CancellationTokenSource();
-
         public AnalysisBackupViewModel()
         {
-            ViewData = new T();
+            foreach (BackupAnalysisType type in MediaTypes)
+            {
+                ViewData.MediaFiles[type] = new List<ChatMessageBase>();
+            }
         }
-
-        public T ViewData { get; private set; }
 
         /// <summary>
         /// Raised after a run that read the backup completely.
@@ -56,19 +50,18 @@ namespace ICareFone.ViewModel.ViewModels.Analysis
         /// </summary>
         protected string BackupPath { get; private set; }
 
-        public Task StartAnalysis(string path)
+        /// <summary>
+        /// Reads the backup on a worker thread; the result goes to the hub (0, NoDataCode, or
+        /// CoreTransfer_OperationStop after StopAnalysis).
+        /// </summary>
+        public void StartAnalysis(string path)
         {
-            _cancel = new CancellationTokenSource();
-            CancellationToken token = _cancel.Token;
-            ViewData.Accounts.Clear();
-            ViewData.MediaFiles.Clear();
-            ViewData.IsRunning = true;
-            return Task.Run(() => RunAnalysis(path, token));
+            RunInBackground(() => RunAnalysis(path));
         }
 
         public void StopAnalysis()
         {
-            _cancel.Cancel();
+            Stop();
         }
 
         /// <summary>
@@ -92,48 +85,37 @@ namespace ICareFone.ViewModel.ViewModels.Analysis
         /// </summary>
         protected abstract bool ParseBackup(string path);
 
-        private void RunAnalysis(string path, CancellationToken token)
+        private int RunAnalysis(string path)
         {
-            int code = 0;
+            ViewData.Accounts.Clear();
+            foreach (List<ChatMessageBase> items in ViewData.MediaFiles.Values)
+            {
+                items.Clear();
+            }
             try
             {
                 BackupPath = path;
                 if (!ParseBackup(path))
                 {
-                    code = NoDataCode;
+                    return NoDataCode;
                 }
-                token.ThrowIfCancellationRequested();
                 ReportProgress(100, false);
-                SortOutItems(token);
+                SortOutItems();
             }
             catch (OperationCanceledException)
             {
-                code = StopCode;
+                return ConstMsgCode.CoreTransfer_OperationStop;
             }
-            catch (Exception ex)
-            {
-                LoggerHelper.Error("Analysis of " + path, ex);
-                code = (int)ResultCode.UnknownException;
-            }
-            ViewData.ResultValue = code;
-            ViewData.IsRunning = false;
-            if (code == 0)
-            {
-                ParseDataSuccessUpdateAction?.Invoke();
-            }
-            VMActionResult?.Invoke(new RunInfo(code));
+            ParseDataSuccessUpdateAction?.Invoke();
+            return ConstMsgCode.OK;
         }
 
         /// <summary>
         /// Orders the chats by their last message and files the attachments and links of every
         /// message under the viewer's categories (the second phase of the progress).
         /// </summary>
-        private void SortOutItems(CancellationToken token)
+        private void SortOutItems()
         {
-            foreach (BackupAnalysisType type in new[] { BackupAnalysisType.Photo, BackupAnalysisType.Video, BackupAnalysisType.Sticker, BackupAnalysisType.Audio, BackupAnalysisType.Document, BackupAnalysisType.File, BackupAnalysisType.LinksType })
-            {
-                ViewData.MediaFiles[type] = new List<ChatMessageBase>();
-            }
             List<ChatSessionBase> sessions = ViewData.Accounts.SelectMany(a => a.Sessions).ToList();
             int done = 0;
             foreach (ChatAccount account in ViewData.Accounts)
@@ -142,7 +124,7 @@ namespace ICareFone.ViewModel.ViewModels.Analysis
             }
             foreach (ChatSessionBase session in sessions)
             {
-                token.ThrowIfCancellationRequested();
+                CheckStopped();
                 session.HeadImage = session.HeadImage ?? string.Empty;
                 session.Messages = session.Messages.OrderBy(m => m.SendTime).ToList();
                 foreach (ChatMessageBase msg in session.Messages)
@@ -215,7 +197,10 @@ namespace ICareFone.ViewModel.ViewModels.Analysis
         /// </summary>
         protected void CheckStopped()
         {
-            _cancel.Token.ThrowIfCancellationRequested();
+            if (ViewData.IsStopping)
+            {
+                throw new OperationCanceledException();
+            }
         }
 
         /// <summary>
