@@ -153,7 +153,7 @@ namespace ICareFone.ViewModel.Helpers
                 Uuid = info.ContainsKey("Unique Identifier") ? info["Unique Identifier"] : Path.GetFileName(folder.TrimEnd(Path.DirectorySeparatorChar)),
                 Name = info.ContainsKey("Device Name") ? info["Device Name"] : Path.GetFileName(folder.TrimEnd(Path.DirectorySeparatorChar)),
                 Model = info.ContainsKey("Product Type") ? info["Product Type"] : string.Empty,
-                Date = info.ContainsKey("Last Backup Date") && DateTime.TryParse(info["Last Backup Date"], out date) ? date : Directory.GetLastWriteTime(folder),
+                Date = (info.ContainsKey("Last Backup Date") && DateTime.TryParse(info["Last Backup Date"], out date) ? date : Directory.GetLastWriteTime(folder)).ToString("yyyy-MM-dd HH:mm:ss"),
                 Size = DiskHelper.GetFolderSize(folder),
                 IsIOSBackup = true,
                 IsEncrypted = manifest.ContainsKey("IsEncrypted") && manifest["IsEncrypted"] == "true",

@@ -125,6 +125,7 @@ namespace iCareFone4SocialApp.Views.Menu
             switch (type)
             {
                 case FunctionTypes.Restore:
+                case FunctionTypes.ViewChatHistory:
                         // When IsBackupListEncrypt is false the encrypted-backup list is shown and
                         // refreshed through FlushedData on every visit; otherwise the plain list
                         // is shown as cached.

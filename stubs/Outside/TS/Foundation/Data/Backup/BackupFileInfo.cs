@@ -1,6 +1,4 @@
 // Stand-in for the maker's TS.Foundation.Data.Backup.BackupFileInfo (not published): one entry of the backup list.
-using System;
-
 namespace TS.Foundation.Data.Backup
 {
     public class BackupFileInfo
@@ -20,7 +18,10 @@ namespace TS.Foundation.Data.Backup
 
         public string BackupSource { get; set; }
 
-        public DateTime Date { get; set; }
+        /// <summary>
+        /// When the backup was made, as yyyy-MM-dd HH:mm:ss (the list sorts it as text).
+        /// </summary>
+        public string Date { get; set; }
 
         public long Size { get; set; }
 
