@@ -8,6 +8,8 @@ using System.Threading;
 using ICareFone.ViewModel.Enums;
 using ICareFone.ViewModel.ViewDataModels;
 using ICareFone.ViewModel.ViewModels.Analysis;
+using ICareFone.ViewModel.ViewModels.Apps;
+using TS.Foundation.Apps.SocialApps.Local;
 using Xunit;
 
 namespace Tests.Analysis
@@ -18,6 +20,12 @@ namespace Tests.Analysis
     public class AnalysisTests : IDisposable
     {
         private const string WhatsAppDomain = "AppDomainGroup-group.net.whatsapp.WhatsApp.shared";
+
+        private const string ChatStorage =
+            "CREATE TABLE ZWACHATSESSION (Z_PK INTEGER PRIMARY KEY, ZCONTACTJID TEXT, ZPARTNERNAME TEXT, ZSESSIONTYPE INTEGER);" +
+            "CREATE TABLE ZWAGROUPMEMBER (Z_PK INTEGER PRIMARY KEY, ZCHATSESSION INTEGER, ZMEMBERJID TEXT, ZCONTACTNAME TEXT);" +
+            "CREATE TABLE ZWAMEDIAITEM (Z_PK INTEGER PRIMARY KEY, ZMESSAGE INTEGER, ZMEDIALOCALPATH TEXT, ZTITLE TEXT, ZMOVIEDURATION INTEGER);" +
+            "CREATE TABLE ZWAMESSAGE (Z_PK INTEGER PRIMARY KEY, ZCHATSESSION INTEGER, ZISFROMME INTEGER, ZMESSAGEDATE REAL, ZMESSAGETYPE INTEGER, ZTEXT TEXT, ZFROMJID TEXT, ZGROUPMEMBER INTEGER, ZMEDIAITEM INTEGER);";
 
         private readonly string _backup = Directory.CreateTempSubdirectory("p013-backup-").FullName;
 
@@ -59,11 +67,7 @@ namespace Tests.Analysis
         [Fact]
         public void WhatsAppIos_ReadsChatsMessagesPhotoLinkAndContacts_AndBusinessFindsNothingThere()
         {
-            Sql(IOSFile(WhatsAppDomain, "ChatStorage.sqlite"),
-                "CREATE TABLE ZWACHATSESSION (Z_PK INTEGER PRIMARY KEY, ZCONTACTJID TEXT, ZPARTNERNAME TEXT, ZSESSIONTYPE INTEGER);" +
-                "CREATE TABLE ZWAGROUPMEMBER (Z_PK INTEGER PRIMARY KEY, ZCHATSESSION INTEGER, ZMEMBERJID TEXT, ZCONTACTNAME TEXT);" +
-                "CREATE TABLE ZWAMEDIAITEM (Z_PK INTEGER PRIMARY KEY, ZMESSAGE INTEGER, ZMEDIALOCALPATH TEXT, ZTITLE TEXT, ZMOVIEDURATION INTEGER);" +
-                "CREATE TABLE ZWAMESSAGE (Z_PK INTEGER PRIMARY KEY, ZCHATSESSION INTEGER, ZISFROMME INTEGER, ZMESSAGEDATE REAL, ZMESSAGETYPE INTEGER, ZTEXT TEXT, ZFROMJID TEXT, ZGROUPMEMBER INTEGER, ZMEDIAITEM INTEGER);" +
+            Sql(IOSFile(WhatsAppDomain, "ChatStorage.sqlite"), ChatStorage +
                 "INSERT INTO ZWACHATSESSION VALUES (1, '111@s.whatsapp.net', 'Anna', 0), (2, '222@g.us', 'Family', 1), (3, '333@s.whatsapp.net', 'Empty', 0);" +
                 "INSERT INTO ZWAGROUPMEMBER VALUES (1, 2, '444@s.whatsapp.net', 'Ben');" +
                 "INSERT INTO ZWAMEDIAITEM VALUES (1, 3, 'Media/222@g.us/a/b/photo.jpg', NULL, 0);" +
@@ -98,6 +102,36 @@ namespace Tests.Analysis
             AnalysisViewData business = Analyse(new AnalysisWhatsAppBusinessViewModel<AnalysisViewData>());
             Assert.Equal(AnalysisBackupViewModel<AnalysisViewData>.NoDataCode, business.ResultValue);
             Assert.Empty(business.Accounts);
+        }
+
+        [Fact]
+        public void EncryptedIosBackup_DecryptsOnlyWithItsPassword_ThenIsAnalysed()
+        {
+            Sql(IOSFile(WhatsAppDomain, "ChatStorage.sqlite"), ChatStorage +
+                "INSERT INTO ZWACHATSESSION VALUES (1, '111@s.whatsapp.net', 'Anna', 0); INSERT INTO ZWAMESSAGE VALUES (1, 1, 1, 700000000, 0, 'secret hi', NULL, NULL, NULL);");
+            string output = _backup + "-decrypted";
+            BackupDecrypter.SetPassword(_backup, "pass1234");
+            var decrypt = new iTunesBackupViewModel<ViewDataBase>();
+
+            decrypt.DecryptiTunesBackup(_backup, output, "wrong");
+            Assert.True(SpinWait.SpinUntil(() => !decrypt.ViewData.IsRunning, 10000));
+            Assert.Equal((BackupDecrypter.WrongPassword, false), (decrypt.ViewData.ResultValue, Directory.Exists(output)));
+
+            decrypt.DecryptiTunesBackup(_backup, output, "pass1234");
+            Assert.True(SpinWait.SpinUntil(() => !decrypt.ViewData.IsRunning, 10000));
+            Assert.Equal(0, decrypt.ViewData.ResultValue);
+            try
+            {
+                var viewModel = new AnalysisWhatsAppViewModel<AnalysisViewData>();
+                viewModel.StartAnalysis(output);
+                Assert.True(SpinWait.SpinUntil(() => !viewModel.ViewData.IsRunning, 10000));
+                Assert.Equal("secret hi", viewModel.ViewData.Accounts.Single().Sessions.Single().Messages.Single().MessageText);
+            }
+            finally
+            {
+                SQLiteConnection.ClearAllPools();
+                Directory.Delete(output, true);
+            }
         }
 
         [Fact]
