@@ -4,6 +4,7 @@ using System.Windows.Input;
 using TS.Framework.Core;
 using TS.Service;
 using TS.Service.Device;
+using TS.Foundation.Data.Device;
 using TS.UI.Presentations;
 
 

@@ -5,6 +5,11 @@ namespace TS.Foundation.Data.Device
     {
         public string DeviceClass { get; set; }
 
+        /// <summary>
+        /// The model identifier, e.g. iPhone10,1.
+        /// </summary>
+        public string ProductType { get; set; }
+
         public string ProductVersion { get; set; }
     }
 }
