@@ -1,6 +1,5 @@
 using ICareFone.ViewModel.Enums;
 using ICareFone.ViewModel.Helpers;
-using ICareFone.ViewModel.LINE.Models;
 using ICareFone.ViewModel.ViewDataModels;
 using iCareFone4SocialApp.Helpers;
 using System;
@@ -9,8 +8,6 @@ using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
 using TS.Foundation.Data;
-using TS.Foundation.Interfaces;
-using TS.Foundation.Utilities;
 
 namespace iCareFone4SocialApp.Views.Analysis
 {

@@ -9,15 +9,12 @@ using TS.ControlLib.Controls;
 using TS.Common.Helper;
 using iCareFone4SocialApp.Helpers;
 using TS.Foundation.Data;
-using TS.ControlLib.Themes;
 using System.ComponentModel;
 using TS.ControlLib.Helpers;
 using TS.ControlLib;
 using System.IO;
 using ICareFone.ViewModel.Enums;
-using iCareFone4SocialApp.Helpers.Pdf;
 using ICareFone.ViewModel.ViewDataModels;
-using ICareFone.ViewModel.Backup;
 
 namespace iCareFone4SocialApp.Views.Analysis
 {

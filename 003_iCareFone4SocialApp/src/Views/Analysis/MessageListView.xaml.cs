@@ -22,8 +22,7 @@ using TS.Common.Helper;
 using iCareFone4SocialApp.Converters;
 using ICareFone.ViewModel.Enums;
 using ICareFone.ViewModel.Helpers;
-using iCareFone4SocialApp.Helpers.MessagesContent;
-using ICareFone.ViewModel.Tasks;
+using static iCareFone4SocialApp.Helpers.MessagesContent;
 using TS.ControlLib;
 using System.Threading;
 

@@ -9,8 +9,6 @@ using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
 using TS.Foundation.Data;
-using TS.Foundation.Interfaces;
-using TS.Foundation.Utilities;
 
 namespace iCareFone4SocialApp.Views.Analysis
 {

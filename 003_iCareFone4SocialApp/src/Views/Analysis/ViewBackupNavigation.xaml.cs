@@ -1,3 +1,4 @@
+using ICareFone.ViewModel;
 using ICareFone.ViewModel.Enums;
 using ICareFone.ViewModel.ViewDataModels;
 using ICareFone.ViewModel.ViewModels;

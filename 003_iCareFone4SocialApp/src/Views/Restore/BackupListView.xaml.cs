@@ -18,7 +18,6 @@ using TS.Foundation.Data.Backup;
 using ICareFone.ViewModel.Enums;
 using ICareFone.ViewModel.Helpers;
 using System.Windows;
-using iCareFone4SocialApp.Views.Main;
 using TS.Common;
 
 namespace iCareFone4SocialApp.Views.Restore
