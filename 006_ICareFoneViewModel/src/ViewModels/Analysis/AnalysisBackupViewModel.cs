@@ -9,6 +9,7 @@ using ICareFone.ViewModel.Helpers;
 using ICareFone.ViewModel.ViewDataItemModels;
 using ICareFone.ViewModel.ViewDataModels;
 using ICareFone.ViewModel.ViewModels.Apps;
+using TS.Common.Helper;
 using TS.Foundation.Data;
 
 namespace ICareFone.ViewModel.ViewModels.Analysis
@@ -111,8 +112,9 @@ namespace ICareFone.ViewModel.ViewModels.Analysis
         }
 
         /// <summary>
-        /// Orders the chats by their last message and files the attachments and links of every
-        /// message under the viewer's categories (the second phase of the progress).
+        /// Orders the chats by their last message, gives chats without a name or picture the viewer's
+        /// defaults (AnalysisHelper), and files the attachments and links of every message under the
+        /// viewer's categories (the second phase of the progress).
         /// </summary>
         private void SortOutItems()
         {
@@ -125,11 +127,16 @@ namespace ICareFone.ViewModel.ViewModels.Analysis
             foreach (ChatSessionBase session in sessions)
             {
                 CheckStopped();
-                session.HeadImage = session.HeadImage ?? string.Empty;
+                session.HeadImage = session.HeadImage ?? (session.IsGroup ? AnalysisHelper.DefaultGroupImage : AnalysisHelper.DefaultUserImage) ?? string.Empty;
+                session.DisplayName = session.DisplayName ?? (session.IsGroup ? AnalysisHelper.DefaultGroupName : AnalysisHelper.DefaultUserName);
+                if (session.IsGroup)
+                {
+                    session.GroupMemberList = session.MemberInfos.Count == 0 ? AnalysisHelper.DefaultGroupNoMember : string.Join(", ", session.MemberInfos);
+                }
                 session.Messages = session.Messages.OrderBy(m => m.SendTime).ToList();
                 foreach (ChatMessageBase msg in session.Messages)
                 {
-                    msg.FromUserHeader = msg.FromUserHeader ?? string.Empty;
+                    msg.FromUserHeader = msg.FromUserHeader ?? AnalysisHelper.DefaultUserImage ?? string.Empty;
                     msg.IsGroupMessage = session.IsGroup;
                     BackupAnalysisType? type = GetMediaType(msg.MessageType);
                     if (type.HasValue && !string.IsNullOrEmpty(msg.FilePath))
