@@ -33,6 +33,8 @@ namespace ICareFone.ViewModel.ViewModels.Analysis
 
         private static readonly DateTime AppleEpoch = new DateTime(2001, 1, 1, 0, 0, 0, DateTimeKind.Utc);
 
+        private readonly Dictionary<string, List<KeyValuePair<string, string>>> _files = new Dictionary<string, List<KeyValuePair<string, string>>>();
+
         public AnalysisBackupViewModel()
         {
             foreach (BackupAnalysisType type in MediaTypes)
@@ -89,6 +91,7 @@ namespace ICareFone.ViewModel.ViewModels.Analysis
         private int RunAnalysis(string path)
         {
             ViewData.Accounts.Clear();
+            _files.Clear();
             foreach (List<ChatMessageBase> items in ViewData.MediaFiles.Values)
             {
                 items.Clear();
@@ -221,37 +224,47 @@ namespace ICareFone.ViewModel.ViewModels.Analysis
         }
 
         /// <summary>
-        /// The app's files whose relative path matches the pattern ('%' for any text), as relative
-        /// path → file on disk.
+        /// The app's files whose relative path ends with the pattern ('%' for any text), as relative
+        /// path → file on disk, the shortest path first.
         /// </summary>
         protected List<KeyValuePair<string, string>> FindBackupFiles(string domain, string relativePathPattern)
         {
-            List<KeyValuePair<string, string>> files = new List<KeyValuePair<string, string>>();
+            Regex pattern = new Regex("(^|/)" + Regex.Escape(relativePathPattern).Replace("%", ".*") + "$", RegexOptions.IgnoreCase);
+            return DomainFiles(domain).Where(f => pattern.IsMatch(f.Key)).OrderBy(f => f.Key.Length).ToList();
+        }
+
+        /// <summary>
+        /// The files of the domain (an iOS backup's Manifest.db lists them, stored under their hashed
+        /// id), or of the whole folder when the backup has no Manifest.db; read once a run.
+        /// </summary>
+        private List<KeyValuePair<string, string>> DomainFiles(string domain)
+        {
+            List<KeyValuePair<string, string>> files;
             string manifest = Path.Combine(BackupPath, "Manifest.db");
-            if (File.Exists(manifest))
+            string key = File.Exists(manifest) ? domain ?? string.Empty : string.Empty;
+            if (_files.TryGetValue(key, out files))
             {
-                DataTable rows = Query(manifest, "SELECT fileID, relativePath FROM Files WHERE domain = @domain AND (relativePath LIKE @path OR relativePath LIKE '%/' || @path)", new Dictionary<string, object> { { "@domain", domain }, { "@path", relativePathPattern } });
-                foreach (DataRow row in rows.Rows)
-                {
-                    string id = (string)row["fileID"];
-                    string file = Path.Combine(BackupPath, id.Substring(0, 2), id);
-                    if (File.Exists(file))
-                    {
-                        files.Add(new KeyValuePair<string, string>((string)row["relativePath"], file));
-                    }
-                }
                 return files;
             }
-            Regex pattern = new Regex("(^|/)" + Regex.Escape(relativePathPattern).Replace("%", ".*") + "$", RegexOptions.IgnoreCase);
-            foreach (string file in Directory.GetFiles(BackupPath, "*", SearchOption.AllDirectories))
+            files = new List<KeyValuePair<string, string>>();
+            if (File.Exists(manifest))
             {
-                string relative = Path.GetRelativePath(BackupPath, file).Replace('\\', '/');
-                if (pattern.IsMatch(relative))
+                foreach (DataRow row in Query(manifest, "SELECT fileID, relativePath FROM Files WHERE domain = @domain", new Dictionary<string, object> { { "@domain", domain } }).Rows)
                 {
-                    files.Add(new KeyValuePair<string, string>(relative, file));
+                    string id = (string)row["fileID"];
+                    files.Add(new KeyValuePair<string, string>((string)row["relativePath"], Path.Combine(BackupPath, id.Substring(0, 2), id)));
                 }
             }
-            return files.OrderBy(f => f.Key.Length).ToList();
+            else
+            {
+                foreach (string file in Directory.GetFiles(BackupPath, "*", SearchOption.AllDirectories))
+                {
+                    files.Add(new KeyValuePair<string, string>(Path.GetRelativePath(BackupPath, file).Replace('\\', '/'), file));
+                }
+            }
+            files.RemoveAll(f => !File.Exists(f.Value));
+            _files[key] = files;
+            return files;
         }
 
         protected static DataTable Query(string database, string sql, Dictionary<string, object> parameters = null)
