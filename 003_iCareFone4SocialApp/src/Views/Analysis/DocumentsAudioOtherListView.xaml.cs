@@ -49,12 +49,12 @@ namespace iCareFone4SocialApp.Views.Analysis
         {
             base.OnViewUpdateUI();
             // There is no else branch, so the title stays unchanged for any analysis type other
-            // than Doc, Audio or Other.
-            if(SocialAppsHelper.CurrentAnalysisType == BackupAnalysisType.Doc)
+            // than Document, Audio or File.
+            if(SocialAppsHelper.CurrentAnalysisType == BackupAnalysisType.Document)
                 title.Text = AppViewHelper.GetAppResourceStr("view_backup_type_docment");
             else if (SocialAppsHelper.CurrentAnalysisType == BackupAnalysisType.Audio)
                 title.Text = AppViewHelper.GetAppResourceStr("view_backup_type_audment");
-            else if (SocialAppsHelper.CurrentAnalysisType == BackupAnalysisType.Other)
+            else if (SocialAppsHelper.CurrentAnalysisType == BackupAnalysisType.File)
                 title.Text = AppViewHelper.GetAppResourceStr("view_backup_type_othment");
         }
 
@@ -68,13 +68,13 @@ namespace iCareFone4SocialApp.Views.Analysis
             }
             else
             {
-                // Defaults to Documents for any type other than Audio or Other.
+                // Defaults to Documents for any type other than Audio or File (other).
                 string exportFilesType = "Documents";
                 if (SocialAppsHelper.CurrentAnalysisType == BackupAnalysisType.Audio)
                 {
                     exportFilesType = "Audio";
                 }
-                else if (SocialAppsHelper.CurrentAnalysisType == BackupAnalysisType.Other)
+                else if (SocialAppsHelper.CurrentAnalysisType == BackupAnalysisType.File)
                 {
                     exportFilesType = "Other";
                 }
