@@ -24,7 +24,7 @@ namespace ICareFone.ViewModel.Helpers
 
         public static TransferType CurrentTransferType { get; set; }
 
-        public static BackupAnalysisType CurrentAnalysisType { get; set; }
+        public static BackupAnalysisType CurrentAnalysisType { get; set; } = BackupAnalysisType.Message;
 
         public static BackupFileInfo CurrentSelectedBackup { get; set; }
 
