@@ -4,6 +4,7 @@
 using log4net;
 using TS.Common.Helper;
 using TS.Foundation;
+using TS.Foundation.Data.Media;
 using TS.Service.ManagerEncaps;
 
 namespace TS.Service
@@ -35,6 +36,11 @@ namespace TS.Service
         public AppManager GetAppManager()
         {
             return IoC.GetOrNewSigton<AppManager>(true);
+        }
+
+        public IDeviceMediaManager GetDeviceMediaManager()
+        {
+            return IoC.GetOrNewSigton<DeviceMediaManager>(true);
         }
 
         public IDeviceService GetDeviceService()
