@@ -1,6 +1,7 @@
 using System;
 using System.Dynamic;
 using System.Linq.Expressions;
+using System.Runtime.CompilerServices;
 
 namespace ICareFone.ViewModel
 {
@@ -16,8 +17,10 @@ namespace ICareFone.ViewModel
         public static Action<Action> ExcuteOnUI { get; set; }
 
         /// <summary>
-        /// For p => Property, where the lambda reads a property of this object.
+        /// For p => Property, where the lambda reads a property of this object; chosen over the
+        /// form below whenever both fit.
         /// </summary>
+        [OverloadResolutionPriority(1)]
         protected void OnPropertyChanged<TValue>(Expression<Func<object, TValue>> property)
         {
             Expression body = property.Body;
