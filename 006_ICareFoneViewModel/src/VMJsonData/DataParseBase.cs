@@ -14,7 +14,7 @@ using TS.Foundation.Data.AppFile;
 
 namespace ICareFone.ViewModel.VMJsonData
 {
-    public class DataParseBase
+    public abstract class DataParseBase
     {
         /// <summary>
         /// Resolved once when the type is first used; when it is null, video durations are never
