@@ -1,12 +1,9 @@
-using ICareFone.View.Common;
 using ICareFone.ViewModel;
-using ICareFone.ViewModel.Commands;
 using ICareFone.ViewModel.Enums;
 using ICareFone.ViewModel.Helpers;
 using ICareFone.ViewModel.ViewModels;
 using ICareFone.ViewModel.ViewModels.Apps;
 using iCareFone4SocialApp.Helpers;
-using iCareFone4SocialApp.Helpers.CommandHelper;
 using iCareFone4SocialApp.Helpers.RestoreHelper;
 using iCareFone4SocialApp.ViewDataModels;
 using iCareFone4SocialApp.Views.Backup;
@@ -241,7 +238,7 @@ namespace iCareFone4SocialApp.Views.Restore
                         _viewModel = new RestoreIosToAndViewModel<TransferViewData>();
                         _viewHelper = new RestoreIOSToAndViewHelper();
                     }
-                    else if (SocialAppsHelper.IsGBWhatsApp)//如果是GB的备份
+                    else if (SocialAppsHelper.IsGBWhatsApp && !(this is SelectRestoreDeviceGBToWAView))//如果是GB的备份
                     {
                         _viewModel = new RestoreAndGBToAndGBViewModel<TransferViewData>();
                         _viewHelper = new RestoreAndToAndViewHelper();

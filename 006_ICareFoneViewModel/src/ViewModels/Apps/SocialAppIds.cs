@@ -1,4 +1,5 @@
 using ICareFone.ViewModel.Helpers;
+using TS.Foundation;
 using TS.Foundation.Data.Device;
 
 namespace ICareFone.ViewModel.ViewModels.Apps
@@ -16,9 +17,21 @@ namespace ICareFone.ViewModel.ViewModels.Apps
         public static string Of(string deviceId)
         {
             IDeviceContextBase device = DeviceHelper.GetDeviceContext(deviceId);
+            return Of(device != null && device.IsIOSDevice);
+        }
+
+        /// <summary>
+        /// The app's id on an iPhone (Kik and Viber too) or on an Android phone.
+        /// </summary>
+        public static string Of(bool ios)
+        {
             bool business = SocialAppsHelper.IsWhatsAppBusiness;
-            if (device != null && device.IsIOSDevice)
+            if (ios)
             {
+                if (SocialAppsHelper.CurrentAppType == RestoreAppType.Kik || SocialAppsHelper.CurrentAppType == RestoreAppType.Viber)
+                {
+                    return SocialAppsHelper.CurrentAppType == RestoreAppType.Kik ? "com.kik.chat" : "com.viber";
+                }
                 return business ? "net.whatsapp.WhatsAppSMB" : "net.whatsapp.WhatsApp";
             }
             return business ? "com.whatsapp.w4b" : "com.whatsapp";
