@@ -26,7 +26,7 @@ namespace Tests.Transfer
     /// <summary>
     /// The cross-platform, merge and GBWhatsApp transfers through their view models, driven as the key and step views drive them.
     /// </summary>
-    [Collection("Transfer")]
+    [Collection("ViewModelRuns")]
     public class CrossPlatformTransferTests : IDisposable
     {
         private class Android : IAndroidContext

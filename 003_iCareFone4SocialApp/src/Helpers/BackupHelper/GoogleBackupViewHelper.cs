@@ -7,8 +7,6 @@ using ICareFone.ViewModel.Helpers;
 using ICareFone.ViewModel.ViewModels;
 using ICareFone.ViewModel.ViewModels.Apps;
 using iCareFone4SocialApp.Helpers.TransferHelper;
-using iCareFone4SocialApp.Resources;
-using iCareFone4SocialApp.UpdateActions;
 using iCareFone4SocialApp.ViewDataModels;
 using iCareFone4SocialApp.Views.Backup;
 using iCareFone4SocialApp.Views.Transfer;
@@ -78,9 +76,9 @@ namespace iCareFone4SocialApp.Helpers.BackupHelper
             // abandoned run leaves it true.
             SocialAppsHelper.IsBackupingGoogle = true;
             GAHelper.ReportGA(GAHelper.BP105020);
-            // The login view reports completion through the view model's OnStepCompleted, which
-            // leads on to ShowProgressSuccess.
-            _androidBackupView = new GoogleLogin(ViewModel.OnStepCompleted);
+            // The login view signs in through the view model; a sign-in that went through leads on
+            // to ShowProgressSuccess.
+            _androidBackupView = new GoogleLogin(ViewModel);
             ChangeProgress(0, null, _androidBackupView);
         }
 
@@ -240,7 +238,7 @@ namespace iCareFone4SocialApp.Helpers.BackupHelper
 
         internal override void ShowSuccessView()
         {
-            this.MainWindow.ChangeView(new BackupSuccessView(ViewData));
+            MainWindow.ChangeView(new BackupSuccessView(ViewData));
             SocialAppsHelper.IsBackupingGoogle = false;
         }
         #endregion

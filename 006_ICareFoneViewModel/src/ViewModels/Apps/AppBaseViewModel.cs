@@ -7,6 +7,7 @@ using System.IO;
 using System.Linq;
 using System.Threading;
 using TS.Common.Helper;
+using TS.Foundation;
 using TS.Foundation.Apps.SocialApps.Local;
 using TS.Foundation.Data;
 using TS.Foundation.Data.AndroidDevice;
@@ -28,6 +29,21 @@ namespace ICareFone.ViewModel.ViewModels.Apps
         /// The end of a run (the operation is the run's final one) with its result.
         /// </summary>
         public event Action<EnumOperateType_Transfer, RunInfo> RunCompleted;
+
+        /// <summary>
+        /// The media folder (by the end of its name, e.g. "Media/WhatsApp Video") of each kind the
+        /// user can leave out.
+        /// </summary>
+        private static readonly Dictionary<AttachmentDataType, string> MediaFolders = new Dictionary<AttachmentDataType, string>
+        {
+            { AttachmentDataType.AnimatedGifs, " Animated Gifs" },
+            { AttachmentDataType.Audio, " Audio" },
+            { AttachmentDataType.Document, " Documents" },
+            { AttachmentDataType.Images, " Images" },
+            { AttachmentDataType.Stickers, " Stickers" },
+            { AttachmentDataType.Video, " Video" },
+            { AttachmentDataType.VoiceNotes, " Voice Notes" }
+        };
 
         /// <summary>
         /// Makes the view model ready for a new run.
@@ -111,6 +127,15 @@ namespace ICareFone.ViewModel.ViewModels.Apps
         }
 
         /// <summary>
+        /// Puts the selected backup's app data into the folder for the target phone (see
+        /// BackupFolderHelper.PrepareBackup).
+        /// </summary>
+        protected int PrepareSelectedBackup(string folder, bool toIOS)
+        {
+            return BackupFolderHelper.PrepareBackup(SocialAppsHelper.CurrentSelectedBackup, BackupFolderHelper.Domain(SocialAppIds.Of(true)), folder, toIOS, OnVMProgressUpdated);
+        }
+
+        /// <summary>
         /// The chat app's id on the phone (a run between two apps gives each phone its own).
         /// </summary>
         protected virtual string AppId(string deviceId)
@@ -152,6 +177,40 @@ namespace ICareFone.ViewModel.ViewModels.Apps
         }
 
         /// <summary>
+        /// Notes the space a download needs (MinRequiredSpace); 0 when the drive of the run's folder
+        /// has more free, else LowSpace.
+        /// </summary>
+        public int CheckDiskSpace(long size)
+        {
+            ViewData.MinRequiredSpace = size;
+            return DiskHelper.GetSpecifyDirectoryFreeSpace(DirectoryHelper.GetTempFolder(ViewData)) > size ? 0 : (int)EnumErrorType.LowSpace;
+        }
+
+        /// <summary>
+        /// Drops the media folders of the kinds left out (ViewData.AttachmentTypeItems) from the folder.
+        /// </summary>
+        protected void LeaveOutMedia(string folder)
+        {
+            foreach (string media in Directory.GetDirectories(folder, "*", SearchOption.AllDirectories)
+                .Where(o => ViewData.AttachmentTypeItems.Any(t => MediaFolders.ContainsKey(t) && o.EndsWith(MediaFolders[t]))))
+            {
+                DiskHelper.DeleteDirectory(media);
+            }
+        }
+
+        /// <summary>
+        /// Copies the attachment folder (Android "Media", iPhone "Message/Media") into another one, if it exists.
+        /// </summary>
+        protected static int CopyMedia(string sourceMedia, string targetMedia)
+        {
+            if (Directory.Exists(sourceMedia))
+            {
+                DiskHelper.CopyDirectory(sourceMedia, targetMedia);
+            }
+            return 0;
+        }
+
+        /// <summary>
         /// Replaces the app's data on the target phone with the folder's.
         /// </summary>
         protected int RestoreTarget(string folder)
@@ -160,12 +219,20 @@ namespace ICareFone.ViewModel.ViewModels.Apps
         }
 
         /// <summary>
-        /// Ends a run: RunCompleted with Transfer_Done, then on success the operation after which the
+        /// The operation RunCompleted names at the end of the run.
+        /// </summary>
+        protected virtual EnumOperateType_Transfer DoneOperation
+        {
+            get { return EnumOperateType_Transfer.Transfer_Done; }
+        }
+
+        /// <summary>
+        /// Ends a run: RunCompleted with DoneOperation, then on success the operation after which the
         /// views show the success page.
         /// </summary>
         protected int FinishTransfer(int code)
         {
-            RunCompleted?.Invoke(EnumOperateType_Transfer.Transfer_Done, new RunInfo(code, ViewData, 0, 0));
+            RunCompleted?.Invoke(DoneOperation, new RunInfo(code, ViewData, 0, 0));
             return code != 0 ? code : RunStep(EnumOperateType_Transfer.TsRuningLogViewDispaly, () => 0);
         }
 

@@ -110,8 +110,9 @@ namespace ICareFone.ViewModel.ViewModels.Apps
             {
                 int code = RunStep(RestoreOperate, () =>
                 {
-                    int result = AttachmentFiles.Copy(Path.Combine(ViewData.IOSBackupfolder, "Message", "Media"), Path.Combine(ViewData.AndroidDecryptfolder, "Media"), ViewData.AttachmentTypeItems, OnVMProgressUpdated);
-                    return result != 0 ? result : RestoreTarget(ViewData.AndroidDecryptfolder);
+                    LeaveOutMedia(ViewData.IOSBackupfolder);
+                    CopyMedia(Path.Combine(ViewData.IOSBackupfolder, "Message", "Media"), Path.Combine(ViewData.AndroidDecryptfolder, "Media"));
+                    return RestoreTarget(ViewData.AndroidDecryptfolder);
                 });
                 OnStepCompleted("Restore", new RunInfo(code));
                 return FinishTransfer(code);

@@ -265,7 +265,11 @@ namespace ICareFone.ViewModel.ViewModels.Apps
         {
             RunInBackground(() =>
             {
-                int code = RunStep(oper, () => AttachmentFiles.Copy(Path.Combine(ViewData.AndroidDecryptfolder, "Media"), Path.Combine(ViewData.IOSBackupfolder, "Message", "Media"), ViewData.AttachmentTypeItems, OnVMProgressUpdated));
+                int code = RunStep(oper, () =>
+                {
+                    LeaveOutMedia(ViewData.AndroidDecryptfolder);
+                    return CopyMedia(Path.Combine(ViewData.AndroidDecryptfolder, "Media"), Path.Combine(ViewData.IOSBackupfolder, "Message", "Media"));
+                });
                 if (code == 0)
                 {
                     code = RunStep(DatabaseOperate, () => File.Exists(Path.Combine(ViewData.IOSBackupfolder, IosDatabase)) ? 0 : (int)EnumErrorType.NoData);

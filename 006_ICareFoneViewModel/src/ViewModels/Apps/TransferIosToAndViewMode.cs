@@ -47,7 +47,8 @@ namespace ICareFone.ViewModel.ViewModels.Apps
                 {
                     DiskHelper.DeleteDirectory(folder);
                     int result = _converter.Convert(Path.Combine(ViewData.IOSBackupfolder, "ChatStorage.sqlite"), Path.Combine(folder, "databases", "msgstore.db"), OnVMProgressUpdated);
-                    return result != 0 ? result : AttachmentFiles.Copy(Path.Combine(ViewData.IOSBackupfolder, "Message", "Media"), Path.Combine(folder, "Media"), ViewData.AttachmentTypeItems, OnVMProgressUpdated);
+                    LeaveOutMedia(ViewData.IOSBackupfolder);
+                    return result != 0 ? result : CopyMedia(Path.Combine(ViewData.IOSBackupfolder, "Message", "Media"), Path.Combine(folder, "Media"));
                 });
                 OnStepCompleted("Convert", new RunInfo(code));
                 return code != 0 ? FinishTransfer(code) : Push();
