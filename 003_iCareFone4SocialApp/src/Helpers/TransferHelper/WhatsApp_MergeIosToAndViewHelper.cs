@@ -50,7 +50,7 @@ namespace iCareFone4SocialApp.Helpers.TransferHelper
                 this.SetProgressInfoResource(5, "Merge_WhatsApp_data", new List<string>() { strNote1, strNote2 }, "Merging_WhatsApp_data");
                 this.SetProgressInfoResource(6, "restore_to_the_target_device", new List<string>() { strNote1, strNote2 }, "restoring_to_target_device");
             }
-            this.ViewData.VerifyPhoneDescriptString = string.Format(TS.Common.AppViewHelper.GetAppResourceStr("Android_to_ios_verify_WhatsApp_account"));
+            this.ViewData.VerifyPhoneDescriptString = string.Format(AppViewHelper.GetAppResourceStr("Android_to_ios_verify_WhatsApp_account"));
         }
         internal override void StartRun()
         {

@@ -9,7 +9,6 @@ using iCareFone4SocialApp.ViewDataModels;
 using ICareFone.ViewModel.ViewDataModels;
 using ICareFone.ViewModel.ViewModels.Apps;
 using TS.Common.Helper;
-using TS.Foundation.WpfUtility;
 
 namespace iCareFone4SocialApp.Views.Transfer
 {

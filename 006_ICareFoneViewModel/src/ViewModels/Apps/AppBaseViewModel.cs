@@ -199,18 +199,6 @@ namespace ICareFone.ViewModel.ViewModels.Apps
         }
 
         /// <summary>
-        /// Copies the attachment folder (Android "Media", iPhone "Message/Media") into another one, if it exists.
-        /// </summary>
-        protected static int CopyMedia(string sourceMedia, string targetMedia)
-        {
-            if (Directory.Exists(sourceMedia))
-            {
-                DiskHelper.CopyDirectory(sourceMedia, targetMedia);
-            }
-            return 0;
-        }
-
-        /// <summary>
         /// Replaces the app's data on the target phone with the folder's.
         /// </summary>
         protected int RestoreTarget(string folder)

@@ -23,7 +23,7 @@ namespace ICareFone.ViewModel.ViewModels.Apps
 
         public string LocalName { get; }
 
-        public static IEnumerable<CountryCode> AllCountryCodes { get; } = new List<CountryCode>
+        public static List<CountryCode> AllCountryCodes { get; } = new List<CountryCode>
         {
             new CountryCode("+1", "United States", "United States"),
             new CountryCode("+1", "Canada", "Canada"),

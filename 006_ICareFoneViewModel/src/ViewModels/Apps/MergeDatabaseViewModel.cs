@@ -45,11 +45,11 @@ namespace ICareFone.ViewModel.ViewModels.Apps
         }
 
         /// <summary>
-        /// The source's chats in the target app's form.
+        /// The source's app data in the target app's form.
         /// </summary>
-        private string ConvertedDatabase
+        private string Converted
         {
-            get { return Path.Combine(ViewData.AndroidEncryptfolder, "converted.db"); }
+            get { return Path.Combine(ViewData.AndroidEncryptfolder, "converted"); }
         }
 
         public override void StartRun()
@@ -86,18 +86,38 @@ namespace ICareFone.ViewModel.ViewModels.Apps
             {
                 return WhatsAppBackupCrypt.NotDecrypted;
             }
-            return Converter.Convert(IosSource ? Path.Combine(ViewData.IOSBackupfolder, IosDatabase) : android, ConvertedDatabase, OnVMProgressUpdated);
+            DiskHelper.DeleteDirectory(Converted);
+            return Converter.Convert(IosSource ? ViewData.IOSBackupfolder : ViewData.AndroidDecryptfolder, IosSource, Converted, OnVMProgressUpdated);
         }
 
         public void StartMergeDatabase()
         {
             RunInBackground(() =>
             {
-                string target = IosSource ? Path.Combine(ViewData.AndroidDecryptfolder, AndroidDatabase) : Path.Combine(ViewData.IOSBackupfolder, IosDatabase);
-                int code = RunStep(MergeOperate, () => Converter.Merge(ConvertedDatabase, target, OnVMProgressUpdated));
+                string database = IosSource ? AndroidDatabase : IosDatabase;
+                string target = Path.Combine(IosSource ? ViewData.AndroidDecryptfolder : ViewData.IOSBackupfolder, database);
+                int code = RunStep(MergeOperate, () => Converter.Merge(Path.Combine(Converted, database), target, OnVMProgressUpdated));
                 OnStepCompleted("Merge", new RunInfo(code));
                 return code == 0 ? 0 : FinishTransfer(code);
             });
+        }
+
+        /// <summary>
+        /// Adds the source's attachments, less the kinds left out, to the iPhone's merged data.
+        /// </summary>
+        protected override int KeepAttachments()
+        {
+            return AddAttachments(Path.Combine("Message", "Media"), ViewData.IOSBackupfolder);
+        }
+
+        private int AddAttachments(string media, string targetFolder)
+        {
+            LeaveOutMedia(Converted);
+            if (Directory.Exists(Path.Combine(Converted, media)))
+            {
+                DiskHelper.CopyDirectory(Path.Combine(Converted, media), Path.Combine(targetFolder, media));
+            }
+            return 0;
         }
 
         /// <summary>
@@ -110,8 +130,7 @@ namespace ICareFone.ViewModel.ViewModels.Apps
             {
                 int code = RunStep(RestoreOperate, () =>
                 {
-                    LeaveOutMedia(ViewData.IOSBackupfolder);
-                    CopyMedia(Path.Combine(ViewData.IOSBackupfolder, "Message", "Media"), Path.Combine(ViewData.AndroidDecryptfolder, "Media"));
+                    AddAttachments("Media", ViewData.AndroidDecryptfolder);
                     return RestoreTarget(ViewData.AndroidDecryptfolder);
                 });
                 OnStepCompleted("Restore", new RunInfo(code));

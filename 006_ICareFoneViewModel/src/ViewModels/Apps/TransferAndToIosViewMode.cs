@@ -36,7 +36,7 @@ namespace ICareFone.ViewModel.ViewModels.Apps
 
         private readonly WhatsAppBackupCrypt _crypt = new WhatsAppBackupCrypt();
 
-        protected readonly ChatDatabaseConverter Converter = new ChatDatabaseConverter();
+        protected readonly AppDataConverter Converter = new AppDataConverter();
 
         protected readonly AppDataBackup AppData = new AppDataBackup();
 
@@ -244,38 +244,39 @@ namespace ICareFone.ViewModel.ViewModels.Apps
         }
 
         /// <summary>
-        /// The opened backup's chats into the iPhone app's database of a new iOSBackupfolder.
+        /// The opened backup's chats and the attachments into the iPhone app's data in a new IOSBackupfolder.
         /// </summary>
         protected virtual int ConvertData()
         {
-            string database = Path.Combine(ViewData.AndroidDecryptfolder, AndroidDatabase);
-            if (!File.Exists(database))
+            if (!File.Exists(Path.Combine(ViewData.AndroidDecryptfolder, AndroidDatabase)))
             {
                 return WhatsAppBackupCrypt.NotDecrypted;
             }
             DiskHelper.DeleteDirectory(ViewData.IOSBackupfolder);
-            return Converter.Convert(database, Path.Combine(ViewData.IOSBackupfolder, IosDatabase), OnVMProgressUpdated);
+            return Converter.Convert(ViewData.AndroidDecryptfolder, false, ViewData.IOSBackupfolder, OnVMProgressUpdated);
         }
 
         /// <summary>
-        /// Adds the Android phone's attachments, less the kinds left out (ViewData.AttachmentTypeItems),
-        /// to the iPhone data under oper, then checks its database under DatabaseOperate.
+        /// Keeps the source's attachments but the kinds left out (ViewData.AttachmentTypeItems) in the
+        /// iPhone data under oper, then checks its database under DatabaseOperate.
         /// </summary>
         public void UpdateFiles(EnumOperateType_Transfer oper)
         {
             RunInBackground(() =>
             {
-                int code = RunStep(oper, () =>
-                {
-                    LeaveOutMedia(ViewData.AndroidDecryptfolder);
-                    return CopyMedia(Path.Combine(ViewData.AndroidDecryptfolder, "Media"), Path.Combine(ViewData.IOSBackupfolder, "Message", "Media"));
-                });
+                int code = RunStep(oper, KeepAttachments);
                 if (code == 0)
                 {
                     code = RunStep(DatabaseOperate, () => File.Exists(Path.Combine(ViewData.IOSBackupfolder, IosDatabase)) ? 0 : (int)EnumErrorType.NoData);
                 }
                 return code == 0 ? 0 : FinishTransfer(code);
             });
+        }
+
+        protected virtual int KeepAttachments()
+        {
+            LeaveOutMedia(ViewData.IOSBackupfolder);
+            return 0;
         }
 
         /// <summary>

@@ -2,7 +2,7 @@ using ICareFone.ViewModel.IViewModel;
 using ICareFone.ViewModel.ViewDataModels;
 using System.IO;
 using TS.Common.Helper;
-using TS.Foundation.Apps.SocialApps.Local.WhatsApp;
+using TS.Foundation.Apps.SocialApps.Local;
 using TS.Foundation.Data;
 
 namespace ICareFone.ViewModel.ViewModels.Apps
@@ -16,7 +16,7 @@ namespace ICareFone.ViewModel.ViewModels.Apps
     public class TransferIosToAndViewMode<T> : AppBaseViewModel<T>, INeedConvertViewModel<T>, IPushFileViewModel<T>
         where T : BackupTransferViewData, new()
     {
-        private readonly ChatDatabaseConverter _converter = new ChatDatabaseConverter();
+        private readonly AppDataConverter _converter = new AppDataConverter();
 
         public TransferIosToAndViewMode()
         {
@@ -46,9 +46,9 @@ namespace ICareFone.ViewModel.ViewModels.Apps
                 int code = RunStep(EnumOperateType_Transfer.ConvertToSendBackup_IosToAndroid_WhatsApp, () =>
                 {
                     DiskHelper.DeleteDirectory(folder);
-                    int result = _converter.Convert(Path.Combine(ViewData.IOSBackupfolder, "ChatStorage.sqlite"), Path.Combine(folder, "databases", "msgstore.db"), OnVMProgressUpdated);
-                    LeaveOutMedia(ViewData.IOSBackupfolder);
-                    return result != 0 ? result : CopyMedia(Path.Combine(ViewData.IOSBackupfolder, "Message", "Media"), Path.Combine(folder, "Media"));
+                    int result = _converter.Convert(ViewData.IOSBackupfolder, true, folder, OnVMProgressUpdated);
+                    LeaveOutMedia(folder);
+                    return result;
                 });
                 OnStepCompleted("Convert", new RunInfo(code));
                 return code != 0 ? FinishTransfer(code) : Push();

@@ -1,10 +1,10 @@
 // Stand-in for the maker's TS.ControlLib.Enums.E_ErrorCode (not published): result codes the
-// encrypted-backup views compare against.
+// encrypted-backup views compare RunInfo.Code against (int constants).
 namespace TS.ControlLib.Enums
 {
-    public enum E_ErrorCode
+    public static class E_ErrorCode
     {
-        Succeed_Code0 = 0,
-        Failed_Code100012 = 100012,
+        public const int Succeed_Code0 = 0;
+        public const int Failed_Code100012 = 100012;
     }
 }

@@ -11,5 +11,10 @@ namespace TS.Foundation.Data.Device
         public string ProductType { get; set; }
 
         public string ProductVersion { get; set; }
+
+        /// <summary>
+        /// The device's UDID (iOS backup folders are named after it).
+        /// </summary>
+        public string UniqueDeviceID { get; set; }
     }
 }
