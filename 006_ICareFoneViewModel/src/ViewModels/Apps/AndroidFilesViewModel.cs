@@ -45,7 +45,7 @@ namespace ICareFone.ViewModel.ViewModels.Apps
                     FileModel model = args.ReturnObj ?? new FileModel { FileTime = file.ModifyTime, FileName = Path.GetFileName(file.Path) };
                     model.FilePath = file.Path;
                     model.FileSize = file.Size;
-                    model.FileTimeStamp = new DateTimeOffset(file.ModifyTime).ToUnixTimeMilliseconds();
+                    model.FileTimeStamp = new DateTimeOffset(file.ModifyTime).ToUnixTimeSeconds();
                     ViewData.Items.Add((T)model);
                 }
                 return ViewData.Items.Count > 0 ? 0 : (int)EnumErrorType.NoData;

@@ -5,6 +5,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Threading;
 using TS.Common.Helper;
 using TS.Foundation;
 using TS.Foundation.Apps.SocialApps.Local;
@@ -96,7 +97,7 @@ namespace ICareFone.ViewModel.ViewModels.Apps
                             result = RunStep(EnumOperateType_Transfer.CheckDeviceConnectWithDeviceID, () => CheckDevice(id), id);
                             if (result == 0)
                             {
-                                result = RunStep(EnumOperateType_Transfer.CheckWhatsAppHasInstall, () => _appData.IsAppInstalled(id, SocialAppIds.Of(id)) ? 0 : SocialAppIds.NotInstalled, id);
+                                result = RunStep(EnumOperateType_Transfer.CheckWhatsAppHasInstall, () => _appData.IsAppInstalled(id, AppId(id)) ? 0 : SocialAppIds.NotInstalled, id);
                             }
                         }
                     }
@@ -135,6 +136,14 @@ namespace ICareFone.ViewModel.ViewModels.Apps
         }
 
         /// <summary>
+        /// The chat app's id on the phone (a run between two apps gives each phone its own).
+        /// </summary>
+        protected virtual string AppId(string deviceId)
+        {
+            return SocialAppIds.Of(deviceId);
+        }
+
+        /// <summary>
         /// The folder given, or a new one in the cache folder when none is set.
         /// </summary>
         protected static string WorkFolder(string folder)
@@ -148,7 +157,7 @@ namespace ICareFone.ViewModel.ViewModels.Apps
         protected int BackupSource(string folder)
         {
             DiskHelper.DeleteDirectory(folder);
-            return _appData.BackupAppData(ViewData.DeviceID1, SocialAppIds.Of(ViewData.DeviceID1), folder, OnVMProgressUpdated);
+            return _appData.BackupAppData(ViewData.DeviceID1, AppId(ViewData.DeviceID1), folder, OnVMProgressUpdated);
         }
 
         /// <summary>
@@ -194,7 +203,7 @@ namespace ICareFone.ViewModel.ViewModels.Apps
         /// </summary>
         protected int RestoreTarget(string folder)
         {
-            return _appData.RestoreAppData(ViewData.DeviceID2, SocialAppIds.Of(ViewData.DeviceID2), folder, OnVMProgressUpdated);
+            return _appData.RestoreAppData(ViewData.DeviceID2, AppId(ViewData.DeviceID2), folder, OnVMProgressUpdated);
         }
 
         /// <summary>
@@ -213,6 +222,35 @@ namespace ICareFone.ViewModel.ViewModels.Apps
         {
             RunCompleted?.Invoke(DoneOperation, new RunInfo(code, ViewData, 0, 0));
             return code != 0 ? code : RunStep(EnumOperateType_Transfer.TsRuningLogViewDispaly, () => 0);
+        }
+
+        /// <summary>
+        /// Before the key is read off the phone again: takes the app's newest encrypted backup on the
+        /// phone when it is newer than the one picked (Obj its FileInfo; Obj null when there is none),
+        /// E00020 for a phone not connected, E00019 once cancelled.
+        /// </summary>
+        public RunInfo RefreshAndroidBackup(string serial, long currentTimeStamp, CancellationToken token)
+        {
+            IAndroidContext phone = DeviceHelper.IOSDeviceService.Devices.OfType<IAndroidContext>().FirstOrDefault(o => o.SerialNumber == serial);
+            if (phone == null)
+            {
+                return new RunInfo((int)EnumErrorType.E00020);
+            }
+            TS.Foundation.Data.File.FileInfo newest = (_appData.ListAppFiles(phone.DeviceID, AppId(phone.DeviceID)) ?? new List<TS.Foundation.Data.File.FileInfo>())
+                .Where(o => Path.GetExtension(o.Path).StartsWith(".crypt") && new DateTimeOffset(o.ModifyTime).ToUnixTimeSeconds() > currentTimeStamp)
+                .OrderByDescending(o => o.ModifyTime).FirstOrDefault();
+            if (token.IsCancellationRequested)
+            {
+                return new RunInfo((int)EnumErrorType.E00019);
+            }
+            if (newest != null)
+            {
+                Directory.CreateDirectory(Path.GetDirectoryName(ViewData.Crypt12FilePath));
+                File.WriteAllBytes(ViewData.Crypt12FilePath, _appData.ReadAppFile(phone.DeviceID, AppId(phone.DeviceID), newest.Path));
+                ViewData.DeviceCrypt12FilePath = newest.Path;
+                ViewData.AndroidBackupTimeStamp = new DateTimeOffset(newest.ModifyTime).ToUnixTimeSeconds();
+            }
+            return new RunInfo((int)EnumErrorType.E00000, newest, 0, 0);
         }
     }
 }

@@ -1,8 +1,11 @@
 // Stand-in for the maker's ADB layer (not published): types text on a connected Android phone (adb shell input
-// text) and keeps what was typed on each phone. Answers 20 when no connected phone has the serial number and
-// 100002 when the phone has not allowed USB debugging.
+// text) and keeps what was typed on each phone; keeps what each phone shows and captures its screen into an image
+// file of this computer (the image holds the screen's text, which the PaddleOCREngine stand-in reads back).
+// Answers 20 when no connected phone has the serial number and 100002 when the phone has not allowed USB debugging.
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
+using System.Text;
 using TS.Common.Helper;
 using TS.Foundation.Data.AndroidDevice;
 
@@ -12,16 +15,24 @@ namespace TS.Service
     {
         private static readonly Dictionary<string, List<string>> _typed = new Dictionary<string, List<string>>();
 
-        public int InputText(string serialNumber, string text)
+        private static readonly Dictionary<string, string> _screens = new Dictionary<string, string>();
+
+        private static int Check(string serialNumber)
         {
             IAndroidContext phone = IoC.Get<ApplicationContext>().GetDeviceService().Devices.OfType<IAndroidContext>().FirstOrDefault(o => o.SerialNumber == serialNumber);
             if (phone == null)
             {
                 return 20;
             }
-            if (phone.ConnectMode != AndroidDeviceConnectMode.RuningMode)
+            return phone.ConnectMode != AndroidDeviceConnectMode.RuningMode ? 100002 : 0;
+        }
+
+        public int InputText(string serialNumber, string text)
+        {
+            int check = Check(serialNumber);
+            if (check != 0)
             {
-                return 100002;
+                return check;
             }
             lock (_typed)
             {
@@ -41,6 +52,26 @@ namespace TS.Service
                 }
                 return texts;
             }
+        }
+
+        /// <summary>The phone shows the text (e.g. an app page).</summary>
+        public void Show(string serialNumber, string text)
+        {
+            lock (_screens) { _screens[serialNumber] = text; }
+        }
+
+        public int Screencap(string serialNumber, string imageFile)
+        {
+            int check = Check(serialNumber);
+            if (check != 0)
+            {
+                return check;
+            }
+            string text;
+            lock (_screens) { _screens.TryGetValue(serialNumber, out text); }
+            Directory.CreateDirectory(Path.GetDirectoryName(imageFile));
+            File.WriteAllBytes(imageFile, Encoding.UTF8.GetBytes(text ?? ""));
+            return 0;
         }
     }
 }
