@@ -39,7 +39,7 @@ namespace ICareFone.ViewModel.Helpers
         /// <summary>
         /// Writes the app files of the flat folder as an iPhone backup of the device into the backup folder.
         /// </summary>
-        public static void WriteIOSBackup(string flatFolder, string backupFolder, string domain, string deviceName, string deviceId)
+        public static void WriteIOSBackup(string flatFolder, string backupFolder, string domain, string deviceName, string deviceId, string productType)
         {
             Directory.CreateDirectory(backupFolder);
             using (SQLiteHelper manifest = new SQLiteHelper(Path.Combine(backupFolder, "Manifest.db")))
@@ -56,6 +56,7 @@ namespace ICareFone.ViewModel.Helpers
             }
             WritePlist(Path.Combine(backupFolder, "Info.plist"), new XElement("key", "Device Name"), new XElement("string", deviceName),
                 new XElement("key", "Unique Identifier"), new XElement("string", deviceId),
+                new XElement("key", "Product Type"), new XElement("string", productType ?? string.Empty),
                 new XElement("key", "Last Backup Date"), new XElement("date", DateTime.UtcNow.ToString("yyyy-MM-ddTHH:mm:ssZ")));
             WritePlist(Path.Combine(backupFolder, "Manifest.plist"), new XElement("key", "IsEncrypted"), new XElement("false"));
         }
@@ -82,11 +83,11 @@ namespace ICareFone.ViewModel.Helpers
 
         /// <summary>
         /// Puts the backup (an iPhone backup folder, or an Android app-data folder) in the backup list
-        /// and makes it the selected one.
+        /// and makes it the selected one; an iPhone backup's name and model are its Info.plist's.
         /// </summary>
-        public static BackupFileInfo AddToBackupList(string path, bool isIOS, string deviceName, string model, string source)
+        public static BackupFileInfo AddToBackupList(string path, string source, string deviceName = null, string model = null)
         {
-            BackupFileInfo backup = isIOS ? SocialAppsHelper.GetBackupInfo(path, DirectoryHelper.AppProductName, null, false) : new BackupFileInfo
+            BackupFileInfo backup = SocialAppsHelper.ExistBackup(path) ? SocialAppsHelper.GetBackupInfo(path, DirectoryHelper.AppProductName, null, false) : new BackupFileInfo
             {
                 Path = path,
                 Uuid = path,

@@ -48,7 +48,7 @@ namespace ICareFone.ViewModel.ViewModels.Apps
                 {
                     code = RunStep(Operations[2], () =>
                     {
-                        BackupFolderHelper.AddToBackupList(backup, false, ViewData.DeviceName1, ViewData.DeviceName1, "Device");
+                        BackupFolderHelper.AddToBackupList(backup, "Device", ViewData.DeviceName1, ViewData.DeviceName1);
                         return 0;
                     });
                 }

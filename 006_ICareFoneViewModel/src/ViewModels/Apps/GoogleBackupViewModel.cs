@@ -58,7 +58,7 @@ namespace ICareFone.ViewModel.ViewModels.Apps
                         int result = ReadBackup(backup, "databases/msgstore.db");
                         if (result == 0)
                         {
-                            BackupFolderHelper.AddToBackupList(backup, false, _backup.PhoneNumber, "Google Drive", "Google");
+                            BackupFolderHelper.AddToBackupList(backup, "Google", _backup.PhoneNumber, "Google Drive");
                         }
                         return result;
                     });

@@ -109,8 +109,8 @@ namespace ICareFone.ViewModel.ViewModels.Apps
                     HasStartedBackupGeneration = true;
                     code = RunStep(EnumOperateType_Transfer.PostGenerateData, () =>
                     {
-                        BackupFolderHelper.WriteIOSBackup(appData, backup, BackupFolderHelper.Domain(AppId(true)), ViewData.DeviceName1, ViewData.DeviceName1);
-                        BackupFolderHelper.AddToBackupList(backup, true, ViewData.DeviceName1, string.Empty, "iCloud");
+                        BackupFolderHelper.WriteIOSBackup(appData, backup, BackupFolderHelper.Domain(AppId(true)), ViewData.DeviceName1, ViewData.DeviceName1, null);
+                        BackupFolderHelper.AddToBackupList(backup, "iCloud");
                         return 0;
                     });
                 }

@@ -4,6 +4,7 @@ using ICareFone.ViewModel.ViewDataModels;
 using System.IO;
 using TS.Common.Helper;
 using TS.Foundation.Data;
+using TS.Foundation.Data.Device;
 
 namespace ICareFone.ViewModel.ViewModels.Apps
 {
@@ -43,8 +44,8 @@ namespace ICareFone.ViewModel.ViewModels.Apps
                 {
                     code = RunStep(EnumOperateType_Transfer.DataPacking, () =>
                     {
-                        BackupFolderHelper.WriteIOSBackup(appData, backup, BackupFolderHelper.Domain(AppId(ViewData.DeviceID1)), ViewData.DeviceName1, ViewData.DeviceID1);
-                        BackupFolderHelper.AddToBackupList(backup, true, ViewData.DeviceName1, string.Empty, "Device");
+                        BackupFolderHelper.WriteIOSBackup(appData, backup, BackupFolderHelper.Domain(AppId(ViewData.DeviceID1)), ViewData.DeviceName1, ViewData.DeviceID1, (ViewData.DeviceContext1 as IDeviceContext)?.Property?.ProductType);
+                        BackupFolderHelper.AddToBackupList(backup, "Device");
                         return 0;
                     });
                 }
