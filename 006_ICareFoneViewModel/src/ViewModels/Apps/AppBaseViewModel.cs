@@ -6,11 +6,11 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using TS.Common.Helper;
-using TS.Foundation;
 using TS.Foundation.Apps.SocialApps.Local;
 using TS.Foundation.Data;
 using TS.Foundation.Data.AndroidDevice;
 using TS.Foundation.Data.Device;
+using TS.Service;
 
 namespace ICareFone.ViewModel.ViewModels.Apps
 {
@@ -21,11 +21,6 @@ namespace ICareFone.ViewModel.ViewModels.Apps
     public class AppBaseViewModel<T> : ProcessViewModelBase<T>
         where T : BackupTransferViewData, new()
     {
-        /// <summary>
-        /// Code of a phone without the app; the select views name the phone in their message.
-        /// </summary>
-        public const int AppNotInstalled = 100004;
-
         private readonly AppDataBackup _appData = new AppDataBackup();
 
         /// <summary>
@@ -61,6 +56,14 @@ namespace ICareFone.ViewModel.ViewModels.Apps
         }
 
         /// <summary>
+        /// Types the text on the Android phone with the serial number (the key the user would type).
+        /// </summary>
+        public RunInfo AdbInputStringToDevice(string serialNumber, string text)
+        {
+            return new RunInfo(new AdbService().InputText(serialNumber, text), ViewData, 0, 0);
+        }
+
+        /// <summary>
         /// Takes the phones given (null keeps the one set) and checks on a worker thread that each is
         /// connected, unlocked and trusted and holds the app, then that the views let the target's
         /// data be overwritten. The result (Code 0 when the run may start) goes to VMActionResult.
@@ -92,7 +95,7 @@ namespace ICareFone.ViewModel.ViewModels.Apps
                             result = RunStep(EnumOperateType_Transfer.CheckDeviceConnectWithDeviceID, () => CheckDevice(id), id);
                             if (result == 0)
                             {
-                                result = RunStep(EnumOperateType_Transfer.CheckWhatsAppHasInstall, () => _appData.IsAppInstalled(id, AppId(id)) ? 0 : AppNotInstalled, id);
+                                result = RunStep(EnumOperateType_Transfer.CheckWhatsAppHasInstall, () => _appData.IsAppInstalled(id, SocialAppIds.Of(id)) ? 0 : SocialAppIds.NotInstalled, id);
                             }
                         }
                     }
@@ -122,38 +125,12 @@ namespace ICareFone.ViewModel.ViewModels.Apps
         }
 
         /// <summary>
-        /// The app's id on the phone: WhatsApp or WhatsApp Business, for iOS or Android.
-        /// </summary>
-        protected static string AppId(string deviceId)
-        {
-            IDeviceContextBase device = DeviceHelper.GetDeviceContext(deviceId);
-            return AppId(device != null && device.IsIOSDevice);
-        }
-
-        /// <summary>
-        /// The app's id on an iPhone (Kik and Viber too) or on an Android phone.
-        /// </summary>
-        protected static string AppId(bool ios)
-        {
-            bool business = SocialAppsHelper.IsWhatsAppBusiness;
-            if (ios)
-            {
-                if (SocialAppsHelper.CurrentAppType == RestoreAppType.Kik || SocialAppsHelper.CurrentAppType == RestoreAppType.Viber)
-                {
-                    return SocialAppsHelper.CurrentAppType == RestoreAppType.Kik ? "com.kik.chat" : "com.viber";
-                }
-                return business ? "net.whatsapp.WhatsAppSMB" : "net.whatsapp.WhatsApp";
-            }
-            return business ? "com.whatsapp.w4b" : "com.whatsapp";
-        }
-
-        /// <summary>
         /// Puts the selected backup's app data into the folder for the target phone (see
         /// BackupFolderHelper.PrepareBackup).
         /// </summary>
         protected int PrepareSelectedBackup(string folder, bool toIOS)
         {
-            return BackupFolderHelper.PrepareBackup(SocialAppsHelper.CurrentSelectedBackup, BackupFolderHelper.Domain(AppId(true)), folder, toIOS, OnVMProgressUpdated);
+            return BackupFolderHelper.PrepareBackup(SocialAppsHelper.CurrentSelectedBackup, BackupFolderHelper.Domain(SocialAppIds.Of(true)), folder, toIOS, OnVMProgressUpdated);
         }
 
         /// <summary>
@@ -170,7 +147,7 @@ namespace ICareFone.ViewModel.ViewModels.Apps
         protected int BackupSource(string folder)
         {
             DiskHelper.DeleteDirectory(folder);
-            return _appData.BackupAppData(ViewData.DeviceID1, AppId(ViewData.DeviceID1), folder, OnVMProgressUpdated);
+            return _appData.BackupAppData(ViewData.DeviceID1, SocialAppIds.Of(ViewData.DeviceID1), folder, OnVMProgressUpdated);
         }
 
         /// <summary>
@@ -216,7 +193,7 @@ namespace ICareFone.ViewModel.ViewModels.Apps
         /// </summary>
         protected int RestoreTarget(string folder)
         {
-            return _appData.RestoreAppData(ViewData.DeviceID2, AppId(ViewData.DeviceID2), folder, OnVMProgressUpdated);
+            return _appData.RestoreAppData(ViewData.DeviceID2, SocialAppIds.Of(ViewData.DeviceID2), folder, OnVMProgressUpdated);
         }
 
         /// <summary>

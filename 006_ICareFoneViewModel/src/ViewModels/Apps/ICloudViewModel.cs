@@ -109,7 +109,7 @@ namespace ICareFone.ViewModel.ViewModels.Apps
                     HasStartedBackupGeneration = true;
                     code = RunStep(EnumOperateType_Transfer.PostGenerateData, () =>
                     {
-                        BackupFolderHelper.WriteIOSBackup(appData, backup, BackupFolderHelper.Domain(AppId(true)), ViewData.DeviceName1, ViewData.DeviceName1, null);
+                        BackupFolderHelper.WriteIOSBackup(appData, backup, BackupFolderHelper.Domain(SocialAppIds.Of(true)), ViewData.DeviceName1, ViewData.DeviceName1, null);
                         BackupFolderHelper.AddToBackupList(backup, "iCloud");
                         return 0;
                     });

@@ -44,7 +44,7 @@ namespace ICareFone.ViewModel.ViewModels.Apps
                 {
                     code = RunStep(EnumOperateType_Transfer.DataPacking, () =>
                     {
-                        BackupFolderHelper.WriteIOSBackup(appData, backup, BackupFolderHelper.Domain(AppId(ViewData.DeviceID1)), ViewData.DeviceName1, ViewData.DeviceID1, (ViewData.DeviceContext1 as IDeviceContext)?.Property?.ProductType);
+                        BackupFolderHelper.WriteIOSBackup(appData, backup, BackupFolderHelper.Domain(SocialAppIds.Of(ViewData.DeviceID1)), ViewData.DeviceName1, ViewData.DeviceID1, (ViewData.DeviceContext1 as IDeviceContext)?.Property?.ProductType);
                         BackupFolderHelper.AddToBackupList(backup, "Device");
                         return 0;
                     });
