@@ -8,8 +8,8 @@ namespace ICareFone.ViewModel.ViewModels.Apps
 {
     /// <summary>
     /// Backs WhatsApp (Business, GB) of an Android phone (device 1) up to this computer: the app's
-    /// data in a new backup folder (AndroidDecryptfolder when set), read for its chats, then its entry
-    /// in the backup list.
+    /// data in a new backup folder (AndroidDecryptfolder when set), read for its chats (the app's backup
+    /// the user picked, DeviceCrypt12FilePath, else its chat database), then its entry in the backup list.
     /// </summary>
     public class AndroidBackupViewModel<T> : AppBaseViewModel<T>
         where T : BackupTransferViewData, new()
@@ -42,7 +42,7 @@ namespace ICareFone.ViewModel.ViewModels.Apps
                 OnStepCompleted("Backup", new RunInfo(code));
                 if (code == 0)
                 {
-                    code = RunStep(Operations[1], () => ReadBackup(backup, "databases/msgstore.db"));
+                    code = RunStep(Operations[1], () => ReadBackup(backup, string.IsNullOrEmpty(ViewData.DeviceCrypt12FilePath) ? "databases/msgstore.db" : ViewData.DeviceCrypt12FilePath));
                 }
                 if (code == 0)
                 {

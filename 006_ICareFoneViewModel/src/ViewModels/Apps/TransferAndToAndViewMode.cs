@@ -44,10 +44,6 @@ namespace ICareFone.ViewModel.ViewModels.Apps
         }
 
         /// <summary>
-        /// Drops the media folders of the kinds left out (ViewData.AttachmentTypeItems) from the backup,
-        /// then restores it to the target.
-        /// </summary>
-        /// <summary>
         /// The operation PushFiles runs under.
         /// </summary>
         protected virtual EnumOperateType_Transfer PushOperation
@@ -55,6 +51,10 @@ namespace ICareFone.ViewModel.ViewModels.Apps
             get { return EnumOperateType_Transfer.AndRestoring; }
         }
 
+        /// <summary>
+        /// Drops the media folders of the kinds left out (ViewData.AttachmentTypeItems) from the backup,
+        /// then restores it to the target.
+        /// </summary>
         public void PushFiles()
         {
             RunInBackground(() =>
