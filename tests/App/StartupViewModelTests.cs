@@ -7,6 +7,7 @@ using Xunit;
 
 namespace Tests.App
 {
+    [Collection("ViewModelRuns")]
     public class StartupViewModelTests
     {
         [Fact]
