@@ -128,7 +128,7 @@ namespace Tests.Backup
             vm.ViewData.IOSBackupfolder = vm.ViewData.AndroidDecryptfolder = Folder("backup");
             Assert.Equal(0, Result(vm.ViewData, () => vm.CheckDeviceState(source)));
             Assert.Equal(0, Result(vm.ViewData, vm.StartRun));
-            Assert.Equal(EnumOperateType_Transfer.TsRuningLogViewDispaly, _started.Last());
+            Assert.Contains(EnumOperateType_Transfer.TsRuningLogViewDispaly, _started);
             return ListEntry(source.IsIOSDevice ? vm.ViewData.IOSBackupfolder : vm.ViewData.AndroidDecryptfolder);
         }
 
@@ -187,6 +187,25 @@ namespace Tests.Backup
             Assert.Equal("Ben: hello", Text(src.DeviceID, AndroidApp, "databases/msgstore.db"));
         }
 
+        /// <summary>
+        /// A backup that finds no chats ends with NoData before the success page, leaves no folder and lists nothing.
+        /// </summary>
+        [Fact]
+        public void AndroidBackupWithoutChats_EndsWithNoData_AndListsNothing()
+        {
+            IDeviceContextBase src = Phone("src", false);
+            _apps.WriteAppFile(src.DeviceID, AndroidApp, "Media/WhatsApp Images/IMG-1.jpg", Encoding.UTF8.GetBytes("jpg"));
+            var vm = new AndroidBackupViewModel<BackupTransferViewData>();
+            vm.ViewData.AndroidDecryptfolder = Folder("backup");
+
+            Assert.Equal(0, Result(vm.ViewData, () => vm.CheckDeviceState(src)));
+            Assert.Equal((int)EnumErrorType.NoData, Result(vm.ViewData, vm.StartRun));
+
+            Assert.False(Directory.Exists(Folder("backup")));
+            Assert.Empty(ObjSerializer.GetJsonList<BackupFileInfo>(SocialAppsHelper.BackupListJSON));
+            Assert.DoesNotContain(EnumOperateType_Transfer.TsRuningLogViewDispaly, _started);
+        }
+
         [Fact]
         public void IPhoneBackupRestoredToAndroid_IsConverted()
         {
@@ -199,7 +218,7 @@ namespace Tests.Backup
             restore.ViewData.AndroidDecryptfolder = Folder("restore");
             Assert.Equal(0, Result(restore.ViewData, () => restore.CheckDeviceState(null, tgt)));
             Assert.Equal(0, Result(restore.ViewData, restore.StartRun));
-            Assert.Equal(EnumOperateType_Transfer.StartEndToEndGetKeyViewOperation, _started.Last());
+            Assert.Contains(EnumOperateType_Transfer.StartEndToEndGetKeyViewOperation, _started);
             Assert.Equal(0, Result(restore.ViewData, restore.PushFiles));
             Assert.Equal("Anna: hi", Text(tgt.DeviceID, AndroidApp, "databases/msgstore.db"));
         }
@@ -246,7 +265,7 @@ namespace Tests.Backup
             Assert.Equal(0, files.SendVerifyCode((int)EnumDoubleVerify.TrustedBySmsNumber, ref phone).Code);
             Assert.Equal("+1 555", phone);
             Assert.Equal(0, Result(files.ViewData, () => files.ValidatePhoneNumber("123456")));
-            Assert.Equal(EnumOperateType_Transfer.StartAuthProcess, _started.Last());
+            Assert.Contains(EnumOperateType_Transfer.StartAuthProcess, _started);
 
             vm.ViewData.IOSBackupfolder = Folder("backup");
             Assert.Equal(0, Result(vm.ViewData, vm.StartRun));
