@@ -1,8 +1,8 @@
 namespace ICareFone.ViewModel.Enums
 {
-    /// <summary>Analytics step tag.</summary>
-    public enum EnumStepTag
+    /// <summary>Analytics step names (the views hand them to OnStepCompleted as the step's name).</summary>
+    public static class EnumStepTag
     {
-        Backup_Start
+        public const string Backup_Start = "Backup_Start";
     }
 }
