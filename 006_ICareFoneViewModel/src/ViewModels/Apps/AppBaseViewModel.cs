@@ -32,7 +32,7 @@ namespace ICareFone.ViewModel.ViewModels.Apps
         /// The media folder (by the end of its name, e.g. "Media/WhatsApp Video") of each kind the
         /// user can leave out.
         /// </summary>
-        private static readonly Dictionary<AttachmentDataType, string> MediaFolders = new Dictionary<AttachmentDataType, string>
+        internal static readonly Dictionary<AttachmentDataType, string> MediaFolders = new Dictionary<AttachmentDataType, string>
         {
             { AttachmentDataType.AnimatedGifs, " Animated Gifs" },
             { AttachmentDataType.Audio, " Audio" },
