@@ -7,7 +7,6 @@ using System.IO;
 using System.Linq;
 using System.Threading;
 using TS.Common.Helper;
-using TS.Foundation;
 using TS.Foundation.Apps.SocialApps.Local;
 using TS.Foundation.Data;
 using TS.Foundation.Data.AndroidDevice;
@@ -34,7 +33,7 @@ namespace ICareFone.ViewModel.ViewModels.Apps
         /// The media folder (by the end of its name, e.g. "Media/WhatsApp Video") of each kind the
         /// user can leave out.
         /// </summary>
-        private static readonly Dictionary<AttachmentDataType, string> MediaFolders = new Dictionary<AttachmentDataType, string>
+        internal static readonly Dictionary<AttachmentDataType, string> MediaFolders = new Dictionary<AttachmentDataType, string>
         {
             { AttachmentDataType.AnimatedGifs, " Animated Gifs" },
             { AttachmentDataType.Audio, " Audio" },
