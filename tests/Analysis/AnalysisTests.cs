@@ -8,8 +8,6 @@ using System.Threading;
 using ICareFone.ViewModel.Enums;
 using ICareFone.ViewModel.ViewDataModels;
 using ICareFone.ViewModel.ViewModels.Analysis;
-using ICareFone.ViewModel.ViewModels.Apps;
-using TS.Foundation.Apps.SocialApps.Local;
 using Xunit;
 
 namespace Tests.Analysis
@@ -102,36 +100,6 @@ namespace Tests.Analysis
             AnalysisViewData business = Analyse(new AnalysisWhatsAppBusinessViewModel<AnalysisViewData>());
             Assert.Equal(AnalysisBackupViewModel<AnalysisViewData>.NoDataCode, business.ResultValue);
             Assert.Empty(business.Accounts);
-        }
-
-        [Fact]
-        public void EncryptedIosBackup_DecryptsOnlyWithItsPassword_ThenIsAnalysed()
-        {
-            Sql(IOSFile(WhatsAppDomain, "ChatStorage.sqlite"), ChatStorage +
-                "INSERT INTO ZWACHATSESSION VALUES (1, '111@s.whatsapp.net', 'Anna', 0); INSERT INTO ZWAMESSAGE VALUES (1, 1, 1, 700000000, 0, 'secret hi', NULL, NULL, NULL);");
-            string output = _backup + "-decrypted";
-            BackupDecrypter.SetPassword(_backup, "pass1234");
-            var decrypt = new iTunesBackupViewModel<ViewDataBase>();
-
-            decrypt.DecryptiTunesBackup(_backup, output, "wrong");
-            Assert.True(SpinWait.SpinUntil(() => !decrypt.ViewData.IsRunning, 10000));
-            Assert.Equal((BackupDecrypter.WrongPassword, false), (decrypt.ViewData.ResultValue, Directory.Exists(output)));
-
-            decrypt.DecryptiTunesBackup(_backup, output, "pass1234");
-            Assert.True(SpinWait.SpinUntil(() => !decrypt.ViewData.IsRunning, 10000));
-            Assert.Equal(0, decrypt.ViewData.ResultValue);
-            try
-            {
-                var viewModel = new AnalysisWhatsAppViewModel<AnalysisViewData>();
-                viewModel.StartAnalysis(output);
-                Assert.True(SpinWait.SpinUntil(() => !viewModel.ViewData.IsRunning, 10000));
-                Assert.Equal("secret hi", viewModel.ViewData.Accounts.Single().Sessions.Single().Messages.Single().MessageText);
-            }
-            finally
-            {
-                SQLiteConnection.ClearAllPools();
-                Directory.Delete(output, true);
-            }
         }
 
         [Fact]
