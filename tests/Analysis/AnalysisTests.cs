@@ -8,6 +8,8 @@ using System.Threading;
 using ICareFone.ViewModel.Enums;
 using ICareFone.ViewModel.ViewDataModels;
 using ICareFone.ViewModel.ViewModels.Analysis;
+using ICareFone.ViewModel.ViewModels.Apps;
+using TS.Foundation.Apps.SocialApps.Local;
 using Xunit;
 
 namespace Tests.Analysis
@@ -100,6 +102,31 @@ namespace Tests.Analysis
             AnalysisViewData business = Analyse(new AnalysisWhatsAppBusinessViewModel<AnalysisViewData>());
             Assert.Equal(AnalysisBackupViewModel<AnalysisViewData>.NoDataCode, business.ResultValue);
             Assert.Empty(business.Accounts);
+        }
+
+        [Fact]
+        public void EncryptedIosBackup_IsAnalysedFromItsDecryptedCopy()
+        {
+            Sql(IOSFile(WhatsAppDomain, "ChatStorage.sqlite"), ChatStorage +
+                "INSERT INTO ZWACHATSESSION VALUES (1, '111@s.whatsapp.net', 'Anna', 0); INSERT INTO ZWAMESSAGE VALUES (1, 1, 1, 700000000, 0, 'secret hi', NULL, NULL, NULL);");
+            new ITunesBackupDecryptor().Encrypt(_backup, "pass1234");
+            string output = _backup + "-decrypted";
+            var decrypt = new iTunesBackupViewModel<ViewDataBase>();
+            decrypt.DecryptiTunesBackup(_backup, output, "pass1234");
+            Assert.True(SpinWait.SpinUntil(() => !decrypt.ViewData.IsRunning, 10000));
+            try
+            {
+                Assert.Equal(0, decrypt.ViewData.ResultValue);
+                var viewModel = new AnalysisWhatsAppViewModel<AnalysisViewData>();
+                viewModel.StartAnalysis(output);
+                Assert.True(SpinWait.SpinUntil(() => !viewModel.ViewData.IsRunning, 10000));
+                Assert.Equal("secret hi", viewModel.ViewData.Accounts.Single().Sessions.Single().Messages.Single().MessageText);
+            }
+            finally
+            {
+                SQLiteConnection.ClearAllPools();
+                Directory.Delete(output, true);
+            }
         }
 
         [Fact]

@@ -92,7 +92,7 @@ namespace ICareFone.ViewModel.Helpers
                 Uuid = path,
                 Name = deviceName,
                 Model = model,
-                Date = DateTime.Now,
+                Date = DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss"),
                 Size = DiskHelper.GetFolderSize(path),
                 Owner = DirectoryHelper.AppProductName,
                 SocialAppName = SocialAppsHelper.GetAppName(),
