@@ -5,7 +5,9 @@ using System.Linq;
 using System.Security.Cryptography;
 using System.Text;
 using System.Threading;
+using ICareFone.ViewModel;
 using ICareFone.ViewModel.Enums;
+using ICareFone.ViewModel.ViewDataItemModels;
 using ICareFone.ViewModel.ViewDataModels;
 using ICareFone.ViewModel.ViewModels.Analysis;
 using ICareFone.ViewModel.ViewModels.Apps;
@@ -127,6 +129,42 @@ namespace Tests.Analysis
                 SQLiteConnection.ClearAllPools();
                 Directory.Delete(output, true);
             }
+        }
+
+        /// <summary>
+        /// A parser that waits until the test lets it go on, then checks for a stop as the analysers do per message.
+        /// </summary>
+        private class WaitingAnalyser : AnalysisBackupViewModel<AnalysisViewData>
+        {
+            public readonly ManualResetEventSlim Go = new ManualResetEventSlim();
+
+            protected override bool ParseBackup(string path)
+            {
+                Go.Wait(10000);
+                CheckStopped();
+                AddAccount(new[] { new ChatSessionBase { Messages = { new ChatMessageBase { MessageText = "hi" } } } });
+                return true;
+            }
+        }
+
+        [Fact]
+        public void StoppedAnalysis_EndsWithTheStopCodeAndNoSuccess_ARunAfterwardsReadsAgain()
+        {
+            var viewModel = new WaitingAnalyser();
+            bool succeeded = false;
+            viewModel.ParseDataSuccessUpdateAction += () => succeeded = true;
+
+            viewModel.StartAnalysis(_backup);
+            viewModel.StopAnalysis();
+            viewModel.Go.Set();
+            Assert.True(SpinWait.SpinUntil(() => !viewModel.ViewData.IsRunning, 10000));
+            Assert.Equal((ConstMsgCode.CoreTransfer_OperationStop, false), (viewModel.ViewData.ResultValue, succeeded));
+            Assert.Empty(viewModel.ViewData.Accounts);
+
+            viewModel.StartAnalysis(_backup);
+            Assert.True(SpinWait.SpinUntil(() => !viewModel.ViewData.IsRunning, 10000));
+            Assert.Equal((0, true), (viewModel.ViewData.ResultValue, succeeded));
+            Assert.Equal("hi", viewModel.ViewData.Accounts.Single().Sessions.Single().Messages.Single().MessageText);
         }
 
         [Fact]
