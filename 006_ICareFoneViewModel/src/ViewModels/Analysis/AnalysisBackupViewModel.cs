@@ -17,7 +17,8 @@ namespace ICareFone.ViewModel.ViewModels.Analysis
     /// <summary>
     /// Reads one chat app's data out of a backup folder into the accounts, chats, contacts and media
     /// lists of the backup viewer. Each app's view model reads its own database in ParseBackup; an
-    /// iOS backup's files are found through its Manifest.db, any other folder by name.
+    /// iOS backup's files are found through its Manifest.db, those of any other folder by the end
+    /// of their path.
     /// </summary>
     public abstract class AnalysisBackupViewModel<T> : ProcessViewModelBase<T>
         where T : AnalysisViewData, new()
