@@ -73,7 +73,7 @@ namespace iCareFone4SocialApp.Views
             base.OnViewLoad();
             try
             {
-                FunctionTypes resultFunType = Helpers.SocialAppsHelper.CurrentFunType;
+                FunctionTypes resultFunType = SocialAppsHelper.CurrentFunType;
                 // The _taskResultInitialized flag makes the StepCompleted and RunCompleted
                 // handlers attach only once per instance, even if OnViewLoad runs again. Without
                 // it, each reload would add another handler and every event would be reported
@@ -83,7 +83,7 @@ namespace iCareFone4SocialApp.Views
                     resultFunType == FunctionTypes.Backup ||
                     resultFunType == FunctionTypes.Restore))
                 {
-                    var currentApp = Helpers.SocialAppsHelper.GetAppCoreFuncName();
+                    var currentApp = SocialAppsHelper.GetAppCoreFuncName();
                     if (currentApp != EnumCoreFuncNameType.ICareFone)
                     {
                         // The stopwatch starts when the handlers are attached, not when the task
@@ -106,7 +106,7 @@ namespace iCareFone4SocialApp.Views
                             case FunctionTypes.Transfer:
                                 category = EnumCategoryType.Transfer;
                                 action = EnumActionType.TransferData;
-                                dataType = Helpers.SocialAppsHelper.GetAppName().Replace(" ", string.Empty);
+                                dataType = SocialAppsHelper.GetAppName().Replace(" ", string.Empty);
                                 string srcDeviceType = DeviceBaseViewHelper.GetDeviceBrandAndSystem(_viewData.DeviceID1);
                                 string dstDeviceType = DeviceBaseViewHelper.GetDeviceBrandAndSystem(_viewData.DeviceID2);
                                 string transferModeType = DeviceBaseViewHelper.GetTransferDirection(_viewData.DeviceContext1, _viewData.DeviceContext2);
@@ -114,7 +114,7 @@ namespace iCareFone4SocialApp.Views
                                 {
                                     { "Label1", srcDeviceType },
                                     { "Label2", dstDeviceType },
-                                    { "Label3", Helpers.SocialAppsHelper.IsCurrentTransferMerge ? "Merge" : "Direct" },
+                                    { "Label3", SocialAppsHelper.IsCurrentTransferMerge ? "Merge" : "Direct" },
                                     { "Label4", transferModeType }
                                 };
                                 // Transfer reports a final result on either the normal done
@@ -160,7 +160,7 @@ namespace iCareFone4SocialApp.Views
                                 bool isIOSRestore = ViewModel is IRestoreViewModel<TransferViewData>;
                                 dataType = isIOSRestore ? "iOSRestore" : "AndroidRestore";
                                 string restoreDeviceType = DeviceBaseViewHelper.GetDeviceBrandAndSystem(_viewData.DeviceID2);
-                                BackupFileInfo currentBackup = Helpers.SocialAppsHelper.CurrentSelectedBackup;
+                                BackupFileInfo currentBackup = SocialAppsHelper.CurrentSelectedBackup;
                                 // Missing or blank backup metadata is reported as "Unknown" rather
                                 // than empty. A null backup gives "Unknown_Unknown".
                                 string backupModel = string.IsNullOrWhiteSpace(currentBackup?.Model) ? "Unknown" : currentBackup.Model;
@@ -171,7 +171,7 @@ namespace iCareFone4SocialApp.Views
                                     { "Label1", backupModel + "_" + backupVersion},
                                     { "Label2", restoreDeviceType },
                                     { "Label3", dataType },
-                                    { "Label4", Helpers.SocialAppsHelper.CurrentSelectedBackup?.BackupSource ?? "Unknown" }
+                                    { "Label4", SocialAppsHelper.CurrentSelectedBackup?.BackupSource ?? "Unknown" }
                                 };
                                 EnumOperateType_Transfer restoreFinalOperation = isIOSRestore ?
                                     EnumOperateType_Transfer.IosRestore_Done :
@@ -416,7 +416,7 @@ namespace iCareFone4SocialApp.Views
             // the dispatcher after a short pause.
             System.Threading.Tasks.Task.Factory.StartNew(() =>
             {
-                Helpers.SocialAppsHelper.DeleteCacheFolders(false);
+                SocialAppsHelper.DeleteCacheFolders(false);
 
                 System.Threading.Thread.Sleep(100);
                 DispatcherHelper.OnUIThread(() =>
@@ -552,7 +552,7 @@ namespace iCareFone4SocialApp.Views
                     string backupAbnormalMsg = AppViewHelper.GetAppResourceStr("The_data_is_abnormal_Please_try_again_after_re_cre");
                     string backupKeyVerificationMsg = AppViewHelper.GetAppResourceStr("It_is_recommended_to_pass_key_verification_after_e");
                     string backupMsg = AppViewHelper.GetAppResourceStr("The_data_is_abnormal_please_create_a_new_backup_fi");
-                    if (Helpers.SocialAppsHelper.IsWhatsApp)
+                    if (SocialAppsHelper.IsWhatsApp)
                     {
                         backupMsg = backupAbnormalMsg + backupKeyVerificationMsg;
                     }
@@ -576,7 +576,7 @@ namespace iCareFone4SocialApp.Views
                 // from earlier operations only update the progress view.
                 if (_currentOperate == EnumOperateType_Transfer.TsRuningLogViewDispaly)
                 {
-                    Helpers.SocialAppsHelper.DeleteCacheFolders(false);
+                    SocialAppsHelper.DeleteCacheFolders(false);
                     // Clearing the device id means a disconnect after success is no longer
                     // matched, so it does not replace the success view.
                     SetCurrentDeviceid(null);

@@ -22,6 +22,7 @@ using TS.ControlLib.Enums;
 using System.Windows.Controls;
 using ICareFone.ViewModel.Data;
 using TS.Foundation.Data;
+using TS.Foundation;
 using CommonRegister.Helpers;
 using ICareFone.ViewModel.Helpers;
 using ICareFone.ViewModel.Enums;

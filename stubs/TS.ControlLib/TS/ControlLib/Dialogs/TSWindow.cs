@@ -1,9 +1,11 @@
 // Stand-in for the maker's TS.ControlLib.Dialogs.TSWindow (not published): a Window whose template
 // (Themes/Generic.xaml) shows a title bar with a go-back button, the Tag (e.g. a menu) and a close
-// button above the content. Go-back runs ActGoBack; close asks FuncManualCloseResult first.
+// button above the content. Go-back (GoBackCommand, while CanGoback) runs ActGoBack; close asks
+// FuncManualCloseResult first.
 using System;
 using System.Windows;
 using System.Windows.Controls;
+using System.Windows.Input;
 
 namespace TS.ControlLib.Dialogs
 {
@@ -18,11 +20,18 @@ namespace TS.ControlLib.Dialogs
         public static readonly DependencyProperty ShowCloseWindowProperty = DependencyProperty.Register(
             "ShowCloseWindow", typeof(bool), typeof(TSWindow), new PropertyMetadata(true));
 
+        public static readonly RoutedCommand GoBackCommand = new RoutedCommand("GoBack", typeof(TSWindow));
+
         protected bool _isDialog = true;
 
         static TSWindow()
         {
             DefaultStyleKeyProperty.OverrideMetadata(typeof(TSWindow), new FrameworkPropertyMetadata(typeof(TSWindow)));
+        }
+
+        public TSWindow()
+        {
+            CommandBindings.Add(new CommandBinding(GoBackCommand, (s, e) => ActGoBack?.Invoke(e), (s, e) => e.CanExecute = CanGoback));
         }
 
         public bool ShowGoback
@@ -48,17 +57,13 @@ namespace TS.ControlLib.Dialogs
             get { return _isDialog; }
         }
 
-        public Action ActGoBack { get; set; }
+        public Action<ExecutedRoutedEventArgs> ActGoBack { get; set; }
 
         public Func<bool> FuncManualCloseResult { get; set; }
 
         public override void OnApplyTemplate()
         {
             base.OnApplyTemplate();
-            if (GetTemplateChild("PART_GoBack") is Button goBack)
-            {
-                goBack.Click += (s, e) => ActGoBack?.Invoke();
-            }
             if (GetTemplateChild("PART_Close") is Button close)
             {
                 close.Click += (s, e) =>

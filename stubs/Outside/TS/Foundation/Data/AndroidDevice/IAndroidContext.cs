@@ -12,5 +12,13 @@ namespace TS.Foundation.Data.AndroidDevice
         string Brand { get; }
 
         string AndroidVersion { get; }
+
+        /// <summary>
+        /// The phone's maker is its brand; its system version the Android version.
+        /// </summary>
+        AndroidDeviceProperty AndroidDeviceProperty
+        {
+            get { return new AndroidDeviceProperty { DeviceManufacture = Brand, DeviceOSVersion = AndroidVersion }; }
+        }
     }
 }

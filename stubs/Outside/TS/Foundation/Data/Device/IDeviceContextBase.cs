@@ -9,5 +9,13 @@ namespace TS.Foundation.Data.Device
         bool IsIOSDevice { get; }
 
         string NameWithType { get; }
+
+        /// <summary>
+        /// The model identifier of an iPhone; null for other phones.
+        /// </summary>
+        string DeviceType
+        {
+            get { return (this as IDeviceContext)?.Property?.ProductType; }
+        }
     }
 }
