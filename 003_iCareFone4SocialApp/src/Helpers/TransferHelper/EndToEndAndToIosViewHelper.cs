@@ -15,7 +15,6 @@ using TS.Foundation.Data;
 using TS.Common.Helper;
 using System.IO;
 using ICareFone.ViewModel.ViewModels.Files;
-using TS.ControlLib.Controls.Presenters;
 using System.Windows;
 using TS.ControlLib.Controls;
 using ICareFone.ViewModel.IViewModel;

@@ -10,8 +10,6 @@ using TS.ControlLib.Helpers;
 using System.Windows;
 using System.Windows.Controls;
 using ICareFone.ViewModel.IViewModel;
-using TS.ControlLib.Controls.Popups;
-using TS.ControlLib.Controls.Presenters;
 using TS.ControlLib.Controls;
 using TS.ControlLib.Dialogs;
 using TS.ControlLib.Enums;

@@ -11,19 +11,13 @@ using ICareFone.ViewModel.Data;
 using iCareFone4SocialApp.Views.Transfer;
 using iCareFone4SocialApp.ViewDataModels;
 using ICareFone.ViewModel.RestoreProcessViewModel;
-using TS.ControlLib.Controls.SliderbarDevice;
-using ICareFone.ControlLib.Controls;
 using Microsoft.Win32;
 using System.Windows.Controls;
 using TS.ControlLib.Controls;
-using TS.ControlLib.Base;
-using ICareFone.ControlLib.Controls.Dialog;
-using ICareFone.ControlLib.Windows;
 using Microsoft.VisualBasic;
 using ICareFone.Logger;
 using TS.ControlLib.Helpers;
 using TS.Common.Helper;
-using ICareFone.ControlLib.Controls.Dialogs;
 using TS.Foundation.Data;
 
 namespace iCareFone4SocialApp.Helpers.TransferHelper

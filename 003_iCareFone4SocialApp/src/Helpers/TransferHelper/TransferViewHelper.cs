@@ -10,22 +10,17 @@ using ICareFone.ViewModel.ViewModels.Apps;
 using iCareFone4SocialApp.ViewDataModels;
 using iCareFone4SocialApp.Views.Dialogs;
 using iCareFone4SocialApp.Views.Transfer;
-using iTunesRepairCommon.Foundation;
 using ICareFone4SocialApp.Helpers.LoggerHelper;
 using TS.ControlLib.Helpers;
 using TS.Foundation.Data;
 using TS.Foundation.Data.Device;
 using TS.Foundation.Manager.Data.Device;
 using TS.Foundation.Manager.Device;
-using TS.Manager.Data.Device;
 using ICareFone.ViewModel.ExportFunctions.TransferFunctions;
 using iCareFone4SocialApp.Views.Common;
 using TS.Common;
-using TS.Base.Options;
 using ICareFone.ViewModel.Helpers;
 using ICareFone.ViewModel.ExportFunctions.Feedbacks;
-using TS.Base.Logger;
-using TS.Manager.Device;
 
 #endregion
 

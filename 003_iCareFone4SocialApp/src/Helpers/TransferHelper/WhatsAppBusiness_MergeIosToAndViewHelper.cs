@@ -12,7 +12,6 @@ using TS.Foundation.Data;
 using TS.Foundation.Data.Device;
 using iCareFone4SocialApp.ViewDataModels;
 using iCareFone4SocialApp.Views.Transfer;
-using TS.Common.Foundation;
 using System.Windows;
 
 namespace iCareFone4SocialApp.Helpers.TransferHelper

@@ -9,7 +9,6 @@ using TS.ControlLib.Controls;
 using TS.Common.Helper;
 using iCareFone4SocialApp.Helpers;
 using TS.Foundation.Data;
-using TS.ControlLib.Themes;
 using System.ComponentModel;
 using TS.ControlLib.Helpers;
 using TS.ControlLib;

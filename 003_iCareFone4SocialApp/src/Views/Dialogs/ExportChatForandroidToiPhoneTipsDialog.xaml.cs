@@ -6,9 +6,6 @@ using iCareFone4SocialApp.Manager;
 using iCareFone4SocialApp.Helpers;
 using iCareFone4SocialApp.Service;
 using iCareFone4SocialApp.ViewModels;
-using TSMessages;
-using TS.Common.Win32API;
-using TS.Common.Enums;
 using iCareFone4SocialApp.ViewModels.Restore;
 using iCareFone4SocialApp.Commands.Restore;
 

@@ -14,7 +14,6 @@ using TS.ControlLib.Helpers;
 using TS.Foundation.Data;
 using TSCommon;
 using System.IO;
-using TS.Base.Manager;
 using TS.ControlLib.Controls;
 
 namespace iCareFone4SocialApp.Views.EncryptBackup

@@ -4,7 +4,6 @@ using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
 using ICareFone.ViewModel.Base;
-using TS.ControlLib.Views;
 using ICareFone.ViewModel.ViewDataItemModels;
 using ICareFone.ViewModel;
 using ICareFone.ViewModel.IViewDataModels;

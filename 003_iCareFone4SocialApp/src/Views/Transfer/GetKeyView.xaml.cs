@@ -9,7 +9,6 @@ using iCareFone4SocialApp.Assets.Cnotrol;
 using iCareFone4SocialApp.Helpers;
 using iCareFone4SocialApp.Views.Dialogs;
 using iCareFone4SocialApp.ViewDataModels;
-using RegisterAndLog;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;

@@ -11,7 +11,6 @@ using System.Windows.Input;
 using System.Windows.Media.Animation;
 using System.Windows.Media.Effects;
 using TS.Foundation.Data;
-using TS.Support.Toolkit;
 using TSCommon;
 using TS.ControlLib.Helpers;
 

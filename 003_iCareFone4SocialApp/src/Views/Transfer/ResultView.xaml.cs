@@ -10,7 +10,6 @@ using iCareFone4SocialApp.ViewDataModels;
 using iCareFone4SocialApp.ViewModels.Transfer;
 using iCareFone4SocialApp.ViewModels.Restore;
 using TS.ControlLib;
-using TS.Common.Win32API;
 using TS.Common.Helper;
 using iCareFone4SocialApp.SocialCore;
 using iCareFone4SocialApp.ViewModels;

@@ -5,7 +5,6 @@ using System.Windows;
 using System.Windows.Controls;
 using TS.ControlLib.Dialogs;
 using TS.ControlLib.Helpers;
-using TS.MvvmLight.Helpers;
 
 namespace iCareFone4SocialApp.Views.Dialogs.PhoneTransfer
 {

@@ -7,7 +7,6 @@ using System.Windows.Controls;
 using System.Windows.Media;
 using System.Windows.Input;
 using ICareFone.ViewModel.ViewModels.Apps.PhoneToPhone;
-using DllWrapper.utilities;
 using log4net;
 using ICareFone.ViewModel.Enums;
 using iCareFone4SocialApp.ViewDataModels;
@@ -16,7 +15,6 @@ using TS.Foundation.Data.AndroidDevice.Properties;
 using TS.Foundation.Data.Device;
 
 using TS.MvvmLight.Command;
-using TS.MvvmLight.Messaging;
 using iCareFone4SocialApp.Helpers.PhoneToPhone.AndroidToiPhone;
 using DllWrapper.Weblog;
 using iCareFone4SocialApp.Helpers;
