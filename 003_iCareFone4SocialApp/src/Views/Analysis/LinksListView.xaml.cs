@@ -14,9 +14,7 @@ using TS.ControlLib.Helpers;
 using TS.ControlLib;
 using System.IO;
 using ICareFone.ViewModel.Enums;
-using iCareFone4SocialApp.Helpers.Pdf;
 using ICareFone.ViewModel.ViewDataModels;
-using ICareFone.ViewModel.Backup;
 
 namespace iCareFone4SocialApp.Views.Analysis
 {
