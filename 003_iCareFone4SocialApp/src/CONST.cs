@@ -32,6 +32,8 @@ namespace iCareFone4SocialApp
 
         public static bool IsFenreNixTransferApp { get; set; } = false;
 
+        public static bool IsNiuXueZhangTransferApp { get; set; } = false;
+
         public static bool? IsBackupListEncrypt { get; set; } = Helpers.AppViewHelper.GetBackupListEncryptState();
         /// <summary>
         /// PRODUCTNAMEKEY is built from the default PRODUCTNAME before the assembly attributes can

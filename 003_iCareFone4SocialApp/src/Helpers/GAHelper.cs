@@ -788,7 +788,7 @@ namespace iCareFone4SocialApp.Helpers
         /// supplied. A blank suffix sends the renamed transferType alone. The category is always
         /// the remapped default "WhatsAppTransfer".
         /// </summary>
-        public static void ReportTransferGA(string transferType, string action, string label = "")
+        public static void ReportTransferGA(string transferType, string action = "", string label = "")
         {
             try
             {

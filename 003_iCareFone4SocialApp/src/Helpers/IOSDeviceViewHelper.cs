@@ -13,7 +13,7 @@ namespace iCareFone4SocialApp.Helpers
 {
     public class IOSDeviceViewHelper
     {
-        public static bool CheckConnectMode(string deviceid, bool isAuto)
+        public static bool CheckConnectMode(string deviceid, bool isAuto = false)
         {
             int errorCode = 0;
             return CheckConnectMode(deviceid, isAuto, out errorCode);

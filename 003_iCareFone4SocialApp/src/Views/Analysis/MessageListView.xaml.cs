@@ -20,6 +20,7 @@ using System.IO;
 using System.Threading.Tasks;
 using TS.Common.Helper;
 using iCareFone4SocialApp.Converters;
+using DurationConverter = iCareFone4SocialApp.Converters.DurationConverter;
 using ICareFone.ViewModel.Enums;
 using ICareFone.ViewModel.Helpers;
 using static iCareFone4SocialApp.Helpers.MessagesContent;

@@ -23,6 +23,11 @@ namespace TS.Common.Helper
             }
         }
 
+        public static void AddOrReplace<TKey, TValue>(Dictionary<TKey, TValue> dict, TKey key, TValue value)
+        {
+            AddUtil(dict, key, value);
+        }
+
         public static bool Remove<TKey, TValue>(Dictionary<TKey, TValue> dict, TKey key)
         {
             return dict != null && key != null && dict.Remove(key);
