@@ -1,14 +1,14 @@
-// Stand-in for the maker's TS.ControlLib.Helpers.UIHelper (not published): which WhatsApp flow a step
-// view is shown in.
+// Stand-in for the maker's TS.ControlLib.Helpers.UIHelper (not published): the names of the WhatsApp flows a step
+// view is shown in, as the view data's TransferType holds them.
 namespace TS.ControlLib.Helpers
 {
-    public enum UIHelper
+    public static class UIHelper
     {
-        WABackupAndroid,
-        WAMergeTransfer_AtoiOS,
-        WAMergeTransfer_iOStoA,
-        WATransfer_AtoA,
-        WATransfer_AtoiOS,
-        WATransfer_GBToGBAtoA,
+        public const string WABackupAndroid = "WABackupAndroid";
+        public const string WAMergeTransfer_AtoiOS = "WAMergeTransfer_AtoiOS";
+        public const string WAMergeTransfer_iOStoA = "WAMergeTransfer_iOStoA";
+        public const string WATransfer_AtoA = "WATransfer_AtoA";
+        public const string WATransfer_AtoiOS = "WATransfer_AtoiOS";
+        public const string WATransfer_GBToGBAtoA = "WATransfer_GBToGBAtoA";
     }
 }
