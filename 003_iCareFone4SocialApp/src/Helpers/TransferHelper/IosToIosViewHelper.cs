@@ -3,7 +3,6 @@ using ICareFone.ViewModel.Data;
 using ICareFone.ViewModel.Helpers;
 using ICareFone.ViewModel.ViewDataModels;
 using ICareFone.ViewModel.ViewModels.Apps;
-using iCareFone4SocialApp.Resources;
 using System;
 using System.Collections.Generic;
 using TS.Foundation.Data;

@@ -6,7 +6,6 @@ using iCareFone4SocialApp.ViewDataModels;
 using ICareFone.ViewModel.Helpers;
 using ICareFone.ViewModel.IViewModel;
 using TS.Common.Helper;
-using TS.Foundation.WpfUtility;
 
 namespace iCareFone4SocialApp.Views.Transfer
 {
