@@ -1,18 +1,11 @@
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Threading;
-using iCareFone4SocialApp.Commands.Transfer;
-using iCareFone4SocialApp.Commands.Restore;
 using iCareFone4SocialApp.Helpers;
-using iCareFone4SocialApp.LineCore;
 using iCareFone4SocialApp.Manager;
 using iCareFone4SocialApp.ViewDataModels;
-using iCareFone4SocialApp.ViewModels.Transfer;
-using iCareFone4SocialApp.ViewModels.Restore;
 using TS.ControlLib;
 using TS.Common.Helper;
-using iCareFone4SocialApp.SocialCore;
-using iCareFone4SocialApp.ViewModels;
 using iCareFone4SocialApp.Views.Dialogs;
 
 namespace iCareFone4SocialApp.Views.Transfer
