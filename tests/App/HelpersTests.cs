@@ -6,6 +6,7 @@ using Xunit;
 
 namespace Tests.App
 {
+    [Collection("Shared folders and trial counts")]
     public class HelpersTests
     {
         [Fact]
