@@ -24,6 +24,7 @@ namespace Tests.Transfer
     /// <summary>
     /// The same-platform WhatsApp transfers through their view models, as the select and run views drive them.
     /// </summary>
+    [Collection("ProcessHub")]
     public class TransferViewModelTests : IDisposable
     {
         private class Android : IAndroidContext

@@ -1,5 +1,10 @@
+using System;
 using System.Collections.Generic;
+using System.Collections.ObjectModel;
+using System.Linq;
 using ICareFone.ViewModel.Enums;
+using ICareFone.ViewModel.ViewModels.Apps.PhoneToPhone;
+using ICareFone.ViewModel.ViewModels.Apps.TransferPhone;
 using TS.Foundation.Data.Device;
 
 namespace ICareFone.ViewModel.ViewDataModels
@@ -52,5 +57,103 @@ namespace ICareFone.ViewModel.ViewDataModels
         /// Attachment kinds the user left out of the transfer.
         /// </summary>
         public List<AttachmentDataType> AttachmentTypeItems { get; set; } = new List<AttachmentDataType>();
+
+        public string LINEAccountName { get; set; }
+
+        private bool _isEnabledSelectAll = true;
+        private int _scanRunnedResult;
+        private TransferRunnedResult _transferRunnedResult;
+        private RunStatus _transferRunStatus;
+
+        /// <summary>
+        /// Whole-phone transfer: the kinds of data offered on the source phone, with the scan's counts.
+        /// </summary>
+        public ObservableCollection<TransferDatasTypeItem> DataTypes { get; } = new ObservableCollection<TransferDatasTypeItem>();
+
+        /// <summary>
+        /// Whole-phone transfer: the kinds being moved to the target, with their progress.
+        /// </summary>
+        public ObservableCollection<TransferDatasTypeItem> TransferDataTypes { get; } = new ObservableCollection<TransferDatasTypeItem>();
+
+        /// <summary>
+        /// Raised when the user ticks (true) or unticks the messages.
+        /// </summary>
+        public event Action<bool> SmsIsCheckedEvent;
+
+        public bool IsEnabledSelectAll
+        {
+            get { return _isEnabledSelectAll; }
+            set { _isEnabledSelectAll = value; OnPropertyChanged("IsEnabledSelectAll"); }
+        }
+
+        /// <summary>
+        /// The end of the last scan (PhoneScanDataViewModelBase.Scan* codes; 0 none).
+        /// </summary>
+        public int ScanRunnedResult
+        {
+            get { return _scanRunnedResult; }
+            set { _scanRunnedResult = value; OnPropertyChanged("ScanRunnedResult"); }
+        }
+
+        public TransferRunnedResult TransferRunnedResult
+        {
+            get { return _transferRunnedResult; }
+            set { _transferRunnedResult = value; OnPropertyChanged("TransferRunnedResult"); }
+        }
+
+        public RunStatus TransferRunStatus
+        {
+            get { return _transferRunStatus; }
+            set { _transferRunStatus = value; OnPropertyChanged("TransferRunStatus"); }
+        }
+
+        /// <summary>
+        /// Offers the kinds given, all ticked, in this order.
+        /// </summary>
+        public void InitDataTypes(IEnumerable<SourceDeviceType> types)
+        {
+            DataTypes.Clear();
+            foreach (SourceDeviceType type in types)
+            {
+                TransferDatasTypeItem item = new TransferDatasTypeItem(type, 0) { TransferIndex = DataTypes.Count };
+                if (type == SourceDeviceType.Messages)
+                {
+                    item.CheckedChanged = o => SmsIsCheckedEvent?.Invoke(o);
+                }
+                DataTypes.Add(item);
+            }
+        }
+
+        public void SetDataTypeSelected(SourceDeviceType type, bool isChecked)
+        {
+            foreach (TransferDatasTypeItem item in DataTypes.Where(o => o.SourceDeviceType == type))
+            {
+                item.IsChecked = isChecked;
+            }
+        }
+
+        /// <summary>
+        /// Lets the user pick kinds (true) or not.
+        /// </summary>
+        public void SetEnable(bool isEnabled)
+        {
+            foreach (TransferDatasTypeItem item in DataTypes)
+            {
+                item.IsEnabled = isEnabled;
+            }
+        }
+
+        /// <summary>
+        /// The texts that follow the scan's result are read again in the new language.
+        /// </summary>
+        public void ScanUILanguageChanged()
+        {
+            OnPropertyChanged("ScanRunnedResult");
+        }
+
+        public void TransferUILanguageChanged()
+        {
+            OnPropertyChanged("TransferRunnedResult");
+        }
     }
 }

@@ -3,6 +3,7 @@ using ICareFone.ViewModel.Helpers;
 using ICareFone.ViewModel.ViewDataModels;
 using System;
 using System.IO;
+using System.Threading;
 using TS.Common.Helper;
 using TS.Foundation.Apps.SocialApps.Local;
 using TS.Foundation.Data;
@@ -49,18 +50,7 @@ namespace ICareFone.ViewModel.ViewModels.Apps
         /// </summary>
         public void CheckDeviceState(IDeviceContextBase device1 = null, IDeviceContextBase device2 = null)
         {
-            if (device1 != null)
-            {
-                ViewData.DeviceContext1 = device1;
-                ViewData.DeviceID1 = device1.DeviceID;
-                ViewData.DeviceName1 = device1.NameWithType;
-            }
-            if (device2 != null)
-            {
-                ViewData.DeviceContext2 = device2;
-                ViewData.DeviceID2 = device2.DeviceID;
-                ViewData.DeviceName2 = device2.NameWithType;
-            }
+            SetDevices(device1, device2);
             RunInBackground(() =>
             {
                 // The round's start and end carry the view data, each phone's its device id.
@@ -83,6 +73,69 @@ namespace ICareFone.ViewModel.ViewModels.Apps
                 return code != 0 ? code : RunStep(EnumOperateType_Transfer.CheckGBWhatsApp, () => 0);
             });
         }
+
+        /// <summary>
+        /// Takes the source (device 1) and target (device 2) phones; null keeps the one set.
+        /// </summary>
+        public void SetDevices(IDeviceContextBase device1, IDeviceContextBase device2)
+        {
+            if (device1 != null)
+            {
+                ViewData.DeviceContext1 = device1;
+                ViewData.DeviceID1 = device1.DeviceID;
+                ViewData.DeviceName1 = device1.NameWithType;
+            }
+            if (device2 != null)
+            {
+                ViewData.DeviceContext2 = device2;
+                ViewData.DeviceID2 = device2.DeviceID;
+                ViewData.DeviceName2 = device2.NameWithType;
+            }
+        }
+
+        /// <summary>
+        /// A phone was disconnected: when it is one of the run's, drops it from the view data, stops
+        /// the run and waits for its end; false for another phone.
+        /// </summary>
+        protected bool DropDevice(IDeviceContextBase deviceContext)
+        {
+            if (deviceContext == null || (deviceContext.DeviceID != ViewData.DeviceID1 && deviceContext.DeviceID != ViewData.DeviceID2))
+            {
+                return false;
+            }
+            if (deviceContext.DeviceID == ViewData.DeviceID1)
+            {
+                ViewData.DeviceContext1 = null;
+            }
+            else
+            {
+                ViewData.DeviceContext2 = null;
+            }
+            Stop();
+            while (ViewData.IsRunning)
+            {
+                Thread.Sleep(50);
+            }
+            return true;
+        }
+
+        /// <summary>
+        /// Runs on the view data of the view model before it (the same phones and choices).
+        /// </summary>
+        public void SetViewData(T viewData)
+        {
+            ViewData = viewData;
+        }
+
+        /// <summary>
+        /// Where the run reports its usage events (category, action, label).
+        /// </summary>
+        public void SetGAAction(Action<string, string, string> gaAction)
+        {
+            GAAction = gaAction;
+        }
+
+        protected Action<string, string, string> GAAction { get; private set; }
 
         /// <summary>
         /// 0 for a connected phone that can be used: an iPhone unlocked and trusting this computer,
