@@ -4,7 +4,7 @@ using TS.Foundation.Data.Device;
 namespace ICareFone.ViewModel.ViewModels.Apps
 {
     /// <summary>
-    /// The id the chat app has on a phone: WhatsApp or WhatsApp Business, for iOS or Android.
+    /// The id the chat app has on a phone: WhatsApp, WhatsApp Business or LINE, for iOS or Android.
     /// </summary>
     internal static class SocialAppIds
     {
@@ -16,6 +16,10 @@ namespace ICareFone.ViewModel.ViewModels.Apps
         public static string Of(string deviceId)
         {
             IDeviceContextBase device = DeviceHelper.GetDeviceContext(deviceId);
+            if (SocialAppsHelper.IsLine)
+            {
+                return device != null && device.IsIOSDevice ? "jp.naver.line" : "jp.naver.line.android";
+            }
             bool business = SocialAppsHelper.IsWhatsAppBusiness;
             if (device != null && device.IsIOSDevice)
             {
