@@ -25,7 +25,7 @@ namespace Tests.PhoneTransfer
     /// <summary>
     /// The LINE log-on and iPhone-to-Android run, and the KakaoTalk message decryption, through their view models.
     /// </summary>
-    [Collection("ProcessHub")]
+    [Collection("ViewModelRuns")]
     public class LineKakaoTests : IDisposable
     {
         private readonly string _folder = Path.Combine(Path.GetTempPath(), "p016-" + Guid.NewGuid().ToString("N"));

@@ -23,7 +23,7 @@ namespace Tests.PhoneTransfer
     /// <summary>
     /// The whole-phone transfers through their view models, as the select, scan and transfer views drive them.
     /// </summary>
-    [Collection("ProcessHub")]
+    [Collection("ViewModelRuns")]
     public class PhoneTransferTests : IDisposable
     {
         private readonly DeviceService _devices = (DeviceService)IoC.Get<ApplicationContext>().GetDeviceService();
