@@ -1,7 +1,6 @@
 // Stand-in for the maker's TS.Foundation.Data.Device.AndroidContext (not published): a connected Android phone with
 // the state the device layer keeps of it (connect mode, serial number, maker and system version).
 using TS.Foundation.Data.AndroidDevice;
-using TS.Foundation.Data.AndroidDevice.Properties;
 
 namespace TS.Foundation.Data.Device
 {
@@ -20,16 +19,13 @@ namespace TS.Foundation.Data.Device
 
         public string SerialNumber { get; set; }
 
-        public AndroidDeviceProperty AndroidDeviceProperty { get; set; } = new AndroidDeviceProperty();
+        public string Brand { get; set; }
 
-        public string Brand
-        {
-            get { return AndroidDeviceProperty.DeviceManufacture; }
-        }
+        public string AndroidVersion { get; set; }
 
-        public string AndroidVersion
+        public AndroidDeviceProperty AndroidDeviceProperty
         {
-            get { return AndroidDeviceProperty.DeviceOSVersion; }
+            get { return new AndroidDeviceProperty { DeviceManufacture = Brand, DeviceOSVersion = AndroidVersion }; }
         }
     }
 }
