@@ -435,6 +435,10 @@ namespace iCareFone4SocialApp
         {
             ChangeView(new SelectRestoreDeviceView(isRestoreToIos));
         }
+        public void ChangeToPhoneToPhoneSelectDeviceView()
+        {
+            ChangeView(new Views.TransferPhone.AndroidToiPhone.PhoneToPhoneSelectDeviceView());
+        }
         public void ChangeToRestoreGBToWAView()
         {
             ChangeView(new SelectRestoreDeviceGBToWAView());

@@ -1,6 +1,7 @@
 using iCareFone4SocialApp.Views.Dialogs;
 using ICareFone.ViewModel.Helpers;
 using TS.Common.Helper;
+using TS.Foundation.Apps.SocialApps.Local;
 using TS.ControlLib.Helpers;
 using TS.Foundation.Data.AndroidDevice;
 using TS.Foundation.Data.Device;
@@ -15,6 +16,26 @@ namespace iCareFone4SocialApp.Helpers
     /// </summary>
     public class AndroidDeviceViewHelper
     {
+        /// <summary>
+        /// The companion app that reads and writes the phone's own data.
+        /// </summary>
+        private const string ConnectAppId = "connect.companion";
+
+        /// <summary>
+        /// Installs the companion app on the Android phone; true once it is there.
+        /// </summary>
+        public static bool InstallConnectApp(string serialNumber, string deviceId)
+        {
+            if (DeviceHelper.GetAndroidContext(deviceId) == null)
+            {
+                LogHelper.Error("InstallConnectApp: not connected " + serialNumber);
+                return false;
+            }
+            AppDataBackup apps = new AppDataBackup();
+            apps.InstallApp(deviceId, ConnectAppId);
+            return apps.IsAppInstalled(deviceId, ConnectAppId);
+        }
+
         public static bool CheckConnectMode(string deviceid, bool isAuto)
         {
             int errorCode ;

@@ -1,5 +1,7 @@
 using ICareFone.ViewModel.Helpers;
 using System;
+using System.Collections.Generic;
+using System.Linq;
 using TS.ControlLib.Dialogs;
 using TS.ControlLib.Enums;
 using TS.ControlLib.Helpers;
@@ -132,6 +134,36 @@ namespace iCareFone4SocialApp.Helpers
             }
             else
                 return true;
+        }
+
+        /// <summary>
+        /// True when the iCloud services given are off on the iPhone; for each one still on, the
+        /// user is asked to turn it off (the answer is read after the dialog).
+        /// </summary>
+        public static bool CheckClosediCloud(string deviceId, iCloudType[] types)
+        {
+            return CheckClosediCloud(deviceId, new List<iCloudType>(types)).Values.All(o => o);
+        }
+
+        /// <summary>
+        /// Whether each iCloud service given is off on the iPhone, after asking the user to turn off
+        /// those still on.
+        /// </summary>
+        public static Dictionary<iCloudType, bool> CheckClosediCloud(string deviceId, List<iCloudType> types)
+        {
+            Dictionary<iCloudType, bool> closed = new Dictionary<iCloudType, bool>();
+            foreach (iCloudType type in types)
+            {
+                if (!DeviceHelper.IsClosediCloud(deviceId, type))
+                {
+                    DispatcherHelper.OnUIThread(() =>
+                    {
+                        TSMessageBox.ShowOneButtonMessageBox(string.Format(AppViewHelper.GetAppResourceStr("not_close_iCloud"), type), AppViewHelper.GetAppResourceStr("ok_button"), "", "", "", "", "", null, EnumMessageImage.Warning);
+                    });
+                }
+                closed[type] = DeviceHelper.IsClosediCloud(deviceId, type);
+            }
+            return closed;
         }
     }
 }

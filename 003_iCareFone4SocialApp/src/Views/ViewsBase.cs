@@ -228,6 +228,13 @@ namespace iCareFone4SocialApp.Views
 
         }
 
+        /// <summary>
+        /// Reports the close of the view (usage events); nothing by default.
+        /// </summary>
+        public virtual void ClosedReportGA()
+        {
+        }
+
         internal static void NotifyMainWindowCloseConfirmed()
         {
             NotifyEveryView(view =>

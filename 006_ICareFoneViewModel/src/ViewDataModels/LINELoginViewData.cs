@@ -21,6 +21,14 @@ namespace ICareFone.ViewModel.ViewDataModels
             set { _qrAuthCode = value; OnPropertyChanged("QRAuthCode"); }
         }
 
+        /// <summary>
+        /// The code of the last step (ResultValue), as the log-on page compares it.
+        /// </summary>
+        public new int ResultType
+        {
+            get { return ResultValue; }
+        }
+
         public string LINEAccountMid { get; set; }
 
         public string LINEAccountName { get; set; }

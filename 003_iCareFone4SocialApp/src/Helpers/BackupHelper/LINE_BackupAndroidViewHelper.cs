@@ -9,7 +9,6 @@ using iCareFone4SocialApp.ViewDataModels;
 using ICareFone.ViewModel.Enums;
 using ICareFone.ViewModel;
 using iCareFone4SocialApp.Helpers;
-using TS.Foundation.Helpers;
 using iCareFone4SocialApp.Views.Backup;
 
 

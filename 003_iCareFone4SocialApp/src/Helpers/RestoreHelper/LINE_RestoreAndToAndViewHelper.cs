@@ -8,6 +8,7 @@ using iCareFone4SocialApp.Views.Transfer;
 using System.Collections.Generic;
 using System.IO;
 using TS.Common.Helper;
+using TS.ControlLib.Helpers;
 using TS.Foundation.Data;
 
 namespace iCareFone4SocialApp.Helpers.RestoreHelper

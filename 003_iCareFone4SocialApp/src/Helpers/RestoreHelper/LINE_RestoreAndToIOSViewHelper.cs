@@ -2,7 +2,6 @@ using ICareFone.ViewModel;
 using ICareFone.ViewModel.Data;
 using ICareFone.ViewModel.Enums;
 using ICareFone.ViewModel.Helpers;
-using ICareFone.ViewModel.Models;
 using ICareFone.ViewModel.ViewModels.Apps;
 using iCareFone4SocialApp.ViewDataModels;
 using iCareFone4SocialApp.Views;

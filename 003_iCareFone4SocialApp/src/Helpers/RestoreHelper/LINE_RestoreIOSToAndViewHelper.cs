@@ -5,7 +5,6 @@ using ICareFone.ViewModel.IViewModel;
 using ICareFone.ViewModel.ViewDataModels;
 using ICareFone.ViewModel.ViewModels.Apps;
 using iCareFone4SocialApp.Helpers.TransferHelper;
-using iCareFone4SocialApp.Helpers.ViewModelHelper;
 using iCareFone4SocialApp.Properties;
 using iCareFone4SocialApp.ViewDataModels;
 using iCareFone4SocialApp.Views.Backup;
@@ -20,8 +19,6 @@ using TS.ControlLib.ViewData.Model;
 using TS.Foundation.Business.Logs;
 using TS.Foundation.Data;
 using TS.Foundation.Data.Device;
-using TS.Foundation.DataHandler;
-using TS.Foundation.Ios.Message;
 
 namespace iCareFone4SocialApp.Helpers.RestoreHelper
 {

@@ -6,6 +6,7 @@ using ICareFone.ViewModel.ViewModels.Apps;
 using iCareFone4SocialApp.ViewDataModels;
 using iCareFone4SocialApp.Views;
 using iCareFone4SocialApp.Views.Dialogs;
+using iCareFone4SocialApp.Views.Dialogs.PhoneTransfer;
 using iCareFone4SocialApp.Views.Transfer;
 using System;
 using System.Collections.Generic;
@@ -29,6 +30,16 @@ namespace iCareFone4SocialApp.Helpers.TransferHelper
         /// non-null value to tell whether there is a dialog to close.
         /// </summary>
         private CltiOSUnlockTipsView _cltiOSUnlockTipsView;
+
+        /// <summary>
+        /// The permission tip shown (SMS or others) while its dialog is open.
+        /// </summary>
+        private ViewsBase _authTipsView;
+
+        /// <summary>
+        /// The direction of the whole-phone transfer the phone-to-phone views run.
+        /// </summary>
+        public static TransferType S_TransferType { get; set; }
 
         public TransferView CurrentTransferView { get; set; }
 
@@ -194,7 +205,7 @@ namespace iCareFone4SocialApp.Helpers.TransferHelper
             CurrentTransferView.ChangeSubView(view);
         }
 
-        protected void ShowTrustDialogBox(DeviceContext deviceContext)
+        internal void ShowTrustDialogBox(DeviceContext deviceContext)
         {
             if (deviceContext != null)
             {
@@ -231,13 +242,67 @@ namespace iCareFone4SocialApp.Helpers.TransferHelper
                 LogHelper.Error(string.Format("ShowTrustDialogBox deviceContext:{0}", deviceContext));
             }
         }
-        protected void CloseTrustDialog()
+        internal void CloseTrustDialog()
         {
             DispatcherHelper.OnUIThread(() =>
             {
                 if (_cltiOSUnlockTipsView != null)
                 {
                     WinDialog.ColseCurrentDialog();
+                }
+            });
+        }
+
+        /// <summary>
+        /// Asks the user to make the companion app the default SMS app on the phone named; the
+        /// dialog stays until CloseSMSAuthDiag (or the user closes it, when isShowClose).
+        /// </summary>
+        internal void ShowSMSAuthDiag(string deviceName, bool isShowClose = false)
+        {
+            ShowAuthDiag(() => new CltShowSMSAuthTipsView(deviceName), isShowClose);
+        }
+
+        internal void CloseSMSAuthDiag()
+        {
+            CloseAuthDiag();
+        }
+
+        /// <summary>
+        /// Asks the user to allow the companion app to read the data on the phone named.
+        /// </summary>
+        internal void ShowOthersAuthDiag(string deviceName, bool isShowClose = false)
+        {
+            ShowAuthDiag(() => new CltShowOthersAuthTipsView(deviceName), isShowClose);
+        }
+
+        internal void CloseOthersAuthDiag()
+        {
+            CloseAuthDiag();
+        }
+
+        /// <summary>
+        /// Like the trust prompt, posted to the UI thread from a pool task, so the caller goes on.
+        /// </summary>
+        private void ShowAuthDiag(Func<ViewsBase> createView, bool isShowClose)
+        {
+            Task.Run(() =>
+            {
+                DispatcherHelper.OnUIThread(() =>
+                {
+                    _authTipsView = createView();
+                    CltWinDialog.ShowDialog(_authTipsView, 512, 300, "", isShowClose, ResizeMode.NoResize, null, true, Visibility.Collapsed);
+                    _authTipsView = null;
+                });
+            });
+        }
+
+        private void CloseAuthDiag()
+        {
+            DispatcherHelper.OnUIThread(() =>
+            {
+                if (_authTipsView != null)
+                {
+                    CltWinDialog.CloseCurrentDialog();
                 }
             });
         }

@@ -15,7 +15,22 @@ namespace iCareFone4SocialApp.Views.Analysis
         /// </summary>
         public virtual string MessageDataTemplate
         {
+            get { return MessageDataTemplateTip; }
+        }
+
+        public virtual string MessageDataTemplateTip
+        {
             get { return "Message_DataTemplate_Tip"; }
+        }
+
+        public virtual string MessageDataTemplateVideoCall
+        {
+            get { return "Message_DataTemplate_VideoCall"; }
+        }
+
+        public virtual string MessageDataTemplateVoiceCall
+        {
+            get { return "Message_DataTemplate_AudioCall"; }
         }
 
         public override System.Windows.DataTemplate SelectTemplate(object item, System.Windows.DependencyObject container)
@@ -79,10 +94,10 @@ namespace iCareFone4SocialApp.Views.Analysis
                             case EnumMsgContentType.VideoChat:
                                 // The transfer app draws call messages with the start-or-end
                                 // variant; other apps use the plain call template.
-                                templateName = CONST.IsLINETransferApp ? "Message_DataTemplate_VideoCall_StartOrEnd" : "Message_DataTemplate_VideoCall";
+                                templateName = CONST.IsLINETransferApp ? "Message_DataTemplate_VideoCall_StartOrEnd" : MessageDataTemplateVideoCall;
                                 break;
                             case EnumMsgContentType.AudioChat:
-                                templateName = CONST.IsLINETransferApp ? "Message_DataTemplate_AudioCall_StartOrEnd" : "Message_DataTemplate_AudioCall";
+                                templateName = CONST.IsLINETransferApp ? "Message_DataTemplate_AudioCall_StartOrEnd" : MessageDataTemplateVoiceCall;
                                 break;
                             case EnumMsgContentType.LandingPageMessage:
                                 templateName = "Message_DataTemplate_Link";

@@ -40,6 +40,16 @@ namespace iCareFone4SocialApp.Views.Dialogs
             _viewModel = IoC.GetOrNewSigton<IOSViewModelBase<ViewDataBase>>();
         }
         /// <summary>
+        /// Device mode that reports when the user asks to remove the password.
+        /// </summary>
+        public CtlIOSDecrypt(string deviceid, Action onRemovePassword) : this(deviceid)
+        {
+            _onRemovePassword = onRemovePassword;
+        }
+
+        private Action _onRemovePassword;
+
+        /// <summary>
         /// Backup mode decrypts the iTunes backup at backup into iTunesDecryptFolder with its own
         /// view model. No device id is passed to the base.
         /// </summary>
@@ -157,6 +167,7 @@ namespace iCareFone4SocialApp.Views.Dialogs
                         // Hides the close button during the removal. OnViewShowResult shows it
                         // again before anything else.
                         this._window.ShowCloseWindow = false;
+                        _onRemovePassword?.Invoke();
                         (_viewModel as IOSViewModelBase<ViewDataBase>).RemoveIOSPassword(this._currentDeviceid, txtPassword.Text.Trim());
                     }
                     else

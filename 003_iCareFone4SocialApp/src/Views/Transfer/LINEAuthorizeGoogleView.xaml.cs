@@ -1,6 +1,5 @@
 using System.Windows;
 using System.Windows.Controls;
-using TS.Foundation.WpfUtility;
 
 namespace iCareFone4SocialApp.Views.Transfer
 {

@@ -1,4 +1,3 @@
-using TS.Foundation.Common;
 using TS.Foundation.Data.Device;
 using ICareFone.ViewModel.Helpers;
 using iCareFone4SocialApp.Helpers;

@@ -4,14 +4,13 @@ using System.Linq;
 using System.Threading.Tasks;
 using System.Windows;
 using System.Windows.Input;
-using DllWrapper;
+using Weblog = DllWrapper.Weblog;
 using ICareFone.ViewModel.Enums;
 using ICareFone.ViewModel.Helpers;
 using ICareFone.ViewModel.ViewModels.Apps;
 using ICareFone.ViewModel.ViewModels.Apps.PhoneToPhone;
 using ICareFone.ViewModel.ViewModels.Apps.TransferPhone;
 using ICareFone.ViewModel.ViewModels.Apps.TransferPhone.iPhoneToAndroid;
-using ICareFone.ViewModel.ViewModels.Apps.TransferPhone.JsonData;
 using iCareFone4SocialApp.Helpers;
 using iCareFone4SocialApp.Helpers.TransferHelper;
 using iCareFone4SocialApp.ViewDataModels;
@@ -472,6 +471,25 @@ namespace iCareFone4SocialApp.Views.TransferPhone.AndroidToiPhone
 
                 }
             }
+        }
+
+        /// <summary>
+        /// Asked before the main window closes: during a scan only after the user agrees, and the
+        /// scan is stopped first.
+        /// </summary>
+        private bool MainWindowClosingTip()
+        {
+            if (!_vm.IsScanningData)
+            {
+                return true;
+            }
+            var result = CltMessageBox.ShowTwoButtonMessageBox(AppViewHelper.GetAppResourceStr("running_now_sure_cancel"), AppViewHelper.GetAppResourceStr("yes_button"), AppViewHelper.GetAppResourceStr("no_button"), EnumMessageImage.WIN8_WARNING);
+            if (EnumMessageButton.LEFT != result)
+            {
+                return false;
+            }
+            _vm.Stop();
+            return true;
         }
 
         private void BtnReScan_Click(object sender, RoutedEventArgs e)

@@ -11,12 +11,12 @@ using log4net;
 using ICareFone.ViewModel.Enums;
 using iCareFone4SocialApp.ViewDataModels;
 using iCareFone4SocialApp.Views.Dialogs;
-using TS.Foundation.Data.AndroidDevice.Properties;
 using TS.Foundation.Data.Device;
 
 using TS.MvvmLight.Command;
 using iCareFone4SocialApp.Helpers.PhoneToPhone.AndroidToiPhone;
 using DllWrapper.Weblog;
+using iCareFone4SocialApp.Enums;
 using iCareFone4SocialApp.Helpers;
 using iCareFone4SocialApp.Helpers.TransferHelper;
 using iCareFone4SocialApp.Views.Dialogs.PhoneTransfer;
@@ -24,7 +24,6 @@ using ICareFone.ViewModel.ViewModels.Apps.TransferPhone.iPhoneToAndroid;
 using iCareFone4SocialApp.Helpers.TransferPhone.IPhoneToAndroid;
 using CommonRegister.Helpers;
 using TS.Common.Helper;
-using iCareFone4SocialApp.Views.Dialogs.Settings.Groups;
 using iCareFone4SocialApp.Views.TransferPhone.Home;
 
 namespace iCareFone4SocialApp.Views.TransferPhone.AndroidToiPhone

@@ -4,29 +4,22 @@ using System.Linq;
 using System.Windows;
 using System.Windows.Input;
 using System.Windows.Threading;
-using ICareFone.Data;
 using ICareFone.ViewModel.Helpers;
 using DataEnums = ICareFone.ViewModel.Enums;
 using iCareFone4SocialApp.Helpers;
-using iCareFone4SocialApp.Helpers.SetHelper;
 using iCareFone4SocialApp.Helpers.TransferHelper;
-using iCareFone4SocialApp.Resource.ViewInfo.PhoneTransfer;
 using iCareFone4SocialApp.Views.Dialogs.PhoneTransfer;
-using iCareFone4SocialApp.Views.Guide;
 using iCareFone4SocialApp.Views.Menu;
 using TS.Common.Helper;
 using TS.ControlLib.Enums;
 using TS.ControlLib.Helpers;
 using TS.Foundation.Data.Device;
-using TS.Foundation.Data.Enums;
 using TS.Foundation.Data.iCloud;
 using TS.MvvmLight.Common.Controls;
 using ICareFone.ViewModel.ViewModels;
 using ICareFone.ViewModel.ViewModels.Apps;
 using ICareFone.ViewModel.ViewModels.Apps.PhoneToPhone;
 using ICareFone.ViewModel.ViewModels.Apps.TransferPhone;
-using ICareFone.ViewModel.ViewModels.Apps.TransferPhone.JsonData;
-using ViewInfo = iCareFone4SocialApp.Resource.ViewInfo.PhoneTransfer.PhoneTransferViewInfo;
 using iCareFone4SocialApp.ViewDataModels;
 
 namespace iCareFone4SocialApp.Views.TransferPhone.AndroidToiPhone
@@ -105,7 +98,7 @@ namespace iCareFone4SocialApp.Views.TransferPhone.AndroidToiPhone
         protected override void OnOperateMiddleChanged(object ss)
         {
             // 根据数据状态做语言修改
-            go.OperateMiddleChanged(ss);
+            transferhelper.OperateMiddleChanged(ss);
          
         }
         protected override void OnViewLoad()

@@ -1,20 +1,16 @@
 using System.Windows;
 using System.Windows.Input;
-using ICareFone.Data;
 using ICareFone.ViewModel.Helpers;
 using DataEnums = ICareFone.ViewModel.Enums;
 using iCareFone4SocialApp.Helpers;
 using iCareFone4SocialApp.Helpers.TransferHelper;
-using iCareFone4SocialApp.Views.Dialogs.AboutDialog;
 using iCareFone4SocialApp.Views.Menu;
 using iCareFone4SocialApp.Views.TransferPhone.Home;
 using TS.ControlLib.Helpers;
 using TS.Foundation.Data;
-using TS.Foundation.Data.Enums;
 using TS.Foundation.Data.iCloud;
 using TS.MvvmLight.Common.Controls;
 using iCareFone4SocialApp.ViewDataModels;
-using ViewInfo = iCareFone4SocialApp.Resource.ViewInfo.PhoneTransfer.PhoneTransferViewInfo;
 using iCareFone4SocialApp.Views.Dialogs;
 using iCareFone4SocialApp.Views.Dialogs.PhoneTransfer;
 using TS.ControlLib.Enums;
@@ -51,7 +47,7 @@ namespace iCareFone4SocialApp.Views.TransferPhone.AndroidToiPhone
         protected override void OnViewUpdateUI()
         {
            // Refreshed on every UI update, so it follows the current settings.
-           GetHomeAddress= Setting.IPadSettingSerice.GetInst().GetHomeAddressForAboutShow();
+           GetHomeAddress= TSCommon.CommonHelperRef.Instance().GetHomeAddressForAboutShow();
         }
 
         #region Button Click

@@ -5,10 +5,7 @@ using System.Windows.Media.Animation;
 using ICareFone.ViewModel.Helpers;
 using iCareFone4SocialApp.Helpers;
 using iCareFone4SocialApp.Helpers.TransferHelper;
-using iCareFone4SocialApp.Views.Intro;
-using iCareFone4SocialApp.Views.Setting;
 using TS.ControlLib.Helpers;
-using PhoneTransferViewInfo = iCareFone4SocialApp.Resource.ViewInfo.PhoneTransfer.PhoneTransferViewInfo;
 
 namespace iCareFone4SocialApp.Views.TransferPhone.Home
 {

@@ -9,5 +9,9 @@ namespace TS.MvvmLight.Command
         public RelayCommand(Action<T> execute) : base(execute)
         {
         }
+
+        public RelayCommand(Action<T> execute, bool keepTargetAlive) : base(execute, keepTargetAlive)
+        {
+        }
     }
 }

@@ -39,6 +39,12 @@ namespace TS.Foundation.Data.Device
 
         public DeviceMode Mode { get; set; }
 
+        /// <summary>The model identifier (Property.ProductType).</summary>
+        public string DeviceType
+        {
+            get { return Property?.ProductType; }
+        }
+
         public DeviceProperty FirmwareInfo
         {
             get { return Property; }
