@@ -3,6 +3,7 @@ using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.IO;
 using System.Text;
+using System.Threading;
 using System.Threading.Tasks;
 using ICareFone.ViewModel;
 using ICareFone.ViewModel.Helpers;
@@ -71,8 +72,8 @@ namespace Tests.PhoneTransfer
             {
                 LINELoginViewModel<LINELoginViewData>.ServerAddress = server.Address;
                 Task<int> login = Task.Run(() => Result(vm.ShowQRCodeAndLogin));
-                while (vm.ViewData.QRCode_Url == null || !server.Scan(vm.ViewData.QRCode_Url, "u123", "Anna")) Task.Delay(20).Wait();
-                while (vm.ViewData.QRAuthCode == null) Task.Delay(20).Wait();
+                Assert.True(SpinWait.SpinUntil(() => vm.ViewData.QRCode_Url != null && server.Scan(vm.ViewData.QRCode_Url, "u123", "Anna"), 10000));
+                Assert.True(SpinWait.SpinUntil(() => vm.ViewData.QRAuthCode != null, 10000));
                 Assert.False(server.EnterPin(vm.ViewData.QRCode_Url, "x"));
                 Assert.True(server.EnterPin(vm.ViewData.QRCode_Url, vm.ViewData.QRAuthCode));
                 Assert.Equal(0, login.Result);

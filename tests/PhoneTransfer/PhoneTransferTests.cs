@@ -137,7 +137,7 @@ namespace Tests.PhoneTransfer
             _phones.Grant(_android.DeviceID, "Contacts");
             Assert.False(asked.Wait(300));
             _phones.Grant(_android.DeviceID, "IntelligentTransferPhotoLibrary");
-            Assert.True(asked.Result);
+            Assert.True(asked.Wait(10000) && asked.Result);
             Assert.Equal(0, Result(() => scan.ScanData(new List<SourceDeviceType> { SourceDeviceType.Contacts, SourceDeviceType.IntelligentTransferPhotoLibrary })));
             Assert.Equal(1, scan.QueryDatas[SourceDeviceType.Contacts].TotalCount);
 
@@ -177,6 +177,7 @@ namespace Tests.PhoneTransfer
             var iToA = Scan(new IPhoneToAndroidPhoneScanDataViewModel<TransferViewData>(), new IPhoneToAndroidPhoneDeviceViewModel<TransferViewData>(), _iPhone, _android);
             Task<bool> asked = Task.Run(() => iToA.RequestAuth(true, AuthJsonType.ICloudPwd));
             iToA.CancelAuth();
+            Assert.True(asked.Wait(10000));
             Assert.False(asked.Result);
 
             var transfer = new AndroidPhoneToiPhoneTransferDataViewModel<TransferViewData>();
