@@ -4,18 +4,14 @@ namespace ICareFone.ViewModel.Enums
     public enum TransferType
     {
         None,
-        AndroidTocPhone,
         AndroidToiPhone,
         AndroidWAMToAndroidWAM,
         AndroidWAToAndroidWAM,
-        CPhoneToAndroid,
         CloudToIOS,
         GBWhatsAppTransferAndToAnd,
         GBWhatsAppTransferAndToAndWhatsApp,
         GBWhatsAppTransferAndToiOS,
         ToIOS,
-        TransferAndroidToiPhone,
-        TransferiPhoneToAndroid,
         WAMToAndroidWAM,
         WAToAndroidWAM,
         WhatsAppTransferAndToAnd,
@@ -34,6 +30,13 @@ namespace ICareFone.ViewModel.Enums
         WhatsBussinessTransferiOSToAndMerge,
         WhatsBussinessTransferiOSToiOS,
         WhatsBussinessTransferiOSToiOSMerge,
-        iPhoneToAndroid
+        iPhoneToAndroid,
+
+        // The whole-phone transfer views name its two directions in three ways (the home page sets
+        // AndroidToiPhone or iPhoneToAndroid): the same two values.
+        TransferAndroidToiPhone = AndroidToiPhone,
+        CPhoneToAndroid = AndroidToiPhone,
+        TransferiPhoneToAndroid = iPhoneToAndroid,
+        AndroidTocPhone = iPhoneToAndroid
     }
 }
