@@ -9,6 +9,7 @@ using System.ComponentModel;
 using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
+using System.Windows.Controls.Primitives;
 using TS.Foundation.Data;
 
 namespace TS.ControlLib.Controls
@@ -18,6 +19,15 @@ namespace TS.ControlLib.Controls
         private List<object> _all = new List<object>();
         private Func<object, bool> _filter;
         private Func<IEnumerable<object>, IEnumerable<object>> _order;
+
+        /// <summary>
+        /// A check box ticked in an item changes the state the list reports.
+        /// </summary>
+        public TSListBoxView()
+        {
+            AddHandler(ToggleButton.CheckedEvent, new RoutedEventHandler((s, e) => CheckSelected()));
+            AddHandler(ToggleButton.UncheckedEvent, new RoutedEventHandler((s, e) => CheckSelected()));
+        }
 
         public event Action ActionUpdateListStarted;
         public event Action ActionUpdateListCompleted;
@@ -67,6 +77,8 @@ namespace TS.ControlLib.Controls
             {
                 item.IsSelected = isSelected;
             }
+            // The items do not notify, so their check boxes are drawn again.
+            Items.Refresh();
             CheckSelected();
         }
 
