@@ -27,7 +27,7 @@ namespace Tests.Analysis
             "CREATE TABLE ZWACHATSESSION (Z_PK INTEGER PRIMARY KEY, ZCONTACTJID TEXT, ZPARTNERNAME TEXT, ZSESSIONTYPE INTEGER);" +
             "CREATE TABLE ZWAGROUPMEMBER (Z_PK INTEGER PRIMARY KEY, ZCHATSESSION INTEGER, ZMEMBERJID TEXT, ZCONTACTNAME TEXT);" +
             "CREATE TABLE ZWAMEDIAITEM (Z_PK INTEGER PRIMARY KEY, ZMESSAGE INTEGER, ZMEDIALOCALPATH TEXT, ZTITLE TEXT, ZMOVIEDURATION INTEGER);" +
-            "CREATE TABLE ZWAMESSAGE (Z_PK INTEGER PRIMARY KEY, ZCHATSESSION INTEGER, ZISFROMME INTEGER, ZMESSAGEDATE REAL, ZMESSAGETYPE INTEGER, ZTEXT TEXT, ZFROMJID TEXT, ZGROUPMEMBER INTEGER, ZMEDIAITEM INTEGER);";
+            "CREATE TABLE ZWAMESSAGE (Z_PK INTEGER PRIMARY KEY, ZCHATSESSION INTEGER, ZISFROMME INTEGER, ZMESSAGEDATE REAL, ZMESSAGETYPE INTEGER, ZTEXT TEXT, ZFROMJID TEXT, ZGROUPMEMBER INTEGER, ZMEDIAITEM INTEGER, ZGROUPEVENTTYPE INTEGER);";
 
         private readonly string _backup = Directory.CreateTempSubdirectory("p013-backup-").FullName;
 
@@ -73,8 +73,9 @@ namespace Tests.Analysis
                 "INSERT INTO ZWACHATSESSION VALUES (1, '111@s.whatsapp.net', 'Anna', 0), (2, '222@g.us', 'Family', 1), (3, '333@s.whatsapp.net', 'Empty', 0);" +
                 "INSERT INTO ZWAGROUPMEMBER VALUES (1, 2, '444@s.whatsapp.net', 'Ben');" +
                 "INSERT INTO ZWAMEDIAITEM VALUES (1, 3, 'Media/222@g.us/a/b/photo.jpg', NULL, 0);" +
-                "INSERT INTO ZWAMESSAGE VALUES (1, 1, 0, 700000000, 0, 'Hi, see https://example.org/x', '111@s.whatsapp.net', NULL, NULL)," +
-                " (2, 1, 1, 700000100, 0, 'Hello Anna', NULL, NULL, NULL), (3, 2, 0, 700000200, 1, NULL, '222@g.us', 1, 1);");
+                "INSERT INTO ZWAMESSAGE VALUES (1, 1, 0, 700000000, 0, 'Hi, see https://example.org/x', '111@s.whatsapp.net', NULL, NULL, NULL)," +
+                " (2, 1, 1, 700000100, 0, 'Hello Anna', NULL, NULL, NULL, NULL), (3, 2, 0, 700000200, 1, NULL, '222@g.us', 1, 1, NULL)," +
+                " (4, 2, 0, 699999000, 6, 'Cousins', '222@g.us', 1, NULL, 1);");
             File.WriteAllBytes(IOSFile(WhatsAppDomain, "Message/Media/222@g.us/a/b/photo.jpg"), new byte[] { 0xFF, 0xD8, 0xFF });
             Sql(IOSFile(WhatsAppDomain, "ContactsV2.sqlite"), "CREATE TABLE ZWAADDRESSBOOKCONTACT (Z_PK INTEGER PRIMARY KEY, ZFULLNAME TEXT, ZPHONENUMBER TEXT);" +
                 "INSERT INTO ZWAADDRESSBOOKCONTACT VALUES (1, 'Anna Smith', '+111');");
@@ -91,8 +92,10 @@ namespace Tests.Analysis
             var family = account.Sessions[0];
             Assert.True(family.IsGroup);
             Assert.Equal(new[] { "Ben" }, family.MemberInfos);
+            var renamed = Assert.IsType<NoGroupMessageBase>(family.Messages[0]);
+            Assert.Equal((EnumMsgContentType.RenameGroup, "Ben", "Cousins", true), (renamed.MessageType, renamed.FromUserID, renamed.text, renamed.IsGroupMessage));
             var photo = Assert.Single(data.MediaFiles[BackupAnalysisType.Photo]);
-            Assert.Same(family.Messages[0], photo);
+            Assert.Same(family.Messages[1], photo);
             Assert.Equal(("photo.jpg", "jpg", 3L, "444@s.whatsapp.net"), (photo.MessageText, photo.FileExtention, photo.FileSize, photo.FromUserID));
             Assert.Equal(new byte[] { 0xFF, 0xD8, 0xFF }, File.ReadAllBytes(photo.FilePath));
             var link = Assert.Single(data.MediaFiles[BackupAnalysisType.LinksType]);
@@ -110,7 +113,7 @@ namespace Tests.Analysis
         public void EncryptedIosBackup_IsAnalysedFromItsDecryptedCopy()
         {
             Sql(IOSFile(WhatsAppDomain, "ChatStorage.sqlite"), ChatStorage +
-                "INSERT INTO ZWACHATSESSION VALUES (1, '111@s.whatsapp.net', 'Anna', 0); INSERT INTO ZWAMESSAGE VALUES (1, 1, 1, 700000000, 0, 'secret hi', NULL, NULL, NULL);");
+                "INSERT INTO ZWACHATSESSION VALUES (1, '111@s.whatsapp.net', 'Anna', 0); INSERT INTO ZWAMESSAGE VALUES (1, 1, 1, 700000000, 0, 'secret hi', NULL, NULL, NULL, NULL);");
             new ITunesBackupDecryptor().Encrypt(_backup, "pass1234");
             string output = _backup + "-decrypted";
             var decrypt = new iTunesBackupViewModel<ViewDataBase>();

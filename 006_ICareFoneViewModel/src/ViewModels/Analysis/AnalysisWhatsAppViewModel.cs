@@ -22,6 +22,16 @@ namespace ICareFone.ViewModel.ViewModels.Analysis
         };
 
         /// <summary>
+        /// ZGROUPEVENTTYPE of a group notice (message type 6): renamed, joined by link, added, you
+        /// added, left, removed, created, broadcast created.
+        /// </summary>
+        private static readonly Dictionary<long, EnumMsgContentType> GroupEvents = new Dictionary<long, EnumMsgContentType>
+        {
+            { 1, EnumMsgContentType.RenameGroup }, { 2, EnumMsgContentType.Membernumber }, { 3, EnumMsgContentType.Add }, { 4, EnumMsgContentType.AddYourExternalsShareTheLinkAddToGroup },
+            { 5, EnumMsgContentType.Exit }, { 6, EnumMsgContentType.Creatremovemember }, { 7, EnumMsgContentType.Newbuildmultipeopledialogue }, { 8, EnumMsgContentType.CreateGroupBroadcast }
+        };
+
+        /// <summary>
         /// The backup domain of the app's shared group.
         /// </summary>
         protected virtual string Domain
@@ -50,7 +60,7 @@ namespace ICareFone.ViewModel.ViewModels.Analysis
                     session.MemberInfos.Add(Text(row, "ZCONTACTNAME") ?? Text(row, "ZMEMBERJID"));
                 }
             }
-            DataTable messages = Query(chatStorage, "SELECT m.ZCHATSESSION, m.ZISFROMME, m.ZMESSAGEDATE, m.ZMESSAGETYPE, m.ZTEXT, m.ZFROMJID, g.ZMEMBERJID, i.ZMEDIALOCALPATH, i.ZTITLE, i.ZMOVIEDURATION FROM ZWAMESSAGE m LEFT JOIN ZWAMEDIAITEM i ON i.Z_PK = m.ZMEDIAITEM LEFT JOIN ZWAGROUPMEMBER g ON g.Z_PK = m.ZGROUPMEMBER");
+            DataTable messages = Query(chatStorage, "SELECT m.ZCHATSESSION, m.ZISFROMME, m.ZMESSAGEDATE, m.ZMESSAGETYPE, m.ZTEXT, m.ZFROMJID, m.ZGROUPEVENTTYPE, g.ZMEMBERJID, g.ZCONTACTNAME, i.ZMEDIALOCALPATH, i.ZTITLE, i.ZMOVIEDURATION FROM ZWAMESSAGE m LEFT JOIN ZWAMEDIAITEM i ON i.Z_PK = m.ZMEDIAITEM LEFT JOIN ZWAGROUPMEMBER g ON g.Z_PK = m.ZGROUPMEMBER");
             foreach (DataRow row in messages.Rows)
             {
                 CheckStopped();
@@ -60,16 +70,21 @@ namespace ICareFone.ViewModel.ViewModels.Analysis
                     continue;
                 }
                 EnumMsgContentType type = MessageType(MessageTypes, Number(row, "ZMESSAGETYPE"));
-                ChatMessageBase msg = new ChatMessageBase
+                ChatMessageBase msg = new ChatMessageBase();
+                if (type == EnumMsgContentType.Tip && session.IsGroup && GroupEvents.ContainsKey(Number(row, "ZGROUPEVENTTYPE")))
                 {
-                    MessageType = type,
-                    MessageText = Text(row, "ZTEXT"),
-                    IsFromMe = Number(row, "ZISFROMME") == 1,
-                    IsSystemMessage = type == EnumMsgContentType.Tip,
-                    SendTime = FromAppleTime(row, "ZMESSAGEDATE"),
-                    FromUserID = Text(row, "ZMEMBERJID") ?? Text(row, "ZFROMJID"),
-                    SecondDuration = Number(row, "ZMOVIEDURATION")
-                };
+                    // A group notice: its text is the new name or the member concerned.
+                    msg = new NoGroupMessageBase { text = Text(row, "ZTEXT") };
+                    type = GroupEvents[Number(row, "ZGROUPEVENTTYPE")];
+                }
+                msg.MessageType = type;
+                msg.MessageText = Text(row, "ZTEXT");
+                msg.IsFromMe = Number(row, "ZISFROMME") == 1;
+                msg.IsSystemMessage = type == EnumMsgContentType.Tip || msg is NoGroupMessageBase;
+                msg.SendTime = FromAppleTime(row, "ZMESSAGEDATE");
+                // A group notice names who did it as the viewer shows it.
+                msg.FromUserID = msg is NoGroupMessageBase ? Text(row, "ZCONTACTNAME") ?? Text(row, "ZMEMBERJID") : Text(row, "ZMEMBERJID") ?? Text(row, "ZFROMJID");
+                msg.SecondDuration = Number(row, "ZMOVIEDURATION");
                 string media = Text(row, "ZMEDIALOCALPATH");
                 if (!string.IsNullOrEmpty(media))
                 {
