@@ -85,6 +85,8 @@ namespace iCareFone4SocialApp.Views.Restore
             }
             // The encrypt button is shown only while the list-lock flag is unset (null).
             this.BtnEncrypt.Visibility = CONST.IsBackupListEncrypt == null ? Visibility.Visible : Visibility.Collapsed;
+            // Locking again needs a saved password, that is a list unlocked with it (true).
+            this.BtnLockNow.Visibility = CONST.IsBackupListEncrypt == true ? Visibility.Visible : Visibility.Collapsed;
         }
 
 
