@@ -16,6 +16,7 @@ using TS.Common.Helper;
 using TS.Foundation;
 using TS.Foundation.Apps.SocialApps.Cloud;
 using TS.Foundation.Apps.SocialApps.Local;
+using TS.Foundation.Apps.SocialApps.Local.WhatsApp;
 using TS.Foundation.Data;
 using TS.Foundation.Data.AndroidDevice;
 using TS.Foundation.Data.Backup;
@@ -46,6 +47,7 @@ namespace Tests.Backup
         }
 
         private const string IOSApp = "net.whatsapp.WhatsApp", AndroidApp = "com.whatsapp";
+        private const string Key = "00112233445566778899AABBCCDDEEFF00112233445566778899AABBCCDDEEFF";
         private readonly DeviceService _devices = (DeviceService)IoC.Get<ApplicationContext>().GetDeviceService();
         private readonly AppDataBackup _apps = new AppDataBackup();
         private readonly string _folder = Path.Combine(Path.GetTempPath(), "p012-" + Guid.NewGuid().ToString("N"));
@@ -113,6 +115,13 @@ namespace Tests.Backup
             var files = new Dictionary<string, byte[]>();
             for (int i = 0; i < pathsAndTexts.Length; i += 2) files[pathsAndTexts[i]] = Encoding.UTF8.GetBytes(pathsAndTexts[i + 1]);
             return files;
+        }
+
+        /// <summary>A chat database encrypted with the backup key, as the app backs it up to the cloud.</summary>
+        private byte[] Encrypted(string chats)
+        {
+            string path = new WhatsAppBackupCrypt().CreateBackup(_id + "cloud", AndroidApp, Encoding.UTF8.GetBytes(chats), Key);
+            return _apps.ReadAppFile(_id + "cloud", AndroidApp, path);
         }
 
         private static BackupFileInfo ListEntry(string path)
@@ -224,12 +233,14 @@ namespace Tests.Backup
         }
 
         [Fact]
-        public void GoogleDriveBackup_RefusesAWrongPassword_ListsTheAccountsBackups_AndDownloadsTheChosenOne()
+        public void GoogleDriveBackup_RefusesAWrongPassword_ListsTheAccountsBackups_AndDownloadsTheChosenOneOpenedWithItsKey()
         {
             string account = _id + "@gmail.example";
             CloudBackupStore.Google.AddAccount(account, "secret");
             CloudBackupStore.Google.AddBackup(account, new CloudBackup { Name = "old", PhoneNumber = "+1 555", Time = new DateTime(2024, 1, 1), Files = Files("Media/a.jpg", "jpg") });
-            CloudBackupStore.Google.AddBackup(account, new CloudBackup { Name = "new", PhoneNumber = "+1 555", Time = new DateTime(2025, 1, 1), Files = Files("databases/msgstore.db", "Cleo: hey") });
+            var chats = new CloudBackup { Name = "new", PhoneNumber = "+1 555", Time = new DateTime(2025, 1, 1) };
+            chats.Files["Databases/msgstore.db.crypt15"] = Encrypted("Cleo: hey");
+            CloudBackupStore.Google.AddBackup(account, chats);
             var vm = new GoogleBackupViewModel<BackupTransferViewData>();
             var files = new GoogleFilesViewModel<GoogleBackupFileModel>();
 
@@ -243,6 +254,9 @@ namespace Tests.Backup
             Assert.Equal(0, Result(files.ViewData, () => files.StartDownload(files.ViewData.Items[0])));
             vm.ViewData.AndroidDecryptfolder = Folder("backup");
             Assert.Equal(0, Result(vm.ViewData, vm.StartRun));
+            Assert.Equal((int)EnumErrorType.E100039, Result(vm.ViewData, () => vm.GenerateWhatsAppKey(Key.Replace('0', '1'))));
+            Assert.Equal(0, Result(vm.ViewData, () => vm.GenerateWhatsAppKey(Key)));
+            Assert.Equal(0, Result(vm.ViewData, vm.StartConvertData));
             BackupFileInfo entry = ListEntry(vm.ViewData.AndroidDecryptfolder);
             Assert.Equal("Google", entry.BackupSource);
             Assert.Equal("Cleo: hey", File.ReadAllText(Path.Combine(entry.Path, "databases", "msgstore.db")));
@@ -253,7 +267,9 @@ namespace Tests.Backup
         {
             string account = _id + "@icloud.example";
             CloudBackupStore.ICloud.AddAccount(account, "secret", "123456", "+1 555");
-            CloudBackupStore.ICloud.AddBackup(account, new CloudBackup { Name = "iPhone", PhoneNumber = "+1 555", Time = DateTime.Now, Files = Files("ChatStorage.sqlite.enc", "Dan: yo") });
+            var chats = new CloudBackup { Name = "iPhone", PhoneNumber = "+1 555", Time = DateTime.Now };
+            chats.Files["ChatStorage.sqlite.enc"] = Encrypted("Dan: yo");
+            CloudBackupStore.ICloud.AddBackup(account, chats);
             var vm = new ICloudViewModel<BackupTransferViewData>();
             var files = new ICloudFilesViewModel<FileModel>();
             var signIns = new List<int>();
@@ -273,11 +289,14 @@ namespace Tests.Backup
             vm.ViewData.DeviceName1 = chosen.PhoneNumber;
             vm.ViewData.Crypt12FilePath = Path.Combine(chosen.FilePath, "ChatStorage.sqlite.enc");
             Assert.True(vm.TryGetBackupEncryptType(vm.ViewData.Crypt12FilePath, out bool isTwelve) && isTwelve);
+            Assert.Equal(0, Result(vm.ViewData, () => vm.GenerateWhatsAppKey(Key)));
             Assert.Equal(0, Result(vm.ViewData, vm.StartConvertData));
 
             BackupFileInfo entry = SocialAppsHelper.CurrentSelectedBackup;
             Assert.Equal("iCloud", ListEntry(entry.Path).BackupSource);
             Assert.True(entry.IsIOSBackup);
+            BackupFolderHelper.ReadIOSBackup(entry.Path, BackupFolderHelper.Domain(IOSApp), Folder("check"));
+            Assert.Equal("Dan: yo", File.ReadAllText(Path.Combine(Folder("check"), "ChatStorage.sqlite")));
             Assert.Equal(new[] { 1, 2, 0 }, signIns);
         }
     

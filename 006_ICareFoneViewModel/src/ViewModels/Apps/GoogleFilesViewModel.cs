@@ -3,6 +3,7 @@ using ICareFone.ViewModel.VMDatas;
 using ICareFone.ViewModel.ViewDataItemModels;
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using TS.Foundation.Apps.SocialApps.Cloud;
 using TS.Foundation.Data;
@@ -30,7 +31,7 @@ namespace ICareFone.ViewModel.ViewModels.Apps
                     {
                         return (int)EnumErrorType.NoData;
                     }
-                    // A backup without the chat database cannot be restored or viewed.
+                    // A backup without its encrypted chat database cannot be restored or viewed.
                     ViewData.Items.AddRange(backups.OrderByDescending(o => o.Time).Select(o => new T
                     {
                         FileName = o.Name,
@@ -38,7 +39,7 @@ namespace ICareFone.ViewModel.ViewModels.Apps
                         FileTime = o.Time,
                         FileSize = o.Files.Values.Sum(f => (long)f.Length),
                         PhoneNumber = o.PhoneNumber,
-                        IsSupported = o.Files.ContainsKey("databases/msgstore.db")
+                        IsSupported = o.Files.Keys.Any(f => Path.GetFileName(f).StartsWith("msgstore.db.crypt", StringComparison.Ordinal))
                     }));
                     return 0;
                 });

@@ -1,11 +1,11 @@
 using ICareFone.ViewModel.Helpers;
-using ICareFone.ViewModel.IViewModel;
 using ICareFone.ViewModel.ViewDataItemModels;
 using ICareFone.ViewModel.ViewDataModels;
 using System.Collections.Generic;
 using System.IO;
 using TS.Common.Helper;
 using TS.Foundation.Apps.SocialApps.Cloud;
+using TS.Foundation.Apps.SocialApps.Local.WhatsApp;
 using TS.Foundation.Data;
 using TSCommon.iCloud;
 
@@ -14,10 +14,11 @@ namespace ICareFone.ViewModel.ViewModels.Apps
     /// <summary>
     /// Backs a WhatsApp backup of iCloud up to this computer: once signed in, StartRun downloads the
     /// account's backups (ICloudFiles) into a new backup folder (IOSBackupfolder when set); the views
-    /// pick one (Crypt12FilePath, its chat database); StartConvertData makes it an iPhone backup of
-    /// the folder and puts it in the backup list.
+    /// pick one (Crypt12FilePath, its encrypted chat database); the key views open that database as in
+    /// a transfer (into AndroidDecryptfolder); StartConvertData makes the backup an iPhone backup of the
+    /// folder and puts it in the backup list.
     /// </summary>
-    public class ICloudViewModel<T> : AppBaseViewModel<T>, INeedConvertViewModel<T>
+    public class ICloudViewModel<T> : TransferAndToIosViewMode<T>
         where T : BackupTransferViewData, new()
     {
         /// <summary>
@@ -46,6 +47,7 @@ namespace ICareFone.ViewModel.ViewModels.Apps
             RunInBackground(() =>
             {
                 string folder = ViewData.IOSBackupfolder = string.IsNullOrEmpty(ViewData.IOSBackupfolder) ? BackupFolderHelper.NewBackupFolder() : ViewData.IOSBackupfolder;
+                ViewData.AndroidDecryptfolder = Path.Combine(folder, "Decrypted");
                 int code = RunStep(EnumOperateType_Transfer.GetiCloudFilesList, () =>
                 {
                     List<CloudBackup> backups = CloudBackupStore.ICloud.ListBackups();
@@ -90,18 +92,24 @@ namespace ICareFone.ViewModel.ViewModels.Apps
             ViewData.IsBackupCrypt15 = !_isTwelve;
         }
 
-        public void StartConvertData()
+        public override void StartConvertData()
         {
             RunInBackground(() =>
             {
                 string files = Path.GetDirectoryName(ViewData.Crypt12FilePath);
                 string appData = Path.Combine(ViewData.IOSBackupfolder, "AppData");
                 string backup = Path.Combine(ViewData.IOSBackupfolder, "Backup", ViewData.DeviceName1 ?? "iCloud");
-                // The cloud keeps the chat database under its encrypted name; decrypted, it has the app's.
+                // The chat database the key opened takes the encrypted one's place, under the app's name.
                 int code = RunStep(EnumOperateType_Transfer.PostDecrypt, () =>
                 {
+                    string database = Path.Combine(ViewData.AndroidDecryptfolder, AndroidDatabase);
+                    if (!File.Exists(database))
+                    {
+                        return WhatsAppBackupCrypt.NotDecrypted;
+                    }
                     DiskHelper.CopyDirectory(files, appData);
-                    File.Move(Path.Combine(appData, ChatDatabase), Path.Combine(appData, Path.GetFileNameWithoutExtension(ChatDatabase)), true);
+                    File.Delete(Path.Combine(appData, ChatDatabase));
+                    File.Copy(database, Path.Combine(appData, IosDatabase), true);
                     return 0;
                 });
                 if (code == 0)
@@ -115,6 +123,7 @@ namespace ICareFone.ViewModel.ViewModels.Apps
                     });
                 }
                 DiskHelper.DeleteDirectory(appData);
+                DiskHelper.DeleteDirectory(ViewData.AndroidDecryptfolder);
                 DiskHelper.DeleteDirectory(Path.Combine(ViewData.IOSBackupfolder, "iCloud"));
                 return FinishTransfer(code);
             });

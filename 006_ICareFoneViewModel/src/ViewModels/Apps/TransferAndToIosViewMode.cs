@@ -233,7 +233,7 @@ namespace ICareFone.ViewModel.ViewModels.Apps
             }, json);
         }
 
-        public void StartConvertData()
+        public virtual void StartConvertData()
         {
             RunInBackground(() =>
             {
