@@ -64,6 +64,7 @@ namespace Tests.Backup
             SocialAppsHelper.CurrentAppType = RestoreAppType.WhatsApp;
             // The backup list goes to the test's folder.
             DirectoryHelper.AppProductName = _folder;
+            BackupFolderHelper.BackupRoot = Folder("backups");
             _onStarted = (op, arg) => { lock (_started) { _started.Add(op); } };
             _onResult = r => { if (r.Obj == _viewData) _results.Add(r); };
             ProcessViewModelBase.VMActionProcessStartedWithArg += _onStarted;
@@ -75,6 +76,7 @@ namespace Tests.Backup
             ProcessViewModelBase.VMActionProcessStartedWithArg -= _onStarted;
             ProcessViewModelBase.VMActionResult -= _onResult;
             DirectoryHelper.AppProductName = _product;
+            BackupFolderHelper.BackupRoot = null;
             SocialAppsHelper.CurrentSelectedBackup = null;
             foreach (string id in new[] { "src", "tgt" })
             {
@@ -130,15 +132,36 @@ namespace Tests.Backup
         }
 
         /// <summary>
-        /// Backs the source phone up with the view model, the run ending at the success page; the backup's list entry.
+        /// Backs the iPhone up, the run ending at the success page; the backup's list entry.
         /// </summary>
-        private BackupFileInfo BackUp<T>(T vm, IDeviceContextBase source) where T : AppBaseViewModel<BackupTransferViewData>
+        private BackupFileInfo BackUp(IDeviceContextBase iphone)
         {
-            vm.ViewData.IOSBackupfolder = vm.ViewData.AndroidDecryptfolder = Folder("backup");
-            Assert.Equal(0, Result(vm.ViewData, () => vm.CheckDeviceState(source)));
+            var vm = new IOSBackupViewModel<BackupTransferViewData>();
+            Assert.Equal(0, Result(vm.ViewData, () => vm.CheckDeviceState(iphone)));
             Assert.Equal(0, Result(vm.ViewData, vm.StartRun));
             Assert.Contains(EnumOperateType_Transfer.TsRuningLogViewDispaly, _started);
-            return ListEntry(source.IsIOSDevice ? vm.ViewData.IOSBackupfolder : vm.ViewData.AndroidDecryptfolder);
+            return ListEntry(vm.ViewData.IOSBackupfolder);
+        }
+
+        /// <summary>
+        /// Backs the Android phone's app up as the backup views drive it: the user picks the app's
+        /// encrypted backup, the key opens it; the result of the last step.
+        /// </summary>
+        private int BackUpAndroid(IDeviceContextBase phone, string pickedBackup)
+        {
+            var vm = new AndroidBackupViewModel<BackupTransferViewData>();
+            vm.ViewData.AndroidEncryptfolder = Folder("crypt");
+            vm.ViewData.AndroidDecryptfolder = Folder("work");
+            Assert.Equal(0, Result(vm.ViewData, () => vm.CheckDeviceState(phone)));
+            vm.ViewData.DeviceCrypt12FilePath = pickedBackup;
+            vm.ViewData.Crypt12FilePath = Path.Combine(Folder("crypt"), "picked.crypt15");
+            int code = Result(vm.ViewData, vm.StartRun);
+            if (code == 0)
+            {
+                Assert.Equal(0, Result(vm.ViewData, () => vm.GenerateWhatsAppKey(Key)));
+                code = Result(vm.ViewData, vm.StartConvertData);
+            }
+            return code;
         }
 
         [Fact]
@@ -148,7 +171,7 @@ namespace Tests.Backup
             _apps.WriteAppFile(src.DeviceID, IOSApp, "ChatStorage.sqlite", Encoding.UTF8.GetBytes("Anna: hi"));
             _apps.InstallApp(tgt.DeviceID, IOSApp);
 
-            BackupFileInfo entry = BackUp(new IOSBackupViewModel<BackupTransferViewData>(), src);
+            BackupFileInfo entry = BackUp(src);
 
             Assert.True(entry.IsIOSBackup);
             Assert.Equal("iPhone src", entry.Name);
@@ -167,13 +190,15 @@ namespace Tests.Backup
         public void AndroidBackup_RestoresToAnIPhoneConvertedLessTheLeftOutMedia_AndToAnAndroidPhone()
         {
             IDeviceContextBase src = Phone("src", false), tgt = Phone("tgt", true);
-            _apps.WriteAppFile(src.DeviceID, AndroidApp, "databases/msgstore.db", Encoding.UTF8.GetBytes("Ben: hello"));
+            string picked = new WhatsAppBackupCrypt().CreateBackup(src.DeviceID, AndroidApp, Encoding.UTF8.GetBytes("Ben: hello"), Key);
             _apps.WriteAppFile(src.DeviceID, AndroidApp, "Media/WhatsApp Images/IMG-1.jpg", Encoding.UTF8.GetBytes("jpg"));
             _apps.WriteAppFile(src.DeviceID, AndroidApp, "Media/WhatsApp Video/VID-1.mp4", Encoding.UTF8.GetBytes("mp4"));
             _apps.InstallApp(tgt.DeviceID, IOSApp);
 
-            BackupFileInfo entry = BackUp(new AndroidBackupViewModel<BackupTransferViewData>(), src);
+            Assert.Equal(0, BackUpAndroid(src, picked));
+            BackupFileInfo entry = ListEntry(SocialAppsHelper.CurrentSelectedBackup.Path);
             Assert.False(entry.IsIOSBackup);
+            Assert.Equal("Ben: hello", File.ReadAllText(Path.Combine(entry.Path, "databases", "msgstore.db")));
 
             var toIos = new RestoreAndToIosViewModel<BackupTransferViewData>();
             toIos.ViewData.AndroidDecryptfolder = Folder("android");
@@ -204,13 +229,9 @@ namespace Tests.Backup
         {
             IDeviceContextBase src = Phone("src", false);
             _apps.WriteAppFile(src.DeviceID, AndroidApp, "Media/WhatsApp Images/IMG-1.jpg", Encoding.UTF8.GetBytes("jpg"));
-            var vm = new AndroidBackupViewModel<BackupTransferViewData>();
-            vm.ViewData.AndroidDecryptfolder = Folder("backup");
 
-            Assert.Equal(0, Result(vm.ViewData, () => vm.CheckDeviceState(src)));
-            Assert.Equal((int)EnumErrorType.NoData, Result(vm.ViewData, vm.StartRun));
+            Assert.Equal((int)EnumErrorType.NoData, BackUpAndroid(src, null));
 
-            Assert.False(Directory.Exists(Folder("backup")));
             Assert.Empty(ObjSerializer.GetJsonList<BackupFileInfo>(SocialAppsHelper.BackupListJSON));
             Assert.DoesNotContain(EnumOperateType_Transfer.TsRuningLogViewDispaly, _started);
         }
@@ -221,7 +242,7 @@ namespace Tests.Backup
             IDeviceContextBase src = Phone("src", true), tgt = Phone("tgt", false);
             _apps.WriteAppFile(src.DeviceID, IOSApp, "ChatStorage.sqlite", Encoding.UTF8.GetBytes("Anna: hi"));
             _apps.InstallApp(tgt.DeviceID, AndroidApp);
-            BackUp(new IOSBackupViewModel<BackupTransferViewData>(), src);
+            BackUp(src);
 
             var restore = new RestoreIosToAndViewModel<BackupTransferViewData>();
             restore.ViewData.AndroidDecryptfolder = Folder("restore");
@@ -252,12 +273,12 @@ namespace Tests.Backup
 
             vm.PrepareBackup(files.ViewData.Items[0]);
             Assert.Equal(0, Result(files.ViewData, () => files.StartDownload(files.ViewData.Items[0])));
-            vm.ViewData.AndroidDecryptfolder = Folder("backup");
+            vm.ViewData.AndroidDecryptfolder = Folder("work");
             Assert.Equal(0, Result(vm.ViewData, vm.StartRun));
             Assert.Equal((int)EnumErrorType.E100039, Result(vm.ViewData, () => vm.GenerateWhatsAppKey(Key.Replace('0', '1'))));
             Assert.Equal(0, Result(vm.ViewData, () => vm.GenerateWhatsAppKey(Key)));
             Assert.Equal(0, Result(vm.ViewData, vm.StartConvertData));
-            BackupFileInfo entry = ListEntry(vm.ViewData.AndroidDecryptfolder);
+            BackupFileInfo entry = ListEntry(SocialAppsHelper.CurrentSelectedBackup.Path);
             Assert.Equal("Google", entry.BackupSource);
             Assert.Equal("Cleo: hey", File.ReadAllText(Path.Combine(entry.Path, "databases", "msgstore.db")));
         }
@@ -283,7 +304,7 @@ namespace Tests.Backup
             Assert.Equal(0, Result(files.ViewData, () => files.ValidatePhoneNumber("123456")));
             Assert.Contains(EnumOperateType_Transfer.StartAuthProcess, _started);
 
-            vm.ViewData.IOSBackupfolder = Folder("backup");
+            vm.ViewData.IOSBackupfolder = Folder("work");
             Assert.Equal(0, Result(vm.ViewData, vm.StartRun));
             FileModel chosen = Assert.Single(vm.ICloudFiles);
             vm.ViewData.DeviceName1 = chosen.PhoneNumber;
@@ -308,7 +329,7 @@ namespace Tests.Backup
         {
             IDeviceContextBase src = Phone("src", true);
             _apps.WriteAppFile(src.DeviceID, IOSApp, "ChatStorage.sqlite", Encoding.UTF8.GetBytes("Anna: hi"));
-            string backup = BackUp(new IOSBackupViewModel<BackupTransferViewData>(), src).Path;
+            string backup = BackUp(src).Path;
             new ITunesBackupDecryptor().Encrypt(backup, "pw");
             var decrypt = new iTunesBackupViewModel<ViewDataBase>();
 

@@ -21,11 +21,27 @@ namespace ICareFone.ViewModel.Helpers
     public static class BackupFolderHelper
     {
         /// <summary>
-        /// A new folder for one backup: &lt;largest disk&gt;\&lt;product&gt;\Backup\&lt;app&gt;_&lt;time&gt;.
+        /// The folder the backups go to (setting); none set: &lt;largest disk&gt;\&lt;product&gt;\Backup.
+        /// </summary>
+        public static string BackupRoot { get; set; }
+
+        /// <summary>
+        /// A new folder for one backup: &lt;BackupRoot&gt;\&lt;app&gt;_&lt;time&gt;.
         /// </summary>
         public static string NewBackupFolder()
         {
-            return DirectoryHelper.CreateFolder(DirectoryHelper.LargestDiskFolder, "Backup", SocialAppsHelper.GetAppName() + "_" + DateTime.Now.ToString("yyyyMMddHHmmss"));
+            return DirectoryHelper.CreateFolder(BackupRoot ?? Path.Combine(DirectoryHelper.LargestDiskFolder, "Backup"), SocialAppsHelper.GetAppName() + "_" + DateTime.Now.ToString("yyyyMMddHHmmssfff"));
+        }
+
+        /// <summary>
+        /// Copies an Android app's data (its chat database opened) into a new backup folder and lists it; its path.
+        /// </summary>
+        public static string SaveAndroidBackup(string appData, string source, string deviceName, string model)
+        {
+            string backup = Path.Combine(NewBackupFolder(), "Data");
+            DiskHelper.CopyDirectory(appData, backup);
+            AddToBackupList(backup, source, deviceName, model);
+            return backup;
         }
 
         /// <summary>

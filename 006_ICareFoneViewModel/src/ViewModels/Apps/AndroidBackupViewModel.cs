@@ -1,22 +1,19 @@
-using ICareFone.ViewModel.Helpers;
 using ICareFone.ViewModel.ViewDataModels;
-using System.IO;
-using TS.Common.Helper;
-using TS.Foundation.Data;
 
 namespace ICareFone.ViewModel.ViewModels.Apps
 {
     /// <summary>
-    /// Backs WhatsApp (Business, GB) of an Android phone (device 1) up to this computer: the app's
-    /// data in a new backup folder (AndroidDecryptfolder when set), read for its chats (the app's backup
-    /// the user picked, DeviceCrypt12FilePath, else its chat database), then its entry in the backup list.
+    /// Backs WhatsApp (Business, GB) of an Android phone (device 1) up to this computer, as the Android
+    /// to iPhone transfer begins: StartRun copies the app's data and the encrypted backup the user
+    /// picked, the key views open it, and StartConvertData makes the data a new listed backup.
     /// </summary>
-    public class AndroidBackupViewModel<T> : AppBaseViewModel<T>
+    public class AndroidBackupViewModel<T> : TransferAndToIosViewMode<T>
         where T : BackupTransferViewData, new()
     {
         public AndroidBackupViewModel()
         {
             ViewData.TransferType = "Backup_Android";
+            FinishAtConvert = true;
         }
 
         protected override EnumOperateType_Transfer DoneOperation
@@ -24,40 +21,9 @@ namespace ICareFone.ViewModel.ViewModels.Apps
             get { return EnumOperateType_Transfer.AndroidBackup_Done; }
         }
 
-        /// <summary>
-        /// The operations of the three steps: back up, read the chats, put in the list.
-        /// </summary>
-        protected virtual EnumOperateType_Transfer[] Operations
+        protected override int ConvertData()
         {
-            get { return new[] { EnumOperateType_Transfer.BackupProgress_Android, EnumOperateType_Transfer.FoundBackup_Android, EnumOperateType_Transfer.DataPacking }; }
-        }
-
-        public override void StartRun()
-        {
-            RunInBackground(() =>
-            {
-                string folder = string.IsNullOrEmpty(ViewData.AndroidDecryptfolder) ? BackupFolderHelper.NewBackupFolder() : ViewData.AndroidDecryptfolder;
-                string backup = ViewData.AndroidDecryptfolder = Path.Combine(folder, "Data");
-                int code = RunStep(Operations[0], () => BackupSource(backup), ViewData.DeviceID1);
-                OnStepCompleted("Backup", new RunInfo(code));
-                if (code == 0)
-                {
-                    code = RunStep(Operations[1], () => ReadBackup(backup, string.IsNullOrEmpty(ViewData.DeviceCrypt12FilePath) ? "databases/msgstore.db" : ViewData.DeviceCrypt12FilePath));
-                }
-                if (code == 0)
-                {
-                    code = RunStep(Operations[2], () =>
-                    {
-                        BackupFolderHelper.AddToBackupList(backup, "Device", ViewData.DeviceName1, ViewData.DeviceName1);
-                        return 0;
-                    });
-                }
-                if (code != 0)
-                {
-                    DiskHelper.DeleteDirectory(folder);
-                }
-                return FinishTransfer(code);
-            });
+            return SaveAndroidBackup("Device", ViewData.DeviceName1, ViewData.DeviceName1);
         }
     }
 }

@@ -143,6 +143,20 @@ namespace ICareFone.ViewModel.ViewModels.Apps
         }
 
         /// <summary>
+        /// Backs the Android app data of AndroidDecryptfolder up, once its chat database is open
+        /// (NoData before), as a new listed backup.
+        /// </summary>
+        protected int SaveAndroidBackup(string source, string deviceName, string model)
+        {
+            int code = ReadBackup(ViewData.AndroidDecryptfolder, "databases/msgstore.db");
+            if (code == 0)
+            {
+                BackupFolderHelper.SaveAndroidBackup(ViewData.AndroidDecryptfolder, source, deviceName, model);
+            }
+            return code;
+        }
+
+        /// <summary>
         /// The folder given, or a new one in the cache folder when none is set.
         /// </summary>
         protected static string WorkFolder(string folder)

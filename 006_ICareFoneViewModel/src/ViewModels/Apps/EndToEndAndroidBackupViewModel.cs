@@ -3,15 +3,26 @@ using ICareFone.ViewModel.ViewDataModels;
 namespace ICareFone.ViewModel.ViewModels.Apps
 {
     /// <summary>
-    /// The Android backup as the 64-bit backup module runs it (GBWhatsApp): the same steps under the
-    /// module's operations.
+    /// The Android backup as the 64-bit backup module runs it (GBWhatsApp): the end-to-end transfer's
+    /// steps, whose conversion makes the opened data a new listed backup.
     /// </summary>
-    public class EndToEndAndroidBackupViewModel<T> : AndroidBackupViewModel<T>
+    public class EndToEndAndroidBackupViewModel<T> : TransferEndToEndAndToIosViewMode<T>
         where T : BackupTransferViewData, new()
     {
-        protected override EnumOperateType_Transfer[] Operations
+        public EndToEndAndroidBackupViewModel()
         {
-            get { return new[] { EnumOperateType_Transfer.start_backup_whatsapp, EnumOperateType_Transfer.start_decrypted_wa_data, EnumOperateType_Transfer.start_rebulid_db }; }
+            ViewData.TransferType = "Backup_EndToEnd_Android";
+            FinishAtConvert = true;
+        }
+
+        protected override EnumOperateType_Transfer DoneOperation
+        {
+            get { return EnumOperateType_Transfer.AndroidBackup_Done; }
+        }
+
+        protected override int ConvertData()
+        {
+            return SaveAndroidBackup("Device", ViewData.DeviceName1, ViewData.DeviceName1);
         }
     }
 }

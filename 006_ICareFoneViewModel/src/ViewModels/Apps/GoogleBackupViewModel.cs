@@ -1,10 +1,8 @@
 using ICareFone.ViewModel.Enums;
-using ICareFone.ViewModel.Helpers;
 using ICareFone.ViewModel.ViewDataItemModels;
 using ICareFone.ViewModel.ViewDataModels;
 using System.IO;
 using System.Linq;
-using TS.Common.Helper;
 using TS.Foundation.Apps.SocialApps.Cloud;
 using TS.Foundation.Data;
 
@@ -12,9 +10,9 @@ namespace ICareFone.ViewModel.ViewModels.Apps
 {
     /// <summary>
     /// Backs a WhatsApp backup of Google Drive up to this computer: Login signs in, the backups view
-    /// picks the backup (PrepareBackup), StartRun downloads it into a new backup folder
-    /// (AndroidDecryptfolder; under the one set, if any); the key views open its encrypted chat
-    /// database (Crypt12FilePath) as in a transfer, then StartConvertData puts it in the backup list.
+    /// picks the backup (PrepareBackup), StartRun downloads it (AndroidDecryptfolder); the key views
+    /// open its encrypted chat database (Crypt12FilePath) as in a transfer, then StartConvertData makes
+    /// it a new listed backup.
     /// </summary>
     public class GoogleBackupViewModel<T> : TransferAndToIosViewMode<T>
         where T : BackupTransferViewData, new()
@@ -26,6 +24,7 @@ namespace ICareFone.ViewModel.ViewModels.Apps
             ViewData.TransferType = "Backup_Google";
             KeyOperate = EnumOperateType_Transfer.Verify_SocialApp_Key;
             ConvertOperate = EnumOperateType_Transfer.PreConvert;
+            FinishAtConvert = true;
         }
 
         protected override EnumOperateType_Transfer DoneOperation
@@ -47,8 +46,7 @@ namespace ICareFone.ViewModel.ViewModels.Apps
         {
             RunInBackground(() =>
             {
-                string folder = string.IsNullOrEmpty(ViewData.AndroidDecryptfolder) ? BackupFolderHelper.NewBackupFolder() : ViewData.AndroidDecryptfolder;
-                string backup = ViewData.AndroidDecryptfolder = Path.Combine(folder, "Data");
+                string backup = ViewData.AndroidDecryptfolder = WorkFolder(ViewData.AndroidDecryptfolder);
                 int code = RunStep(EnumOperateType_Transfer.PreDownloadBackup, () => _backup == null ? (int)EnumErrorType.NoData : 0);
                 if (code == 0)
                 {
@@ -60,34 +58,14 @@ namespace ICareFone.ViewModel.ViewModels.Apps
                     });
                     OnStepCompleted("Download", new RunInfo(code));
                 }
-                if (code != 0)
-                {
-                    DiskHelper.DeleteDirectory(folder);
-                    return FinishTransfer(code);
-                }
                 // The key views take over from here.
-                return RunStep(EnumOperateType_Transfer.Verify_SocialApp_Key, () => 0);
+                return code != 0 ? FinishTransfer(code) : RunStep(EnumOperateType_Transfer.Verify_SocialApp_Key, () => 0);
             });
         }
 
-        /// <summary>
-        /// Once the key has opened the chat database: the backup goes in the backup list.
-        /// </summary>
-        public override void StartConvertData()
+        protected override int ConvertData()
         {
-            RunInBackground(() =>
-            {
-                int code = RunStep(ConvertOperate, () =>
-                {
-                    int result = ReadBackup(ViewData.AndroidDecryptfolder, AndroidDatabase);
-                    if (result == 0)
-                    {
-                        BackupFolderHelper.AddToBackupList(ViewData.AndroidDecryptfolder, "Google", _backup.PhoneNumber, "Google Drive");
-                    }
-                    return result;
-                });
-                return FinishTransfer(code);
-            });
+            return SaveAndroidBackup("Google", _backup.PhoneNumber, "Google Drive");
         }
     }
 }

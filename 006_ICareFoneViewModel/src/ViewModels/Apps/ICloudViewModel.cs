@@ -13,10 +13,10 @@ namespace ICareFone.ViewModel.ViewModels.Apps
 {
     /// <summary>
     /// Backs a WhatsApp backup of iCloud up to this computer: once signed in, StartRun downloads the
-    /// account's backups (ICloudFiles) into a new backup folder (IOSBackupfolder when set); the views
+    /// account's backups (ICloudFiles) into the run's folder (IOSBackupfolder); the views
     /// pick one (Crypt12FilePath, its encrypted chat database); the key views open that database as in
-    /// a transfer (into AndroidDecryptfolder); StartConvertData makes the backup an iPhone backup of the
-    /// folder and puts it in the backup list.
+    /// a transfer (into AndroidDecryptfolder); StartConvertData makes the backup an iPhone backup in a
+    /// new backup folder and puts it in the backup list.
     /// </summary>
     public class ICloudViewModel<T> : TransferAndToIosViewMode<T>
         where T : BackupTransferViewData, new()
@@ -46,8 +46,8 @@ namespace ICareFone.ViewModel.ViewModels.Apps
         {
             RunInBackground(() =>
             {
-                string folder = ViewData.IOSBackupfolder = string.IsNullOrEmpty(ViewData.IOSBackupfolder) ? BackupFolderHelper.NewBackupFolder() : ViewData.IOSBackupfolder;
-                ViewData.AndroidDecryptfolder = Path.Combine(folder, "Decrypted");
+                string folder = ViewData.IOSBackupfolder = WorkFolder(ViewData.IOSBackupfolder);
+                ViewData.AndroidDecryptfolder = ViewData.AndroidDecryptfolder ?? Path.Combine(folder, "Decrypted");
                 int code = RunStep(EnumOperateType_Transfer.GetiCloudFilesList, () =>
                 {
                     List<CloudBackup> backups = CloudBackupStore.ICloud.ListBackups();
@@ -98,7 +98,7 @@ namespace ICareFone.ViewModel.ViewModels.Apps
             {
                 string files = Path.GetDirectoryName(ViewData.Crypt12FilePath);
                 string appData = Path.Combine(ViewData.IOSBackupfolder, "AppData");
-                string backup = Path.Combine(ViewData.IOSBackupfolder, "Backup", ViewData.DeviceName1 ?? "iCloud");
+                string backup = Path.Combine(BackupFolderHelper.NewBackupFolder(), "Backup", ViewData.DeviceName1 ?? "iCloud");
                 // The chat database the key opened takes the encrypted one's place, under the app's name.
                 int code = RunStep(EnumOperateType_Transfer.PostDecrypt, () =>
                 {

@@ -10,7 +10,7 @@ namespace ICareFone.ViewModel.ViewModels.Apps
 {
     /// <summary>
     /// Backs the chat app of an iPhone (device 1) up to this computer: the app's data as an iPhone
-    /// backup in a new backup folder (IOSBackupfolder when set), then its entry in the backup list.
+    /// backup in a new backup folder (IOSBackupfolder), then its entry in the backup list.
     /// </summary>
     public class IOSBackupViewModel<T> : AppBaseViewModel<T>
         where T : BackupTransferViewData, new()
@@ -29,7 +29,7 @@ namespace ICareFone.ViewModel.ViewModels.Apps
         {
             RunInBackground(() =>
             {
-                string folder = string.IsNullOrEmpty(ViewData.IOSBackupfolder) ? BackupFolderHelper.NewBackupFolder() : ViewData.IOSBackupfolder;
+                string folder = BackupFolderHelper.NewBackupFolder();
                 string backup = ViewData.IOSBackupfolder = Path.Combine(folder, "Backup", ViewData.DeviceID1);
                 string appData = Path.Combine(folder, "AppData");
                 // The phone asks the user to trust the backup; the views close their prompt once it runs.

@@ -48,6 +48,11 @@ namespace ICareFone.ViewModel.ViewModels.Apps
         protected EnumOperateType_Transfer DatabaseOperate = EnumOperateType_Transfer.ConvertToSendBackup_LINEChatsOnly_Android_to_Ios;
         protected EnumOperateType_Transfer RestoreOperate = EnumOperateType_Transfer.Transfering_AndroidToIOS_WhatsApp;
 
+        /// <summary>
+        /// Set by the runs that end with the conversion (the backups).
+        /// </summary>
+        protected bool FinishAtConvert;
+
         public TransferAndToIosViewMode()
         {
             ViewData.TransferType = "WATransfer_AtoiOS";
@@ -239,7 +244,7 @@ namespace ICareFone.ViewModel.ViewModels.Apps
             {
                 int code = RunStep(ConvertOperate, ConvertData);
                 OnStepCompleted("Convert", new RunInfo(code));
-                return code == 0 ? 0 : FinishTransfer(code);
+                return code == 0 && !FinishAtConvert ? 0 : FinishTransfer(code);
             });
         }
 
