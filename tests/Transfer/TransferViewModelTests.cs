@@ -184,8 +184,42 @@ namespace Tests.Transfer
             Assert.Equal(ProcessViewModelBase<TransferViewData>.RefusedByView, Result(() => vm.CheckDeviceState()));
             _refuse = EnumOperateType_Transfer.NONE;
             Assert.Equal(0, Result(() => vm.CheckDeviceState()));
+            Android unauthorized = Connect(new Android { DeviceID = _id + "src", ConnectMode = AndroidDeviceConnectMode.ConnectModeAdb });
+            Assert.Equal(100002, Result(() => vm.CheckDeviceState(unauthorized)));
 
             Assert.DoesNotContain(EnumOperateType_Transfer.InstalledWhatsApp, _started);
+        }
+
+        /// <summary>
+        /// A stop asked while the restore runs (the running views' back and close) ends it as stopped
+        /// and leaves the target's chats.
+        /// </summary>
+        [Fact]
+        public void IPhoneToIPhone_StopDuringTheRestoreEndsItStoppedAndKeepsTheTarget()
+        {
+            var vm = new TransferIosToIosViewModel<TransferViewData>();
+            _viewData = vm.ViewData;
+            vm.ViewData.IOSBackupfolder = _folder;
+            var ends = new List<int>();
+            vm.RunCompleted += (op, info) => ends.Add(info.Code);
+            DeviceContext src = IPhone("src"), tgt = IPhone("tgt");
+            _apps.WriteAppFile(src.DeviceID, "net.whatsapp.WhatsApp", "ChatStorage.sqlite", Bytes("Anna: hi"));
+            _apps.WriteAppFile(tgt.DeviceID, "net.whatsapp.WhatsApp", "ChatStorage.sqlite", Bytes("old chats"));
+            Assert.Equal(0, Result(() => vm.CheckDeviceState(src, tgt)));
+            Assert.Equal(0, Result(vm.StartRun));
+            Action<double, RunInfo> stop = (percent, info) => { if (info.Obj == vm.ViewData) vm.Stop(); };
+            ProcessViewModelBase.VMActionProgressUpdated += stop;
+            try
+            {
+                Assert.Equal(ConstMsgCode.CoreTransfer_OperationStop, Result(vm.RestoreToIOS));
+            }
+            finally
+            {
+                ProcessViewModelBase.VMActionProgressUpdated -= stop;
+            }
+
+            Assert.Equal("old chats", Encoding.UTF8.GetString(_apps.ReadAppFile(tgt.DeviceID, "net.whatsapp.WhatsApp", "ChatStorage.sqlite")));
+            Assert.Equal(ConstMsgCode.CoreTransfer_OperationStop, Assert.Single(ends));
         }
 
         [Fact]
