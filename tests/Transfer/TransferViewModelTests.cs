@@ -125,7 +125,7 @@ namespace Tests.Transfer
             vm.Init();
             vm.ViewData.DeviceCrypt12FilePath = picked.FilePath;
             Assert.Equal(0, Result(vm.StartRun));
-            Assert.Equal(new[] { EnumOperateType_Transfer.AndBackupNow, EnumOperateType_Transfer.Trans_AndTransfering_SocialAPP }, _started.GetRange(_started.Count - 2, 2));
+            Assert.Equal(new[] { EnumOperateType_Transfer.AndTransfering, EnumOperateType_Transfer.Trans_AndTransfering_SocialAPP }, _started.GetRange(_started.Count - 2, 2));
             vm.ViewData.AttachmentTypeItems = new List<AttachmentDataType> { AttachmentDataType.Video };
             Assert.Equal(0, Result(vm.PushFiles));
 

@@ -458,7 +458,7 @@ namespace iCareFone4SocialApp.Views.Transfer
         {
             if (device1 is IDeviceContext)
             {
-                AppViewHelper.ShowOneButtonMessageBox("only_cross_terminal_data_merging_and_transfer_between_android_and_ios_are_supported");
+                AppViewHelper.ShowOneButtonMessageBox(AppViewHelper.GetAppResourceStr("only_cross_terminal_data_merging_and_transfer_between_android_and_ios_are_supported"));
             }
             else
             {

@@ -6,7 +6,7 @@ namespace ICareFone.ViewModel.ViewModels.Apps
 {
     /// <summary>
     /// WhatsApp (Business) from an Android phone to another: once the user has picked the app's backup
-    /// on the source (DeviceCrypt12FilePath), StartRun backs the source up and reads the backup; after
+    /// on the source (DeviceCrypt12FilePath), StartRun copies the source's data and reads the backup; after
     /// the user picks the attachment kinds, PushFiles puts the data on the target.
     /// </summary>
     public class TransferAndToAndViewMode<T> : AppBaseViewModel<T>, IPushFileViewModel<T>
@@ -32,7 +32,9 @@ namespace ICareFone.ViewModel.ViewModels.Apps
             RunInBackground(() =>
             {
                 string folder = ViewData.AndroidDecryptfolder;
-                int code = RunStep(EnumOperateType_Transfer.AndBackupNow, () => BackupSource(folder));
+                // Both operations are step 1 of the Android-to-Android helper (progress, error with a
+                // retry of the run); the second one's success opens the attachment choice.
+                int code = RunStep(EnumOperateType_Transfer.AndTransfering, () => BackupSource(folder));
                 OnStepCompleted("Backup", new RunInfo(code));
                 if (code == 0)
                 {
