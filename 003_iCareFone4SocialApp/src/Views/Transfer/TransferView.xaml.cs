@@ -25,6 +25,11 @@ namespace iCareFone4SocialApp.Views.Transfer
             }
         }
 
+        protected override void OnOperateMiddleChanged(object ss)
+        {
+            _viewHelper.OperateMiddleChanged(ss);
+        }
+
         public void ChangeRunningViewContent(ViewsBase view, bool isShowNote)
         {
             cpRunning.Content = view;
