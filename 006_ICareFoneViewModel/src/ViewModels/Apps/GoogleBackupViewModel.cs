@@ -1,9 +1,8 @@
 using ICareFone.ViewModel.Enums;
-using ICareFone.ViewModel.Helpers;
 using ICareFone.ViewModel.ViewDataItemModels;
 using ICareFone.ViewModel.ViewDataModels;
 using System.IO;
-using TS.Common.Helper;
+using System.Linq;
 using TS.Foundation.Apps.SocialApps.Cloud;
 using TS.Foundation.Data;
 
@@ -11,10 +10,11 @@ namespace ICareFone.ViewModel.ViewModels.Apps
 {
     /// <summary>
     /// Backs a WhatsApp backup of Google Drive up to this computer: Login signs in, the backups view
-    /// picks the backup (PrepareBackup), StartRun downloads it into a new backup folder
-    /// (AndroidDecryptfolder when set) and puts it in the backup list.
+    /// picks the backup (PrepareBackup), StartRun downloads it (AndroidDecryptfolder); the key views
+    /// open its encrypted chat database (Crypt12FilePath) as in a transfer, then StartConvertData makes
+    /// it a new listed backup.
     /// </summary>
-    public class GoogleBackupViewModel<T> : AppBaseViewModel<T>
+    public class GoogleBackupViewModel<T> : TransferAndToIosViewMode<T>
         where T : BackupTransferViewData, new()
     {
         private GoogleBackupFileModel _backup;
@@ -22,6 +22,9 @@ namespace ICareFone.ViewModel.ViewModels.Apps
         public GoogleBackupViewModel()
         {
             ViewData.TransferType = "Backup_Google";
+            KeyOperate = EnumOperateType_Transfer.Verify_SocialApp_Key;
+            ConvertOperate = EnumOperateType_Transfer.PreConvert;
+            FinishAtConvert = true;
         }
 
         protected override EnumOperateType_Transfer DoneOperation
@@ -43,32 +46,26 @@ namespace ICareFone.ViewModel.ViewModels.Apps
         {
             RunInBackground(() =>
             {
-                string folder = string.IsNullOrEmpty(ViewData.AndroidDecryptfolder) ? BackupFolderHelper.NewBackupFolder() : ViewData.AndroidDecryptfolder;
-                string backup = ViewData.AndroidDecryptfolder = Path.Combine(folder, "Data");
+                string backup = ViewData.AndroidDecryptfolder = WorkFolder(ViewData.AndroidDecryptfolder);
                 int code = RunStep(EnumOperateType_Transfer.PreDownloadBackup, () => _backup == null ? (int)EnumErrorType.NoData : 0);
                 if (code == 0)
                 {
-                    code = RunStep(EnumOperateType_Transfer.PostDownloadBackup, () => CloudBackupStore.Google.Download(_backup.FileName, backup, OnVMProgressUpdated));
+                    code = RunStep(EnumOperateType_Transfer.PostDownloadBackup, () =>
+                    {
+                        int result = CloudBackupStore.Google.Download(_backup.FileName, backup, OnVMProgressUpdated);
+                        ViewData.Crypt12FilePath = result == 0 ? Directory.GetFiles(backup, "msgstore.db.crypt*", SearchOption.AllDirectories).FirstOrDefault() : null;
+                        return result != 0 ? result : ViewData.Crypt12FilePath == null ? (int)EnumErrorType.NoData : 0;
+                    });
                     OnStepCompleted("Download", new RunInfo(code));
                 }
-                if (code == 0)
-                {
-                    code = RunStep(EnumOperateType_Transfer.PreConvert, () =>
-                    {
-                        int result = ReadBackup(backup, "databases/msgstore.db");
-                        if (result == 0)
-                        {
-                            BackupFolderHelper.AddToBackupList(backup, "Google", _backup.PhoneNumber, "Google Drive");
-                        }
-                        return result;
-                    });
-                }
-                if (code != 0)
-                {
-                    DiskHelper.DeleteDirectory(folder);
-                }
-                return FinishTransfer(code);
+                // The key views take over from here.
+                return code != 0 ? FinishTransfer(code) : RunStep(EnumOperateType_Transfer.Verify_SocialApp_Key, () => 0);
             });
+        }
+
+        protected override int ConvertData()
+        {
+            return SaveAndroidBackup("Google", _backup.PhoneNumber, "Google Drive");
         }
     }
 }
