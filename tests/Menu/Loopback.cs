@@ -20,3 +20,15 @@ namespace Tests.Menu
         }
     }
 }
+
+namespace Tests.Menu
+{
+    /// <summary>
+    /// The Menu tests set process-wide state (the view-model hub's events, HttpClient.DefaultProxy,
+    /// the server addresses), so they run alone, after the other tests.
+    /// </summary>
+    [Xunit.CollectionDefinition("Menu", DisableParallelization = true)]
+    public class MenuCollection
+    {
+    }
+}
