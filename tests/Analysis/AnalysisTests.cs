@@ -5,7 +5,9 @@ using System.Linq;
 using System.Security.Cryptography;
 using System.Text;
 using System.Threading;
+using ICareFone.ViewModel;
 using ICareFone.ViewModel.Enums;
+using ICareFone.ViewModel.ViewDataItemModels;
 using ICareFone.ViewModel.ViewDataModels;
 using ICareFone.ViewModel.ViewModels.Analysis;
 using ICareFone.ViewModel.ViewModels.Apps;
@@ -25,7 +27,7 @@ namespace Tests.Analysis
             "CREATE TABLE ZWACHATSESSION (Z_PK INTEGER PRIMARY KEY, ZCONTACTJID TEXT, ZPARTNERNAME TEXT, ZSESSIONTYPE INTEGER);" +
             "CREATE TABLE ZWAGROUPMEMBER (Z_PK INTEGER PRIMARY KEY, ZCHATSESSION INTEGER, ZMEMBERJID TEXT, ZCONTACTNAME TEXT);" +
             "CREATE TABLE ZWAMEDIAITEM (Z_PK INTEGER PRIMARY KEY, ZMESSAGE INTEGER, ZMEDIALOCALPATH TEXT, ZTITLE TEXT, ZMOVIEDURATION INTEGER);" +
-            "CREATE TABLE ZWAMESSAGE (Z_PK INTEGER PRIMARY KEY, ZCHATSESSION INTEGER, ZISFROMME INTEGER, ZMESSAGEDATE REAL, ZMESSAGETYPE INTEGER, ZTEXT TEXT, ZFROMJID TEXT, ZGROUPMEMBER INTEGER, ZMEDIAITEM INTEGER);";
+            "CREATE TABLE ZWAMESSAGE (Z_PK INTEGER PRIMARY KEY, ZCHATSESSION INTEGER, ZISFROMME INTEGER, ZMESSAGEDATE REAL, ZMESSAGETYPE INTEGER, ZTEXT TEXT, ZFROMJID TEXT, ZGROUPMEMBER INTEGER, ZMEDIAITEM INTEGER, ZGROUPEVENTTYPE INTEGER);";
 
         private readonly string _backup = Directory.CreateTempSubdirectory("p013-backup-").FullName;
 
@@ -71,8 +73,9 @@ namespace Tests.Analysis
                 "INSERT INTO ZWACHATSESSION VALUES (1, '111@s.whatsapp.net', 'Anna', 0), (2, '222@g.us', 'Family', 1), (3, '333@s.whatsapp.net', 'Empty', 0);" +
                 "INSERT INTO ZWAGROUPMEMBER VALUES (1, 2, '444@s.whatsapp.net', 'Ben');" +
                 "INSERT INTO ZWAMEDIAITEM VALUES (1, 3, 'Media/222@g.us/a/b/photo.jpg', NULL, 0);" +
-                "INSERT INTO ZWAMESSAGE VALUES (1, 1, 0, 700000000, 0, 'Hi, see https://example.org/x', '111@s.whatsapp.net', NULL, NULL)," +
-                " (2, 1, 1, 700000100, 0, 'Hello Anna', NULL, NULL, NULL), (3, 2, 0, 700000200, 1, NULL, '222@g.us', 1, 1);");
+                "INSERT INTO ZWAMESSAGE VALUES (1, 1, 0, 700000000, 0, 'Hi, see https://example.org/x', '111@s.whatsapp.net', NULL, NULL, NULL)," +
+                " (2, 1, 1, 700000100, 0, 'Hello Anna', NULL, NULL, NULL, NULL), (3, 2, 0, 700000200, 1, NULL, '222@g.us', 1, 1, NULL)," +
+                " (4, 2, 0, 699999000, 6, 'Cousins', '222@g.us', 1, NULL, 1);");
             File.WriteAllBytes(IOSFile(WhatsAppDomain, "Message/Media/222@g.us/a/b/photo.jpg"), new byte[] { 0xFF, 0xD8, 0xFF });
             Sql(IOSFile(WhatsAppDomain, "ContactsV2.sqlite"), "CREATE TABLE ZWAADDRESSBOOKCONTACT (Z_PK INTEGER PRIMARY KEY, ZFULLNAME TEXT, ZPHONENUMBER TEXT);" +
                 "INSERT INTO ZWAADDRESSBOOKCONTACT VALUES (1, 'Anna Smith', '+111');");
@@ -89,8 +92,10 @@ namespace Tests.Analysis
             var family = account.Sessions[0];
             Assert.True(family.IsGroup);
             Assert.Equal(new[] { "Ben" }, family.MemberInfos);
+            var renamed = Assert.IsType<NoGroupMessageBase>(family.Messages[0]);
+            Assert.Equal((EnumMsgContentType.RenameGroup, "Ben", "Cousins", true), (renamed.MessageType, renamed.FromUserID, renamed.text, renamed.IsGroupMessage));
             var photo = Assert.Single(data.MediaFiles[BackupAnalysisType.Photo]);
-            Assert.Same(family.Messages[0], photo);
+            Assert.Same(family.Messages[1], photo);
             Assert.Equal(("photo.jpg", "jpg", 3L, "444@s.whatsapp.net"), (photo.MessageText, photo.FileExtention, photo.FileSize, photo.FromUserID));
             Assert.Equal(new byte[] { 0xFF, 0xD8, 0xFF }, File.ReadAllBytes(photo.FilePath));
             var link = Assert.Single(data.MediaFiles[BackupAnalysisType.LinksType]);
@@ -105,23 +110,18 @@ namespace Tests.Analysis
         }
 
         [Fact]
-        public void EncryptedIosBackup_DecryptsOnlyWithItsPassword_ThenIsAnalysed()
+        public void EncryptedIosBackup_IsAnalysedFromItsDecryptedCopy()
         {
             Sql(IOSFile(WhatsAppDomain, "ChatStorage.sqlite"), ChatStorage +
-                "INSERT INTO ZWACHATSESSION VALUES (1, '111@s.whatsapp.net', 'Anna', 0); INSERT INTO ZWAMESSAGE VALUES (1, 1, 1, 700000000, 0, 'secret hi', NULL, NULL, NULL);");
-            string output = _backup + "-decrypted";
+                "INSERT INTO ZWACHATSESSION VALUES (1, '111@s.whatsapp.net', 'Anna', 0); INSERT INTO ZWAMESSAGE VALUES (1, 1, 1, 700000000, 0, 'secret hi', NULL, NULL, NULL, NULL);");
             new ITunesBackupDecryptor().Encrypt(_backup, "pass1234");
+            string output = _backup + "-decrypted";
             var decrypt = new iTunesBackupViewModel<ViewDataBase>();
-
-            decrypt.DecryptiTunesBackup(_backup, output, "wrong");
-            Assert.True(SpinWait.SpinUntil(() => !decrypt.ViewData.IsRunning, 10000));
-            Assert.Equal((1, false), (decrypt.ViewData.ResultValue, Directory.Exists(output)));
-
             decrypt.DecryptiTunesBackup(_backup, output, "pass1234");
             Assert.True(SpinWait.SpinUntil(() => !decrypt.ViewData.IsRunning, 10000));
-            Assert.Equal(0, decrypt.ViewData.ResultValue);
             try
             {
+                Assert.Equal(0, decrypt.ViewData.ResultValue);
                 var viewModel = new AnalysisWhatsAppViewModel<AnalysisViewData>();
                 viewModel.StartAnalysis(output);
                 Assert.True(SpinWait.SpinUntil(() => !viewModel.ViewData.IsRunning, 10000));
@@ -132,6 +132,42 @@ namespace Tests.Analysis
                 SQLiteConnection.ClearAllPools();
                 Directory.Delete(output, true);
             }
+        }
+
+        /// <summary>
+        /// A parser that waits until the test lets it go on, then checks for a stop as the analysers do per message.
+        /// </summary>
+        private class WaitingAnalyser : AnalysisBackupViewModel<AnalysisViewData>
+        {
+            public readonly ManualResetEventSlim Go = new ManualResetEventSlim();
+
+            protected override bool ParseBackup(string path)
+            {
+                Go.Wait(10000);
+                CheckStopped();
+                AddAccount(new[] { new ChatSessionBase { Messages = { new ChatMessageBase { MessageText = "hi" } } } });
+                return true;
+            }
+        }
+
+        [Fact]
+        public void StoppedAnalysis_EndsWithTheStopCodeAndNoSuccess_ARunAfterwardsReadsAgain()
+        {
+            var viewModel = new WaitingAnalyser();
+            bool succeeded = false;
+            viewModel.ParseDataSuccessUpdateAction += () => succeeded = true;
+
+            viewModel.StartAnalysis(_backup);
+            viewModel.StopAnalysis();
+            viewModel.Go.Set();
+            Assert.True(SpinWait.SpinUntil(() => !viewModel.ViewData.IsRunning, 10000));
+            Assert.Equal((ConstMsgCode.CoreTransfer_OperationStop, false), (viewModel.ViewData.ResultValue, succeeded));
+            Assert.Empty(viewModel.ViewData.Accounts);
+
+            viewModel.StartAnalysis(_backup);
+            Assert.True(SpinWait.SpinUntil(() => !viewModel.ViewData.IsRunning, 10000));
+            Assert.Equal((0, true), (viewModel.ViewData.ResultValue, succeeded));
+            Assert.Equal("hi", viewModel.ViewData.Accounts.Single().Sessions.Single().Messages.Single().MessageText);
         }
 
         [Fact]

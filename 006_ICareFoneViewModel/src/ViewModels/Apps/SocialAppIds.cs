@@ -14,6 +14,11 @@ namespace ICareFone.ViewModel.ViewModels.Apps
         /// </summary>
         public const int NotInstalled = 100004;
 
+        public const string GBWhatsApp = "com.gbwhatsapp";
+
+        /// <summary>
+        /// GBWhatsApp exists on Android only.
+        /// </summary>
         public static string Of(string deviceId)
         {
             IDeviceContextBase device = DeviceHelper.GetDeviceContext(deviceId);
@@ -34,7 +39,16 @@ namespace ICareFone.ViewModel.ViewModels.Apps
                 }
                 return business ? "net.whatsapp.WhatsAppSMB" : "net.whatsapp.WhatsApp";
             }
-            return business ? "com.whatsapp.w4b" : "com.whatsapp";
+            return business ? "com.whatsapp.w4b" : SocialAppsHelper.IsGBWhatsApp ? GBWhatsApp : "com.whatsapp";
+        }
+
+        /// <summary>
+        /// Plain WhatsApp on the phone (the target of a GBWhatsApp transfer).
+        /// </summary>
+        public static string WhatsApp(string deviceId)
+        {
+            IDeviceContextBase device = DeviceHelper.GetDeviceContext(deviceId);
+            return device != null && device.IsIOSDevice ? "net.whatsapp.WhatsApp" : "com.whatsapp";
         }
     }
 }
