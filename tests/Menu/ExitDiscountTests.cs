@@ -3,6 +3,7 @@ using BillingServer;
 using ICareFone.ViewModel.Enums;
 using ICareFone.ViewModel.Helpers;
 using ICareFone.ViewModel.ViewModels;
+using iCareFone4SocialApp.Helpers;
 using Xunit;
 
 namespace Tests.Menu
@@ -16,17 +17,21 @@ namespace Tests.Menu
     {
         private static readonly ExitDiscountConfig Config = new ExitDiscountConfig { ActivityId = 7, MonthGoodsId = 11, YearGoodsId = 12, LifetimeGoodsId = 13 };
 
+        /// <summary>
+        /// As on closing: the goods ids come from ExitDiscountConfig.json beside the program
+        /// (activity 1, goods 1, 2, 3), the plans from the price server.
+        /// </summary>
         [Fact]
         public async Task Offer_HasTheThreePlansThePriceServerSells()
         {
             using (var server = new PriceServer())
             {
-                server.AddGoods(7, 11, "FreeBackupLimit", 9.95m, 19.95m, "USD");
-                server.AddGoods(7, 12, "BackupAllInLimitTime", 29.95m, 49.95m, "USD");
-                server.AddGoods(7, 13, "BackupAllInUnlimitTime", 39.95m, 69.95m, "USD");
+                server.AddGoods(1, 1, "FreeBackupLimit", 9.95m, 19.95m, "USD");
+                server.AddGoods(1, 2, "BackupAllInLimitTime", 29.95m, 49.95m, "USD");
+                server.AddGoods(1, 3, "BackupAllInUnlimitTime", 39.95m, 69.95m, "USD");
                 ExitDiscountPriceService.ServerAddress = server.Address;
 
-                var vm = new ExitDiscountViewModel(Config, "en-US", "Net");
+                var vm = new ExitDiscountViewModel(ExitDiscountHelper.GetConfig(), "en-US", "Net");
 
                 Assert.True(await vm.InitializeAsync());
                 Assert.True(vm.IsPriceReady);
