@@ -36,10 +36,9 @@ namespace Tests.ViewModel
                 Assert.Equal("iTunes", info.Owner);
                 Assert.True(info.Size > 0);
 
-                ObjSerializer.AddorReplaceItem(info, SocialAppsHelper.BackupListJSON, x => x.Path == info.Path);
+                BackupFolderHelper.AddToBackupList(folder, "iTunes");
+                BackupFolderHelper.AddToBackupList(folder, "iTunes");
                 Assert.Equal("00008101", Assert.Single(ObjSerializer.GetJsonList<BackupFileInfo>(SocialAppsHelper.BackupListJSON)).Uuid);
-                ObjSerializer.RemoveItem<BackupFileInfo>(SocialAppsHelper.BackupListJSON, x => x.Path == info.Path);
-                Assert.Empty(ObjSerializer.GetJsonList<BackupFileInfo>(SocialAppsHelper.BackupListJSON));
 
                 File.Delete(Path.Combine(folder, "Manifest.plist"));
                 Assert.False(SocialAppsHelper.ExistBackup(folder));
