@@ -222,6 +222,35 @@ namespace Tests.Backup
         }
 
         /// <summary>
+        /// A GBWhatsApp backup restores to WhatsApp from the GB-to-WhatsApp restore view, and to GBWhatsApp only from the GB one.
+        /// </summary>
+        [Fact]
+        public void GBBackup_RestoresToWhatsApp_OrToGBWhatsApp()
+        {
+            IDeviceContextBase src = Phone("src", false), tgt = Phone("tgt", false);
+            string picked = new WhatsAppBackupCrypt().CreateBackup(src.DeviceID, AndroidApp, Encoding.UTF8.GetBytes("Ben: hello"), Key);
+            Assert.Equal(0, BackUpAndroid(src, picked));
+            _apps.InstallApp(tgt.DeviceID, AndroidApp);
+            SocialAppsHelper.CurrentAppType = RestoreAppType.GBWhatsApp;
+            try
+            {
+                var toWhatsApp = new RestoreAndToAndViewModel<BackupTransferViewData>();
+                toWhatsApp.ViewData.AndroidDecryptfolder = Folder("wa");
+                Assert.Equal(0, Result(toWhatsApp.ViewData, () => toWhatsApp.CheckDeviceState(null, tgt)));
+                Assert.Equal(0, Result(toWhatsApp.ViewData, toWhatsApp.StartRun));
+                Assert.Equal(0, Result(toWhatsApp.ViewData, toWhatsApp.PushFiles));
+                Assert.Equal("Ben: hello", Text(tgt.DeviceID, AndroidApp, "databases/msgstore.db"));
+
+                var toGB = new RestoreAndGBToAndGBViewModel<BackupTransferViewData>();
+                Assert.Equal(100004, Result(toGB.ViewData, () => toGB.CheckDeviceState(null, tgt)));
+            }
+            finally
+            {
+                SocialAppsHelper.CurrentAppType = RestoreAppType.WhatsApp;
+            }
+        }
+
+        /// <summary>
         /// A backup that finds no chats ends with NoData before the success page, leaves no folder and lists nothing.
         /// </summary>
         [Fact]

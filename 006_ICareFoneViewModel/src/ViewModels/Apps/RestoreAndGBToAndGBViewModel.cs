@@ -12,5 +12,10 @@ namespace ICareFone.ViewModel.ViewModels.Apps
         {
             ViewData.TransferType = "Restore_GBtoGBAtoA";
         }
+
+        protected override string AppId(string deviceId)
+        {
+            return SocialAppIds.GBWhatsApp;
+        }
     }
 }

@@ -1,3 +1,4 @@
+using ICareFone.ViewModel.Helpers;
 using ICareFone.ViewModel.ViewDataModels;
 using TS.Foundation.Data;
 
@@ -24,6 +25,14 @@ namespace ICareFone.ViewModel.ViewModels.Apps
         protected override EnumOperateType_Transfer PushOperation
         {
             get { return EnumOperateType_Transfer.PushBackupToTargetDevice; }
+        }
+
+        /// <summary>
+        /// A GBWhatsApp backup restored here goes to WhatsApp (RestoreAndGBToAndGBViewModel keeps GBWhatsApp).
+        /// </summary>
+        protected override string AppId(string deviceId)
+        {
+            return SocialAppsHelper.IsGBWhatsApp ? SocialAppIds.WhatsApp(deviceId) : base.AppId(deviceId);
         }
 
         public override void StartRun()
