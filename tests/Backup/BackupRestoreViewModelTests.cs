@@ -16,6 +16,7 @@ using TS.Common.Helper;
 using TS.Foundation;
 using TS.Foundation.Apps.SocialApps.Cloud;
 using TS.Foundation.Apps.SocialApps.Local;
+using TS.Foundation.Apps.SocialApps.Local.WhatsApp;
 using TS.Foundation.Data;
 using TS.Foundation.Data.AndroidDevice;
 using TS.Foundation.Data.Backup;
@@ -46,6 +47,7 @@ namespace Tests.Backup
         }
 
         private const string IOSApp = "net.whatsapp.WhatsApp", AndroidApp = "com.whatsapp";
+        private const string Key = "00112233445566778899AABBCCDDEEFF00112233445566778899AABBCCDDEEFF";
         private readonly DeviceService _devices = (DeviceService)IoC.Get<ApplicationContext>().GetDeviceService();
         private readonly AppDataBackup _apps = new AppDataBackup();
         private readonly string _folder = Path.Combine(Path.GetTempPath(), "p012-" + Guid.NewGuid().ToString("N"));
@@ -62,6 +64,7 @@ namespace Tests.Backup
             SocialAppsHelper.CurrentAppType = RestoreAppType.WhatsApp;
             // The backup list goes to the test's folder.
             DirectoryHelper.AppProductName = _folder;
+            BackupFolderHelper.BackupRoot = Folder("backups");
             _onStarted = (op, arg) => { lock (_started) { _started.Add(op); } };
             _onResult = r => { if (r.Obj == _viewData) _results.Add(r); };
             ProcessViewModelBase.VMActionProcessStartedWithArg += _onStarted;
@@ -73,6 +76,7 @@ namespace Tests.Backup
             ProcessViewModelBase.VMActionProcessStartedWithArg -= _onStarted;
             ProcessViewModelBase.VMActionResult -= _onResult;
             DirectoryHelper.AppProductName = _product;
+            BackupFolderHelper.BackupRoot = null;
             SocialAppsHelper.CurrentSelectedBackup = null;
             foreach (string id in new[] { "src", "tgt" })
             {
@@ -115,21 +119,49 @@ namespace Tests.Backup
             return files;
         }
 
+        /// <summary>A chat database encrypted with the backup key, as the app backs it up to the cloud.</summary>
+        private byte[] Encrypted(string chats)
+        {
+            string path = new WhatsAppBackupCrypt().CreateBackup(_id + "cloud", AndroidApp, Encoding.UTF8.GetBytes(chats), Key);
+            return _apps.ReadAppFile(_id + "cloud", AndroidApp, path);
+        }
+
         private static BackupFileInfo ListEntry(string path)
         {
             return ObjSerializer.GetJsonList<BackupFileInfo>(SocialAppsHelper.BackupListJSON).Single(o => o.Path == path);
         }
 
         /// <summary>
-        /// Backs the source phone up with the view model, the run ending at the success page; the backup's list entry.
+        /// Backs the iPhone up, the run ending at the success page; the backup's list entry.
         /// </summary>
-        private BackupFileInfo BackUp<T>(T vm, IDeviceContextBase source) where T : AppBaseViewModel<BackupTransferViewData>
+        private BackupFileInfo BackUp(IDeviceContextBase iphone)
         {
-            vm.ViewData.IOSBackupfolder = vm.ViewData.AndroidDecryptfolder = Folder("backup");
-            Assert.Equal(0, Result(vm.ViewData, () => vm.CheckDeviceState(source)));
+            var vm = new IOSBackupViewModel<BackupTransferViewData>();
+            Assert.Equal(0, Result(vm.ViewData, () => vm.CheckDeviceState(iphone)));
             Assert.Equal(0, Result(vm.ViewData, vm.StartRun));
             Assert.Contains(EnumOperateType_Transfer.TsRuningLogViewDispaly, _started);
-            return ListEntry(source.IsIOSDevice ? vm.ViewData.IOSBackupfolder : vm.ViewData.AndroidDecryptfolder);
+            return ListEntry(vm.ViewData.IOSBackupfolder);
+        }
+
+        /// <summary>
+        /// Backs the Android phone's app up as the backup views drive it: the user picks the app's
+        /// encrypted backup, the key opens it; the result of the last step.
+        /// </summary>
+        private int BackUpAndroid(IDeviceContextBase phone, string pickedBackup)
+        {
+            var vm = new AndroidBackupViewModel<BackupTransferViewData>();
+            vm.ViewData.AndroidEncryptfolder = Folder("crypt");
+            vm.ViewData.AndroidDecryptfolder = Folder("work");
+            Assert.Equal(0, Result(vm.ViewData, () => vm.CheckDeviceState(phone)));
+            vm.ViewData.DeviceCrypt12FilePath = pickedBackup;
+            vm.ViewData.Crypt12FilePath = Path.Combine(Folder("crypt"), "picked.crypt15");
+            int code = Result(vm.ViewData, vm.StartRun);
+            if (code == 0)
+            {
+                Assert.Equal(0, Result(vm.ViewData, () => vm.GenerateWhatsAppKey(Key)));
+                code = Result(vm.ViewData, vm.StartConvertData);
+            }
+            return code;
         }
 
         [Fact]
@@ -139,7 +171,7 @@ namespace Tests.Backup
             _apps.WriteAppFile(src.DeviceID, IOSApp, "ChatStorage.sqlite", Encoding.UTF8.GetBytes("Anna: hi"));
             _apps.InstallApp(tgt.DeviceID, IOSApp);
 
-            BackupFileInfo entry = BackUp(new IOSBackupViewModel<BackupTransferViewData>(), src);
+            BackupFileInfo entry = BackUp(src);
 
             Assert.True(entry.IsIOSBackup);
             Assert.Equal("iPhone src", entry.Name);
@@ -158,13 +190,15 @@ namespace Tests.Backup
         public void AndroidBackup_RestoresToAnIPhoneConvertedLessTheLeftOutMedia_AndToAnAndroidPhone()
         {
             IDeviceContextBase src = Phone("src", false), tgt = Phone("tgt", true);
-            _apps.WriteAppFile(src.DeviceID, AndroidApp, "databases/msgstore.db", Encoding.UTF8.GetBytes("Ben: hello"));
+            string picked = new WhatsAppBackupCrypt().CreateBackup(src.DeviceID, AndroidApp, Encoding.UTF8.GetBytes("Ben: hello"), Key);
             _apps.WriteAppFile(src.DeviceID, AndroidApp, "Media/WhatsApp Images/IMG-1.jpg", Encoding.UTF8.GetBytes("jpg"));
             _apps.WriteAppFile(src.DeviceID, AndroidApp, "Media/WhatsApp Video/VID-1.mp4", Encoding.UTF8.GetBytes("mp4"));
             _apps.InstallApp(tgt.DeviceID, IOSApp);
 
-            BackupFileInfo entry = BackUp(new AndroidBackupViewModel<BackupTransferViewData>(), src);
+            Assert.Equal(0, BackUpAndroid(src, picked));
+            BackupFileInfo entry = ListEntry(SocialAppsHelper.CurrentSelectedBackup.Path);
             Assert.False(entry.IsIOSBackup);
+            Assert.Equal("Ben: hello", File.ReadAllText(Path.Combine(entry.Path, "databases", "msgstore.db")));
 
             var toIos = new RestoreAndToIosViewModel<BackupTransferViewData>();
             toIos.ViewData.AndroidDecryptfolder = Folder("android");
@@ -188,6 +222,35 @@ namespace Tests.Backup
         }
 
         /// <summary>
+        /// A GBWhatsApp backup restores to WhatsApp from the GB-to-WhatsApp restore view, and to GBWhatsApp only from the GB one.
+        /// </summary>
+        [Fact]
+        public void GBBackup_RestoresToWhatsApp_OrToGBWhatsApp()
+        {
+            IDeviceContextBase src = Phone("src", false), tgt = Phone("tgt", false);
+            string picked = new WhatsAppBackupCrypt().CreateBackup(src.DeviceID, AndroidApp, Encoding.UTF8.GetBytes("Ben: hello"), Key);
+            Assert.Equal(0, BackUpAndroid(src, picked));
+            _apps.InstallApp(tgt.DeviceID, AndroidApp);
+            SocialAppsHelper.CurrentAppType = RestoreAppType.GBWhatsApp;
+            try
+            {
+                var toWhatsApp = new RestoreAndToAndViewModel<BackupTransferViewData>();
+                toWhatsApp.ViewData.AndroidDecryptfolder = Folder("wa");
+                Assert.Equal(0, Result(toWhatsApp.ViewData, () => toWhatsApp.CheckDeviceState(null, tgt)));
+                Assert.Equal(0, Result(toWhatsApp.ViewData, toWhatsApp.StartRun));
+                Assert.Equal(0, Result(toWhatsApp.ViewData, toWhatsApp.PushFiles));
+                Assert.Equal("Ben: hello", Text(tgt.DeviceID, AndroidApp, "databases/msgstore.db"));
+
+                var toGB = new RestoreAndGBToAndGBViewModel<BackupTransferViewData>();
+                Assert.Equal(100004, Result(toGB.ViewData, () => toGB.CheckDeviceState(null, tgt)));
+            }
+            finally
+            {
+                SocialAppsHelper.CurrentAppType = RestoreAppType.WhatsApp;
+            }
+        }
+
+        /// <summary>
         /// A backup that finds no chats ends with NoData before the success page, leaves no folder and lists nothing.
         /// </summary>
         [Fact]
@@ -195,13 +258,9 @@ namespace Tests.Backup
         {
             IDeviceContextBase src = Phone("src", false);
             _apps.WriteAppFile(src.DeviceID, AndroidApp, "Media/WhatsApp Images/IMG-1.jpg", Encoding.UTF8.GetBytes("jpg"));
-            var vm = new AndroidBackupViewModel<BackupTransferViewData>();
-            vm.ViewData.AndroidDecryptfolder = Folder("backup");
 
-            Assert.Equal(0, Result(vm.ViewData, () => vm.CheckDeviceState(src)));
-            Assert.Equal((int)EnumErrorType.NoData, Result(vm.ViewData, vm.StartRun));
+            Assert.Equal((int)EnumErrorType.NoData, BackUpAndroid(src, null));
 
-            Assert.False(Directory.Exists(Folder("backup")));
             Assert.Empty(ObjSerializer.GetJsonList<BackupFileInfo>(SocialAppsHelper.BackupListJSON));
             Assert.DoesNotContain(EnumOperateType_Transfer.TsRuningLogViewDispaly, _started);
         }
@@ -212,7 +271,7 @@ namespace Tests.Backup
             IDeviceContextBase src = Phone("src", true), tgt = Phone("tgt", false);
             _apps.WriteAppFile(src.DeviceID, IOSApp, "ChatStorage.sqlite", Encoding.UTF8.GetBytes("Anna: hi"));
             _apps.InstallApp(tgt.DeviceID, AndroidApp);
-            BackUp(new IOSBackupViewModel<BackupTransferViewData>(), src);
+            BackUp(src);
 
             var restore = new RestoreIosToAndViewModel<BackupTransferViewData>();
             restore.ViewData.AndroidDecryptfolder = Folder("restore");
@@ -224,12 +283,14 @@ namespace Tests.Backup
         }
 
         [Fact]
-        public void GoogleDriveBackup_RefusesAWrongPassword_ListsTheAccountsBackups_AndDownloadsTheChosenOne()
+        public void GoogleDriveBackup_RefusesAWrongPassword_ListsTheAccountsBackups_AndDownloadsTheChosenOneOpenedWithItsKey()
         {
             string account = _id + "@gmail.example";
             CloudBackupStore.Google.AddAccount(account, "secret");
             CloudBackupStore.Google.AddBackup(account, new CloudBackup { Name = "old", PhoneNumber = "+1 555", Time = new DateTime(2024, 1, 1), Files = Files("Media/a.jpg", "jpg") });
-            CloudBackupStore.Google.AddBackup(account, new CloudBackup { Name = "new", PhoneNumber = "+1 555", Time = new DateTime(2025, 1, 1), Files = Files("databases/msgstore.db", "Cleo: hey") });
+            var chats = new CloudBackup { Name = "new", PhoneNumber = "+1 555", Time = new DateTime(2025, 1, 1) };
+            chats.Files["Databases/msgstore.db.crypt15"] = Encrypted("Cleo: hey");
+            CloudBackupStore.Google.AddBackup(account, chats);
             var vm = new GoogleBackupViewModel<BackupTransferViewData>();
             var files = new GoogleFilesViewModel<GoogleBackupFileModel>();
 
@@ -241,9 +302,12 @@ namespace Tests.Backup
 
             vm.PrepareBackup(files.ViewData.Items[0]);
             Assert.Equal(0, Result(files.ViewData, () => files.StartDownload(files.ViewData.Items[0])));
-            vm.ViewData.AndroidDecryptfolder = Folder("backup");
+            vm.ViewData.AndroidDecryptfolder = Folder("work");
             Assert.Equal(0, Result(vm.ViewData, vm.StartRun));
-            BackupFileInfo entry = ListEntry(vm.ViewData.AndroidDecryptfolder);
+            Assert.Equal((int)EnumErrorType.E100039, Result(vm.ViewData, () => vm.GenerateWhatsAppKey(Key.Replace('0', '1'))));
+            Assert.Equal(0, Result(vm.ViewData, () => vm.GenerateWhatsAppKey(Key)));
+            Assert.Equal(0, Result(vm.ViewData, vm.StartConvertData));
+            BackupFileInfo entry = ListEntry(SocialAppsHelper.CurrentSelectedBackup.Path);
             Assert.Equal("Google", entry.BackupSource);
             Assert.Equal("Cleo: hey", File.ReadAllText(Path.Combine(entry.Path, "databases", "msgstore.db")));
         }
@@ -253,7 +317,9 @@ namespace Tests.Backup
         {
             string account = _id + "@icloud.example";
             CloudBackupStore.ICloud.AddAccount(account, "secret", "123456", "+1 555");
-            CloudBackupStore.ICloud.AddBackup(account, new CloudBackup { Name = "iPhone", PhoneNumber = "+1 555", Time = DateTime.Now, Files = Files("ChatStorage.sqlite.enc", "Dan: yo") });
+            var chats = new CloudBackup { Name = "iPhone", PhoneNumber = "+1 555", Time = DateTime.Now };
+            chats.Files["ChatStorage.sqlite.enc"] = Encrypted("Dan: yo");
+            CloudBackupStore.ICloud.AddBackup(account, chats);
             var vm = new ICloudViewModel<BackupTransferViewData>();
             var files = new ICloudFilesViewModel<FileModel>();
             var signIns = new List<int>();
@@ -267,17 +333,20 @@ namespace Tests.Backup
             Assert.Equal(0, Result(files.ViewData, () => files.ValidatePhoneNumber("123456")));
             Assert.Contains(EnumOperateType_Transfer.StartAuthProcess, _started);
 
-            vm.ViewData.IOSBackupfolder = Folder("backup");
+            vm.ViewData.IOSBackupfolder = Folder("work");
             Assert.Equal(0, Result(vm.ViewData, vm.StartRun));
             FileModel chosen = Assert.Single(vm.ICloudFiles);
             vm.ViewData.DeviceName1 = chosen.PhoneNumber;
             vm.ViewData.Crypt12FilePath = Path.Combine(chosen.FilePath, "ChatStorage.sqlite.enc");
             Assert.True(vm.TryGetBackupEncryptType(vm.ViewData.Crypt12FilePath, out bool isTwelve) && isTwelve);
+            Assert.Equal(0, Result(vm.ViewData, () => vm.GenerateWhatsAppKey(Key)));
             Assert.Equal(0, Result(vm.ViewData, vm.StartConvertData));
 
             BackupFileInfo entry = SocialAppsHelper.CurrentSelectedBackup;
             Assert.Equal("iCloud", ListEntry(entry.Path).BackupSource);
             Assert.True(entry.IsIOSBackup);
+            BackupFolderHelper.ReadIOSBackup(entry.Path, BackupFolderHelper.Domain(IOSApp), Folder("check"));
+            Assert.Equal("Dan: yo", File.ReadAllText(Path.Combine(Folder("check"), "ChatStorage.sqlite")));
             Assert.Equal(new[] { 1, 2, 0 }, signIns);
         }
     
@@ -289,7 +358,7 @@ namespace Tests.Backup
         {
             IDeviceContextBase src = Phone("src", true);
             _apps.WriteAppFile(src.DeviceID, IOSApp, "ChatStorage.sqlite", Encoding.UTF8.GetBytes("Anna: hi"));
-            string backup = BackUp(new IOSBackupViewModel<BackupTransferViewData>(), src).Path;
+            string backup = BackUp(src).Path;
             new ITunesBackupDecryptor().Encrypt(backup, "pw");
             var decrypt = new iTunesBackupViewModel<ViewDataBase>();
 

@@ -5,7 +5,7 @@ using TS.Foundation.Data.Device;
 namespace ICareFone.ViewModel.ViewModels.Apps
 {
     /// <summary>
-    /// The id the chat app has on a phone: WhatsApp or WhatsApp Business, for iOS or Android.
+    /// The id the chat app has on a phone: WhatsApp, WhatsApp Business or LINE, for iOS or Android.
     /// </summary>
     internal static class SocialAppIds
     {
@@ -30,6 +30,10 @@ namespace ICareFone.ViewModel.ViewModels.Apps
         /// </summary>
         public static string Of(bool ios)
         {
+            if (SocialAppsHelper.IsLine)
+            {
+                return ios ? "jp.naver.line" : "jp.naver.line.android";
+            }
             bool business = SocialAppsHelper.IsWhatsAppBusiness;
             if (ios)
             {
