@@ -3,6 +3,7 @@ using ICareFone.ViewModel.Helpers;
 using iCareFone4SocialApp.Helpers;
 using System;
 using System.Windows;
+using System.Windows.Controls;
 using System.Windows.Input;
 using System.Windows.Media.Imaging;
 using TS.Common.Helper;
@@ -222,5 +223,22 @@ namespace iCareFone4SocialApp.Views
             first.SetHorizontalAlignment(horizontal);
             return first;
         }
+    }
+
+    /// <summary>
+    /// Result screen cases. None is last, with value 9.
+    /// </summary>
+    public enum ResultViewType
+    {
+        NoData,
+        Downloading,
+        DownloadFailed,
+        Installing,
+        InstallFailed,
+        TransferFailed,
+        UploadLINEDatabaseFailed,
+        IOSBackupRestoreFailed,
+        RestoreFailed,
+        None
     }
 }
