@@ -1,8 +1,13 @@
 using System;
 using System.IO;
 using System.IO.Compression;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
 using System.Security.Cryptography;
+using System.Text;
 using System.Threading;
+using System.Threading.Tasks;
 using SystemRepair.ViewModel;
 using SystemRepair.WebSites;
 using TS.Service;
@@ -17,6 +22,7 @@ namespace Tests.SystemRepair
         private readonly string _Dir = Path.Combine(Path.GetTempPath(), "sr-" + Guid.NewGuid().ToString("N"));
         private readonly DeviceService _Devices = new DeviceService();
         private readonly DeviceContext _Device = new DeviceContext("dev1", "iPhone (iPhone 8)", "iPhone10,1", DeviceMode.Normal_Mode, "14.0");
+        private readonly FirmwareServer _Server = new FirmwareServer();
         private readonly ApplicationContext _Context;
         private readonly string _Package;
 
@@ -34,10 +40,9 @@ namespace Tests.SystemRepair
                     }
                 }
             }
-            var server = new FirmwareServer();
-            server.Publish("iPhone10,1", new FirmwareRelease { ProductVersion = "15.0", Url = "http://127.0.0.1:1/iPhone10,1_15.0.ipsw", Sha1 = Convert.ToHexString(SHA1.HashData(File.ReadAllBytes(_Package))) });
+            _Server.Publish("iPhone10,1", new FirmwareRelease { ProductVersion = "15.0", Url = "http://127.0.0.1:1/iPhone10,1_15.0.ipsw", Sha1 = Convert.ToHexString(SHA1.HashData(File.ReadAllBytes(_Package))) });
             _Devices.AddDevice(_Device);
-            _Context = new ApplicationContext("System Repair", _Devices, server);
+            _Context = new ApplicationContext("System Repair", _Devices, _Server);
             var language = new LanguageService("en");
             Caliburn.Micro.IoC.GetInstance = (type, key) => type == typeof(ApplicationContext) ? _Context : type == typeof(ILanguageService) ? language : null;
         }
@@ -104,6 +109,69 @@ namespace Tests.SystemRepair
             repairing.Activate();
             WaitFor(() => repairing.RepairProgress == 100);
             Assert.Equal("15.0", _Device.FirmwareInfo.ProductVersion);
+        }
+
+        /// <summary>
+        /// The download screen is joined to the session as its download callback, as its OnActivate does
+        /// once the view has loaded (the wait for the view, the ping and the screen changes need WPF).
+        /// </summary>
+        [Fact]
+        public void Download_BrokenMidway_RetryResumesTheRestAndThePackageCanBePicked()
+        {
+            byte[] package = File.ReadAllBytes(_Package);
+            int half = package.Length / 2;
+            var listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            string range = null;
+            var serving = Task.Run(() =>
+            {
+                foreach (bool resume in new[] { false, true })
+                {
+                    using (var client = listener.AcceptTcpClient())
+                    using (var stream = client.GetStream())
+                    {
+                        var reader = new StreamReader(stream);
+                        for (string line; !string.IsNullOrEmpty(line = reader.ReadLine());)
+                        {
+                            range = line.StartsWith("Range:") ? line : range;
+                        }
+                        stream.Write(Encoding.ASCII.GetBytes(resume
+                            ? $"HTTP/1.1 206 Partial Content\r\nContent-Length: {package.Length - half}\r\nContent-Range: bytes {half}-{package.Length - 1}/{package.Length}\r\n\r\n"
+                            : $"HTTP/1.1 200 OK\r\nContent-Length: {package.Length}\r\n\r\n"));
+                        stream.Write(package, resume ? half : 0, resume ? package.Length - half : half);
+                    }
+                }
+            });
+            _Server.Publish("iPhone10,1", new FirmwareRelease { ProductVersion = "15.0", Url = $"http://127.0.0.1:{((IPEndPoint)listener.LocalEndpoint).Port}/iPhone10,1_15.0.ipsw" });
+            var session = _Context.GetSystemRepair();
+            session.CheckFirmwareInfo();
+            session.FirmwareFolder = Path.Combine(_Dir, "download");
+            session.FirmwarePackage = Path.Combine(session.FirmwareFolder, Path.GetFileName(session.FirmwareURL));
+            var downloading = new DownloadingFirmwareViewModel();
+            session.SetDownloadFirmwareCallback(downloading);
+            Func<int> ended = () => WebLogService.GetInstance().GetReports().Count(r => r.Contains(GA.Action.FirmwareDonwloadDone));
+            int before = ended();
+
+            session.StartDownload();
+            WaitFor(() => ended() == before + 1);
+            Assert.Equal((double)half / package.Length, downloading.ProgressValue);
+            Assert.False(File.Exists(session.FirmwarePackage));
+
+            session.StartDownload();
+            WaitFor(() => ended() == before + 2);
+            serving.Wait();
+            listener.Stop();
+            Assert.Equal("Range: bytes=" + half + "-", range);
+            Assert.Equal(1d, downloading.ProgressValue);
+            Assert.Equal(package, File.ReadAllBytes(session.FirmwarePackage));
+
+            var manual = new ManualSelectFirmwareViewModel();
+            manual.Activate();
+            manual.FirmwarePackage = session.FirmwarePackage + ".tmp";
+            Assert.False(manual.RepairCommand.CanExecute(null));
+            manual.FirmwarePackage = session.FirmwarePackage;
+            Assert.True(manual.RepairCommand.CanExecute(null));
+            manual.Deactivate(true);
         }
 
         [Fact]
