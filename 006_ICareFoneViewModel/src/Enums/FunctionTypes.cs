@@ -7,10 +7,8 @@ namespace ICareFone.ViewModel.Enums
         Backup,
         BackupAndView,
         Export,
-        RESTORE,
         Restore,
         RestoreSocialApp,
-        TRANSFER,
         Transfer,
         ViewChatHistory
     }

@@ -1,5 +1,4 @@
 using System;
-using System.Collections.Generic;
 using System.Linq;
 using ICareFone.ViewModel.Helpers;
 using ICareFone.ViewModel.ViewDataModels;
@@ -27,10 +26,6 @@ namespace ICareFone.ViewModel.ViewModels
 
         public StartupViewData ViewData { get; } = new StartupViewData();
 
-        public bool IsDriverInstalled { get; private set; }
-
-        public List<string> AuthenticateRequests { get; } = new List<string>();
-
         /// <summary>
         /// Registers the application context (and with it the device service) the helpers resolve.
         /// </summary>
@@ -40,11 +35,11 @@ namespace ICareFone.ViewModel.ViewModels
         }
 
         /// <summary>
-        /// The Android USB driver the device layer needs before Windows 10.
+        /// The Android USB driver the device layer needs before Windows 10 (the device layer here has
+        /// no driver to install).
         /// </summary>
         public void InstallAdroidDriver()
         {
-            IsDriverInstalled = true;
         }
 
         public void StartListenIOSConnect(bool isListen)
@@ -60,11 +55,11 @@ namespace ICareFone.ViewModel.ViewModels
         }
 
         /// <summary>
-        /// Asks the Android phone with this serial number to show its USB-debugging prompt.
+        /// Asks the Android phone with this serial number to show its USB-debugging prompt (the
+        /// device layer here has no such request; the phone shows its prompt itself).
         /// </summary>
         public void ShowAuthenticate(string serial)
         {
-            AuthenticateRequests.Add(serial);
         }
 
         public void StopListen()
