@@ -78,23 +78,33 @@ namespace ICareFone.ViewModel.Helpers
         }
 
         /// <summary>
-        /// Copies the domain's files of an iPhone backup into the flat folder under their paths; their count.
+        /// The domain's files of an iPhone backup (listed in its Manifest.db, stored under their hashed
+        /// id), as relative path → file in the backup folder.
         /// </summary>
-        public static int ReadIOSBackup(string backupFolder, string domain, string flatFolder)
+        public static List<KeyValuePair<string, string>> IOSBackupFiles(string backupFolder, string domain)
         {
             DataTable files;
             using (SQLiteHelper manifest = new SQLiteHelper(Path.Combine(backupFolder, "Manifest.db")))
             {
                 files = manifest.ExecuteDataTable("SELECT fileID, relativePath FROM Files WHERE domain = @domain", new Dictionary<string, object> { { "@domain", domain } });
             }
-            foreach (DataRow row in files.Rows)
+            return files.Rows.Cast<DataRow>().Select(row => new KeyValuePair<string, string>((string)row["relativePath"],
+                Path.Combine(backupFolder, ((string)row["fileID"]).Substring(0, 2), (string)row["fileID"]))).ToList();
+        }
+
+        /// <summary>
+        /// Copies the domain's files of an iPhone backup into the flat folder under their paths; their count.
+        /// </summary>
+        public static int ReadIOSBackup(string backupFolder, string domain, string flatFolder)
+        {
+            List<KeyValuePair<string, string>> files = IOSBackupFiles(backupFolder, domain);
+            foreach (KeyValuePair<string, string> file in files)
             {
-                string id = (string)row["fileID"];
-                string target = Path.Combine(flatFolder, ((string)row["relativePath"]).Replace('/', Path.DirectorySeparatorChar));
+                string target = Path.Combine(flatFolder, file.Key.Replace('/', Path.DirectorySeparatorChar));
                 Directory.CreateDirectory(Path.GetDirectoryName(target));
-                File.Copy(Path.Combine(backupFolder, id.Substring(0, 2), id), target, true);
+                File.Copy(file.Value, target, true);
             }
-            return files.Rows.Count;
+            return files.Count;
         }
 
         /// <summary>

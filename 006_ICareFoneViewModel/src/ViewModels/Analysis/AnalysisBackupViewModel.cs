@@ -247,32 +247,18 @@ namespace ICareFone.ViewModel.ViewModels.Analysis
             {
                 return files;
             }
-            files = new List<KeyValuePair<string, string>>();
-            if (File.Exists(manifest))
-            {
-                foreach (DataRow row in Query(manifest, "SELECT fileID, relativePath FROM Files WHERE domain = @domain", new Dictionary<string, object> { { "@domain", domain } }).Rows)
-                {
-                    string id = (string)row["fileID"];
-                    files.Add(new KeyValuePair<string, string>((string)row["relativePath"], Path.Combine(BackupPath, id.Substring(0, 2), id)));
-                }
-            }
-            else
-            {
-                foreach (string file in Directory.GetFiles(BackupPath, "*", SearchOption.AllDirectories))
-                {
-                    files.Add(new KeyValuePair<string, string>(Path.GetRelativePath(BackupPath, file).Replace('\\', '/'), file));
-                }
-            }
+            files = File.Exists(manifest) ? BackupFolderHelper.IOSBackupFiles(BackupPath, domain)
+                : Directory.GetFiles(BackupPath, "*", SearchOption.AllDirectories).Select(file => new KeyValuePair<string, string>(Path.GetRelativePath(BackupPath, file).Replace('\\', '/'), file)).ToList();
             files.RemoveAll(f => !File.Exists(f.Value));
             _files[key] = files;
             return files;
         }
 
-        protected static DataTable Query(string database, string sql, Dictionary<string, object> parameters = null)
+        protected static DataTable Query(string database, string sql)
         {
             using (SQLiteHelper helper = new SQLiteHelper(database))
             {
-                return helper.ExecuteDataTable(sql, parameters);
+                return helper.ExecuteDataTable(sql);
             }
         }
 
