@@ -1,5 +1,5 @@
 // Stand-in for the maker's ADB layer (not published): types text on a connected Android phone (adb shell input
-// text) and keeps what was typed on each phone; keeps what each phone shows and captures its screen into an image
+// text); keeps what each phone shows and captures its screen into an image
 // file of this computer (the image holds the screen's text, which the PaddleOCREngine stand-in reads back).
 // Answers 20 when no connected phone has the serial number and 100002 when the phone has not allowed USB debugging.
 using System.Collections.Generic;
@@ -13,8 +13,6 @@ namespace TS.Service
 {
     public class AdbService
     {
-        private static readonly Dictionary<string, List<string>> _typed = new Dictionary<string, List<string>>();
-
         private static readonly Dictionary<string, string> _screens = new Dictionary<string, string>();
 
         private static int Check(string serialNumber)
@@ -29,29 +27,7 @@ namespace TS.Service
 
         public int InputText(string serialNumber, string text)
         {
-            int check = Check(serialNumber);
-            if (check != 0)
-            {
-                return check;
-            }
-            lock (_typed)
-            {
-                TypedText(serialNumber).Add(text);
-            }
-            return 0;
-        }
-
-        /// <summary>The texts typed on the phone, in order.</summary>
-        public List<string> TypedText(string serialNumber)
-        {
-            lock (_typed)
-            {
-                if (!_typed.TryGetValue(serialNumber, out List<string> texts))
-                {
-                    _typed[serialNumber] = texts = new List<string>();
-                }
-                return texts;
-            }
+            return Check(serialNumber);
         }
 
         /// <summary>The phone shows the text (e.g. an app page).</summary>

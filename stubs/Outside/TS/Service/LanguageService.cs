@@ -1,33 +1,28 @@
-// Stand-in for the maker's language service (not published): answers from its own string table;
-// a key it does not hold is answered with the key itself.
+// Stand-in for the maker's language service (not published): holds no string table, so every key
+// is answered with the key itself.
 using System;
-using System.Collections.Generic;
 
 namespace TS.Service
 {
     public class LanguageService : ILanguageService
     {
+        private readonly string _LanguageFlag;
+
         public LanguageService(string languageFlag)
         {
-            LanguageFlag = languageFlag;
-            Strings = new Dictionary<string, string>();
+            _LanguageFlag = languageFlag;
         }
 
         public event EventHandler LanguageChangedEvent;
 
-        public string LanguageFlag { get; set; }
-
-        public IDictionary<string, string> Strings { get; private set; }
-
         public string GetString(string key)
         {
-            string text;
-            return Strings.TryGetValue(key, out text) ? text : key;
+            return key;
         }
 
         public string GetCurrentLanguageFlag()
         {
-            return LanguageFlag;
+            return _LanguageFlag;
         }
     }
 }
