@@ -186,11 +186,7 @@ namespace TS.Service.ManagerEncaps
         /// <summary>Moves camera-roll photos and videos to the device's recently-deleted list.</summary>
         public int DeleteCameraRollPhotoToRecentlyDeleted(string deviceId, string[] photoUuids, string[] videoUuids)
         {
-            Library library = DeviceStore.Of(_devices, deviceId);
-            List<PhotoInfo> moved = new List<PhotoInfo>();
-            int result = Delete(deviceId, (photoUuids ?? new string[0]).Concat(videoUuids ?? new string[0]), o => o.Uuid, null, moved);
-            library.RecentlyDeleted.AddRange(moved);
-            return result;
+            return Delete(deviceId, (photoUuids ?? new string[0]).Concat(videoUuids ?? new string[0]), o => o.Uuid, null, DeviceStore.Of(_devices, deviceId).RecentlyDeleted);
         }
 
         public int DeletePhotoFromRecentlyDeleted(string deviceId, string[] photoUuids, string[] videoUuids)
