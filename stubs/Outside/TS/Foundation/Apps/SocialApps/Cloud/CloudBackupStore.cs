@@ -20,8 +20,7 @@ namespace TS.Foundation.Apps.SocialApps.Cloud
         private readonly Dictionary<string, List<CloudBackup>> _backups = new Dictionary<string, List<CloudBackup>>();
         private readonly Dictionary<string, string[]> _twoStep = new Dictionary<string, string[]>();
         private string _pending;
-
-        public string SignedInAccount { get; private set; }
+        private string _signedIn;
 
         public void AddAccount(string account, string password, string verifyCode = null, string trustedPhone = null)
         {
@@ -55,7 +54,7 @@ namespace TS.Foundation.Apps.SocialApps.Cloud
                     _pending = account;
                     return (int)ICloudLoginSyncCode.NeedDoubleVerify;
                 }
-                SignedInAccount = account;
+                _signedIn = account;
                 return 0;
             }
         }
@@ -78,7 +77,7 @@ namespace TS.Foundation.Apps.SocialApps.Cloud
                 {
                     return (int)ICloudLoginSyncCode.AccountOrPwdError;
                 }
-                SignedInAccount = _pending;
+                _signedIn = _pending;
                 _pending = null;
                 return 0;
             }
@@ -89,7 +88,7 @@ namespace TS.Foundation.Apps.SocialApps.Cloud
         {
             lock (_passwords)
             {
-                return SignedInAccount == null ? null : _backups[SignedInAccount].ToList();
+                return _signedIn == null ? null : _backups[_signedIn].ToList();
             }
         }
 
