@@ -30,10 +30,5 @@ namespace TS.Foundation.Data.Media
         {
             return new DeviceMediaType((MediaType)type);
         }
-
-        public override string ToString()
-        {
-            return _value.ToString();
-        }
     }
 }
