@@ -53,7 +53,7 @@ namespace TS.Service.ManagerEncaps
                 }
                 else
                 {
-                    _data[type] = new BackupData(type, files);
+                    _data[type] = new BackupData(files);
                     ActProgress?.Invoke(files, i + 1, types.Length, (i + 1) / (double)types.Length);
                 }
                 ActEnd?.Invoke(type);
@@ -74,13 +74,11 @@ namespace TS.Service.ManagerEncaps
 
         private class BackupData : IBackupData
         {
-            public BackupData(RestoreOptionType type, List<string> files)
+            public BackupData(List<string> files)
             {
-                Type = type;
                 Files = files;
             }
 
-            public RestoreOptionType Type { get; }
             public List<string> Files { get; }
         }
     }
