@@ -1,6 +1,5 @@
 // Stand-in for the BugSplat crash-report SDK's CrashReporter (vendor SDK, not on the package registry). No
-// network: each report (the exception and the files attached at that time) is kept in Reports and
-// exceptionHandled is raised; the unhandled-exception handlers report and, with ExitOnError, end the process.
+// network: a report raises exceptionHandled; the unhandled-exception handlers report and, with ExitOnError, end the process.
 using System;
 using System.Collections.Generic;
 using System.Threading;
@@ -15,27 +14,16 @@ namespace BugSplat
 
         public static event Callback exceptionHandled;
 
-        public static string Database { get; private set; }
-        public static string Application { get; private set; }
-        public static string Version { get; private set; }
         public static bool QuietMode { get; set; }
         public static bool ExitOnError { get; set; }
         public static List<string> AdditionalFiles { get; set; } = new List<string>();
-        public static List<KeyValuePair<Exception, string[]>> Reports { get; } = new List<KeyValuePair<Exception, string[]>>();
 
         public static void Init(string database, string application, string version)
         {
-            Database = database;
-            Application = application;
-            Version = version;
         }
 
         public static void createReport(Exception ex)
         {
-            lock (Reports)
-            {
-                Reports.Add(new KeyValuePair<Exception, string[]>(ex, AdditionalFiles.ToArray()));
-            }
             exceptionHandled?.Invoke(ex);
         }
 

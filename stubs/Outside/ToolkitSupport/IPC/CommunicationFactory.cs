@@ -1,7 +1,6 @@
 // Stand-in for the maker's ToolkitSupport.IPC.CommunicationFactory (not published): makes a pipe end. No
-// pipe here: the client keeps what it is sent in Sent, and Receive hands a message to its listeners.
+// pipe here: the client sends nothing and receives nothing.
 using System;
-using System.Collections.Generic;
 using ToolkitSupport.Message;
 
 namespace ToolkitSupport.IPC
@@ -17,30 +16,16 @@ namespace ToolkitSupport.IPC
         {
             public event EventHandler<StringEventArgs> ReceiveData;
 
-            public string PipeName { get; private set; }
-
-            public bool Connected { get; private set; }
-
-            public List<string> Sent { get; } = new List<string>();
-
             public void Init(string pipeName)
             {
-                PipeName = pipeName;
             }
 
             public void CreatConnect()
             {
-                Connected = PipeName != null;
             }
 
             public void Send(string message)
             {
-                Sent.Add(message);
-            }
-
-            public void Receive(string message)
-            {
-                ReceiveData?.Invoke(this, new StringEventArgs { Msg = message });
             }
         }
     }

@@ -1,24 +1,12 @@
-// Stand-in for the maker's TS.MvvmLight.Interactivity.Behavior<T> (not published): a behaviour attached
-// to one element; OnAttached/OnDetaching run on Attach/Detach.
+// Stand-in for the maker's TS.MvvmLight.Interactivity.Behavior<T> (not published): a behaviour for one
+// element, whose subclasses override OnAttached/OnDetaching. No XAML here attaches a behaviour.
 using System.Windows;
 
 namespace TS.MvvmLight.Interactivity
 {
     public abstract class Behavior<T> : DependencyObject where T : DependencyObject
     {
-        protected T AssociatedObject { get; private set; }
-
-        public void Attach(T element)
-        {
-            AssociatedObject = element;
-            OnAttached();
-        }
-
-        public void Detach()
-        {
-            OnDetaching();
-            AssociatedObject = null;
-        }
+        protected T AssociatedObject { get; }
 
         protected virtual void OnAttached()
         {
