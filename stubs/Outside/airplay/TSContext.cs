@@ -1,6 +1,5 @@
 // Stand-in for the native AirPlay receiver's shared state airplay::TSContext (C++, no source): the
-// log path, the mirroring resolution and the receiver's managers, joined here by TSFactory.
-using System.Runtime.InteropServices;
+// mirroring resolution and the receiver's managers, joined here by TSFactory.
 using airplay.core;
 using airplay.core.device;
 using airplay.core.dnssd;
@@ -9,7 +8,6 @@ namespace airplay
 {
     public unsafe struct TSContext
     {
-        public GCHandle LogPath;
         public int Width;
         public int Height;
         public TSCoreManager* CoreManager;
@@ -29,9 +27,9 @@ namespace airplay
             }
         }
 
+        /// <summary>No log is written, so the context holds nothing to let go.</summary>
         public void Release()
         {
-            TSFactory.Keep(ref LogPath, null);
         }
     }
 }

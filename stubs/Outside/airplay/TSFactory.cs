@@ -16,9 +16,7 @@ namespace airplay
 
         public TSContext* CreateContext(string logPath)
         {
-            TSContext* context = New<TSContext>();
-            Keep(ref context->LogPath, logPath);
-            return context;
+            return New<TSContext>();
         }
 
         public TSCoreManager* CreateCoreManager(TSContext* context)

@@ -39,7 +39,7 @@ namespace TS.UI.Controls
 
         private void Navigate(Uri uri, NavigationType type)
         {
-            var navigating = new NavigatingCancelEventArgs { Source = uri, NavigationType = type };
+            var navigating = new NavigatingCancelEventArgs { NavigationType = type };
             Navigating?.Invoke(this, navigating);
             if (navigating.Cancel)
             {
@@ -51,9 +51,9 @@ namespace TS.UI.Controls
             {
                 content = Application.LoadComponent(uri);
             }
-            catch (Exception ex)
+            catch (Exception)
             {
-                NavigationFailed?.Invoke(this, new NavigationFailedEventArgs { Source = uri, Exception = ex });
+                NavigationFailed?.Invoke(this, new NavigationFailedEventArgs());
                 return;
             }
 
@@ -63,7 +63,7 @@ namespace TS.UI.Controls
             }
             _History.Add(uri);
             Content = content;
-            Navigated?.Invoke(this, new NavigationEventArgs { Source = uri, Content = content });
+            Navigated?.Invoke(this, new NavigationEventArgs { Content = content });
         }
 
         private static Uri ToUri(object parameter)

@@ -5,7 +5,6 @@ namespace TS.UI.Navigations
 {
     public class NavigatingCancelEventArgs : EventArgs
     {
-        public Uri Source { get; set; }
         public NavigationType NavigationType { get; set; }
         public bool Cancel { get; set; }
     }

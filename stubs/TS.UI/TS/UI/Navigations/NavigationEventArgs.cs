@@ -5,7 +5,6 @@ namespace TS.UI.Navigations
 {
     public class NavigationEventArgs : EventArgs
     {
-        public Uri Source { get; set; }
         public object Content { get; set; }
     }
 }

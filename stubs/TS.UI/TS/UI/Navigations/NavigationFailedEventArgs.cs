@@ -5,7 +5,5 @@ namespace TS.UI.Navigations
 {
     public class NavigationFailedEventArgs : EventArgs
     {
-        public Uri Source { get; set; }
-        public Exception Exception { get; set; }
     }
 }
