@@ -1,5 +1,6 @@
-// Stand-in for the maker's TS.MvvmLight.ServiceLocation.ServiceLocator (not published): keeps the
-// container that resolves services (MVVM Light's SimpleIoc, MvvmLightLibsStd10).
+// Stand-in for the maker's TS.MvvmLight.ServiceLocation.ServiceLocator (not published): takes the
+// container that resolves services (MVVM Light's SimpleIoc, MvvmLightLibsStd10). Nothing here resolves
+// through the locator (callers ask SimpleIoc.Default), so the provider is not kept.
 using System;
 using GalaSoft.MvvmLight.Ioc;
 
@@ -7,11 +8,8 @@ namespace TS.MvvmLight.ServiceLocation
 {
     public static class ServiceLocator
     {
-        private static Func<ISimpleIoc> _provider;
-
         public static void SetLocatorProvider(Func<ISimpleIoc> provider)
         {
-            _provider = provider;
         }
     }
 }
