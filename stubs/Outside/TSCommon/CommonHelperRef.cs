@@ -1,8 +1,7 @@
 // Stand-in for the maker's TSCommon.CommonHelperRef (not published): the product's common helper (product
-// id, language, product web links). No network: the links asked for are kept in Links; the product id
-// comes from ProductID in register.json beside the program (0 without it); the home address is kept as set.
+// id, language, product web links). No network: no link is opened; the product id comes from ProductID in
+// register.json beside the program (0 without it); the home address shown is empty.
 using System;
-using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using Newtonsoft.Json.Linq;
@@ -18,12 +17,6 @@ namespace TSCommon
             return _instance;
         }
 
-        public List<KeyValuePair<ProductLinkType, string>> Links { get; } = new List<KeyValuePair<ProductLinkType, string>>();
-
-        public CultureInfo Culture { get; private set; }
-
-        public string HomeAddress { get; set; } = string.Empty;
-
         public int GetPID()
         {
             string path = Path.Combine(AppContext.BaseDirectory, "register.json");
@@ -37,15 +30,11 @@ namespace TSCommon
 
         public string GetHomeAddressForAboutShow()
         {
-            return HomeAddress;
+            return string.Empty;
         }
 
         public void JumpLink(ProductLinkType type, string key)
         {
-            lock (Links)
-            {
-                Links.Add(new KeyValuePair<ProductLinkType, string>(type, key));
-            }
         }
 
         public void RequestLink(ProductLinkType type, string key)
@@ -55,7 +44,6 @@ namespace TSCommon
 
         public void ChangedLanguage(CultureInfo culture)
         {
-            Culture = culture;
         }
     }
 }

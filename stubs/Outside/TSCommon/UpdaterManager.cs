@@ -1,5 +1,5 @@
 // Stand-in for the maker's TSCommon.UpdaterManager (not published): the updater's notice that an update
-// is being installed and the program is to close (raised by RaiseInstallWillRelaunch; nothing installs here).
+// is being installed and the program is to close (never raised: nothing installs here).
 using System;
 
 namespace TSCommon
@@ -14,10 +14,5 @@ namespace TSCommon
         }
 
         public event EventHandler UpdaterInstallWillRelanchHandler;
-
-        public void RaiseInstallWillRelaunch()
-        {
-            UpdaterInstallWillRelanchHandler?.Invoke(this, EventArgs.Empty);
-        }
     }
 }

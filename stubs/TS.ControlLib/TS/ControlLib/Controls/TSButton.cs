@@ -1,5 +1,5 @@
 // Stand-in for the maker's TS.ControlLib.Controls.TSButton (not published): a Button with a HelpClick
-// routed event, raised by RaiseHelpClick().
+// routed event; the plain template has no separate help link, so a click of the button raises it.
 using System.Windows;
 using System.Windows.Controls;
 
@@ -16,8 +16,9 @@ namespace TS.ControlLib.Controls
             remove { RemoveHandler(HelpClickEvent, value); }
         }
 
-        public void RaiseHelpClick()
+        protected override void OnClick()
         {
+            base.OnClick();
             RaiseEvent(new RoutedEventArgs(HelpClickEvent, this));
         }
     }
