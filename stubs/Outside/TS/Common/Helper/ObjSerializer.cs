@@ -1,10 +1,12 @@
 // Stand-in for the maker's TS.Common.Helper.ObjSerializer (not published): objects to and from JSON
-// files and strings (Newtonsoft.Json does the work), list files edited item by item, and XML files.
+// files and strings (TS.Foundation.Helper.SerializableHelper does the work), list files edited item by item,
+// and XML files.
 using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Xml.Serialization;
 using Newtonsoft.Json;
+using TS.Foundation.Helper;
 
 namespace TS.Common.Helper
 {
@@ -28,7 +30,7 @@ namespace TS.Common.Helper
 
         public static T JsonStrToObject<T>(string json)
         {
-            return JsonConvert.DeserializeObject<T>(json);
+            return json.JsonDerialize<T>();
         }
 
         public static string ObjectToJsonStr(object obj)
@@ -40,7 +42,7 @@ namespace TS.Common.Helper
         {
             string folder = Path.GetDirectoryName(Path.GetFullPath(path));
             Directory.CreateDirectory(folder);
-            File.WriteAllText(path, ObjectToJsonStr(obj));
+            SerializableHelper.JsonSerializeToFile(obj, path);
         }
 
         /// <summary>
