@@ -18,7 +18,6 @@ using TS.Foundation.Apps.SocialApps.Cloud;
 using TS.Foundation.Apps.SocialApps.Local;
 using TS.Foundation.Apps.SocialApps.Local.WhatsApp;
 using TS.Foundation.Data;
-using TS.Foundation.Data.AndroidDevice;
 using TS.Foundation.Data.Backup;
 using TS.Foundation.Data.Device;
 using TS.Service;
@@ -35,17 +34,6 @@ namespace Tests.Backup
     [Collection("ViewModelRuns")]
     public class BackupRestoreViewModelTests : IDisposable
     {
-        private class Android : IAndroidContext
-        {
-            public string DeviceID { get; set; }
-            public bool IsIOSDevice => false;
-            public string NameWithType => "Android " + DeviceID;
-            public AndroidDeviceConnectMode ConnectMode => AndroidDeviceConnectMode.RuningMode;
-            public string SerialNumber => DeviceID;
-            public string Brand => "google";
-            public string AndroidVersion => "14";
-        }
-
         private const string IOSApp = "net.whatsapp.WhatsApp", AndroidApp = "com.whatsapp";
         private const string Key = "00112233445566778899AABBCCDDEEFF00112233445566778899AABBCCDDEEFF";
         private readonly DeviceService _devices = (DeviceService)IoC.Get<ApplicationContext>().GetDeviceService();
@@ -87,7 +75,7 @@ namespace Tests.Backup
 
         private IDeviceContextBase Phone(string name, bool ios)
         {
-            IDeviceContextBase device = ios ? new DeviceContext { DeviceID = _id + name, NameWithType = "iPhone " + name, IsTrust = true } : new Android { DeviceID = _id + name };
+            IDeviceContextBase device = ios ? new DeviceContext { DeviceID = _id + name, NameWithType = "iPhone " + name, IsTrust = true } : new AndroidContext { DeviceID = _id + name, SerialNumber = _id + name };
             _devices.AddDevice(device);
             return device;
         }

@@ -16,7 +16,6 @@ using TS.Foundation;
 using TS.Foundation.Apps.SocialApps.Local;
 using TS.Foundation.Apps.SocialApps.Local.WhatsApp;
 using TS.Foundation.Data;
-using TS.Foundation.Data.AndroidDevice;
 using TS.Foundation.Data.Device;
 using TS.Service;
 using Xunit;
@@ -29,17 +28,6 @@ namespace Tests.Transfer
     [Collection("ViewModelRuns")]
     public class CrossPlatformTransferTests : IDisposable
     {
-        private class Android : IAndroidContext
-        {
-            public string DeviceID { get; set; }
-            public bool IsIOSDevice => false;
-            public string NameWithType => "Android " + DeviceID;
-            public AndroidDeviceConnectMode ConnectMode => AndroidDeviceConnectMode.RuningMode;
-            public string SerialNumber => DeviceID;
-            public string Brand => "google";
-            public string AndroidVersion => "14";
-        }
-
         private const string Key = "00112233445566778899AABBCCDDEEFF00112233445566778899AABBCCDDEEFF";
         private const string WA = "com.whatsapp", IosWA = "net.whatsapp.WhatsApp";
         private readonly DeviceService _devices = (DeviceService)IoC.Get<ApplicationContext>().GetDeviceService();
@@ -86,7 +74,7 @@ namespace Tests.Transfer
         private string Connect(string name, bool ios)
         {
             string id = _id + name;
-            _devices.AddDevice(ios ? new DeviceContext { DeviceID = id, NameWithType = "iPhone", IsTrust = true } : new Android { DeviceID = id });
+            _devices.AddDevice(ios ? new DeviceContext { DeviceID = id, NameWithType = "iPhone", IsTrust = true } : new AndroidContext { DeviceID = id, SerialNumber = id });
             return id;
         }
 

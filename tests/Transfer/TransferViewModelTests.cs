@@ -28,17 +28,6 @@ namespace Tests.Transfer
     [Collection("ViewModelRuns")]
     public class TransferViewModelTests : IDisposable
     {
-        private class Android : IAndroidContext
-        {
-            public string DeviceID { get; set; }
-            public bool IsIOSDevice => false;
-            public string NameWithType => "Android " + DeviceID;
-            public AndroidDeviceConnectMode ConnectMode { get; set; } = AndroidDeviceConnectMode.RuningMode;
-            public string SerialNumber => DeviceID;
-            public string Brand => "google";
-            public string AndroidVersion => "14";
-        }
-
         private readonly DeviceService _devices = (DeviceService)IoC.Get<ApplicationContext>().GetDeviceService();
         private readonly AppDataBackup _apps = new AppDataBackup();
         private readonly string _folder = Path.Combine(Path.GetTempPath(), "p010-" + Guid.NewGuid().ToString("N"));
@@ -83,6 +72,11 @@ namespace Tests.Transfer
             return device;
         }
 
+        private AndroidContext Android(string name, AndroidDeviceConnectMode mode = AndroidDeviceConnectMode.RuningMode)
+        {
+            return Connect(new AndroidContext { DeviceID = _id + name, SerialNumber = _id + name, ConnectMode = mode });
+        }
+
         private DeviceContext IPhone(string name)
         {
             return Connect(new DeviceContext { DeviceID = _id + name, NameWithType = "iPhone " + name, IsTrust = true });
@@ -103,7 +97,7 @@ namespace Tests.Transfer
         [Fact]
         public void AndroidToAndroid_TargetEndsWithTheSourceChatsLessTheLeftOutMedia()
         {
-            Android src = Connect(new Android { DeviceID = _id + "src" }), tgt = Connect(new Android { DeviceID = _id + "tgt" });
+            AndroidContext src = Android("src"), tgt = Android("tgt");
             _apps.WriteAppFile(src.DeviceID, "com.whatsapp", "Databases/msgstore.db.crypt14", Bytes("Anna: hi|Ben: hello"));
             _apps.WriteAppFile(src.DeviceID, "com.whatsapp", "Media/WhatsApp Images/IMG-1.jpg", Bytes("jpg"));
             _apps.WriteAppFile(src.DeviceID, "com.whatsapp", "Media/WhatsApp Video/VID-1.mp4", Bytes("mp4"));
@@ -184,7 +178,7 @@ namespace Tests.Transfer
             Assert.Equal(ProcessViewModelBase<TransferViewData>.RefusedByView, Result(() => vm.CheckDeviceState()));
             _refuse = EnumOperateType_Transfer.NONE;
             Assert.Equal(0, Result(() => vm.CheckDeviceState()));
-            Android unauthorized = Connect(new Android { DeviceID = _id + "src", ConnectMode = AndroidDeviceConnectMode.ConnectModeAdb });
+            AndroidContext unauthorized = Android("src", AndroidDeviceConnectMode.ConnectModeAdb);
             Assert.Equal(100002, Result(() => vm.CheckDeviceState(unauthorized)));
 
             Assert.DoesNotContain(EnumOperateType_Transfer.InstalledWhatsApp, _started);
@@ -225,7 +219,7 @@ namespace Tests.Transfer
         [Fact]
         public void AndroidToAndroid_SourceWithoutTheBackupEndsWithNoDataBeforeTheTarget()
         {
-            Android src = Connect(new Android { DeviceID = _id + "src" }), tgt = Connect(new Android { DeviceID = _id + "tgt" });
+            AndroidContext src = Android("src"), tgt = Android("tgt");
             _apps.WriteAppFile(src.DeviceID, "com.whatsapp", "Media/WhatsApp Images/IMG-1.jpg", Bytes("jpg"));
             _apps.WriteAppFile(tgt.DeviceID, "com.whatsapp", "Databases/msgstore.db.crypt14", Bytes("old chats"));
             var files = new AndroidFilesViewModel<FileModel>();

@@ -1,6 +1,5 @@
 using ICareFone.ViewModel.Helpers;
 using TS.Common.Helper;
-using TS.Foundation.Data.AndroidDevice;
 using TS.Foundation.Data.Device;
 using TS.Foundation.Data.iCloud;
 using TS.Service;
@@ -24,24 +23,13 @@ namespace Tests.ViewModel
             public bool IsiCloudOn(iCloudType type) { return type == iCloudType.Find_My_iPhone && FindMyOn; }
         }
 
-        private class AndroidPhone : IAndroidContext
-        {
-            public string DeviceID { get; set; }
-            public bool IsIOSDevice { get { return false; } }
-            public string NameWithType { get; set; }
-            public AndroidDeviceConnectMode ConnectMode { get; set; }
-            public string SerialNumber { get; set; }
-            public string Brand { get; set; }
-            public string AndroidVersion { get; set; }
-        }
-
         [Fact]
         public void AnswersForAConnectediPhoneAndAndroidPhone()
         {
             var devices = (DeviceService)IoC.Get<ApplicationContext>().GetDeviceService();
             var iphone = new Phone { DeviceID = "ios-1", IsIOSDevice = true, NameWithType = "iPhone 13", IsTrust = true, FindMyOn = true, Property = new DeviceProperty { DeviceClass = "iPhone", ProductVersion = "17.2" } };
             devices.AddDevice(iphone);
-            devices.AddDevice(new AndroidPhone { DeviceID = "and-1", NameWithType = "Pixel 8", SerialNumber = "SER123", Brand = "google", AndroidVersion = "14" });
+            devices.AddDevice(new AndroidContext { DeviceID = "and-1", NameWithType = "Pixel 8", SerialNumber = "SER123", Brand = "google", AndroidVersion = "14" });
             try
             {
                 Assert.Equal("iPhone 13", DeviceHelper.GetDeviceName("ios-1"));
