@@ -38,6 +38,7 @@ namespace iCareFone4SocialApp.Helpers
             AppViewHelper.LanguageService.LanguageChangedEvent += LanguageService_LanguageChangedEvent;
             HttpRequestHelper helper = new HttpRequestHelper();
             CommonUrlAction.InitHttpRequest(helper);
+            CommonUrlAction.GACollectAction += GAHelper.ReportGAAsyn;
             // The same HTTP helper is shared between URL actions and the upgrade checker.
             PCUpgradeHelper.Instance.Init(helper, log);
         }
