@@ -9,25 +9,12 @@ namespace Tests.ViewModel
 {
     public class DeviceHelperTests
     {
-        private class Phone : IDeviceContext
-        {
-            public string DeviceID { get; set; }
-            public bool IsIOSDevice { get; set; }
-            public string NameWithType { get; set; }
-            public bool IsLocked { get; set; }
-            public bool IsTrust { get; set; }
-            public DeviceProperty Property { get; set; }
-            public TS.Service.Device.DeviceMode Mode { get; set; }
-            public DeviceProperty FirmwareInfo { get { return Property; } }
-            public bool FindMyOn { get; set; }
-            public bool IsiCloudOn(iCloudType type) { return type == iCloudType.Find_My_iPhone && FindMyOn; }
-        }
-
         [Fact]
         public void AnswersForAConnectediPhoneAndAndroidPhone()
         {
             var devices = (DeviceService)IoC.Get<ApplicationContext>().GetDeviceService();
-            var iphone = new Phone { DeviceID = "ios-1", IsIOSDevice = true, NameWithType = "iPhone 13", IsTrust = true, FindMyOn = true, Property = new DeviceProperty { DeviceClass = "iPhone", ProductVersion = "17.2" } };
+            var iphone = new DeviceContext { DeviceID = "ios-1", NameWithType = "iPhone 13", IsTrust = true, Property = new DeviceProperty { DeviceClass = "iPhone", ProductVersion = "17.2" } };
+            iphone.ICloudOn.Add(iCloudType.Find_My_iPhone);
             devices.AddDevice(iphone);
             devices.AddDevice(new AndroidContext { DeviceID = "and-1", NameWithType = "Pixel 8", SerialNumber = "SER123", Brand = "google", AndroidVersion = "14" });
             try
