@@ -26,7 +26,7 @@ namespace Tests.Register
         public RegisterTests()
         {
             AppContext.SetData("CommonRegister.StoreFolder", store);
-            AppContext.SetData("CommonRegister.AccountDomain", server.Url);
+            AppContext.SetData("CommonRegister.AccountDomain", server.Address);
             NewRegisterBuyHelper.AccountDomain = NewRegisterBuyHelper.OutsideDomain;
             CommonUrlAction.InitHttpRequest(new HttpRequestHelper());
             NewRegisterBuyHelper.LogonViewModel.ViewData.UserInfo = null;
