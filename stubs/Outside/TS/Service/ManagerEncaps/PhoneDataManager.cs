@@ -9,6 +9,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using TS.Common.Helper;
+using TS.Foundation.Apps.SocialApps.Local;
 using TS.Foundation.Data.AndroidDevice;
 using TS.Foundation.Data.Device;
 
@@ -96,16 +97,7 @@ namespace TS.Service.ManagerEncaps
             {
                 items = source.ToList();
             }
-            Directory.CreateDirectory(folder);
-            for (int i = 0; i < items.Count; i++)
-            {
-                File.WriteAllBytes(Path.Combine(folder, items[i].Key), items[i].Value);
-                if (!progress(i + 1, items.Count))
-                {
-                    return 19;
-                }
-            }
-            return 0;
+            return AppDataBackup.WriteFiles(items, folder, progress);
         }
 
         public int ImportItems(string deviceId, string kind, string folder, Func<int, int, bool> progress)
