@@ -153,8 +153,11 @@ namespace Tests.Backup
         }
 
         [Fact]
-        public void IPhoneBackup_WritesAnIPhoneBackupListedAsTheSelectedOne_ThatRestoresToAnotherIPhone()
+        public void BusinessIPhoneBackup_WritesAnIPhoneBackupListedAsTheSelectedOne_ThatRestoresToAnotherIPhone()
         {
+            // WhatsApp Business as the home page picks it.
+            SocialAppsHelper.CurrentAppType = RestoreAppType.WhatsAppB;
+            const string IOSApp = "net.whatsapp.WhatsAppSMB";
             IDeviceContextBase src = Phone("src", true), tgt = Phone("tgt", true);
             _apps.WriteAppFile(src.DeviceID, IOSApp, "ChatStorage.sqlite", Encoding.UTF8.GetBytes("Anna: hi"));
             _apps.InstallApp(tgt.DeviceID, IOSApp);
@@ -162,6 +165,7 @@ namespace Tests.Backup
             BackupFileInfo entry = BackUp(src);
 
             Assert.True(entry.IsIOSBackup);
+            Assert.Equal("WhatsAppBusiness", entry.SocialAppName);
             Assert.Equal("iPhone src", entry.Name);
             Assert.Equal("Device", entry.BackupSource);
             Assert.True(File.Exists(Path.Combine(entry.Path, "Manifest.db")));

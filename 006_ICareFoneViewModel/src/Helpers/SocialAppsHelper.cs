@@ -42,7 +42,7 @@ namespace ICareFone.ViewModel.Helpers
 
         public static bool IsWhatsAppBusiness
         {
-            get { return CurrentAppType == RestoreAppType.WhatsAppBusiness || CurrentAppType == RestoreAppType.WhatsAppB; }
+            get { return CurrentAppType == RestoreAppType.WhatsAppBusiness; }
         }
 
         public static bool IsGBWhatsApp
@@ -52,7 +52,7 @@ namespace ICareFone.ViewModel.Helpers
 
         public static bool IsLine
         {
-            get { return CurrentAppType == RestoreAppType.LINE || CurrentAppType == RestoreAppType.Line; }
+            get { return CurrentAppType == RestoreAppType.LINE; }
         }
 
         /// <summary>

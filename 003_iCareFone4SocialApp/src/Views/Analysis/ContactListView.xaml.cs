@@ -65,6 +65,7 @@ namespace iCareFone4SocialApp.Views.Analysis
             if (_viewModel.ViewData.Accounts.Count == 1)
             {
                 var users = _viewModel.ViewData.Accounts.First().Users;
+                this.lbList.ItemsSource = users;
                 // The select-all box is synced before the empty check, so an empty list leaves it
                 // unchecked.
                 SetAllCheckedOrNot();

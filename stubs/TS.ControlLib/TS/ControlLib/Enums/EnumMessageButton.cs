@@ -1,6 +1,7 @@
 // Stand-in for the maker's TS.ControlLib.Enums.EnumMessageButton (not published): the buttons of a
 // TSMessageBox. The callers name the first button and the second button by several names each, so
-// those names share one value; OK and Cancel combine as flags to ask for both buttons.
+// those names share one value (RightButton is the yes button, the first one); OK and Cancel combine as
+// flags to ask for both buttons.
 using System;
 
 namespace TS.ControlLib.Enums
@@ -22,11 +23,11 @@ namespace TS.ControlLib.Enums
         First = OK,
         Left = OK,
         LEFT = OK,
+        RightButton = OK,
         Cancel = 2,
         No = Cancel,
         CancleButton = Cancel,
         Second = Cancel,
-        RightButton = Cancel,
         Button_SUPPORT = Cancel,
         BackupAgain = Cancel,
     }
