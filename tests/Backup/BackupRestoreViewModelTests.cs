@@ -120,6 +120,20 @@ namespace Tests.Backup
         }
 
         /// <summary>
+        /// The key step as the key view drives it: it shows the key entry only for IsBackupCrypt15, refuses
+        /// a wrong key (E100039) and goes on to StartConvertData after a key that opens the backup under
+        /// OrderInfoNotOrder, the operation it continues on for the 64-digit key.
+        /// </summary>
+        private void KeyStep(TransferAndToIosViewMode<BackupTransferViewData> vm)
+        {
+            Assert.True(vm.ViewData.IsBackupCrypt15);
+            Assert.Equal((int)EnumErrorType.E100039, Result(vm.ViewData, () => vm.GenerateWhatsAppKey(Key.Replace('0', '1'))));
+            Assert.Equal(0, Result(vm.ViewData, () => vm.GenerateWhatsAppKey(Key)));
+            lock (_started) { Assert.Equal(EnumOperateType_Transfer.OrderInfoNotOrder, _started.Last()); }
+            Assert.Equal(0, Result(vm.ViewData, vm.StartConvertData));
+        }
+
+        /// <summary>
         /// Backs the iPhone up, the run ending at the success page; the backup's list entry.
         /// </summary>
         private BackupFileInfo BackUp(IDeviceContextBase iphone)
@@ -292,9 +306,7 @@ namespace Tests.Backup
             Assert.Equal(0, Result(files.ViewData, () => files.StartDownload(files.ViewData.Items[0])));
             vm.ViewData.AndroidDecryptfolder = Folder("work");
             Assert.Equal(0, Result(vm.ViewData, vm.StartRun));
-            Assert.Equal((int)EnumErrorType.E100039, Result(vm.ViewData, () => vm.GenerateWhatsAppKey(Key.Replace('0', '1'))));
-            Assert.Equal(0, Result(vm.ViewData, () => vm.GenerateWhatsAppKey(Key)));
-            Assert.Equal(0, Result(vm.ViewData, vm.StartConvertData));
+            KeyStep(vm);
             BackupFileInfo entry = ListEntry(SocialAppsHelper.CurrentSelectedBackup.Path);
             Assert.Equal("Google", entry.BackupSource);
             Assert.Equal("Cleo: hey", File.ReadAllText(Path.Combine(entry.Path, "databases", "msgstore.db")));
@@ -327,15 +339,17 @@ namespace Tests.Backup
             vm.ViewData.DeviceName1 = chosen.PhoneNumber;
             vm.ViewData.Crypt12FilePath = Path.Combine(chosen.FilePath, "ChatStorage.sqlite.enc");
             Assert.True(vm.TryGetBackupEncryptType(vm.ViewData.Crypt12FilePath, out bool isTwelve) && isTwelve);
-            Assert.Equal(0, Result(vm.ViewData, () => vm.GenerateWhatsAppKey(Key)));
-            Assert.Equal(0, Result(vm.ViewData, vm.StartConvertData));
+            Assert.Equal(0, Result(files.ViewData, files.DecryptBackup));
+            vm.SetEncryptType();
+            Assert.Equal("WA_iCloudBackup", vm.ViewData.TransferType);
+            KeyStep(vm);
 
             BackupFileInfo entry = SocialAppsHelper.CurrentSelectedBackup;
             Assert.Equal("iCloud", ListEntry(entry.Path).BackupSource);
             Assert.True(entry.IsIOSBackup);
             BackupFolderHelper.ReadIOSBackup(entry.Path, BackupFolderHelper.Domain(IOSApp), Folder("check"));
             Assert.Equal("Dan: yo", File.ReadAllText(Path.Combine(Folder("check"), "ChatStorage.sqlite")));
-            Assert.Equal(new[] { 1, 2, 0 }, signIns);
+            Assert.Equal(new[] { 1, 2, 0, 0 }, signIns);
         }
     
         /// <summary>

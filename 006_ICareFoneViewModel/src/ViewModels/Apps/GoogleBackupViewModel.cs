@@ -22,7 +22,6 @@ namespace ICareFone.ViewModel.ViewModels.Apps
         public GoogleBackupViewModel()
         {
             ViewData.TransferType = "Backup_Google";
-            KeyOperate = EnumOperateType_Transfer.Verify_SocialApp_Key;
             ConvertOperate = EnumOperateType_Transfer.PreConvert;
             FinishAtConvert = true;
         }
@@ -54,6 +53,7 @@ namespace ICareFone.ViewModel.ViewModels.Apps
                     {
                         int result = CloudBackupStore.Google.Download(_backup.FileName, backup, OnVMProgressUpdated);
                         ViewData.Crypt12FilePath = result == 0 ? Directory.GetFiles(backup, "msgstore.db.crypt*", SearchOption.AllDirectories).FirstOrDefault() : null;
+                        ViewData.IsBackupCrypt15 = Path.GetExtension(ViewData.Crypt12FilePath) == ".crypt15";
                         return result != 0 ? result : ViewData.Crypt12FilePath == null ? (int)EnumErrorType.NoData : 0;
                     });
                     OnStepCompleted("Download", new RunInfo(code));

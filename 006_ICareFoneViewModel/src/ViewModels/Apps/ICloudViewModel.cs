@@ -30,7 +30,7 @@ namespace ICareFone.ViewModel.ViewModels.Apps
 
         public ICloudViewModel()
         {
-            ViewData.TransferType = "Backup_iCloud";
+            ViewData.TransferType = "WA_iCloudBackup";
         }
 
         public List<FileModel> ICloudFiles { get; } = new List<FileModel>();
@@ -74,8 +74,8 @@ namespace ICareFone.ViewModel.ViewModels.Apps
         }
 
         /// <summary>
-        /// Whether the chat database can be read, and whether it is of the kind the program decrypts
-        /// (isTwelve; else it needs the 64-digit key). The stand-in cloud holds only the first kind.
+        /// Whether the chat database can be read, and whether it is of the kind the program decrypts,
+        /// encrypted with the 64-digit key (isTwelve; the views refuse any other). The stand-in cloud holds only that kind.
         /// </summary>
         public bool TryGetBackupEncryptType(string path, out bool isTwelve)
         {
@@ -89,7 +89,7 @@ namespace ICareFone.ViewModel.ViewModels.Apps
         public void SetEncryptType()
         {
             TryGetBackupEncryptType(ViewData.Crypt12FilePath, out _isTwelve);
-            ViewData.IsBackupCrypt15 = !_isTwelve;
+            ViewData.IsBackupCrypt15 = _isTwelve;
         }
 
         public override void StartConvertData()
