@@ -342,8 +342,6 @@ namespace ICareFone.ViewModel
         WABLoadingUserInfo,
         WAOldVerificationCode,
         WaitCloseiOSDevice,
-        WhatsAppEndToEndOCR,
-        WhatsAppEndToEndToken,
         WhatsApp_AccountChanged_Android_to_IOS,
         WhatsApp_BackupAppAccountVerify,
         WhatsApp_DownLoad,
@@ -372,6 +370,9 @@ namespace ICareFone.ViewModel
         start_wa_recover1,
         through,
         verifyBackupInfo,
-        verifyOutputResult
+        verifyOutputResult,
+        // EndToEndOCRKeyView's names for the screen capture and the key read off it (GetKeyView's are the Recognition_ ones).
+        WhatsAppEndToEndOCR = Recognition_EndToEnd_64Key,
+        WhatsAppEndToEndToken = Recognition_EndToEnd_64Key_Agane
     }
 }

@@ -45,6 +45,7 @@ namespace Tests.Backup
         private readonly BlockingCollection<RunInfo> _results = new BlockingCollection<RunInfo>();
         private readonly Action<EnumOperateType_Transfer, VMArg<object, bool>> _onStarted;
         private readonly Action<RunInfo> _onResult;
+        private EnumOperateType_Transfer _refuse = EnumOperateType_Transfer.NONE;
         private object _viewData;
 
         public BackupRestoreViewModelTests()
@@ -53,7 +54,11 @@ namespace Tests.Backup
             // The backup list goes to the test's folder.
             DirectoryHelper.AppProductName = _folder;
             BackupFolderHelper.BackupRoot = Folder("backups");
-            _onStarted = (op, arg) => { lock (_started) { _started.Add(op); } };
+            _onStarted = (op, arg) =>
+            {
+                lock (_started) { _started.Add(op); }
+                arg.ReturnObj = op != _refuse;
+            };
             _onResult = r => { if (r.Obj == _viewData) _results.Add(r); };
             ProcessViewModelBase.VMActionProcessStartedWithArg += _onStarted;
             ProcessViewModelBase.VMActionResult += _onResult;
@@ -169,6 +174,11 @@ namespace Tests.Backup
 
             var restore = new RestoreIosToIosViewModel<BackupTransferViewData>();
             restore.ViewData.IOSBackupfolder = Folder("restore");
+            // The target on iOS 27: the run stops unless the user continues past the risk prompt.
+            ((DeviceContext)tgt).Property.ProductVersion = "27.0";
+            _refuse = EnumOperateType_Transfer.CheckiOS27Risk;
+            Assert.Equal(ProcessViewModelBase<BackupTransferViewData>.RefusedByView, Result(restore.ViewData, () => restore.CheckDeviceState(null, tgt)));
+            _refuse = EnumOperateType_Transfer.NONE;
             Assert.Equal(0, Result(restore.ViewData, () => restore.CheckDeviceState(null, tgt)));
             Assert.Equal(0, Result(restore.ViewData, restore.StartRun));
             Assert.Equal("Anna: hi", Text(tgt.DeviceID, IOSApp, "ChatStorage.sqlite"));
@@ -339,7 +349,8 @@ namespace Tests.Backup
         }
     
         /// <summary>
-        /// An encrypted iTunes backup opens only with its password, and so does the iPhone's backup encryption.
+        /// An encrypted iTunes backup opens only with its password, and so does the iPhone's backup encryption,
+        /// which stops a run from the iPhone until it is off.
         /// </summary>
         [Fact]
         public void EncryptedBackupAndPhone_RefuseAWrongPassword_AndOpenWithTheRightOne()
@@ -356,11 +367,14 @@ namespace Tests.Backup
             Assert.False(SocialAppsHelper.GetBackupInfo(Folder("plain"), "iTunes", null, false).IsEncrypted);
 
             _devices.AddDevice(src, true, "pw");
+            var run = new IOSBackupViewModel<BackupTransferViewData>();
+            Assert.Equal(ProcessViewModelBase<BackupTransferViewData>.RefusedByView, Result(run.ViewData, () => run.CheckDeviceState(src)));
             var phone = new IOSViewModelBase<ViewDataBase>();
             Assert.Equal(1, Result(phone.ViewData, () => phone.RemoveIOSPassword(src.DeviceID, "wrong")));
             Assert.True(DeviceHelper.IsIOSDeviceEncrypted(src.DeviceID));
             Assert.Equal(0, Result(phone.ViewData, () => phone.RemoveIOSPassword(src.DeviceID, "pw")));
             Assert.False(DeviceHelper.IsIOSDeviceEncrypted(src.DeviceID));
+            Assert.Equal(0, Result(run.ViewData, () => run.CheckDeviceState()));
         }
     }
 }

@@ -41,6 +41,7 @@ namespace Tests.Transfer
         private readonly BlockingCollection<RunInfo> _results = new BlockingCollection<RunInfo>();
         private readonly Action<EnumOperateType_Transfer, RunInfo> _onEnded;
         private readonly Action<RunInfo> _onResult;
+        private readonly Action<object> _onMiddle;
         private object _viewData;
 
         public CrossPlatformTransferTests()
@@ -48,14 +49,18 @@ namespace Tests.Transfer
             SocialAppsHelper.CurrentAppType = RestoreAppType.WhatsApp;
             _onEnded = (op, r) => { if (r.Obj == _viewData) lock (_ended) { _ended.Add(op); } };
             _onResult = r => { if (r.Obj == _viewData) _results.Add(r); };
+            // The middle of the iPhone backup (the views close their unlock prompt) goes in among the ended operations as NONE.
+            _onMiddle = d => { if (d == _viewData) lock (_ended) { _ended.Add(EnumOperateType_Transfer.NONE); } };
             ProcessViewModelBase.VMActionProcessEnded += _onEnded;
             ProcessViewModelBase.VMActionResult += _onResult;
+            ProcessViewModelBase.VMActionProgressMiddleUpdated += _onMiddle;
         }
 
         public void Dispose()
         {
             ProcessViewModelBase.VMActionProcessEnded -= _onEnded;
             ProcessViewModelBase.VMActionResult -= _onResult;
+            ProcessViewModelBase.VMActionProgressMiddleUpdated -= _onMiddle;
             _devices.RemoveDevice(_id + "src");
             _devices.RemoveDevice(_id + "tgt");
             if (Directory.Exists(_folder)) Directory.Delete(_folder, true);
@@ -86,6 +91,9 @@ namespace Tests.Transfer
         }
 
         private EnumOperateType_Transfer LastEnded => _ended[_ended.Count - 1];
+
+        /// <summary>The operation that was running at the middle of the iPhone backup.</summary>
+        private EnumOperateType_Transfer AtMiddle => _ended[_ended.IndexOf(EnumOperateType_Transfer.NONE) + 1];
 
         private static byte[] Bytes(params string[] lines) => Encoding.UTF8.GetBytes(string.Join("\n", lines));
 
@@ -194,6 +202,7 @@ namespace Tests.Transfer
             var vm = new TransferIosToAndViewMode<BackupTransferViewData>();
 
             Start(vm, src, tgt, null);
+            Assert.Equal(EnumOperateType_Transfer.InstalledWhatsApp, AtMiddle);
             Assert.Equal(EnumOperateType_Transfer.WhatsApp_General_AccountChanged_IOS_to_Android, LastEnded);
             Assert.Equal(0, Result(vm.StartConvertData));
 
@@ -236,6 +245,7 @@ namespace Tests.Transfer
             var vm = new WhatsApp_MergeTransferiOSToAndViewModel<BackupTransferViewData>();
 
             Start(vm, src, tgt, backup);
+            Assert.Equal(EnumOperateType_Transfer.IosDetectiPhone, AtMiddle);
             Assert.Equal(EnumOperateType_Transfer.WhatsApp_BackupAppAccountVerify, LastEnded);
             Assert.Equal(WhatsAppBackupCrypt.NotDecrypted, Result(vm.StartConvertData));
             Assert.Equal(0, Result(() => vm.GenerateWhatsAppKey(Key)));
@@ -270,6 +280,8 @@ namespace Tests.Transfer
             ocr.ViewData.AndroidDecryptfolder = ios.ViewData.AndroidEncryptfolder;
             new AdbService().Show(src, "Your 64-digit encryption key\n" + string.Join(" ", Enumerable.Range(0, 16).Select(i => Key.Substring(i * 4, 4))));
             Assert.Equal(0, Result(() => ocr.ScreencapToPCOCR(src)));
+            // The capture and the key under the names EndToEndOCRKeyView waits for.
+            Assert.Equal(new[] { EnumOperateType_Transfer.WhatsAppEndToEndOCR, EnumOperateType_Transfer.WhatsAppEndToEndToken }, _ended.GetRange(_ended.Count - 2, 2));
             _viewData = ios.ViewData;
             Assert.Equal(0, Result(() => ios.GenerateWhatsAppKey(ocr.ViewData.AndroidWAEndToEnd64Key)));
             Assert.Equal(0, Result(ios.StartConvertData));

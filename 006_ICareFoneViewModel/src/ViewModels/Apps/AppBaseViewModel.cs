@@ -66,7 +66,8 @@ namespace ICareFone.ViewModel.ViewModels.Apps
 
         /// <summary>
         /// Takes the phones given (null keeps the one set) and checks on a worker thread that each is
-        /// connected, unlocked and trusted and holds the app, then that the views let the target's
+        /// connected, unlocked and trusted and holds the app (an iPhone: keeps no encrypted backups),
+        /// then that the views accept restoring onto an iPhone on iOS 27 or later and let the target's
         /// data be overwritten. The result (Code 0 when the run may start) goes to VMActionResult.
         /// </summary>
         public void CheckDeviceState(IDeviceContextBase device1 = null, IDeviceContextBase device2 = null)
@@ -87,10 +88,20 @@ namespace ICareFone.ViewModel.ViewModels.Apps
                             {
                                 result = RunStep(EnumOperateType_Transfer.CheckWhatsAppHasInstall, () => _appData.IsAppInstalled(id, AppId(id)) ? 0 : SocialAppIds.NotInstalled, id);
                             }
+                            if (result == 0 && DeviceHelper.GetDeviceContext(id) is IDeviceContext)
+                            {
+                                // The views ask for an encrypted iPhone's backup password to be removed.
+                                result = RunStep(EnumOperateType_Transfer.CheckDeviceIfNeedDecrypt, () => DeviceHelper.IsIOSDeviceEncrypted(id) ? RefusedByView : 0, id);
+                            }
                         }
                     }
                     return result;
                 }, ViewData);
+                // The views warn before data is restored onto an iPhone on iOS 27 or later.
+                if (code == 0 && ViewData.DeviceContext2 is IDeviceContext target && Version.TryParse(target.Property?.ProductVersion, out Version version) && version.Major >= 27)
+                {
+                    code = RunStep(EnumOperateType_Transfer.CheckiOS27Risk, () => 0);
+                }
                 return code != 0 ? code : RunStep(EnumOperateType_Transfer.CheckGBWhatsApp, () => 0);
             });
         }

@@ -32,11 +32,11 @@ namespace ICareFone.ViewModel.ViewModels.Apps
                 string folder = BackupFolderHelper.NewBackupFolder();
                 string backup = ViewData.IOSBackupfolder = Path.Combine(folder, "Backup", ViewData.DeviceID1);
                 string appData = Path.Combine(folder, "AppData");
-                // The phone asks the user to trust the backup; the views close their prompt once it runs.
+                // The phone asks the user to trust the backup; the views close their prompt once it has let it through.
                 int code = RunStep(EnumOperateType_Transfer.ShowWaitingBackupDialog, () =>
                 {
-                    VMActionProgressMiddleUpdated?.Invoke(ViewData);
                     int result = BackupSource(appData);
+                    VMActionProgressMiddleUpdated?.Invoke(ViewData);
                     return result != 0 ? result : Directory.GetFiles(appData, "*", SearchOption.AllDirectories).Length == 0 ? (int)EnumErrorType.NoDataForBackupWhatsApp : 0;
                 }, ViewData.DeviceID1);
                 OnStepCompleted("Backup", new RunInfo(code));

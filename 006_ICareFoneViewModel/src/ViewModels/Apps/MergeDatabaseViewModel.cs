@@ -62,7 +62,10 @@ namespace ICareFone.ViewModel.ViewModels.Apps
                     code = RunStep(IosBackupOperate, () =>
                     {
                         DiskHelper.DeleteDirectory(ViewData.IOSBackupfolder);
-                        return AppData.BackupAppData(IosDeviceID, AppId(IosDeviceID), ViewData.IOSBackupfolder, OnVMProgressUpdated);
+                        int result = AppData.BackupAppData(IosDeviceID, AppId(IosDeviceID), ViewData.IOSBackupfolder, OnVMProgressUpdated);
+                        // The iPhone has let the backup through: the views close their unlock prompt.
+                        VMActionProgressMiddleUpdated?.Invoke(ViewData);
+                        return result;
                     });
                 }
                 OnStepCompleted("Backup", new RunInfo(code));

@@ -31,6 +31,8 @@ namespace ICareFone.ViewModel.ViewModels.Apps
                 int code = RunStep(EnumOperateType_Transfer.InstalledWhatsApp, () =>
                 {
                     int result = BackupSource(folder);
+                    // The phone has let the backup through: the views close their unlock prompt.
+                    VMActionProgressMiddleUpdated?.Invoke(ViewData);
                     return result != 0 ? result : ReadBackup(folder, "ChatStorage.sqlite");
                 });
                 OnStepCompleted("Backup", new RunInfo(code));
