@@ -1,5 +1,7 @@
+using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Threading.Tasks;
 using ICareFone.Logic.BackupAndRestore;
 using TS.Foundation.Data.Restore;
 using TS.Foundation.Enums;
@@ -46,6 +48,11 @@ namespace Tests.Logic
 
             Assert.Equal(0, result);
             Assert.Equal((EnumCallbackType.ChatContacts, contacts, 16), Assert.Single(reported));
+
+            // A folder that does not exist ends the scan too, with the scanner's error.
+            var missing = Task.Run(() => new BackupDataAnalysis().Start(Path.Combine(folder, "missing"), EnumScanType.Contacts, null));
+            Assert.True(missing.Wait(TimeSpan.FromSeconds(10)));
+            Assert.Equal(1, missing.Result);
         }
     }
 }

@@ -41,7 +41,8 @@ namespace Tests.ViewModel
             DirectoryHelper.AppProductName = Path.Combine(root, "app");
             var done = new AutoResetEvent(false);
             var viewModel = new DeviceToITunesViewModel<MediaTypeTransferVMData>("itunes-dev");
-            Action<ICareFone.ViewModel.Enums.EnumResultType, VMDataBase> ended = (r, d) => { if (d == viewModel.ViewData) done.Set(); };
+            var toPhone = new ITunesToDeviceViewModel<MediaTypeTransferVMData>("itunes-phone");
+            Action<ICareFone.ViewModel.Enums.EnumResultType, VMDataBase> ended = (r, d) => { if (d == viewModel.ViewData || d == toPhone.ViewData) done.Set(); };
             ViewModelBase.VMActionResult += ended;
             try
             {
@@ -58,6 +59,22 @@ namespace Tests.ViewModel
                 Assert.Equal(2, music.SuccessCount);
                 Assert.Equal(2, Directory.GetFiles(DirectoryHelper.ITunesFilesFolder).Length);
                 Assert.Equal(0, RegisterHelper.GetTrialCount(TrailDialogCallerType.MediaToiTunes, FunctionRegisterState.NoRegisted));
+
+                // The two songs now in the library are listed and moved to another phone (within both trial
+                // counts); a rescan offers only the third.
+                File.WriteAllText(config, "<configuration><appSettings><add key=\"TransportToiTunesRemaindFiles\" value=\"1\" /><add key=\"TransprotToiDeviceRemaindFiles\" value=\"2\" /></appSettings></configuration>");
+                toPhone.Scan();
+                Assert.True(done.WaitOne(TimeSpan.FromSeconds(30)));
+                var library = toPhone.MediaTypeTransferViewModels.Single(vm => vm.ViewData.MediaType == MediaType.音乐).ViewData;
+                Assert.Equal(new long[] { 10, 20 }, library.iTunesMedias.Select(m => m.FileSize).OrderBy(s => s));
+                toPhone.Transfer();
+                Assert.True(done.WaitOne(TimeSpan.FromSeconds(30)));
+                Assert.Equal(2, library.SuccessCount);
+                Assert.Equal(0, library.DuplicateCount);
+
+                viewModel.Scan();
+                Assert.True(done.WaitOne(TimeSpan.FromSeconds(30)));
+                Assert.Equal(30, Assert.Single(music.DeviceMedias).FileSize);
             }
             finally
             {

@@ -58,8 +58,8 @@ namespace DataRecoveryApi
         }
 
         /// <summary>
-        /// Scans before it returns: one callback per file found, then End and OK. Returns 0, or 1 when the folder
-        /// does not exist. The scan types added are used up by the scan.
+        /// Scans before it returns: one callback per file found, then End and OK (also when the folder does not
+        /// exist). Returns 0, or 1 when the folder does not exist. The scan types added are used up by the scan.
         /// </summary>
         public int StartScan(string backupFolder, Action<EnumCallbackType, string, int> callback)
         {
@@ -70,13 +70,10 @@ namespace DataRecoveryApi
                 types = _scanTypes.Contains(EnumScanType.All) ? _files.Keys.ToList() : _scanTypes.ToList();
                 _scanTypes.Clear();
             }
-            if (!Directory.Exists(backupFolder))
-            {
-                return 1;
-            }
+            bool missing = !Directory.Exists(backupFolder);
             foreach (EnumScanType type in types)
             {
-                if (_stop)
+                if (_stop || missing)
                 {
                     break;
                 }
@@ -91,7 +88,7 @@ namespace DataRecoveryApi
             }
             callback?.Invoke(EnumCallbackType.End, string.Empty, 0);
             callback?.Invoke(EnumCallbackType.OK, string.Empty, 0);
-            return 0;
+            return missing ? 1 : 0;
         }
 
         public int StopScan()

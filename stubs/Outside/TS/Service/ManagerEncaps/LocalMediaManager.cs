@@ -40,7 +40,16 @@ namespace TS.Service.ManagerEncaps
             return playlist.PlaylistType == MediaPlaylistType.ALL ? _items.Where(o => o.Value == _playlists[playlist]).Select(o => o.Key).ToList() : playlist.Medias;
         }
 
-        /// <summary>Adds the files that exist, with new ids, also to the playlist given unless it is 0; 100000 when one is missing.</summary>
+        private static LocalMediaItem Copy(LocalMediaItem item)
+        {
+            return new LocalMediaItem { Id = item.Id, Pid = item.Pid, FilePath = item.FilePath, Title = item.Title, Album = item.Album, Artist = item.Artist,
+                FileType = item.FileType, FileSize = item.FileSize, TimeLen = item.TimeLen, MediaType = item.MediaType };
+        }
+
+        /// <summary>
+        /// Adds the files that exist as given (size read from the file), with new ids, under the media type given and also
+        /// to the playlist given unless it is 0; 100000 when one is missing.
+        /// </summary>
         public int AddMediaItem(int mediaType, long playlistId, LocalMediaItem[] items)
         {
             LocalMediaPlaylist playlist = _playlists.Keys.FirstOrDefault(o => o.Id == playlistId);
@@ -53,8 +62,10 @@ namespace TS.Service.ManagerEncaps
                     ActionAddLocalItemFailure?.Invoke(new AddLocalItemFailureMessage { ErrorCode = 100010 });
                     continue;
                 }
-                var added = new LocalMediaItem { Id = _nextId++, FilePath = item.FilePath };
+                LocalMediaItem added = Copy(item);
+                added.Id = _nextId++;
                 added.Pid = added.Id;
+                added.FileSize = new FileInfo(item.FilePath).Length;
                 _items.Add(added, mediaType);
                 playlist?.Medias.Add(added);
                 ActionAddLocalItemSuccess?.Invoke(new AddLocalItemSuccessMessage());
@@ -105,7 +116,7 @@ namespace TS.Service.ManagerEncaps
             ActionQueryLocalItemStarted?.Invoke(new QueryLocalItemStartedMessage());
             foreach (LocalMediaItem item in ItemsOf(playlist))
             {
-                ActionQueryLocalItemNext?.Invoke(new QueryLocalItemNextMessage { PlaylistId = playlistId, Item = new LocalMediaItem { Id = item.Id, Pid = item.Pid, FilePath = item.FilePath } });
+                ActionQueryLocalItemNext?.Invoke(new QueryLocalItemNextMessage { PlaylistId = playlistId, Item = Copy(item) });
             }
             ActionQueryLocalItemCompleted?.Invoke(new QueryLocalItemCompletedMessage());
         }

@@ -19,6 +19,8 @@ namespace TS.Foundation.Data.Media
         MediaTypeIPTMusicVideos,
         MediaTypeIPTPodcasts,
         MediaTypeIPTTVShows,
-        MediaTypeIPTVoiceMemos
+        MediaTypeIPTVoiceMemos,
+        // The kind of the local library's songs (TunesMediaType.TS_IMT_Song), the kind 1 its scan reads.
+        TS_IPT_Song = 1
     }
 }

@@ -20,7 +20,8 @@ namespace TS.Foundation.Data.Media
         PhotoAibum = 0x1000,
         Audio = 0x2000,
         VideoFile = 0x100000,
-        UnKown = 0x200000,
+        // ConvertHelper's answer for a library playlist of no media kind: None, so 006 places it by its first item.
+        UnKown = None,
         Unknown = 0x400000,
         铃声 = 0x4000,
         书籍 = BookAudio,

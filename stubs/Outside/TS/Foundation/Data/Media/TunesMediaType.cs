@@ -5,7 +5,10 @@ namespace TS.Foundation.Data.Media
     public enum TunesMediaType
     {
         UnKnown,
-        SongMP3,
+        // An item goes to the library under the MediaPlaylistType of its name with TS_IPT for TS_IMT (ConvertHelper):
+        // songs under TS_IPT_Song, the kind the library scan reads. ToString gives a value's first name.
+        TS_IMT_Song,
+        SongMP3 = TS_IMT_Song,
         VideoMP4,
         VideoM4V,
         VoiceM4A,
