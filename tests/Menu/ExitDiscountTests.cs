@@ -10,7 +10,7 @@ namespace Tests.Menu
 {
     /// <summary>
     /// The exit offer's prices come from the price server (the stand-in on this machine, which
-    /// answers unpaid plans). The service address is a static setting, so these run one at a time.
+    /// answers unpaid plans). The server address is a process-wide setting, so these run one at a time.
     /// </summary>
     [Collection("Menu")]
     public class ExitDiscountTests
@@ -29,7 +29,7 @@ namespace Tests.Menu
                 server.AddGoods(1, 1, "FreeBackupLimit", 9.95m, 19.95m, "USD");
                 server.AddGoods(1, 2, "BackupAllInLimitTime", 29.95m, 49.95m, "USD");
                 server.AddGoods(1, 3, "BackupAllInUnlimitTime", 39.95m, 69.95m, "USD");
-                ExitDiscountPriceService.ServerAddress = server.Address;
+                System.AppContext.SetData("ICareFone.ViewModel.PriceServer", server.Address);
 
                 var vm = new ExitDiscountViewModel(ExitDiscountHelper.GetConfig(), "en-US", "Net");
 
@@ -48,7 +48,7 @@ namespace Tests.Menu
             using (var server = new PriceServer())
             {
                 server.AddGoods(7, 11, "FreeBackupLimit", 9.95m, 19.95m, "USD");
-                ExitDiscountPriceService.ServerAddress = server.Address;
+                System.AppContext.SetData("ICareFone.ViewModel.PriceServer", server.Address);
                 var vm = new ExitDiscountViewModel(Config, "de-DE", "Net");
                 Assert.False(await vm.InitializeAsync());
                 Assert.Null(vm.YearPlan);
@@ -57,7 +57,7 @@ namespace Tests.Menu
                 await Assert.ThrowsAnyAsync<System.Exception>(() => new ExitDiscountViewModel(unknown, "de-DE", "Net").InitializeAsync());
             }
 
-            ExitDiscountPriceService.ServerAddress = string.Empty;
+            System.AppContext.SetData("ICareFone.ViewModel.PriceServer", null);
             Assert.False(await new ExitDiscountViewModel(Config, "fr-FR", "Net").InitializeAsync());
         }
     }

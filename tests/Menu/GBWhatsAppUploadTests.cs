@@ -17,10 +17,10 @@ namespace Tests.Menu
         {
             using (var listener = Loopback.Listen(out string address))
             {
-                HttpFileUploaderHelper.UploadAddress = address + "v1/productLogUpload";
+                System.AppContext.SetData("iCareFone4SocialApp.UploadAddress", address + "v1/productLogUpload");
 
                 var upload = HttpFileUploaderHelper.UploadFile("https://gb.example/app.apk");
-                var context = await listener.GetContextAsync();
+                var context = await listener.GetContextAsync().WaitAsync(System.TimeSpan.FromSeconds(30));
                 string body = new StreamReader(context.Request.InputStream).ReadToEnd();
                 context.Response.Close();
 

@@ -35,10 +35,10 @@ namespace Tests.Menu
                 ProcessViewModelBase.VMActionResult += onResult;
                 try
                 {
-                    PackageITunesViewModel<ViewDataBase>.PackageAddress = address + "iTunes64.msi";
+                    System.AppContext.SetData("ICareFone.ViewModel.DriverPackage", address + "iTunes64.msi");
 
                     vm.DownloadAndInstall(true);
-                    var context = await listener.GetContextAsync();
+                    var context = await listener.GetContextAsync().WaitAsync(System.TimeSpan.FromSeconds(30));
                     context.Response.StatusCode = 404;
                     context.Response.Close();
                     Assert.Equal(100011, await result.Task);

@@ -12,9 +12,13 @@ namespace iCareFone4SocialApp.Helpers
     public class HttpFileUploaderHelper
     {
         /// <summary>
-        /// Address of the log-upload server (setting); tests point it at this machine.
+        /// Address of the log-upload server: the setting iCareFone4SocialApp.UploadAddress of the runtime
+        /// configuration (none set: the maker's server).
         /// </summary>
-        public static string UploadAddress { get; set; } = "http://logs.example/v1/productLogUpload";
+        public static string UploadAddress
+        {
+            get { return AppContext.GetData("iCareFone4SocialApp.UploadAddress") as string ?? "http://logs.example/v1/productLogUpload"; }
+        }
 
         public static async Task<bool> UploadFile(string content)
         {

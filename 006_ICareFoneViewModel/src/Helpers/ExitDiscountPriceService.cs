@@ -19,9 +19,13 @@ namespace ICareFone.ViewModel.Helpers
         private static readonly ConcurrentDictionary<string, Task<IList<ExitDiscountPlan>>> _answers = new ConcurrentDictionary<string, Task<IList<ExitDiscountPlan>>>();
 
         /// <summary>
-        /// Address of the price server (setting). Empty: no request is made and no plan is offered.
+        /// Address of the price server: the setting ICareFone.ViewModel.PriceServer of the runtime
+        /// configuration. Empty: no request is made and no plan is offered.
         /// </summary>
-        public static string ServerAddress { get; set; } = string.Empty;
+        public static string ServerAddress
+        {
+            get { return AppContext.GetData("ICareFone.ViewModel.PriceServer") as string ?? string.Empty; }
+        }
 
         public static Task<IList<ExitDiscountPlan>> GetPricesAsync(ExitDiscountConfig config, int pid, string language, string channel)
         {

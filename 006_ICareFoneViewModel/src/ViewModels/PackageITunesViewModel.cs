@@ -21,9 +21,13 @@ namespace ICareFone.ViewModel.ViewModels
         private readonly PackageProcess _package = new PackageProcess();
 
         /// <summary>
-        /// Address of the driver package (setting). Empty: the download fails.
+        /// Address of the driver package: the setting ICareFone.ViewModel.DriverPackage of the runtime
+        /// configuration. Empty: the download fails.
         /// </summary>
-        public static string PackageAddress { get; set; } = string.Empty;
+        public static string PackageAddress
+        {
+            get { return AppContext.GetData("ICareFone.ViewModel.DriverPackage") as string ?? string.Empty; }
+        }
 
         public PackageITunesViewModel()
         {

@@ -1,5 +1,8 @@
 using System;
+using System.IO;
 using System.Linq;
+using System.Threading.Tasks;
+using ICareFone.Logic.Manager;
 using ICareFone.ViewModel.Helpers;
 using ICareFone.ViewModel.ViewDataModels;
 using TS.Common.Helper;
@@ -35,11 +38,13 @@ namespace ICareFone.ViewModel.ViewModels
         }
 
         /// <summary>
-        /// The Android USB driver the device layer needs before Windows 10 (the device layer here has
-        /// no driver to install).
+        /// Installs the Android USB driver the device layer needs before Windows 10, in the background: the
+        /// package manager installs the driver package InstallAndDriver.exe beside the program.
         /// </summary>
         public void InstallAdroidDriver()
         {
+            string folder = AppDomain.CurrentDomain.BaseDirectory;
+            Task.Run(() => LogHelper.WriteLog("InstallAdroidDriver: {0}", new PackageProcess().Install(Path.Combine(folder, "InstallAndDriver.exe"), folder)));
         }
 
         public void StartListenIOSConnect(bool isListen)
@@ -55,11 +60,11 @@ namespace ICareFone.ViewModel.ViewModels
         }
 
         /// <summary>
-        /// Asks the Android phone with this serial number to show its USB-debugging prompt (the
-        /// device layer here has no such request; the phone shows its prompt itself).
+        /// Asks the Android phone with this serial number to show its USB-debugging prompt.
         /// </summary>
         public void ShowAuthenticate(string serial)
         {
+            new AdbService().Show(serial, "Allow USB debugging?");
         }
 
         public void StopListen()

@@ -1,16 +1,21 @@
 // Stand-in for the maker's TSCommon.CommonHelperRef (not published): the product's common helper (product
-// id, language, product web links). No network: no link is opened; the product id comes from ProductID in
-// register.json beside the program (0 without it); the home address shown is empty.
+// id, language, product web links). The product id comes from ProductID in register.json beside the program
+// (0 without it). A link is asked of the link server (ProductServers.LinkServer) at the setting TSCommon.LinkServer
+// of the runtime configuration (none set: no request, no link) by product id, link type, key and language, and
+// opened in the browser; the home address shown is the Home link it answers.
 using System;
 using System.Globalization;
 using System.IO;
+using System.Net.Http;
 using Newtonsoft.Json.Linq;
+using TS.Common.Helper;
 
 namespace TSCommon
 {
     public class CommonHelperRef
     {
         private static readonly CommonHelperRef _instance = new CommonHelperRef();
+        private CultureInfo _language = CultureInfo.CurrentUICulture;
 
         public static CommonHelperRef Instance()
         {
@@ -30,11 +35,16 @@ namespace TSCommon
 
         public string GetHomeAddressForAboutShow()
         {
-            return string.Empty;
+            return AskLink(ProductLinkType.Home, string.Empty) ?? string.Empty;
         }
 
         public void JumpLink(ProductLinkType type, string key)
         {
+            string link = AskLink(type, key);
+            if (!string.IsNullOrEmpty(link))
+            {
+                WebSiteHelper.OpenWebSite(link);
+            }
         }
 
         public void RequestLink(ProductLinkType type, string key)
@@ -44,6 +54,23 @@ namespace TSCommon
 
         public void ChangedLanguage(CultureInfo culture)
         {
+            _language = culture;
+        }
+
+        /// <summary>The link the link server answers; null when no server is set or it keeps no such link.</summary>
+        private string AskLink(ProductLinkType type, string key)
+        {
+            string address = AppContext.GetData("TSCommon.LinkServer") as string;
+            if (string.IsNullOrWhiteSpace(address))
+            {
+                return null;
+            }
+            string url = $"{address.TrimEnd('/')}/v1/link?pid={GetPID()}&type={type}&key={Uri.EscapeDataString(key ?? string.Empty)}&lang={Uri.EscapeDataString(_language.Name)}";
+            using (var client = new HttpClient { Timeout = TimeSpan.FromSeconds(15) })
+            {
+                JObject answer = JObject.Parse(client.GetStringAsync(url).GetAwaiter().GetResult());
+                return (int)answer["code"] == 0 ? (string)answer["data"]["link"] : null;
+            }
         }
     }
 }

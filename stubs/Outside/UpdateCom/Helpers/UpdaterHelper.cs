@@ -1,23 +1,77 @@
-// Stand-in for the maker's UpdateCom.Helpers.UpdaterHelper (not published): the update checker. No
-// network and no update: a check finds nothing and shows no window.
+// Stand-in for the maker's UpdateCom.Helpers.UpdaterHelper (not published): the update checker. It asks the update
+// server (ProductServers.UpdateServer) at the setting UpdateCom.UpdateServer of the runtime configuration (none set:
+// no request, nothing told) for the product's newest version and compares it with the running program's. The menu
+// check tells the user either way (with the download address when newer), the automatic one only when newer; a
+// notice is kept in Told and shown in a message box over the owner window (the program's main window; typed object so
+// that the check also runs where WPF does not). It downloads and installs nothing.
+using System;
+using System.Collections.Generic;
 using System.Globalization;
+using System.Net.Http;
+using System.Reflection;
 using System.Windows;
 using System.Windows.Media;
+using Newtonsoft.Json.Linq;
 
 namespace UpdateCom.Helpers
 {
     public static class UpdaterHelper
     {
-        public static void CheckUpdateWithAutoCheck(CultureInfo language, int pid, Window owner)
+        /// <summary>What the checks told the user, oldest first.</summary>
+        public static List<string> Told { get; } = new List<string>();
+
+        public static void CheckUpdateWithAutoCheck(CultureInfo language, int pid, object owner)
         {
+            Check(pid, owner, false);
         }
 
-        public static void CheckUpdateWithMenu(CultureInfo language, int pid, Window owner)
+        public static void CheckUpdateWithMenu(CultureInfo language, int pid, object owner)
         {
+            Check(pid, owner, true);
         }
 
         public static void SetFontFamily(FontFamily fontFamily)
         {
+        }
+
+        private static void Check(int pid, object owner, bool tellLatest)
+        {
+            string address = AppContext.GetData("UpdateCom.UpdateServer") as string;
+            if (string.IsNullOrWhiteSpace(address))
+            {
+                return;
+            }
+            JObject answer;
+            using (var client = new HttpClient { Timeout = TimeSpan.FromSeconds(15) })
+            {
+                answer = JObject.Parse(client.GetStringAsync($"{address.TrimEnd('/')}/v1/update?pid={pid}").GetAwaiter().GetResult());
+            }
+            if ((int)answer["code"] != 0)
+            {
+                return;
+            }
+            Version newest = Version.Parse((string)answer["data"]["version"]);
+            Version running = Assembly.GetEntryAssembly().GetName().Version;
+            string notice = newest > running ? $"Version {newest} is available. Download it from {answer["data"]["download"]}"
+                : tellLatest ? $"You have the latest version ({running})." : null;
+            if (notice == null)
+            {
+                return;
+            }
+            lock (Told)
+            {
+                Told.Add(notice);
+            }
+            if (owner != null)
+            {
+                Show(owner, notice);
+            }
+        }
+
+        private static void Show(object owner, string notice)
+        {
+            var window = (Window)owner;
+            MessageBox.Show(window, notice, window.Title);
         }
     }
 }
