@@ -7,6 +7,7 @@ using System;
 using System.Globalization;
 using System.IO;
 using System.Net.Http;
+using System.Threading.Tasks;
 using Newtonsoft.Json.Linq;
 using TS.Common.Helper;
 
@@ -57,7 +58,7 @@ namespace TSCommon
             _language = culture;
         }
 
-        /// <summary>The link the link server answers; null when no server is set or it keeps no such link.</summary>
+        /// <summary>The link the link server answers; null when no server is set or reached, or it keeps no such link.</summary>
         private string AskLink(ProductLinkType type, string key)
         {
             string address = AppContext.GetData("TSCommon.LinkServer") as string;
@@ -68,8 +69,15 @@ namespace TSCommon
             string url = $"{address.TrimEnd('/')}/v1/link?pid={GetPID()}&type={type}&key={Uri.EscapeDataString(key ?? string.Empty)}&lang={Uri.EscapeDataString(_language.Name)}";
             using (var client = new HttpClient { Timeout = TimeSpan.FromSeconds(15) })
             {
-                JObject answer = JObject.Parse(client.GetStringAsync(url).GetAwaiter().GetResult());
-                return (int)answer["code"] == 0 ? (string)answer["data"]["link"] : null;
+                try
+                {
+                    JObject answer = JObject.Parse(client.GetStringAsync(url).GetAwaiter().GetResult());
+                    return (int)answer["code"] == 0 ? (string)answer["data"]["link"] : null;
+                }
+                catch (Exception ex) when (ex is HttpRequestException || ex is TaskCanceledException)
+                {
+                    return null;
+                }
             }
         }
     }

@@ -1,6 +1,6 @@
 // Stand-in for the maker's UpdateCom.Helpers.UpdaterHelper (not published): the update checker. It asks the update
-// server (ProductServers.UpdateServer) at the setting UpdateCom.UpdateServer of the runtime configuration (none set:
-// no request, nothing told) for the product's newest version and compares it with the running program's. The menu
+// server (ProductServers.UpdateServer) at the setting UpdateCom.UpdateServer of the runtime configuration (none set,
+// or not reached: nothing told) for the product's newest version and compares it with the running program's. The menu
 // check tells the user either way (with the download address when newer), the automatic one only when newer; a
 // notice is kept in Told and shown in a message box over the owner window (the program's main window; typed object so
 // that the check also runs where WPF does not). It downloads and installs nothing.
@@ -9,6 +9,7 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.Net.Http;
 using System.Reflection;
+using System.Threading.Tasks;
 using System.Windows;
 using System.Windows.Media;
 using Newtonsoft.Json.Linq;
@@ -44,7 +45,14 @@ namespace UpdateCom.Helpers
             JObject answer;
             using (var client = new HttpClient { Timeout = TimeSpan.FromSeconds(15) })
             {
-                answer = JObject.Parse(client.GetStringAsync($"{address.TrimEnd('/')}/v1/update?pid={pid}").GetAwaiter().GetResult());
+                try
+                {
+                    answer = JObject.Parse(client.GetStringAsync($"{address.TrimEnd('/')}/v1/update?pid={pid}").GetAwaiter().GetResult());
+                }
+                catch (Exception ex) when (ex is HttpRequestException || ex is TaskCanceledException)
+                {
+                    return;
+                }
             }
             if ((int)answer["code"] != 0)
             {
