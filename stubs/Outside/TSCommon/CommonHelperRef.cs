@@ -6,9 +6,9 @@
 using System;
 using System.Globalization;
 using System.IO;
-using System.Net.Http;
-using System.Threading.Tasks;
+using LibcurlCLR;
 using Newtonsoft.Json.Linq;
+using TS.Base;
 using TS.Common.Helper;
 
 namespace TSCommon
@@ -67,18 +67,9 @@ namespace TSCommon
                 return null;
             }
             string url = $"{address.TrimEnd('/')}/v1/link?pid={GetPID()}&type={type}&key={Uri.EscapeDataString(key ?? string.Empty)}&lang={Uri.EscapeDataString(_language.Name)}";
-            using (var client = new HttpClient { Timeout = TimeSpan.FromSeconds(15) })
-            {
-                try
-                {
-                    JObject answer = JObject.Parse(client.GetStringAsync(url).GetAwaiter().GetResult());
-                    return (int)answer["code"] == 0 ? (string)answer["data"]["link"] : null;
-                }
-                catch (Exception ex) when (ex is HttpRequestException || ex is TaskCanceledException)
-                {
-                    return null;
-                }
-            }
+            HttpResponseInfo response = LibcurlHelper.Get(url, null, 15000, 15000);
+            JObject answer = response == null ? null : JObject.Parse(response.Content);
+            return answer != null && (int)answer["code"] == 0 ? (string)answer["data"]["link"] : null;
         }
     }
 }

@@ -7,12 +7,12 @@
 using System;
 using System.Collections.Generic;
 using System.Globalization;
-using System.Net.Http;
 using System.Reflection;
-using System.Threading.Tasks;
 using System.Windows;
 using System.Windows.Media;
+using LibcurlCLR;
 using Newtonsoft.Json.Linq;
+using TS.Base;
 
 namespace UpdateCom.Helpers
 {
@@ -42,19 +42,9 @@ namespace UpdateCom.Helpers
             {
                 return;
             }
-            JObject answer;
-            using (var client = new HttpClient { Timeout = TimeSpan.FromSeconds(15) })
-            {
-                try
-                {
-                    answer = JObject.Parse(client.GetStringAsync($"{address.TrimEnd('/')}/v1/update?pid={pid}").GetAwaiter().GetResult());
-                }
-                catch (Exception ex) when (ex is HttpRequestException || ex is TaskCanceledException)
-                {
-                    return;
-                }
-            }
-            if ((int)answer["code"] != 0)
+            HttpResponseInfo response = LibcurlHelper.Get($"{address.TrimEnd('/')}/v1/update?pid={pid}", null, 15000, 15000);
+            JObject answer = response == null ? null : JObject.Parse(response.Content);
+            if (answer == null || (int)answer["code"] != 0)
             {
                 return;
             }
