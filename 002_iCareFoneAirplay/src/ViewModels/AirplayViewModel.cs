@@ -225,10 +225,13 @@ namespace iCareFone.Airplay.ViewModels
             _canShowVideo = false;
             _pcmPlayer?.Stop();
             _pcmPlayer = null;
-            _d3DImageSource?.Clear();
-            _d3DImageSource?.Dispose();
-            _d3DImageSource = null;
-            Source = null;
+            DispatcherHelper.AsyncRunOnUI(() =>
+            {
+                _d3DImageSource?.Clear();
+                _d3DImageSource?.Dispose();
+                _d3DImageSource = null;
+                Source = null;
+            });
         }
 
         private void AirplayDeviceConnectService_VideoDataChangedEvent(object sender, YUVVideoData e)
@@ -249,7 +252,10 @@ namespace iCareFone.Airplay.ViewModels
         {
             while (_videoDataQueue.Count > 0)
             {
-                _videoDataQueue.TryDequeue(out YUVVideoData videoData);
+                if (_videoDataQueue.TryDequeue(out YUVVideoData videoData))
+                {
+                    Marshal.FreeHGlobal(videoData.Data);
+                }
             }
         }
     }
