@@ -83,6 +83,7 @@ namespace iCareFone4SocialApp.Assets.Cnotrol
             }
             // Textbox_TextChanged clears a Ctrl+V box only while this flag is false.
             IsOnpasteSucceed = true;
+            text = text.Trim();
 
             //判断是否粘贴token并粘贴值
             if (text.Length == 64 && _ListTextBoxs.Count == 16)
