@@ -52,9 +52,7 @@ namespace iCareFone4SocialApp.Converters
                             }
                         case EnumMsgContentType.Islandmarkdescription:
                             {
-                                // The resource key begins with a space and is passed exactly as
-                                // written.
-                                return string.Format(AppViewHelper.GetAppResourceStr(" view_backup_message_changegroupdesc"), fromUserID);
+                                return string.Format(AppViewHelper.GetAppResourceStr("view_backup_message_changegroupdesc"), fromUserID);
                             }
                         case EnumMsgContentType.Membernumber:
                             {//2	XXX通过分享链接加入群聊
