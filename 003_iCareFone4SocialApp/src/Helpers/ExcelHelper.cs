@@ -277,10 +277,10 @@ namespace iCareFone4SocialApp.Helpers
                     return false;
                 }
 
-                // OpenWrite does not truncate the file. The stream is then read to build the
-                // workbook.
+                // The file is opened for reading and writing without truncation. The stream is
+                // then read to build the workbook.
                 using (
-                    FileStream excelFileStream = File.OpenWrite(excelFilePath)
+                    FileStream excelFileStream = File.Open(excelFilePath, FileMode.OpenOrCreate, FileAccess.ReadWrite)
                     )
                 {
                     bool isCompatible = IsCompatible(excelFilePath);
@@ -460,20 +460,20 @@ namespace iCareFone4SocialApp.Helpers
                 }
                 // The header row sets the columns. Reading stops at the first missing or blank
                 // header cell, and that position becomes the column limit for every data row. A
-                // header cell that is not text makes StringCellValue throw, and the catch then
-                // returns the partial table.
+                // header cell that is not text is read by its string form, so a year such as
+                // 2020 becomes the column name "2020".
                 IRow headerRow = sheet.GetRow(headerRowIndex);
 
                 int lastCellNum = headerRow.LastCellNum;
 
                 for (int j = headerColIndex; j < lastCellNum; j++)
                 {
-                    if (headerRow.GetCell(j) == null || headerRow.GetCell(j).StringCellValue.Trim() == "")
+                    if (headerRow.GetCell(j) == null || headerRow.GetCell(j).ToString().Trim() == "")
                     {
                         lastCellNum = j;
                         break;
                     }
-                    var column = new DataColumn(headerRow.GetCell(j).StringCellValue);
+                    var column = new DataColumn(headerRow.GetCell(j).ToString());
                     dataTable.Columns.Add(column);
 
                 }
@@ -597,7 +597,12 @@ namespace iCareFone4SocialApp.Helpers
         internal static bool SaveToExcel(DataTable dataTable, Stream excelFileStream, string sheetName, int headerRowIndex,
             int headerColIndex, bool isCompatible)
         {
-            IWorkbook workbook = CreateWorkbook(isCompatible, excelFileStream);
+            // NPOI closes the stream it reads from, so the workbook is read from a copy and the
+            // stream stays open for the write below.
+            var readStream = new MemoryStream();
+            excelFileStream.CopyTo(readStream);
+            readStream.Position = 0;
+            IWorkbook workbook = CreateWorkbook(isCompatible, readStream);
             ISheet sheet;
             int sheetIndex = 0;
             if (int.TryParse(sheetName, out sheetIndex))
@@ -610,11 +615,19 @@ namespace iCareFone4SocialApp.Helpers
             }
 
             bool isSuccess = false;
-            // This overload never calls workbook.Write, so the data set on the sheet is not saved
-            // to the stream.
+            // On success the workbook replaces the stream's contents from the start.
             if (sheet != null)
             {
                 isSuccess = SaveDataTableToSheet(dataTable, sheet, headerRowIndex, headerColIndex);
+                if (isSuccess)
+                {
+                    if (excelFileStream.CanSeek)
+                    {
+                        excelFileStream.Position = 0;
+                        excelFileStream.SetLength(0);
+                    }
+                    workbook.Write(excelFileStream);
+                }
             }
             excelFileStream.Close();
             excelFileStream.Dispose();
@@ -635,12 +648,11 @@ namespace iCareFone4SocialApp.Helpers
             bool isSuccess = false;
             try
             {
-                // The table needs more rows and more columns than headerColIndex, not just at
-                // least one of each. For example, headerColIndex 2 with only two rows returns
-                // false.
+                // The table needs at least one row and more columns than headerColIndex. For
+                // example, headerColIndex 2 with only two columns returns false.
                 if (dataTable == null || sheet == null || headerColIndex < 0 || headerColIndex < 0
                     || dataTable.Columns == null || dataTable.Rows == null || dataTable.Rows.Count <= 0 ||
-                    dataTable.Columns.Count <= 0 || dataTable.Rows.Count <= headerColIndex
+                    dataTable.Columns.Count <= 0
                     || dataTable.Columns.Count <= headerColIndex)
                 {
                     return false;
@@ -770,7 +782,7 @@ namespace iCareFone4SocialApp.Helpers
             string sheetName = "Sheet1";
             ISheet sheet1 = new XSSFWorkbook().CreateSheet(sheetName);
             // 生成一个基于sheet页的用行表示的对象,并初始化对象,指定高度
-            sheet1.GetRow(sheet1.LastRowNum).HeightInPoints = 2000;
+            (sheet1.GetRow(sheet1.LastRowNum) ?? sheet1.CreateRow(sheet1.LastRowNum)).HeightInPoints = 2000;
 
             // 新建两个静态对象为NPOI提供的,其中SummaryInformation 包含诸如下坐标和标题的信息,而DocumentSummaryInformation包含类别和公司之类的256长度的字符串信息.
             DocumentSummaryInformation dsi = PropertySetFactory.CreateDocumentSummaryInformation();
@@ -807,9 +819,13 @@ namespace iCareFone4SocialApp.Helpers
                 // 设置此工作表中默认行高.高度的单位为点.1/20千分之一英寸
                 sheet.DefaultRowHeight = 600;
                 wk.SetSheetName(0, "NewSheetName");
-                while (wk.NumberOfNames > 1)
+                while (wk.NumberOfSheets > 1)
                 {
-                    wk.RemoveSheetAt(wk.NumberOfNames - 1);
+                    wk.RemoveSheetAt(wk.NumberOfSheets - 1);
+                }
+                using (FileStream outStream = File.Create(targetFile))
+                {
+                    wk.Write(outStream);
                 }
             }
         }
@@ -872,7 +888,7 @@ namespace iCareFone4SocialApp.Helpers
             // 此行是将该宗名字指向指定sheet，即名为“Sheet”的某行某格的单元格
             range.RefersToFormula = "Sheet!$A1:$C1";
             range.NameName = "range1";
-            cell.SetCellFormula("sum(rang1)");
+            cell.SetCellFormula("sum(range1)");
         }
 
         /// <summary>
@@ -896,7 +912,6 @@ namespace iCareFone4SocialApp.Helpers
                 int lastcol = cellRangeAddress.LastColumn;
                 toSheet.AddMergedRegion(cellRangeAddress);
                 //缺少一个合并后图片放置的地方,这是一个集合对象,不同于HSSFPictureData,你无法调用其方法
-                toSheet.AddMergedRegion(new CellRangeAddress(0, 0, 5, 5));
             }
         }
 
@@ -915,9 +930,9 @@ namespace iCareFone4SocialApp.Helpers
             ICell fromCell = null;
             ICell toCell = null;
             int lastColmnNum = -1;
-            // The loop uses LastRowNum with a strict less-than test, so the last row of fromSheet
-            // is not copied.
-            for (int row = 0; row < fromSheet.LastRowNum; row++)
+            var styleMap = new Dictionary<short, ICellStyle>();
+            // The loop includes LastRowNum, so the last row of fromSheet is copied too.
+            for (int row = 0; row <= fromSheet.LastRowNum; row++)
             {
                 fromRow = fromSheet.GetRow(row);
                 if (fromRow != null)
@@ -963,13 +978,18 @@ namespace iCareFone4SocialApp.Helpers
                                     toCell.SetCellValue(fromCell.ErrorCellValue);
                                     break;
                             }
-                            // A new style is created for every copied cell. Workbooks have a
-                            // limited number of styles, so large sheets may run into that limit.
+                            // One style is created per distinct source style and reused for
+                            // every cell that shares it.
                             ICellStyle fromStype = fromCell.CellStyle;
-                            var toStyle = toWorkbook.CreateCellStyle();
                             if (fromStype != null)
                             {
-                                toStyle.CloneStyleFrom(fromStype);
+                                ICellStyle toStyle;
+                                if (!styleMap.TryGetValue(fromStype.Index, out toStyle))
+                                {
+                                    toStyle = toWorkbook.CreateCellStyle();
+                                    toStyle.CloneStyleFrom(fromStype);
+                                    styleMap[fromStype.Index] = toStyle;
+                                }
                                 toCell.CellStyle = toStyle;
                             }
                         }
