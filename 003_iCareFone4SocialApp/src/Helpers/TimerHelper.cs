@@ -70,8 +70,8 @@ namespace iCareFone4SocialApp.Helpers
         {
             if (_timer == null)
             {
-                // The interval is read only when the timer is first created, so changing
-                // TimerInterval afterwards has no effect.
+                // The interval is read only when the timer is created, so changing
+                // TimerInterval has no effect until the timer is stopped and started again.
                 _timer = new Timer(TimerInterval);
             }
         }
@@ -87,12 +87,17 @@ namespace iCareFone4SocialApp.Helpers
 
         public void StopTimer()
         {
-            // Throws if StartTimer was never called, since _timer is still null.
+            // Does nothing once the timer has stopped, e.g. on its own at 100.
+            if (_timer == null)
+            {
+                return;
+            }
             _timer.Elapsed -= Timer_Elapsed;
             _timer.Enabled = false;
             ActionUpdateTimerProgress = null;
             _timer.Stop();
             _timer.Dispose();
+            _timer = null;
         }
 
         public void Timer_Elapsed(object sender, ElapsedEventArgs e)
