@@ -568,7 +568,7 @@ namespace iCareFone4SocialApp.Helpers
                     {
                         // A success on these restore steps reports the done percentage, computed
                         // the same way as above.
-                        GAHelper.ReportTransferGA(ViewModel.ViewData.TransferType, GAHelper.BP104044, ((100 * arg2.SucceedOrDoneCount) / arg2.TotalCount).ToString());
+                        GAHelper.ReportTransferGA(ViewModel.ViewData.TransferType, GAHelper.BP104044, ((100 * arg2.SucceedOrDoneCount) / Math.Max(arg2.TotalCount, 1)).ToString());
                     }
                     else if (code == (int)EnumErrorType.TrustError)
                     {
