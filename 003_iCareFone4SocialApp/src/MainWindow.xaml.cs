@@ -340,10 +340,9 @@ namespace iCareFone4SocialApp
                         return;
                     }
                     var dic = new DirectoryInfo(path);
-                    var basefiles = dic.GetFiles("*.dmp");
+                    var basefiles = dic.GetFiles("*.dmp").Where(o => o.Name.Contains(CONST.PRODUCTNAME)).ToArray();
                     // The shared CrashDumps folder holds other programs' dumps. Only files whose
-                    // names contain the product name are reported, but the deletion below removes
-                    // every .dmp in that folder.
+                    // names contain the product name are reported and deleted.
                     var exceptionfiles = basefiles.Where(o => o.CreationTime > new DateTime(2022, 9, 28)&&o.Name.Contains(CONST.PRODUCTNAME));
                     if (exceptionfiles.Any())
                     {
