@@ -405,16 +405,41 @@ namespace iCareFone4SocialApp.Views.Analysis
         public string DetailToJSON(string name, string member, List<MessagesContent.MessageDetailInfo> objlist)
         {
 
-            string head = "contentCallbackFunc({\"head\" : { \"name\":\"" + name + "\",\"member\":\"" + member + "\"},";
+            string head = "contentCallbackFunc({\"head\" : { \"name\":\"" + EscapeJsString(name) + "\",\"member\":\"" + EscapeJsString(member) + "\"},";
 
             if (member != "")
             {
-                head = "contentCallbackFunc({\"head\" : { \"name\":\"" + name + "\",\"member\":[" + member + "]},";
+                head = "contentCallbackFunc({\"head\" : { \"name\":\"" + EscapeJsString(name) + "\",\"member\":[" + member + "]},";
             }
             string body = DetailMsgToJSON(objlist);
             string tail = "})";
 
             return head + body + tail;
+        }
+
+        protected static string EscapeJsString(string s)
+        {
+            if (s == null)
+            {
+                return "";
+            }
+            StringBuilder sb = new StringBuilder(s.Length);
+            foreach (char c in s)
+            {
+                if (c == '\\' || c == '"')
+                {
+                    sb.Append('\\').Append(c);
+                }
+                else if (c < 0x20 || c == '\u2028' || c == '\u2029')
+                {
+                    sb.Append("\\u").Append(((int)c).ToString("x4"));
+                }
+                else
+                {
+                    sb.Append(c);
+                }
+            }
+            return sb.ToString();
         }
 
         public void WriteMsgDatailFile(string content, string path, string filename)
