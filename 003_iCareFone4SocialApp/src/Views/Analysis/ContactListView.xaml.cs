@@ -45,8 +45,8 @@ namespace iCareFone4SocialApp.Views.Analysis
                     ChatAccount account = _viewModel.ViewData.Accounts.First();
                     this.lbList.ItemsSource = account.Users;
                     // Selecting the first user fills the details pane through the selection
-                    // handler; First() throws if the account has no users.
-                    this.lbList.SelectedItem = account.Users.First();
+                    // handler; with no users nothing is selected.
+                    this.lbList.SelectedItem = account.Users.FirstOrDefault();
                 });
             };
         }
