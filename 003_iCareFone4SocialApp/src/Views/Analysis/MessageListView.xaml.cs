@@ -38,6 +38,7 @@ namespace iCareFone4SocialApp.Views.Analysis
         private static int _lastAccountIndex = -1;
         private bool isSearching = false;
         private string newSearchText = "";
+        private IEnumerable<ChatSessionBase> newSearchSource = null;
         public MessageListView()
         {
             InitializeComponent();
@@ -146,9 +147,10 @@ namespace iCareFone4SocialApp.Views.Analysis
                     }
                     this.spHead.IsEnabled = true;
 
-                    // Remembers the latest text so that a search already running can start again
-                    // with it when it finishes.
+                    // Remembers the latest text and sessions so that a search already running can
+                    // start again with them when it finishes.
                     newSearchText = searchText;
+                    newSearchSource = sourceChatsessions;
                     // can't handle search items while isSearching now
                     if (isSearching == false)
                     {
@@ -230,11 +232,11 @@ namespace iCareFone4SocialApp.Views.Analysis
                     }
                 }));
                 // Cleared after posting to the UI thread but before that update runs. A re-run
-                // then searches the same source snapshot that was captured earlier.
+                // then searches the latest recorded sessions.
                 isSearching = false;
-                if(searchText != newSearchText)
+                if(searchText != newSearchText || sourceChatsessions != newSearchSource)
                 {
-                    SearchChatSessions(newSearchText, sourceChatsessions);
+                    SearchChatSessions(newSearchText, newSearchSource);
                 }
             });
         }
@@ -891,10 +893,9 @@ namespace iCareFone4SocialApp.Views.Analysis
                             }
                             // Ids count only the sessions that get exported, so the id assigned at
                             // 865 must match the page file names. A selected session with null
-                            // Messages still gets a list entry with this id but no page file, and
-                            // the next session reuses the same id.
-                            chatSessionId++;
+                            // Messages still gets a list entry with this id but no page file.
                         }
+                        chatSessionId++;
                     }
                 }
                 catch (IOException ex)
