@@ -67,8 +67,8 @@ namespace iCareFone4SocialApp.Views.Dialogs.PhoneTransfer
         }
 
         /// <summary>
-        /// Always returns default(EnumMessageButton); the clicked button is never read back here,
-        /// so callers cannot tell which button closed the box.
+        /// Returns the button that closed the box; for a reused, already open box the caller gets
+        /// default(EnumMessageButton).
         /// </summary>
         public static EnumMessageButton ShowContentMessageBox(string description, Window owner, object detailContent = null, string yesButtonContent = "Yes", string noButtonContent = "No",
             string cancelButtonContent = "cancel", EnumMessageButton buttons = EnumMessageButton.OK, EnumMessageImage image = EnumMessageImage.PlainText)
@@ -88,7 +88,8 @@ namespace iCareFone4SocialApp.Views.Dialogs.PhoneTransfer
                     }
                     else if (_staticWin != Application.Current.MainWindow)
                     {
-                        _staticWin.Owner = Application.Current.MainWindow;
+                        if (Application.Current.MainWindow.IsLoaded)
+                            _staticWin.Owner = Application.Current.MainWindow;
                     }
                 }
 
@@ -112,6 +113,7 @@ namespace iCareFone4SocialApp.Views.Dialogs.PhoneTransfer
 				if (!_staticWin.IsLoaded)
 				{
 					_staticWin.ShowDialog();
+					result = _staticWin.ClickedButton;
 					// Cleared after the modal loop ends so the next call creates a fresh window.
 					_staticWin = null;
 				}
