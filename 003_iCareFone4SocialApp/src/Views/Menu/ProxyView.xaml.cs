@@ -14,6 +14,7 @@ namespace iCareFone4SocialApp.Views.Menu
     public partial class ProxyView : ViewsBase
     {
         private string ip, port;
+        private bool isApply;
         private ICareFone.ViewModel.ViewModels.Apps.ProxyViewModel<ICareFone.ViewModel.ViewDataModels.ViewDataBase> proxyVm = new ICareFone.ViewModel.ViewModels.Apps.ProxyViewModel<ICareFone.ViewModel.ViewDataModels.ViewDataBase>();
         public ProxyView()
         {
@@ -70,6 +71,7 @@ namespace iCareFone4SocialApp.Views.Menu
         {
             CheckAndRunViewModel(() =>
             {
+                isApply = false;
                 proxyVm.TestProxy(txtip.Text, txtPort.Text);
             });
         }
@@ -91,6 +93,7 @@ namespace iCareFone4SocialApp.Views.Menu
                     ip = "";
                     port = "";
                 }
+                isApply = true;
                 proxyVm.SetProxy(ip, port, EnumOperateType_Transfer.SetProxy);
             });
         }
@@ -103,14 +106,20 @@ namespace iCareFone4SocialApp.Views.Menu
             {
                 // With no proxy the setting is saved as ":". On failure nothing is saved. A
                 // message is shown only when a proxy was set.
-                Settings.InStance.Proxy = ip + ":" + port;
-                Settings.SaveSettings();
+                if (isApply)
+                {
+                    Settings.InStance.Proxy = ip + ":" + port;
+                    Settings.SaveSettings();
+                }
 
                 if (!string.IsNullOrWhiteSpace(ip))
                 {
                     AppViewHelper.ShowOneButtonMessageBox(AppViewHelper.GetAppResourceStr("valid_proxy"));
                 }
-                CloseParentWindow();
+                if (isApply)
+                {
+                    CloseParentWindow();
+                }
             }
             else
             {
