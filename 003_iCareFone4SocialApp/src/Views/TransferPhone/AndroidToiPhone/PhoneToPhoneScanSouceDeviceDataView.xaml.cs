@@ -212,6 +212,7 @@ namespace iCareFone4SocialApp.Views.TransferPhone.AndroidToiPhone
                     // An encrypted backup does not stop the scan. CheckDeviceEncrypted only offers
                     // to remove the password, and if the password stays it unticks media.
                     CheckDeviceEncrypted(CurrentDeviceID);
+                    selectdatatypes = _viewData.DataTypes.Where(o => o.IsChecked).OrderBy(o => o.TransferIndex).Select(o => o.SourceDeviceType).ToList();
                 }
                 // Only the iCloud services that match the selected types are checked, so an empty
                 // list covers selections with no photos or documents.
