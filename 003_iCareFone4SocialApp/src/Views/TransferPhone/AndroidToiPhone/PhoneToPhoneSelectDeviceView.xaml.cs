@@ -232,7 +232,9 @@ namespace iCareFone4SocialApp.Views.TransferPhone.AndroidToiPhone
             {
                 selectValue2 = FindDifferentDeviceID(selectValue1, devices2);
             }
-            while (isFirstSelect)
+            // Before the view is loaded nothing is selected; OnViewLoad refreshes the list again
+            // once it is.
+            if (isFirstSelect)
             {
                 if (this.IsLoaded)
                 {
@@ -243,6 +245,14 @@ namespace iCareFone4SocialApp.Views.TransferPhone.AndroidToiPhone
             {
                 AutoSelect(cb1, selectValue1);
                 AutoSelect(cb2, selectValue2);
+            }
+        }
+
+        private bool HasPendingCheck()
+        {
+            lock (waitCheckDeviceList)
+            {
+                return waitCheckDeviceList.Count > 0;
             }
         }
 
@@ -333,10 +343,13 @@ namespace iCareFone4SocialApp.Views.TransferPhone.AndroidToiPhone
             }
             // Each device ID is checked at most once at a time; a second selection of a device
             // already waiting is ignored.
-            if (waitCheckDeviceList.Contains(deviceID))
+            lock (waitCheckDeviceList)
             {
-                LogHelper.Info($"waitCheckDeviceList.Contains {waitCheckDeviceList.Contains(deviceID)}");
-                return;
+                if (waitCheckDeviceList.Contains(deviceID))
+                {
+                    LogHelper.Info($"waitCheckDeviceList.Contains {waitCheckDeviceList.Contains(deviceID)}");
+                    return;
+                }
             }
             var deviceState = _deviceStates?.Where(o => o.Device.DeviceID == deviceID)?.FirstOrDefault();
             if(deviceState != null)
@@ -345,7 +358,10 @@ namespace iCareFone4SocialApp.Views.TransferPhone.AndroidToiPhone
                 deviceState.State = DeviceState.Connecting;
             }
             LogHelper.Info($"Enqueue waitCheckDeviceList {deviceID}");
-            waitCheckDeviceList.Enqueue(deviceID);
+            lock (waitCheckDeviceList)
+            {
+                waitCheckDeviceList.Enqueue(deviceID);
+            }
             if (isRunCheckDevice)
             {
                 isRunCheckDevice = false;
@@ -357,13 +373,20 @@ namespace iCareFone4SocialApp.Views.TransferPhone.AndroidToiPhone
                     {
                         // Peek rather than Dequeue: the ID stays queued while it is checked, so a
                         // repeat request for the same device returns early at the Contains test.
-                        var _deviceid = waitCheckDeviceList.Peek();
+                        string _deviceid;
+                        lock (waitCheckDeviceList)
+                        {
+                            _deviceid = waitCheckDeviceList.Peek();
+                        }
                         var deviceStateInfo = _deviceStates?.Where(o => o.Device.DeviceID == _deviceid)?.FirstOrDefault();
                         // The device may have been unplugged and removed from _deviceStates since
                         // it was queued; drop its ID and move on to the next one.
                         if (deviceStateInfo == null)
                         {
-                            waitCheckDeviceList.Dequeue();
+                            lock (waitCheckDeviceList)
+                            {
+                                waitCheckDeviceList.Dequeue();
+                            }
                             continue;
                         }
                         if (deviceStateInfo.Device is IDeviceContext)
@@ -379,7 +402,10 @@ namespace iCareFone4SocialApp.Views.TransferPhone.AndroidToiPhone
                         var _TrustConnectState = DeviceBaseViewHelper.IsTrustConnected(_deviceid, false);
                         DeviceStartUploadGA(deviceStateInfo.Device);
                         deviceStateInfo.State = _TrustConnectState ? DeviceState.Connected : DeviceState.EnableDebugMode;
-                        waitCheckDeviceList.Dequeue();
+                        lock (waitCheckDeviceList)
+                        {
+                            waitCheckDeviceList.Dequeue();
+                        }
                         if(_TrustConnectState)
                         {
                             if (deviceStateInfo.Device.IsIOSDevice)
@@ -391,7 +417,7 @@ namespace iCareFone4SocialApp.Views.TransferPhone.AndroidToiPhone
                                 GAHelper.ReportGAAsyn("AndroidConnect", "AndroidConnect_Success", "");
                             }
                         }
-                    } while (waitCheckDeviceList.Count>0);
+                    } while (HasPendingCheck());
                 })
                 .ContinueWith((t) =>
                 {
