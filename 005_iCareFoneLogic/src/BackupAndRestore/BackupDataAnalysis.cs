@@ -9,7 +9,7 @@ namespace ICareFone.Logic.BackupAndRestore
 {
     /// <summary>
     /// Wraps the recovery API as a blocking scan: Start waits until the API reports OK or Stop is
-    /// called.
+    /// called, and returns at once with the error when the scan does not start.
     /// </summary>
     public class BackupDataAnalysis
     {
@@ -70,10 +70,13 @@ namespace ICareFone.Logic.BackupAndRestore
 
             AddScanType(scanType);
 
+            _resetEvent.Reset();
             _result = 0;
             // Start returns whatever _result holds after the wait, so a Stop during the wait
             // overrides the StartScan result with 19.
             _result = Start(backupFolder, analysisCallback);
+            if (_result != 0)
+                return _result;
             // Blocks with no timeout; a scan that reports neither OK nor a Stop keeps the caller
             // waiting.
             _resetEvent.WaitOne();
@@ -91,8 +94,11 @@ namespace ICareFone.Logic.BackupAndRestore
                 AddScanType(t);
             }
 
+            _resetEvent.Reset();
             _result = 0;
             _result = Start(backupFolder, analysisCallback);
+            if (_result != 0)
+                return _result;
             _resetEvent.WaitOne();
             return _result;
         }
