@@ -15,10 +15,8 @@ namespace ICareFone.Logic.Manager
         public List<BookInfoWrapper> Books { get; private set; } = new List<BookInfoWrapper>();
         public BookGet()
         {
-            // Books are collected through this event, not a return value. The handler is never
-            // detached, and because the manager is a singleton, every BookGet instance keeps
-            // receiving results.
-            _iBookManager.ActionBookQuery += BookQuery;
+            // Books are collected through this event, not a return value. The handler is attached
+            // only while this instance runs a query, because the manager is a singleton.
         }
 
         void BookQuery(BookQueryMessage obj)
@@ -43,7 +41,15 @@ namespace ICareFone.Logic.Manager
             // this, a second query would duplicate entries.
             this.Books.Clear();
             System.Threading.Thread.Sleep(100);
-            return _iBookManager.GetBookInfo(deviceID); 
+            _iBookManager.ActionBookQuery += BookQuery;
+            try
+            {
+                return _iBookManager.GetBookInfo(deviceID);
+            }
+            finally
+            {
+                _iBookManager.ActionBookQuery -= BookQuery;
+            }
         }
 
         /// <summary>
