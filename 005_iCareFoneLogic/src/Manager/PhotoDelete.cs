@@ -116,6 +116,7 @@ namespace ICareFone.Logic.Manager
 			{
 				return 100018;
 			}
+			isDeletingPhotos = true;
 			_AppContext.WriteLog("ICareFone.Logic.Manager.PhotoDelete.DeletePhotosByApp({0}, {1})", deviceID, photosUuid.Count);
 			Thread.Sleep(100);
 			return _iPhotoManager.DeletePhotosByApp(deviceID, photosUuid.ToArray(), photosUuid.Count);
@@ -132,6 +133,7 @@ namespace ICareFone.Logic.Manager
 				return 100018;
 			}
 			Thread.Sleep(100);
+			isDeletingPhotos = true;
 			return _iPhotoManager.DeleteCameraRollPhotoToRecentlyDeleted(deviceID, photosUuid?.ToArray(), videosUuid?.ToArray());
 		}
 
@@ -146,6 +148,7 @@ namespace ICareFone.Logic.Manager
 				return 100018;
 			}
 			Thread.Sleep(100);
+			isDeletingPhotos = true;
 			return _iPhotoManager.DeletePhotoFromRecentlyDeleted(deviceID, photosUuid?.ToArray(), videosUuid?.ToArray());
 		}
 
