@@ -66,8 +66,8 @@ namespace iCareFone.Logic.MapLocate.Excuter.Base
                     return true;
                 }
 
-                // EndLoad sets the event. Because it is auto-reset, a signal left over from an
-                // earlier load can end this wait early.
+                // EndLoad sets the event. BeginLoad clears any signal left over from an
+                // earlier load.
                 _loadResetEvent.WaitOne(msTimeout);
             }
 
@@ -157,6 +157,7 @@ namespace iCareFone.Logic.MapLocate.Excuter.Base
             {
                 this._isLoadStoped = false;
                 this._isLoadStoping = false;
+                this._loadResetEvent.Reset();
             }
         }
 
@@ -176,6 +177,7 @@ namespace iCareFone.Logic.MapLocate.Excuter.Base
             {
                 this._isSaveStoped = false;
                 this._isSaveStoping = false;
+                this._saveResetEvent.Reset();
             }
         }
 
