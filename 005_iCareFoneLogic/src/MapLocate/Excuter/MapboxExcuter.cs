@@ -209,8 +209,8 @@ namespace iCareFone.Logic.MapLocate.Excuter
         }
 
         /// <summary>
-        /// Status is reset to PlaceInvalid when the body holds no features, so a failed web call
-        /// whose output is empty ends up as PlaceInvalid rather than its web error.
+        /// Status is reset to PlaceInvalid when the body holds no features. A failed web call
+        /// keeps its web error status.
         /// </summary>
         private MapboxLoadResult GetMapBoxFeatures(float longitude, float latitude, string mapboxToken, MapLanguageType languageType)
         {
@@ -221,10 +221,13 @@ namespace iCareFone.Logic.MapLocate.Excuter
             try
             {
                 // 网络访问获取反馈
-                string __dataRetStr = string.Format(_mapboxWebApiUrl, longitude, latitude, this.GetLangFlag(languageType), mapboxToken);
-                // The web status is kept only when the JSON then parses to at least one valid
-                // feature.
+                string __dataRetStr = string.Format(System.Globalization.CultureInfo.InvariantCulture, _mapboxWebApiUrl, longitude, latitude, this.GetLangFlag(languageType), mapboxToken);
+                // A failed web call returns its own status before the JSON is read.
                 __mResult.Status = this.ExcuteGetWebApi(__dataRetStr, out string __outStr);
+                if (MapOperateStatus.Success != __mResult.Status)
+                {
+                    return __mResult;
+                }
 
                 MapboxWholeInfo __result = JsonConvert.DeserializeObject<MapboxWholeInfo>(__outStr ?? "");
                 if (null == __result || null == __result.Features || __result.Features.Count == 0)
