@@ -63,6 +63,7 @@ namespace iCareFone.Logic.MapLocate
         public MapLoadResult LoadLocations(MapLanguageType mapLanguage, List<PointF> points, bool powerRefreshCache = true)
         {
             _isStopLoad = false;
+            _loadResetEvent.Reset();
             _isStart = true;
 
             MapLoadResult result = new MapLoadResult(points);
@@ -135,7 +136,7 @@ namespace iCareFone.Logic.MapLocate
                                     LogResult(cbsLoadResult, "Web Online");
                                     
                                 }
-                                else if (!String.IsNullOrEmpty(token))
+                                else if (String.IsNullOrEmpty(token))
                                 {
                                     result.Status = MapOperateStatus.ConnectFailure;
                                 }
