@@ -253,17 +253,19 @@ namespace ICareFone.ViewModel.Helpers
 
             foreach (var devLst in devMediaPlaylist)
             {
+                bool bFound = false;
                 foreach (var localLst in localMediaPlaylist)
                 {
-                    // Returns true as soon as any device and local pair has different names, so
-                    // with two or more distinct local names the result is true whenever the device
-                    // list is non-empty.
-                    if (localLst.Name != devLst.Name)
+                    // Returns true as soon as a device playlist has no local playlist with the
+                    // same name.
+                    if (localLst.Name == devLst.Name)
                     {
-                        bRetHasExtraName = true;
+                        bFound = true;
                         break;
                     }
                 }
+                if (!bFound)
+                    bRetHasExtraName = true;
                 if (bRetHasExtraName)
                     break;
             }
