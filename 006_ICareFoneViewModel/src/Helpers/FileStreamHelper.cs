@@ -20,7 +20,7 @@ namespace ICareFone.ViewModel.Helpers
             Byte[] imageBytes = null;
             try
             {
-                FileStream fs = new FileStream(imagePath, FileMode.Open);
+                FileStream fs = new FileStream(imagePath, FileMode.Open, FileAccess.Read);
                 imageBytes = new Byte[fs.Length];
                 // A single Read may return fewer bytes than requested; the return value is not
                 // checked here.
