@@ -60,13 +60,13 @@ namespace ICareFone.ViewModel.VMDatas
         /// </summary>
         public override int TotalCount
         {
-            // When sending to the device, the count comes from DeviceMedias, otherwise from
+            // When sending to the computer, the count comes from DeviceMedias, otherwise from
             // iTunesMedias; the base setter's stored value is not used.
             get
             {
                 // The lists change without notice, so TotalCount bindings are not refreshed when
                 // items are added.
-                return TransferType == EnumTransferType.Transfer2Device ? DeviceMedias.Count : iTunesMedias.Count;
+                return TransferType == EnumTransferType.DeviceToITunes ? DeviceMedias.Count : iTunesMedias.Count;
             }            
         }
 
