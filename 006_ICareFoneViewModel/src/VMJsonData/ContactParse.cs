@@ -312,8 +312,8 @@ namespace ICareFone.ViewModel.VMJsonData
                 }
                 catch { }
 
-                // Birthday is stored as the raw string from the JSON.
-                contact.Birthday = jsonContact.Birthday;
+                // Birthday is stored formatted, or as the raw string from the JSON when it cannot be parsed.
+                contact.Birthday = string.IsNullOrEmpty(birthdayStrShow) ? jsonContact.Birthday : birthdayStrShow;
             }
 
             contact.Note = jsonContact.Note;
