@@ -124,16 +124,15 @@ namespace ICareFone.ViewModel.VMJsonData
                             {
                                 continue;
                             }
-                            // Direction and status both come from SendDate, not SendStatus, so a
-                            // date string usually lands in Outbox or Failed.
+                            // Direction comes from IsFromMe and status from SendStatus.
                             if (1 == msg.IsFromMe)
                             {
-                                switch (msg.SendDate)
+                                switch (msg.SendStatus)
                                 {
-                                    case "0":
+                                    case 0:
                                         content.Type = MessageType.Sent;
                                         break;
-                                    case "1":
+                                    case 1:
                                         content.Type = MessageType.Draft;
                                         break;
                                     default:
@@ -143,8 +142,8 @@ namespace ICareFone.ViewModel.VMJsonData
                             }
                             else
                             {
-                                string msgbox = msg.SendDate;
-                                if (msgbox == "0")
+                                int msgbox = msg.SendStatus;
+                                if (msgbox == 0)
                                     content.Type = MessageType.Inbox;
                                 else
                                     content.Type = MessageType.Failed;
@@ -152,10 +151,12 @@ namespace ICareFone.ViewModel.VMJsonData
                             try
                             {
                                 DateTime date;
-                                // Date uses DateTime.TryParse, while LastDate below is read as a
-                                // timestamp string, so the two may differ for the same value.
+                                // Date tries DateTime.TryParse first, then reads the value as a
+                                // timestamp string, as LastDate below does.
                                 if (DateTime.TryParse(msg.SendDate, out date))
                                     content.Date = date;
+                                else
+                                    content.Date = TimeHelper.StrTimeStampToDatetime(msg.SendDate);
                             }
                             catch
                             {
