@@ -120,7 +120,7 @@ namespace ICareFone.ViewModel.VMJsonData
             { }
             try
             {
-                apiInfo.TimeLen = double.Parse(data.Duration);
+                apiInfo.TimeLen = double.Parse(data.Duration, System.Globalization.CultureInfo.InvariantCulture);
             }
             catch
             { }
