@@ -432,9 +432,9 @@ namespace ICareFone.ViewModel.VMJsonData
                 return null;
             }
             // Starts from the media manager's probe of the file. That probe returns null if the
-            // context or manager is missing, or if the file is absent, and the property sets below
-            // would then throw.
-            DeviceMediaItem apiInfo = GetMediaInfo(data.FileFullPath, data.media_type);
+            // context or manager is missing, or if the file is absent, and an empty item is used
+            // instead.
+            DeviceMediaItem apiInfo = GetMediaInfo(data.FileFullPath, data.media_type) ?? new DeviceMediaItem();
             apiInfo.Id = data.ID;
             apiInfo.Artist = data.Artist;
             apiInfo.Album = data.Album;
@@ -475,7 +475,7 @@ namespace ICareFone.ViewModel.VMJsonData
                 return null;
             }
 
-            DeviceMediaItem apiInfo = GetMediaInfo(data.FileFullPath, data.media_type);
+            DeviceMediaItem apiInfo = GetMediaInfo(data.FileFullPath, data.media_type) ?? new DeviceMediaItem();
             apiInfo.Title = data.title;
             apiInfo.FilePath = data.FileFullPath;
             // The leading dot is removed, so ".mp4" becomes "mp4".
@@ -494,7 +494,7 @@ namespace ICareFone.ViewModel.VMJsonData
                 return null;
             }
 
-            DeviceMediaItem apiInfo = GetMediaInfo(data.FileFullPath,data.media_type);
+            DeviceMediaItem apiInfo = GetMediaInfo(data.FileFullPath,data.media_type) ?? new DeviceMediaItem();
             apiInfo.Title = data.title;
             apiInfo.FilePath = data.FileFullPath;
             apiInfo.FileExtend = !string.IsNullOrEmpty(data.FileExtendName) ? data.FileExtendName.Trim('.') : null;
@@ -513,7 +513,7 @@ namespace ICareFone.ViewModel.VMJsonData
                 return null;
             }
 
-            DeviceMediaItem apiInfo = GetMediaInfo(data.FileFullPath, data.media_type);
+            DeviceMediaItem apiInfo = GetMediaInfo(data.FileFullPath, data.media_type) ?? new DeviceMediaItem();
             apiInfo.Title = data.title;
             apiInfo.FilePath = data.FileFullPath;
             apiInfo.FileExtend = !string.IsNullOrEmpty(data.FileExtendName) ? data.FileExtendName.Trim('.') : null;
