@@ -37,12 +37,12 @@ namespace ICareFone.ViewModel.VMJsonData
                 LoggerHelper.Info("ViberParse.ParseJsonInfo, json info = " + info);
             }
 
-            if (root == null)
+            if (root == null || root.viber_chat_session == null)
             {
                 return;
             }
 
-            // viber_chat_session is not null-checked; JSON without that array throws here.
+            // JSON without the viber_chat_session array adds nothing.
             foreach (var data in root.viber_chat_session)
             {
                 MessageInfoWrapper messageInfo = ConvertViber(data);
@@ -147,19 +147,18 @@ namespace ICareFone.ViewModel.VMJsonData
                                     }
                                     else if (3 == contentType)
                                     {
-                                        // Type 3 prefers backup_media. Otherwise Content is set to
-                                        // origin_file_path only when one of the other two paths is
-                                        // missing, and the existence check below decides whether
-                                        // the message is kept.
+                                        // Type 3 prefers backup_media, then origin_file_path, then
+                                        // other_file_path, and the existence check below decides
+                                        // whether the message is kept.
                                         if (!File.Exists(message.backup_media))
                                         {
-                                            if (!File.Exists(message.origin_file_path))
+                                            if (File.Exists(message.origin_file_path))
                                             {
                                                 messageContent.Content = message.origin_file_path;
                                             }
-                                            else if (!File.Exists(message.other_file_path))
+                                            else if (File.Exists(message.other_file_path))
                                             {
-                                                messageContent.Content = message.origin_file_path;
+                                                messageContent.Content = message.other_file_path;
                                             }
                                         }
                                         else
@@ -176,8 +175,9 @@ namespace ICareFone.ViewModel.VMJsonData
                                     {
                                             // Type 4 takes only the file name of media_path as
                                             // Title and never checks that the file exists.
-                                            // FileInfo throws on a null or empty media_path, which
-                                            // ends the whole parse.
+                                            // A null or empty media_path drops the message.
+                                            if (string.IsNullOrEmpty(message.media_path))
+                                                continue;
                                             FileInfo fileInfo = new FileInfo(message.media_path);
                                             messageContent.Title = fileInfo.Name;
                                             messageContent.ContentTypeFlag = ConvertMessageType(contentType);
