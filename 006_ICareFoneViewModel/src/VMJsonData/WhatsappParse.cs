@@ -128,7 +128,7 @@ namespace ICareFone.ViewModel.VMJsonData
                                                             content.Type = TS.Foundation.Data.Message.MessageType.Received;
                                                         }
                                                     }
-                                                    // send_date is a float, so large timestamps lose
+                                                    // send_date is a double, so timestamps keep full
                                                     // precision before they are converted.
                                                     content.Date = TimeHelper.DoubleTimeStampToDateTime(msg.send_date);
                                                     message.Contents.Add(content);
@@ -175,7 +175,7 @@ namespace ICareFone.ViewModel.VMJsonData
         {
             public int ZHIDDEN { get; set; }
             public int ZLASTMESSAGE { get; set; }
-            public float ZLASTMESSAGEDATE { get; set; }
+            public double ZLASTMESSAGEDATE { get; set; }
             public int ZREMOVED { get; set; }
             public float ZREQUESTDATE { get; set; }
             public int ZUNREADCOUNT { get; set; }
@@ -247,7 +247,7 @@ namespace ICareFone.ViewModel.VMJsonData
             public int Z_ENT { get; set; }
             public int Z_OPT { get; set; }
             public string from_id { get; set; }
-            public float send_date { get; set; }
+            public double send_date { get; set; }
             public string text { get; set; }
             public string type { get; set; }
             public string to_id { get; set; }
