@@ -46,7 +46,7 @@ namespace ICareFone.ViewModel.VMJsonData
                 return;
             // Albums must be built before photos, because the photo conversion attaches each photo
             // to an album already in the list by UUID.
-            foreach (Groupmanifestlist g in photoJsonInfo.GroupManifestList)
+            foreach (Groupmanifestlist g in photoJsonInfo.GroupManifestList ?? Enumerable.Empty<Groupmanifestlist>())
             {
                 if (g != null)
                 {
@@ -77,8 +77,8 @@ namespace ICareFone.ViewModel.VMJsonData
                         var sqliteCloudInfo = it != null && it.ZUUID != null && photoSqliteInfo.ContainsKey(it.ZUUID) ? photoSqliteInfo[it.ZUUID] : null;
                         if (it != null)
                         {
-                            var oriPath = Path.Combine(backupFolderPath, it.origin_file_path);
-                            var thumbPath = Path.Combine(backupFolderPath, it.thumb_file_path);
+                            var oriPath = Path.Combine(backupFolderPath, it.origin_file_path ?? string.Empty);
+                            var thumbPath = Path.Combine(backupFolderPath, it.thumb_file_path ?? string.Empty);
                             // An entry is kept if any one of original, thumbnail or other file
                             // exists; entries with none of them on disk are skipped.
                             if (File.Exists(oriPath) || File.Exists(thumbPath)|| File.Exists(it.other_file_path))
@@ -167,7 +167,7 @@ namespace ICareFone.ViewModel.VMJsonData
                 return null;
             // JSON paths use forward slashes and are turned into Windows separators before joining
             // with the backup folder.
-            var orgPath=Path.Combine(backupFolderPath, jsonItem.origin_file_path?.Replace('/', '\\'));
+            var orgPath=Path.Combine(backupFolderPath, jsonItem.origin_file_path?.Replace('/', '\\') ?? string.Empty);
             if (!File.Exists(orgPath)&&!File.Exists(jsonItem.thumb_file_path))
                 return null;
             var photoItem = new TS.Foundation.Data.Photo.PhotoInfo();
