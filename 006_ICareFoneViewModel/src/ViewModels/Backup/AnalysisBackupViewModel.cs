@@ -68,6 +68,7 @@ namespace ICareFone.ViewModel.ViewModels.Backup
 
         public void BackupAnalysis(string path, List<RestoreOptionType> itemTypes)
         {
+            this.curBackupFolder = path;
             List<EnumScanType> scanTypes = new List<EnumScanType>();
             foreach (RestoreOptionType restoreOptionType in itemTypes)
             {
