@@ -241,6 +241,8 @@ namespace ICareFone.ViewModel.ViewModels
             });
         }
 
+        private readonly object runLock = new object();
+
         /// <summary>
         /// SingleThread Run
         /// </summary>
@@ -248,11 +250,15 @@ namespace ICareFone.ViewModel.ViewModels
         private void SingleThreadRun(Func<int> func)
         {
             // A call made while a job runs is dropped, not queued.
-            if (ViewData.IsRunning)
+            lock (runLock)
             {
-                LoggerHelper.Info(string.Format("the method {0} of {1} will not run.Because this is running now.",
-                    func.Method.Name, this.GetType().Name));
-                return;
+                if (ViewData.IsRunning)
+                {
+                    LoggerHelper.Info(string.Format("the method {0} of {1} will not run.Because this is running now.",
+                        func.Method.Name, this.GetType().Name));
+                    return;
+                }
+                ViewData.IsRunning = true;
             }
             Task.Factory.StartNew(() =>
             {
