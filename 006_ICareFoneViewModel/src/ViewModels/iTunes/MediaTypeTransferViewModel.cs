@@ -772,7 +772,7 @@ namespace ICareFone.ViewModel.ViewModels.iTunes
                                                     {
                                                         // A single converted copy is made for each
                                                         // duplicate, holding only the missing playlist
-                                                        // names. The library item's Id is copied onto it,
+                                                        // names. The device item's Id is copied onto it,
                                                         // and that Id is what the playlist batch uses as the
                                                         // media id.
                                                         itemtoadd = ConvertHelper.ConvertLocalMediaItem(media);
@@ -782,7 +782,7 @@ namespace ICareFone.ViewModel.ViewModels.iTunes
                                                         itemtoadd.Playlists = new List<DeviceMediaPlaylist>();
                                                     }
                                                     itemtoadd.FilePath = media.FilePath;
-                                                    itemtoadd.Id = media.Id;
+                                                    itemtoadd.Id = deviceitem.Id;
                                                     itemtoadd.Playlists.Add(new DeviceMediaPlaylist(){ Name = playlist.Name});
                                                  }
                                             }
