@@ -260,6 +260,15 @@ namespace SystemRepair.ViewModel
                     Task task = new Task(() =>
                     {
                         Thread.Sleep(1000);
+                        // A quit or a page change meanwhile has changed the step, so the flash is
+                        // not started again.
+                        _RepairEvent.WaitOne();
+                        RepairWorkStep preStep = _WorkStep;
+                        _RepairEvent.Set();
+                        if (RepairWorkStep.Repairing != preStep)
+                        {
+                            return;
+                        }
                         int result = _SystemRepair.StartRepair();
                         if (result != 0)
                         {
@@ -393,6 +402,11 @@ namespace SystemRepair.ViewModel
             _RetryCount = 0;
             RepairProgress = 0;
             RepairDescription = _LanguageService.GetString("sr_repair_view_tip_repairing");
+
+            _RepairEvent.WaitOne();
+            _WorkStep = RepairWorkStep.Repairing;
+            _RepairEvent.Set();
+
             int result = _SystemRepair.StartRepair();
             if (result != 0)
             {
