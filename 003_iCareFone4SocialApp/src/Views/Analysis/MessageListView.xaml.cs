@@ -431,7 +431,7 @@ namespace iCareFone4SocialApp.Views.Analysis
                 {
                     chatType = "group";
                     string[] membersList = item.MemberInfos.ToArray();
-                    string memstr = string.Join("\",\"", membersList);
+                    string memstr = string.Join("\",\"", membersList.Select(EscapeJsString));
                     tmpmembersWithPerson = "\"" + memstr + "\"";
                 }
 
@@ -817,10 +817,9 @@ namespace iCareFone4SocialApp.Views.Analysis
                         {
                             chatSessionDataItem.type = "group";
                             // Builds the member names as a quoted, comma-separated JSON fragment.
-                            // For example, a and b become "a","b". Names that contain quotes are
-                            // not escaped.
+                            // For example, a and b become "a","b"; quotes in names are escaped.
                             string[] membersList = item.MemberInfos.ToArray();
-                            string memstr = string.Join("\",\"", membersList);
+                            string memstr = string.Join("\",\"", membersList.Select(EscapeJsString));
                             tmpmembersWithPerson = "\"" + memstr + "\"";
                         }
 
