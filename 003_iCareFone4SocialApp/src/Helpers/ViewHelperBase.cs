@@ -445,7 +445,7 @@ namespace iCareFone4SocialApp.Helpers
                 case EnumOperateType_Transfer.TransferSigleFileProgress:
                     // Percent of files done, using integer division. For example, 3 done of 8
                     // total reports "37".
-                    GAHelper.ReportTransferGA(ViewModel.ViewData.TransferType, GAHelper.BP104030, ((100 * arg2.SucceedOrDoneCount) / arg2.TotalCount).ToString());
+                    GAHelper.ReportTransferGA(ViewModel.ViewData.TransferType, GAHelper.BP104030, ((100 * arg2.SucceedOrDoneCount) / Math.Max(arg2.TotalCount, 1)).ToString());
                     break;
                 case EnumOperateType_Transfer.OneDataEnd:
                     GAHelper.ReportTransferGA(ViewModel.ViewData.TransferType, GAHelper.BP104031, resultStr); 
