@@ -27,5 +27,20 @@ namespace Tests.Logic
             get.QueryMediaItem("media-device", MediaType.MediaMusic);
             Assert.Empty(get.TypedMedias);
         }
+
+        [Fact]
+        public void BookImportedToADevice_IsListedOnlyByTheQueryOfEachBookGet()
+        {
+            string device = Path.GetRandomFileName();
+            string file = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName() + ".epub");
+            File.WriteAllBytes(file, new byte[] { 1, 2 });
+            Assert.Equal(0, new BookImport().ImportBook(device, file));
+
+            var first = new BookGet();
+            Assert.Equal(0, first.QueryBooks(device));
+            Assert.Equal(0, new BookGet().QueryBooks(device));
+
+            Assert.Equal(Path.GetFileName(file), Assert.Single(first.Books).Name);
+        }
     }
 }
