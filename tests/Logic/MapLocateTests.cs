@@ -1,6 +1,9 @@
 using System.Collections.Generic;
 using System.Drawing;
 using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using System.Threading.Tasks;
 using CbsRegionServer;
 using iCareFone.Logic.MapLocate.Base;
 using iCareFone.Logic.MapLocate.Excuter;
@@ -37,6 +40,27 @@ namespace Tests.Logic
             MapLocator.MapTreeNode usa = Assert.Single(MapLocator.Instance.ConstructTree(result.DictLocations).Childrens);
             Assert.Equal("New York", Assert.Single(usa.Childrens).Text);
             Assert.Equal(1, usa.ChildrenCount);
+        }
+
+        [Fact]
+        public void StopLoad_WaitsForTheRunningLoadAfterAnEarlierLoadEnded()
+        {
+            var points = new List<PointF> { new PointF(-73.96f, 40.78f) };
+            MapcbsCacheExcuter.ServerAddress = string.Empty;
+            MapcbsCacheExcuter.Instance.LoadData(MapLanguageType.en, points);
+
+            var listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            MapcbsCacheExcuter.ServerAddress = "http://127.0.0.1:" + ((IPEndPoint)listener.LocalEndpoint).Port + "/";
+            Task.Run(() => MapcbsCacheExcuter.Instance.LoadData(MapLanguageType.en, points));
+            using (TcpClient client = listener.AcceptTcpClient())
+            {
+                listener.Stop();
+                // The server hangs up a moment later, which ends the load.
+                Task.Delay(300).ContinueWith(t => client.Close());
+                Assert.True(MapcbsCacheExcuter.Instance.StopLoad(10000));
+            }
+            MapcbsCacheExcuter.ServerAddress = string.Empty;
         }
     }
 }
