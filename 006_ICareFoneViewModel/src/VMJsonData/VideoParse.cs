@@ -120,7 +120,7 @@ namespace ICareFone.ViewModel.VMJsonData
 
             try
             {
-                mediaItem.TimeLen = double.Parse(data.Duration);
+                mediaItem.TimeLen = double.Parse(data.Duration, System.Globalization.CultureInfo.InvariantCulture);
             }
             catch
             { 
