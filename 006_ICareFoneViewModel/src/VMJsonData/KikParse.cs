@@ -246,7 +246,7 @@ namespace ICareFone.ViewModel.VMJsonData
                             {
                                 // A send_date that does not parse leaves Date unset but keeps the
                                 // message.
-                                double time = double.Parse(msg.send_date);
+                                double time = double.Parse(msg.send_date, System.Globalization.CultureInfo.InvariantCulture);
                                 content.Date = TimeHelper.DoubleTimeStampToDateTime(time);
                             }
                             catch
