@@ -61,7 +61,7 @@ namespace ICareFone.ViewModel.VMJsonData
                 return null;
             }
 
-            // datetime is a timestamp stored as a float and converted by the helper. Duration
+            // datetime is a timestamp stored as a double and converted by the helper. Duration
             // drops its fractional part, so 12.9 becomes 12.
             var voiceInfo = new VoiceInfoWrapper
                             {
@@ -90,7 +90,7 @@ namespace ICareFone.ViewModel.VMJsonData
 
         public class Voice_Memos_Items
         {
-            public float datetime { get; set; }
+            public double datetime { get; set; }
 
             public float duration { get; set; }
 
