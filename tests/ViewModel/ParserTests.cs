@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using ICareFone.ViewModel.Helpers;
 using ICareFone.ViewModel.VMDataModels.BackupDataModels;
 using ICareFone.ViewModel.VMJsonData;
 using TS.Foundation.Data;
@@ -60,6 +61,7 @@ namespace Tests.ViewModel
             Assert.Equal((media, MessageContentType.Image, "photo.jpg", MessageType.Received), (contents[1].Content, contents[1].ContentTypeFlag, contents[1].Title, contents[1].Type));
             Assert.Equal((MessageContentType.ContactCardMessageType, MessageType.SendFail), (contents[2].ContentTypeFlag, contents[2].Type));
             Assert.Equal(MessageContentType.ContactCardMessageType, chat.ContentType);
+            Assert.Equal((TimeHelper.DoubleTimeStampToDateTime(1700000100), TimeHelper.DoubleTimeStampToDateTime(1700000100)), (chat.Info.LastDate, contents[1].Date));
         }
 
         [Fact]
