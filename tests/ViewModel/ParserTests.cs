@@ -84,5 +84,20 @@ namespace Tests.ViewModel
             var novel = Assert.IsType<BackupBooksInfo>(Assert.Single(bookItems)).Info;
             Assert.Equal(("Novel", BookType.PDF, 4L), (novel.Name, novel.Type, novel.Size));
         }
+
+        [Fact]
+        public void LineParse_TakesStatusFromSendStatusAndDateFromTheTimestamp()
+        {
+            string messages = Write("line.json", Json("{'messages':[{'type':0,'text':'in','is_from_me':0,'send_status':0,'send_date':'1700000000'}," +
+                "{'type':0,'text':'draft','is_from_me':1,'send_status':1,'send_date':'1700000100'}]}"));
+            string line = Json("{'line_accounts':[{'line_chat_sessions':[{'session_name':'Ken','msg_file_list':['" + messages.Replace("\\", "\\\\") + "']}]}]}");
+            var items = new List<ISelectableItem>();
+
+            new LineParse().ParseJsonInfo(line, items);
+
+            var contents = Assert.IsType<BackupMessageInfo>(Assert.Single(items)).Info.Contents;
+            Assert.Equal((MessageType.Inbox, TimeHelper.DoubleTimeStampToDateTime(1700000000)), (contents[0].Type, contents[0].Date));
+            Assert.Equal(MessageType.Draft, contents[1].Type);
+        }
     }
 }
