@@ -99,5 +99,21 @@ namespace Tests.ViewModel
             Assert.Equal((MessageType.Inbox, TimeHelper.DoubleTimeStampToDateTime(1700000000)), (contents[0].Type, contents[0].Date));
             Assert.Equal(MessageType.Draft, contents[1].Type);
         }
+
+        [Fact]
+        public void ViberParse_KeepsAnAudioFoundOnlyAsItsOtherFileAndSkipsAMessageWithoutMedia()
+        {
+            string other = Write("voice.m4a", "x");
+            string messages = Write("viber.json", Json("{'messages':[{'type':3,'origin_file_path':'missing.m4a','other_file_path':'" + other.Replace("\\", "\\\\") + "','send_state':'0'}," +
+                "{'type':4,'send_state':'0'},{'type':0,'text':'hi','send_state':'0'}]}"));
+            string viber = Json("{'viber_chat_session':[{'member_name':'Bob','msg_file_list':['" + messages.Replace("\\", "\\\\") + "']}]}");
+            var items = new List<ISelectableItem>();
+
+            new ViberParse().ParseJsonInfo(viber, items);
+            new ViberParse().ParseJsonInfo(Json("{'is_exist':true,'size':0}"), items);
+
+            var contents = Assert.IsType<BackupMessageInfo>(Assert.Single(items)).Info.Contents;
+            Assert.Equal(new[] { other, "hi" }, contents.Select(c => c.Content));
+        }
     }
 }
