@@ -115,5 +115,18 @@ namespace Tests.ViewModel
             var contents = Assert.IsType<BackupMessageInfo>(Assert.Single(items)).Info.Contents;
             Assert.Equal(new[] { other, "hi" }, contents.Select(c => c.Content));
         }
+
+        [Fact]
+        public void PhotoParse_ListsAPhotoWithOnlyAThumbnailAndNoAlbumList()
+        {
+            string thumb = Write("thumb.jpg", "x");
+            string photos = Write("photos.json", Json("{'photo_data':[{'name':'IMG_1.JPG','thumb_file_path':'" + thumb.Replace("\\", "\\\\") + "'}]}"));
+            string info = Json("{'photo_file_path':['" + photos.Replace("\\", "\\\\") + "']}");
+            var items = new List<ISelectableItem>();
+
+            new PhotoParse(_folder).ParseJsonInfo(info, items, new List<ISelectableItem>());
+
+            Assert.Equal(thumb, Assert.IsType<BackupPhotoInfo>(Assert.Single(items)).Photo.LocalPath);
+        }
     }
 }
