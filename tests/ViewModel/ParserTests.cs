@@ -128,5 +128,16 @@ namespace Tests.ViewModel
 
             Assert.Equal(thumb, Assert.IsType<BackupPhotoInfo>(Assert.Single(items)).Photo.LocalPath);
         }
+
+        [Fact]
+        public void ContactParse_ShowsABirthdayWithoutYearAsMonthAndDay()
+        {
+            string file = Write("contacts.json", Json("{'contacts_info':[{'First':'Anna','Birthday':'1604-05-12'},{'First':'Ben','Birthday':'1990-03-04'}]}"));
+            var items = new List<ISelectableItem>();
+
+            new ContactParse().ParseJsonInfo(Json("{'contact_file_path':['" + file.Replace("\\", "\\\\") + "']}"), items);
+
+            Assert.Equal(new[] { "05-12", "1990-03-04" }, items.Select(i => ((BackupContactInfo)i).Info.Birthday));
+        }
     }
 }
