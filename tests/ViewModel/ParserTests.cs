@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using ICareFone.ViewModel.Helpers;
@@ -138,6 +139,33 @@ namespace Tests.ViewModel
             new ContactParse().ParseJsonInfo(Json("{'contact_file_path':['" + file.Replace("\\", "\\\\") + "']}"), items);
 
             Assert.Equal(new[] { "05-12", "1990-03-04" }, items.Select(i => ((BackupContactInfo)i).Info.Birthday));
+        }
+
+        [Fact]
+        public void MediaParsers_ReadDurationsInAnyCultureAndMemoDatesToTheSecond()
+        {
+            string song = Write("song.mp3", "x");
+            string clip = Write("clip.mp4", "x");
+            string memo = Write("memo.m4a", "x");
+            string songs = Write("songs.json", Json("[{'Filename':'" + song.Replace("\\", "\\\\") + "','Duration':'215.5'}]"));
+            string clips = Write("clips.json", Json("[{'Filename':'" + clip.Replace("\\", "\\\\") + "','Duration':'90.5'}]"));
+            var media = new List<ISelectableItem>();
+            var memos = new List<ISelectableItem>();
+            CultureInfo culture = CultureInfo.CurrentCulture;
+            CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+            try
+            {
+                new MusiParse().ParseJsonInfo(Json("{'music_file_path':['" + songs.Replace("\\", "\\\\") + "']}"), media);
+                new VideoParse().ParseJsonInfo(Json("{'video_file_path':['" + clips.Replace("\\", "\\\\") + "']}"), media);
+                new VoicememoParse().ParseJsonInfo(Json("{'voice_memos_items':[{'datetime':1700000100,'media_backup':'" + memo.Replace("\\", "\\\\") + "'}]}"), memos);
+            }
+            finally
+            {
+                CultureInfo.CurrentCulture = culture;
+            }
+
+            Assert.Equal(new[] { 215.5, 90.5 }, media.Select(i => ((BackupMediaInfo)i).Info.TimeLen).OrderByDescending(d => d));
+            Assert.Equal(TimeHelper.DoubleTimeStampToDateTime(1700000100), Assert.IsType<BackupVoicememoInfo>(Assert.Single(memos)).Info.Date);
         }
     }
 }
