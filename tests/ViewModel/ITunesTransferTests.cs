@@ -75,6 +75,11 @@ namespace Tests.ViewModel
                 viewModel.Scan();
                 Assert.True(done.WaitOne(TimeSpan.FromSeconds(30)));
                 Assert.Equal(30, Assert.Single(music.DeviceMedias).FileSize);
+
+                // Moving that last song (within the trial count left) moves all the scan offered.
+                viewModel.Transfer();
+                Assert.True(done.WaitOne(TimeSpan.FromSeconds(30)));
+                Assert.Equal(0, music.ResultValue);
             }
             finally
             {
