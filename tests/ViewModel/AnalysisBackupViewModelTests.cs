@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Threading;
 using ICareFone.ViewModel.Enums;
@@ -36,6 +37,13 @@ namespace Tests.ViewModel
                 Assert.True(viewModel.DataAnalysiSuccess);
                 var items = viewModel.GetItems(RestoreOptionType.Contacts);
                 Assert.Equal(new[] { "Anna", "+49171" }, items.ConvertAll(i => ((BackupContactInfo)i).Name));
+
+                // Asked by restore option, the contacts come from that same backup.
+                var byOption = new AnalysisBackupViewModel { SetFunctionButtonsIsEnableAction = enabled => { if (enabled) done.Set(); } };
+                done.Reset();
+                byOption.BackupAnalysis(backup, new List<RestoreOptionType> { RestoreOptionType.Contacts });
+                Assert.True(done.Wait(TimeSpan.FromSeconds(30)));
+                Assert.Equal(2, byOption.GetItems(RestoreOptionType.Contacts).Count);
             }
             finally
             {
