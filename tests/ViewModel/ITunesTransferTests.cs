@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Threading;
@@ -88,6 +89,19 @@ namespace Tests.ViewModel
                 File.Delete(config);
                 Directory.Delete(root, true);
             }
+        }
+
+        /// <summary>
+        /// The phone-to-iTunes scan keeps a song already in the library only for a phone playlist the library lacks.
+        /// </summary>
+        [Fact]
+        public void HasExtraName_OnlyForAPhonePlaylistMissingInTheLibrary()
+        {
+            var phone = new List<DeviceMediaPlaylist> { new DeviceMediaPlaylist { Name = "Road" } };
+            var library = new List<LocalMediaPlaylist> { new LocalMediaPlaylist { Name = "Gym" }, new LocalMediaPlaylist { Name = "Road" } };
+            Assert.False(ConvertHelper.HasExtraName(phone, library));
+            phone.Add(new DeviceMediaPlaylist { Name = "Sleep" });
+            Assert.True(ConvertHelper.HasExtraName(phone, library));
         }
     }
 }
