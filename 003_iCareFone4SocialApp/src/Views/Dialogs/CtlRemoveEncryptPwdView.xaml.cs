@@ -44,7 +44,6 @@ namespace iCareFone4SocialApp.Views.Dialogs
             // The 300 passed to TSButtonClicked applies to this click action.
             AppViewHelper.TSButtonClicked(BtnRemove, () =>
             {
-                // issue 3760 - modify [core function - password protection - menu ]
                 var tempUserInfo = CommonRegister.Helpers.NewRegisterBuyHelper.UserInfo;
                 // Without user info there is no password to compare, so the click does nothing.
                 if (tempUserInfo == null)
@@ -55,7 +54,6 @@ namespace iCareFone4SocialApp.Views.Dialogs
                 {
                     MD5Crypt.DeleteMD5();
 
-                    // issue 3760 - modify [core function - password protection - menu ]
                     // D_WA_General_PasswordProtection_RemoveButton_Done_Enabled
                     // D_WA_Business_General_PasswordProtection_RemoveButton_Done_Enabled
                     var appName = SocialAppsHelper.GetAppName();
