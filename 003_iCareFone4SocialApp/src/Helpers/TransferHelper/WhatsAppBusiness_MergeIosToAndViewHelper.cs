@@ -68,9 +68,9 @@ namespace iCareFone4SocialApp.Helpers.TransferHelper
         {
             // The step to show comes from the operation currently running, not from the argument;
             // arg2 is only read for DetectDevice and the connection check.
-            EnumOperateType_Transfer vcm = CurrentTransferView.CurrentOperate;
+            EnumOperateType_Transfer operation = CurrentTransferView.CurrentOperate;
 
-            switch (vcm)
+            switch (operation)
             {
                 case EnumOperateType_Transfer.DetectDevice:
                     this.OnChangedDeviceid(arg2.ParaObj as string);
@@ -137,8 +137,8 @@ namespace iCareFone4SocialApp.Helpers.TransferHelper
 
         internal override void OperateMiddleChanged(object ss)
         {
-            EnumOperateType_Transfer vcm = CurrentTransferView.CurrentOperate;
-            switch (vcm)
+            EnumOperateType_Transfer operation = CurrentTransferView.CurrentOperate;
+            switch (operation)
             {
                 // The trust prompt opened in OperateChanged for this operation is closed here once
                 // the operation reports middle progress.
@@ -151,8 +151,8 @@ namespace iCareFone4SocialApp.Helpers.TransferHelper
         }
         internal override void UpdateProgress(double percent, RunInfo arg)
         {
-            var vcm = CurrentTransferView.CurrentOperate;
-            switch (vcm)
+            var operation = CurrentTransferView.CurrentOperate;
+            switch (operation)
             {
                 case EnumOperateType_Transfer.BackupingWABDataOnAndroid:
                 case EnumOperateType_Transfer.BackupingWABDataOniOS:
@@ -188,8 +188,8 @@ namespace iCareFone4SocialApp.Helpers.TransferHelper
         {
             // The base handling always runs first, whatever step failed.
             ShowErrorResultViewEx(iresult, arg2);
-            var vcm = CurrentTransferView.CurrentOperate;
-            switch (vcm)
+            var operation = CurrentTransferView.CurrentOperate;
+            switch (operation)
             {
                 case EnumOperateType_Transfer.BackupingWhatsAppAndroidData:
                 case EnumOperateType_Transfer.StartWABAppBackupIosData:
@@ -259,8 +259,8 @@ namespace iCareFone4SocialApp.Helpers.TransferHelper
 
         internal override void ShowProgressSuccess(RunInfo arg2)
         {
-            var vcm = CurrentTransferView.CurrentOperate;
-            switch (vcm)
+            var operation = CurrentTransferView.CurrentOperate;
+            switch (operation)
             {
                 // Finishing decryption is what starts the merge; the view model must be the
                 // business iOS-to-Android type or the cast yields null.

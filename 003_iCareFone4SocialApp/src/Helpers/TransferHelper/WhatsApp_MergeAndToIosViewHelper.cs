@@ -47,9 +47,9 @@ namespace iCareFone4SocialApp.Helpers.TransferHelper
         }
         internal override void OperateChanged(VMArg<object, bool> arg2)
         {
-            EnumOperateType_Transfer vcm = CurrentTransferView.CurrentOperate;
+            EnumOperateType_Transfer operation = CurrentTransferView.CurrentOperate;
 
-            switch (vcm)
+            switch (operation)
             {
                 case EnumOperateType_Transfer.DetectDevice:
                     this.OnChangedDeviceid(arg2.ParaObj as string);
@@ -117,8 +117,8 @@ namespace iCareFone4SocialApp.Helpers.TransferHelper
         }
         internal override void OperateMiddleChanged(object ss)
         {
-            EnumOperateType_Transfer vcm = CurrentTransferView.CurrentOperate;
-            switch (vcm)
+            EnumOperateType_Transfer operation = CurrentTransferView.CurrentOperate;
+            switch (operation)
             {
                 case EnumOperateType_Transfer.BackupingWhatsAppIosData:
                     // Closes the trust prompt opened when this operation started.
@@ -130,8 +130,8 @@ namespace iCareFone4SocialApp.Helpers.TransferHelper
         }
         internal override void UpdateProgress(double percent, RunInfo arg)
         {
-            var vcm = CurrentTransferView.CurrentOperate;
-            switch (vcm)
+            var operation = CurrentTransferView.CurrentOperate;
+            switch (operation)
             {
                 case EnumOperateType_Transfer.BackupingWABDataOnAndroid:
                 case EnumOperateType_Transfer.BackupingWABDataOniOS:
@@ -162,8 +162,8 @@ namespace iCareFone4SocialApp.Helpers.TransferHelper
         {
             ShowErrorResultViewEx(iresult, arg2);
 
-            var vcm = CurrentTransferView.CurrentOperate;
-            switch (vcm)
+            var operation = CurrentTransferView.CurrentOperate;
+            switch (operation)
             {
                 case EnumOperateType_Transfer.BackupingWhatsAppAndroidData:
                 case EnumOperateType_Transfer.StartWABAppBackupIosData:
@@ -244,8 +244,8 @@ namespace iCareFone4SocialApp.Helpers.TransferHelper
 
         internal override void ShowProgressSuccess(RunInfo arg2)
         {
-            var vcm = CurrentTransferView.CurrentOperate;
-            switch (vcm)
+            var operation = CurrentTransferView.CurrentOperate;
+            switch (operation)
             {
                 // Finishing decryption starts the merge; the cast assumes the view model is the
                 // Android-to-iOS merge type.
