@@ -19,24 +19,24 @@ namespace iCareFone4SocialApp.Converters
                     return string.Empty;
                 }
 
-                ChatMessageBase chatSessionInfoBase = value as ChatMessageBase;
-                if (!(chatSessionInfoBase is NoGroupMessageBase) || !chatSessionInfoBase.IsGroupMessage)
+                ChatMessageBase message = value as ChatMessageBase;
+                if (!(message is NoGroupMessageBase) || !message.IsGroupMessage)
                 {
-                    return chatSessionInfoBase.MessageText;
+                    return message.MessageText;
                 }
-                NoGroupMessageBase cSitem = (NoGroupMessageBase)chatSessionInfoBase;
-                switch (cSitem.MessageType)
+                NoGroupMessageBase noGroupMsg = (NoGroupMessageBase)message;
+                switch (noGroupMsg.MessageType)
                 {
                     case EnumMsgContentType.Kakao_Group_Invited:
                         // The format string takes the inviter as {0} and the invited user as {1}.
-                        return string.Format(AppViewHelper.GetAppResourceStr("xx_invited_yy"), cSitem.NameUserID, cSitem.ToUserID);
+                        return string.Format(AppViewHelper.GetAppResourceStr("xx_invited_yy"), noGroupMsg.NameUserID, noGroupMsg.ToUserID);
                     case EnumMsgContentType.Kakao_Group_Left:
-                        return string.Format(AppViewHelper.GetAppResourceStr("xxx_has_left_this_chat_room"), cSitem.NameUserID);
+                        return string.Format(AppViewHelper.GetAppResourceStr("xxx_has_left_this_chat_room"), noGroupMsg.NameUserID);
                     case EnumMsgContentType.Kakao_Group_Join:
-                        return string.Format(AppViewHelper.GetAppResourceStr("xxx_joined_this_chat_room"), cSitem.NameUserID);
+                        return string.Format(AppViewHelper.GetAppResourceStr("xxx_joined_this_chat_room"), noGroupMsg.NameUserID);
                     default:
                         // Other group message types fall back to their stored text.
-                        return cSitem.MessageText;
+                        return noGroupMsg.MessageText;
                 }
             }
             catch
