@@ -69,8 +69,8 @@ namespace iCareFone4SocialApp.Views.Menu
                 // Must come before GetAppName and the IsSupportAndroid/IsGBWhatsApp checks, which
                 // read the current app type.
                 SocialAppsHelper.CurrentAppType = restore_type;
-                string flag = SocialAppsHelper.GetAppName();
-                AppViewHelper.LanguageService.ChangeSocialApp(flag);
+                string appName = SocialAppsHelper.GetAppName();
+                AppViewHelper.LanguageService.ChangeSocialApp(appName);
 
                 // Apps that can move data between phones open on Transfer; the rest open on
                 // Backup, as they have no transfer page.
