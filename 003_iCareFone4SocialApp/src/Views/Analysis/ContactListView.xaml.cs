@@ -114,11 +114,10 @@ namespace iCareFone4SocialApp.Views.Analysis
             int listCount = contactsinfo.Count();
             foreach (ContactinfoData item in contactsinfo)
             {
-                var message = item as ContactinfoData;
                 ExportContactsInfo.Add(new ContactsInfo()
                 {
-                    Name = message.name,
-                    PhoneNumber = message.phone_number,
+                    Name = item.name,
+                    PhoneNumber = item.phone_number,
                 });
 
 
