@@ -82,12 +82,12 @@ namespace iCareFone4SocialApp.Views.Backup
             {
                 var selected = backupDeviceList.SelectedValue;
                 backupDeviceList.ItemsSource = null;
-                var test = _devices;
+                var iosDevices = _devices;
                 if (!ICareFone.ViewModel.Helpers.SocialAppsHelper.IsSupportAndroid)
                 {
                     // Apps without Android support list only iOS devices.
-                    test = _devices.Where(x => x.IsIOSDevice).ToList();
-                    backupDeviceList.ItemsSource = test;
+                    iosDevices = _devices.Where(x => x.IsIOSDevice).ToList();
+                    backupDeviceList.ItemsSource = iosDevices;
                 }
                 else
                 {
