@@ -328,7 +328,7 @@ namespace iCareFone4SocialApp.Views.Transfer
                 AppViewHelper.SetFocus(txtCountry, 1500);
             }
 
-            IsBackupEncrypt();
+            ShowKeyEntryTabs();
             ocrFailNum = 0;
         }
 
@@ -336,7 +336,7 @@ namespace iCareFone4SocialApp.Views.Transfer
         /// crypt15 backups show the key tab and select it. GB WhatsApp also shows the phone tab and
         /// selects it for backups that are not crypt15. On other apps the phone tab is hidden.
         /// </summary>
-        public void IsBackupEncrypt()
+        public void ShowKeyEntryTabs()
         {
             this.keyDescript.Visibility = string.IsNullOrWhiteSpace(ViewData.KeyDescriptString) ? Visibility.Collapsed : Visibility.Visible;
             tabItemKey.Visibility = ViewData.IsBackupCrypt15 ? Visibility.Visible : Visibility.Collapsed;
