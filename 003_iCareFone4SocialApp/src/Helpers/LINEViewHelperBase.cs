@@ -176,9 +176,9 @@ namespace iCareFone4SocialApp.Helpers
                 }
 
             }
-            catch (Exception eqq)
+            catch (Exception ex)
             {
-                TS.Common.Helper.LogHelper.WriteErrorLog("GetResultViewModel exception:{0},type={1}", eqq.Message, this.GetType());
+                TS.Common.Helper.LogHelper.WriteErrorLog("GetResultViewModel exception:{0},type={1}", ex.Message, this.GetType());
             }
             return dialog;
         }
