@@ -283,7 +283,7 @@ namespace iCareFone4SocialApp.Views.EncryptBackup
             // ignored because IsVerifyPending is already false.
             FinishVerify(new RunInfo());
             CheckDeviceRunViewModel(() =>
-                { ((_transferVM as INeedConvertViewModel<TransferViewData>) as INeedConvertViewModel<TransferViewData>).StartConvertData();
+                { (_transferVM as INeedConvertViewModel<TransferViewData>).StartConvertData();
                 
                 }, true);
             
