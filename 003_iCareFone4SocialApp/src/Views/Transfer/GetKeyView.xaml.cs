@@ -1196,7 +1196,7 @@ namespace iCareFone4SocialApp.Views.Transfer
         {
             base.OnViewCommunicate(obj);
             VMArg<EnumErrorType, bool> vmArg = obj as VMArg<EnumErrorType, bool>;
-            if (vmArg != null && (EnumErrorType)vmArg.ParaObj == EnumErrorType.E100024)
+            if (vmArg != null && vmArg.ParaObj == EnumErrorType.E100024)
             {
                 GAHelper.ReportTransferGA(_viewModel.ViewData.TransferType, GAHelper.BP104018, "NeedCaptcha");
                 DispatcherHelper.OnUIThread(() =>
@@ -1218,7 +1218,7 @@ namespace iCareFone4SocialApp.Views.Transfer
             // result handling.
             if (arg2.Obj == _ocrVm?.ViewData)
             {
-                EnumOperateType_Transfer operateType = (EnumOperateType_Transfer)_currentOperate;
+                EnumOperateType_Transfer operateType = _currentOperate;
                 switch (operateType)
                 {
                     case EnumOperateType_Transfer.Recognition_EndToEnd_64Key:
@@ -1326,7 +1326,7 @@ namespace iCareFone4SocialApp.Views.Transfer
                     // E100038 and E100039 leave the verify reports open.
                     if (iresult != (int)EnumErrorType.E100038 && iresult != (int)EnumErrorType.E100039)
                     {
-                        EnumOperateType_Transfer operateType = (EnumOperateType_Transfer)_currentOperate;
+                        EnumOperateType_Transfer operateType = _currentOperate;
                         if (operateType == EnumOperateType_Transfer.GetGraphicValidation || operateType == EnumOperateType_Transfer.OrderInfo || operateType == EnumOperateType_Transfer.CheckWhatsAppKey
                                 || operateType == EnumOperateType_Transfer.SMSVerificationCode || operateType == EnumOperateType_Transfer.GetGraphicVerificationCode || operateType == EnumOperateType_Transfer.SendGraphicVerificationCode)
                         {
@@ -1338,7 +1338,7 @@ namespace iCareFone4SocialApp.Views.Transfer
 
             }
 
-            EnumOperateType_Transfer operationType = (EnumOperateType_Transfer)_currentOperate;
+            EnumOperateType_Transfer operationType = _currentOperate;
             switch (operationType)
             {
                 case EnumOperateType_Transfer.GetGraphicValidation:
