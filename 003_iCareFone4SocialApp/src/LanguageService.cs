@@ -27,7 +27,7 @@ namespace iCareFone4SocialApp
         ResourceDictionary _DefaultRD = null;
         public LanguageService(ResourceDictionary rd)
         {
-            _DefaultRD = (ResourceDictionary)(Application.Current.Resources);
+            _DefaultRD = Application.Current.Resources;
         }
 
         public void InitializeLanguage(string localFolder)

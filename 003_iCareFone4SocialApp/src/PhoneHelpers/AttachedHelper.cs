@@ -18,7 +18,7 @@ namespace iCareFone4SocialApp.PhoneHelpers
         [AttachedPropertyBrowsableForType(typeof(FrameworkElement))]
         public static object GetTagEx(DependencyObject obj)
         {
-            return (object)obj.GetValue(TagExProperty);
+            return obj.GetValue(TagExProperty);
         }
 
         public static void SetTagEx(DependencyObject obj, object value)

@@ -153,7 +153,7 @@ namespace iCareFone4SocialApp.Helpers.TransferHelper
 
             // The size stays 0 when the database file is missing. The usage report is then still
             // sent, with a zero size.
-            var dbLogFileSize = (long)0;
+            long dbLogFileSize = 0;
             // The path is <AndroidDecryptfolder>\new_db\<LINEAccountMid>.sqlite. With a mid of
             // "u1", the file name is u1.sqlite.
             var dbLogFilePath = System.IO.Path.Combine(
