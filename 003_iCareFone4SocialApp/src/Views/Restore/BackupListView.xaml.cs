@@ -788,7 +788,7 @@ namespace iCareFone4SocialApp.Views.Restore
         void BackupListDataGrid_MouseDoubleClick(object sender, MouseButtonEventArgs e)
         {
             var dataGrid = sender as DataGrid;
-            Point pt = e.GetPosition((UIElement)dataGrid);
+            Point pt = e.GetPosition(dataGrid);
             // The code walks up the visual tree from the clicked element. The backup is opened
             // only when the double-click lands inside a row, not on a header or an empty area.
             System.Windows.DependencyObject dep = dataGrid.InputHitTest(pt) as System.Windows.DependencyObject;

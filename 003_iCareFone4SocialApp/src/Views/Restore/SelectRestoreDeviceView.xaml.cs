@@ -100,9 +100,8 @@ namespace iCareFone4SocialApp.Views.Restore
                     // filtered list is bound.
                     restoreDeviceList.ItemsSource = null;
 
-                    // With no restriction the list is used as it stands, so it must already be an
-                    // IList for the cast to succeed.
-                    var result = (IList<IDeviceContextBase>)_devices;
+                    // With no restriction the list is used as it stands.
+                    var result = _devices;
                     if (_isToIOS != null && _isToIOS == true)
                     {
                         result = _devices.Where(x => x.IsIOSDevice).ToList();

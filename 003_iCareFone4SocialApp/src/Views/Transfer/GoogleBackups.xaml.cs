@@ -209,7 +209,7 @@ namespace iCareFone4SocialApp.Views.Transfer
         {
             // The clip follows the new size with 5-pixel rounded corners, so list content never
             // draws past the rounded border.
-            gridlist.Clip = new RectangleGeometry(new Rect((Size)e.NewSize), 5.0, 5.0);
+            gridlist.Clip = new RectangleGeometry(new Rect(e.NewSize), 5.0, 5.0);
         }
 
         private void BackupList_SelectionChanged(object sender, SelectionChangedEventArgs e)
