@@ -126,7 +126,7 @@ namespace iCareFone4SocialApp.Views.Analysis
                 // Progress is reported only while below 1, so the last item never sends 100 here;
                 // 100 is sent once the file is written. With 4 items the loop reports 25, 50 and
                 // 75.
-                double progress = (double)count / (double)listCount;
+                double progress = (double)count / listCount;
                 if (progress < 1)
                 {
                     if (updateprogress != null)

@@ -85,7 +85,7 @@ namespace iCareFone4SocialApp.Views.Analysis
                 linksInfo.Add(new LinksInfo() { Links = message.MessageText, Name = MsgDescription });
                 count = count + 1;
 
-                double progress = (double)count / (double)listCount;
+                double progress = (double)count / listCount;
                 if (progress < 1)
                 {
                     if (updateprogress != null)
