@@ -142,7 +142,7 @@ namespace iCareFone4SocialApp.Helpers.RestoreHelper
                     break;
 
                 case EnumOperateType_Transfer.PushingAndroid:
-                    var runInfo = arg as RunInfo;
+                    var runInfo = arg;
                     if (runInfo != null)
                     {
                         ViewData.ProgressInfos[2].Progress = AppViewHelper.FormattedRunInfoProgress(runInfo);

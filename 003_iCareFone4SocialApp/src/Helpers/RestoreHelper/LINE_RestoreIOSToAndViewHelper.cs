@@ -256,7 +256,7 @@ namespace iCareFone4SocialApp.Helpers.RestoreHelper
                 #region 63. 转换分析百分比
                 case EnumOperateType_Transfer.StartConvertViewData:
                     {
-                        var convertOps = arg as RunInfo;
+                        var convertOps = arg;
                         if (convertOps != null)
                             ViewData.ProgressInfos[3].Progress = AppViewHelper.FormattedRunInfoProgress(convertOps);
                     }

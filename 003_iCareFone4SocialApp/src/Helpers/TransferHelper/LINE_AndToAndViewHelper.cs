@@ -269,9 +269,8 @@ namespace iCareFone4SocialApp.Helpers.TransferHelper
             {
                 case EnumOperateType_Transfer.GetViberAccountInfo:
                 case EnumOperateType_Transfer.GetDeviceInfoVIP:
-                    // arg is already a RunInfo, so the cast only adds the null check that keeps
-                    // the bar from being formatted with a null.
-                    RunInfo runInfo = arg as RunInfo;
+                    // The null check keeps the bar from being formatted with a null.
+                    RunInfo runInfo = arg;
                     if (runInfo != null)
                     {
                         ViewData.ProgressInfos[3].Progress = AppViewHelper.FormattedRunInfoProgress(runInfo);
@@ -283,7 +282,7 @@ namespace iCareFone4SocialApp.Helpers.TransferHelper
                     ViewData.ProgressInfos[2].Progress = AppViewHelper.FormattedProgress(percent * 100);
                     break;
                 case EnumOperateType_Transfer.ConvertViberData:
-                    RunInfo runInfoRe = arg as RunInfo;
+                    RunInfo runInfoRe = arg;
                     if (runInfoRe != null)
                     {
                         ViewData.ProgressInfos[4].Progress = AppViewHelper.FormattedRunInfoProgress(runInfoRe);
