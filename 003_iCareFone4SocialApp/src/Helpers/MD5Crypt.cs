@@ -58,7 +58,6 @@ namespace iCareFone4SocialApp.Helpers
             {
                 ret.AppendFormat("{0:X2}", b);
             }
-            string ss = ret.ToString();
             return ret.ToString();
         }
 
@@ -86,7 +85,6 @@ namespace iCareFone4SocialApp.Helpers
                 CryptoStreamMode.Write);
             cs.Write(inputByteArray, 0, inputByteArray.Length);
             cs.FlushFinalBlock();
-            StringBuilder ret = new StringBuilder();
             return System.Text.Encoding.UTF8.GetString(ms.ToArray());
         }
 
