@@ -34,23 +34,17 @@ namespace iCareFone4SocialApp.Converters
 
                     // The path is EndToEnd64BitGuide/type/app/language/number.png, so every
                     // combination needs a matching resource.
-                    var source = new BitmapImage(new Uri("pack://application:,,,/iCareFone.View.Common;component/Assets/images/EndToEnd64BitGuide/" + endtoendtype + "/" + appname + "/" + lanageflag + "/" + number + ".png", UriKind.RelativeOrAbsolute));
-
-                    return source;
+                    return new BitmapImage(new Uri("pack://application:,,,/iCareFone.View.Common;component/Assets/images/EndToEnd64BitGuide/" + endtoendtype + "/" + appname + "/" + lanageflag + "/" + number + ".png", UriKind.RelativeOrAbsolute));
                 }
                 else
                 {
-                    var source = new BitmapImage(new Uri("pack://application:,,,/iCareFone.View.Common;component/Assets/images/EndToEnd64BitGuide/" + defaultEndToEndType + "/" + defaultAppName + "/" + defaultLanguageFlag + "/" + defaultNumber + ".png", UriKind.RelativeOrAbsolute));
-
-                    return source;
+                    return new BitmapImage(new Uri("pack://application:,,,/iCareFone.View.Common;component/Assets/images/EndToEnd64BitGuide/" + defaultEndToEndType + "/" + defaultAppName + "/" + defaultLanguageFlag + "/" + defaultNumber + ".png", UriKind.RelativeOrAbsolute));
                 }
             }
             catch(Exception ex)
             {
                 LogHelper.Error(ex);
-                var source = new BitmapImage(new Uri("pack://application:,,,/iCareFone.View.Common;component/Assets/images/EndToEnd64BitGuide/" + defaultEndToEndType + "/" + defaultAppName + "/" + defaultLanguageFlag + "/" + defaultNumber + ".png", UriKind.RelativeOrAbsolute));
-
-                return source;
+                return new BitmapImage(new Uri("pack://application:,,,/iCareFone.View.Common;component/Assets/images/EndToEnd64BitGuide/" + defaultEndToEndType + "/" + defaultAppName + "/" + defaultLanguageFlag + "/" + defaultNumber + ".png", UriKind.RelativeOrAbsolute));
             }
   
         }

@@ -9,8 +9,7 @@ namespace iCareFone4SocialApp.Converters
         {
             // The bound value becomes the file name, so "x" maps to AttachmentDataType/x.png in
             // this assembly's resources.
-            var imagePath = string.Format("pack://application:,,,/iCareFone.View.Common;component/Assets/images/AttachmentDataType/{0}.png", value);
-            return imagePath;
+            return string.Format("pack://application:,,,/iCareFone.View.Common;component/Assets/images/AttachmentDataType/{0}.png", value);
         }
 
         public object ConvertBack(object value, Type targetType, object parameter, System.Globalization.CultureInfo culture)

@@ -43,8 +43,7 @@ namespace iCareFone4SocialApp.Helpers
             // Level Q can recover about 25% of codewords, which leaves room for the logo overload
             // to cover the centre modules.
             QRCodeData qrCodeData = qrGenerator.CreateQrCode(info, QRCodeGenerator.ECCLevel.Q);
-            QRCode qrCode = new QRCode(qrCodeData);
-            return qrCode;
+            return new QRCode(qrCodeData);
         }
         public static System.Windows.Media.ImageSource CreateQR(string info,bool isQRMargin=true, int pixelsPerModule = 100)
         {
