@@ -204,8 +204,7 @@ namespace iCareFone4SocialApp.Views.TransferPhone.AndroidToiPhone
             // source.
             viewModel.SetSMSAuth(() => { helper.ShowSMSAuthDiag(helper.ViewData.DeviceName1); }, helper.CloseSMSAuthDiag);
             viewModel.SetOthersAuth(() => { helper.ShowOthersAuthDiag(helper.ViewData.DeviceName1); }, helper.CloseOthersAuthDiag);
-            ViewsBase view = new PhoneToPhoneScanSouceDeviceDataView(viewModel, helper);
-            return view;
+            return new PhoneToPhoneScanSouceDeviceDataView(viewModel, helper);
         }
 
         private ViewsBase CreateiPhoneToAndroidRunView()
@@ -215,8 +214,7 @@ namespace iCareFone4SocialApp.Views.TransferPhone.AndroidToiPhone
             viewhelper.InitViewData(_viewModel);
             viewModel.SetGAAction(GAHelper.ReportGAAsyn);
             viewModel.SetViewData(_viewModel.ViewData);
-            ViewsBase view = new PhoneToPhoneScanSouceDeviceDataView(viewModel, viewhelper);
-            return view;
+            return new PhoneToPhoneScanSouceDeviceDataView(viewModel, viewhelper);
         }
 
         private void SetSelectValue(object selectValue1, object selectValue2, IList<DeviceStateInfo> devices1, IList<DeviceStateInfo> devices2)
