@@ -287,14 +287,14 @@ namespace iCareFone4SocialApp.Views.Analysis
             platform = appName + platform;
             // A result of 19 is reported as "Stop" and leaves the screen; every other code reports
             // Success (0) or the raw code, then refreshes the current category view.
-            if (iresult == 19)
+            if (iresult == ConstMsgCode.CoreTransfer_OperationStop)
             {
                 GAHelper.ReportGA(GAHelper.BP109003, platform + "Stop");
                 GoBack();
             }
             else
             {
-                if (iresult == 0)
+                if (iresult == ConstMsgCode.OK)
                 {                    
                     GAHelper.ReportGA(GAHelper.BP109003, platform + "Success");
                 }
