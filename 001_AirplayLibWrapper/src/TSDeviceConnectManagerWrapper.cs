@@ -53,7 +53,7 @@ namespace AirplayLibWrapper
 			{
 				return;
 			}
-			this.vt();
+			this.ReleaseNative();
 		}
 		public void Dispose()
 		{
@@ -139,7 +139,7 @@ namespace AirplayLibWrapper
 		/// <summary>
 		/// The destructor: stops the receiver, then frees its objects and the callback shims.
 		/// </summary>
-		private unsafe void vt()
+		private unsafe void ReleaseNative()
 		{
 			if (this.m_pFactory == null)
 			{
