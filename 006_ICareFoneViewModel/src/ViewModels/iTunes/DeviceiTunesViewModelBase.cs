@@ -231,11 +231,11 @@ namespace ICareFone.ViewModel.ViewModels.iTunes
                         lock (syncLock)
                         {
                             processCount++;
-                            int scm = 0;
+                            int totalSuccessCount = 0;
                             double doneSize = 0;
                             foreach (var m in selectedTypes)
                             {
-                                scm += m.ViewData.SuccessCount;
+                                totalSuccessCount += m.ViewData.SuccessCount;
                                 doneSize += m.ViewData.DoneSize;
                             }
                             TimeSpan ts = DateTime.Now - dtStart;
@@ -245,7 +245,7 @@ namespace ICareFone.ViewModel.ViewModels.iTunes
                             if (seconds > 0)
                             {
                                 double speed = doneSize / seconds;
-                                this.ViewData.SuccessCount = scm;
+                                this.ViewData.SuccessCount = totalSuccessCount;
                                 this.ViewData.DoneSize = doneSize;
                                 this.ViewData.RemainSeconds = (this.ViewData.SelectedFileSize - doneSize) / speed;
                             }
@@ -306,9 +306,9 @@ namespace ICareFone.ViewModel.ViewModels.iTunes
         /// </summary>
         public virtual void GetSelectedInfo()
         {
-            int scm = 0;
-            int scf = 0;
-            long scs = 0;
+            int selectedTypeCount = 0;
+            int selectedFileCount = 0;
+            long selectedFileSize = 0;
             foreach (MediaTypeTransferViewModel<T> vm in this.MediaTypeTransferViewModels)
             {
                 try
@@ -317,22 +317,22 @@ namespace ICareFone.ViewModel.ViewModels.iTunes
                     if (viewData.IsSelected)
                     {
                         viewData.TotalSize = 0;
-                        scm++;
+                        selectedTypeCount++;
                         if (this.ViewData.TransferType == EnumTransferType.DeviceToITunes)
                         {
-                            scf += viewData.DeviceMedias.Count;
+                            selectedFileCount += viewData.DeviceMedias.Count;
                             foreach (var media in viewData.DeviceMedias)
                             {
-                                scs += media.FileSize;
+                                selectedFileSize += media.FileSize;
                                 viewData.TotalSize = viewData.TotalSize + media.FileSize;
                             }
                         }
                         else
                         {
-                            scf += viewData.iTunesMedias.Count;
+                            selectedFileCount += viewData.iTunesMedias.Count;
                             foreach (var media in viewData.iTunesMedias)
                             {
-                                scs += media.FileSize;
+                                selectedFileSize += media.FileSize;
                                 viewData.TotalSize = viewData.TotalSize + media.FileSize;
                             }
                         }
@@ -344,9 +344,9 @@ namespace ICareFone.ViewModel.ViewModels.iTunes
                 }
             }
 
-            this.ViewData.SelectedFileCount = scf;
-            this.ViewData.SelectedFileSize = scs;
-            this.ViewData.SelectedTypeCount = scm;
+            this.ViewData.SelectedFileCount = selectedFileCount;
+            this.ViewData.SelectedFileSize = selectedFileSize;
+            this.ViewData.SelectedTypeCount = selectedTypeCount;
         }
 
         /// <summary>
