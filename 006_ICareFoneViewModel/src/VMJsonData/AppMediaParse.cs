@@ -44,10 +44,10 @@ namespace ICareFone.ViewModel.VMJsonData
 
                     // A record the conversion rejects is dropped, but its app entry above has
                     // already been added.
-                    BackupAppFileInfo info2 = ConvertAppFileInfo(media);
-                    if (info2 != null)
+                    BackupAppFileInfo fileInfo = ConvertAppFileInfo(media);
+                    if (fileInfo != null)
                     {
-                        items.Add(info2);
+                        items.Add(fileInfo);
                     }
                 }
             }

@@ -42,10 +42,10 @@ namespace ICareFone.ViewModel.VMJsonData
             {
                 // Null array elements convert to null and are skipped. The status field is not
                 // checked.
-                TSFoundCalendar.CalendarInfoWrapper info2 = this.ConvertJsonItem(calendar);
-                if (info2 != null)
+                TSFoundCalendar.CalendarInfoWrapper calendarInfo = this.ConvertJsonItem(calendar);
+                if (calendarInfo != null)
                 {
-                    BackupCalendarInfo itme = new BackupCalendarInfo() { Info = info2 };
+                    BackupCalendarInfo itme = new BackupCalendarInfo() { Info = calendarInfo };
                     items.Add(itme);
                 }
             }

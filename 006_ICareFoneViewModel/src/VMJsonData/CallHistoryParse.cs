@@ -80,10 +80,10 @@ namespace ICareFone.ViewModel.VMJsonData
                 {
                     continue;
                 }
-                TSFoundCallHistory.CallHistoryInfoWrapper info2 = this.ConvertCallHistory(cH);
-                if (info2 != null)
+                TSFoundCallHistory.CallHistoryInfoWrapper callHistoryInfo = this.ConvertCallHistory(cH);
+                if (callHistoryInfo != null)
                 {
-                    BackupCallHistoryInfo itme = new BackupCallHistoryInfo() { Info = info2 };
+                    BackupCallHistoryInfo itme = new BackupCallHistoryInfo() { Info = callHistoryInfo };
                     items.Add(itme);
                 }
             }

@@ -39,11 +39,11 @@ namespace ICareFone.ViewModel.VMJsonData
                     // be lower than the JSON entry count.
                     if (file != null && File.Exists(file.backup_path))
                     {
-                        AttachmentInfoWrapper info2 = ConvertAttachment(file);
-                        if (info2 != null) 
+                        AttachmentInfoWrapper attachmentInfo = ConvertAttachment(file);
+                        if (attachmentInfo != null) 
                         {
                             var jsonMedia = new ICareFone.ViewModel.VMDataModels.BackupDataModels.BackupAttachmentInfo();
-                            jsonMedia.Info = info2;
+                            jsonMedia.Info = attachmentInfo;
                             items.Add(jsonMedia);
                         }
                     }
