@@ -63,25 +63,25 @@ namespace ICareFone.ViewModel.VMJsonData
                         {
                             continue;
                         }
-                        DeviceMediaPlaylist info1 = new DeviceMediaPlaylist();
-                        info1.Name = p.Title;
+                        DeviceMediaPlaylist playlist = new DeviceMediaPlaylist();
+                        playlist.Name = p.Title;
                         try
                         {
-                            info1.Id = p.ID;
+                            playlist.Id = p.ID;
                         }
                         catch { }
                         try
                         {
-                            info1.Index = p.IndexValue;
+                            playlist.Index = p.IndexValue;
                         }
                         catch { }
                         try
                         {
-                            info1.Total = p.Total;
+                            playlist.Total = p.Total;
                         }
                         catch { }
-                        info1.Medias = null;
-                        playlists.Add(info1);
+                        playlist.Medias = null;
+                        playlists.Add(playlist);
                     }
                 }
                 foreach (string file in musicAndVideoInfo.musics.music_file_path)
@@ -259,25 +259,25 @@ namespace ICareFone.ViewModel.VMJsonData
                                 {
                                     continue;
                                 }
-                                DeviceMediaPlaylist info1 = new DeviceMediaPlaylist();
-                                info1.Name = p.Title;
+                                DeviceMediaPlaylist playlist = new DeviceMediaPlaylist();
+                                playlist.Name = p.Title;
                                 try
                                 {
-                                    info1.Id = p.ID;
+                                    playlist.Id = p.ID;
                                 }
                                 catch { }
                                 try
                                 {
-                                    info1.Index = p.IndexValue;
+                                    playlist.Index = p.IndexValue;
                                 }
                                 catch { }
                                 try
                                 {
-                                    info1.Total = p.Total;
+                                    playlist.Total = p.Total;
                                 }
                                 catch { }
-                                info1.Medias = null;
-                                playlists.Add(info1);
+                                playlist.Medias = null;
+                                playlists.Add(playlist);
                             }
                         }
                         foreach (string file in musicAndVideoInfo.musics.music_file_path)
