@@ -157,7 +157,7 @@ namespace ICareFone.Logic
             int t = totalCount == 0 ? 1 : totalCount;
 
             OnProgressUpdated(
-                ((double)currentIndex / (double)t),
+                ((double)currentIndex / t),
                 new RunInfo(0, obj, currentIndex, totalCount));
         }
         #endregion

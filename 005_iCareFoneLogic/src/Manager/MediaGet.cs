@@ -119,7 +119,7 @@ namespace ICareFone.Logic.Manager
             if (TotalPlayList != 0)
             {
                 // Progress is the share of playlists received, e.g. 3 of 12 gives 0.25.
-                progress = (double)Playlists.Count / (double)TotalPlayList;
+                progress = (double)Playlists.Count / TotalPlayList;
             }
 
             OnProgressUpdated(progress, this);

@@ -90,7 +90,7 @@ namespace ICareFone.Logic.Manager
         private void DownloadProgress(DownloadProgressMessage obj)
         {
             // A zero TotalSize gives NaN or infinity here rather than an exception.
-            double value = (double)obj.DownloadSize / (double)obj.TotalSize;
+            double value = (double)obj.DownloadSize / obj.TotalSize;
             OnProgressUpdated(value, new RunInfo(0, obj, 0, 0));
         }
         private void DownloadFailure(DownloadFailureMessage obj)
@@ -100,7 +100,7 @@ namespace ICareFone.Logic.Manager
 
         private void InstallProgress(InstallProgressMessage obj)
         {
-            double value = (double)obj.CurrentProgress / (double)obj.TotalProgress;
+            double value = (double)obj.CurrentProgress / obj.TotalProgress;
             OnProgressUpdated(value, new RunInfo(0, obj, (int)obj.CurrentProgress,(int)obj.TotalProgress));
         }
 

@@ -39,7 +39,7 @@ namespace ICareFone.Logic.Manager
 		private void PhotoExporting(PhotoExportingMessage obj)
 		{
 			// Progress is for the current file, not the whole batch.
-			double value = (double)obj.CurrentSize / (double)obj.CurrentTotalSize;
+			double value = (double)obj.CurrentSize / obj.CurrentTotalSize;
 			OnProgressUpdated(value, obj);
 		}
 

@@ -55,7 +55,7 @@ namespace ICareFone.Logic.Manager
 
 		private void PhotoImporting(PhotoImportingMessage obj)
 		{
-			double value = (double)obj.CurrentSize / (double)obj.CurrentTotalSize;
+			double value = (double)obj.CurrentSize / obj.CurrentTotalSize;
 			OnProgressUpdated(value, obj);
 		}
 
