@@ -29,7 +29,7 @@ namespace Tests.Analysis
             "CREATE TABLE ZWAMEDIAITEM (Z_PK INTEGER PRIMARY KEY, ZMESSAGE INTEGER, ZMEDIALOCALPATH TEXT, ZTITLE TEXT, ZMOVIEDURATION INTEGER);" +
             "CREATE TABLE ZWAMESSAGE (Z_PK INTEGER PRIMARY KEY, ZCHATSESSION INTEGER, ZISFROMME INTEGER, ZMESSAGEDATE REAL, ZMESSAGETYPE INTEGER, ZTEXT TEXT, ZFROMJID TEXT, ZGROUPMEMBER INTEGER, ZMEDIAITEM INTEGER, ZGROUPEVENTTYPE INTEGER);";
 
-        private readonly string _backup = Directory.CreateTempSubdirectory("p013-backup-").FullName;
+        private readonly string _backup = Directory.CreateTempSubdirectory("backup-").FullName;
 
         public void Dispose()
         {

@@ -15,7 +15,7 @@ namespace Tests.Analysis
         [Fact]
         public void ImportedFolder_IsNamedAndDatedFromItsInfoPlist()
         {
-            string root = Directory.CreateTempSubdirectory("p013-list-").FullName;
+            string root = Directory.CreateTempSubdirectory("list-").FullName;
             string backup = Path.Combine(root, "Backup", "00008101");
             Directory.CreateDirectory(backup);
             File.WriteAllText(Path.Combine(backup, "Manifest.db"), "x");

@@ -12,7 +12,7 @@ namespace Tests.Analysis
         [Fact]
         public void Contacts_ExportToAnXlsxWithAHeaderRowAndOneRowEach()
         {
-            string folder = Directory.CreateTempSubdirectory("p013-export-").FullName;
+            string folder = Directory.CreateTempSubdirectory("export-").FullName;
             try
             {
                 // As ContactListView exports the selected contacts: JSON of ContactsInfo → table → workbook.

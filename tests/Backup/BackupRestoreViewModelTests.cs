@@ -38,7 +38,7 @@ namespace Tests.Backup
         private const string Key = "00112233445566778899AABBCCDDEEFF00112233445566778899AABBCCDDEEFF";
         private readonly DeviceService _devices = (DeviceService)IoC.Get<ApplicationContext>().GetDeviceService();
         private readonly AppDataBackup _apps = new AppDataBackup();
-        private readonly string _folder = Path.Combine(Path.GetTempPath(), "p012-" + Guid.NewGuid().ToString("N"));
+        private readonly string _folder = Path.Combine(Path.GetTempPath(), "backup-restore-" + Guid.NewGuid().ToString("N"));
         private readonly string _id = Guid.NewGuid().ToString("N");
         private readonly string _product = DirectoryHelper.AppProductName;
         private readonly List<EnumOperateType_Transfer> _started = new List<EnumOperateType_Transfer>();

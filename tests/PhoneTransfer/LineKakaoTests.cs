@@ -29,7 +29,7 @@ namespace Tests.PhoneTransfer
     [Collection("ViewModelRuns")]
     public class LineKakaoTests : IDisposable
     {
-        private readonly string _folder = Path.Combine(Path.GetTempPath(), "p016-" + Guid.NewGuid().ToString("N"));
+        private readonly string _folder = Path.Combine(Path.GetTempPath(), "line-kakao-" + Guid.NewGuid().ToString("N"));
         private readonly BlockingCollection<RunInfo> _results = new BlockingCollection<RunInfo>();
         private readonly List<Tuple<EnumOperateType_Transfer, int>> _ended = new List<Tuple<EnumOperateType_Transfer, int>>();
         private readonly Action<RunInfo> _onResult;

@@ -29,7 +29,7 @@ namespace Tests.PhoneTransfer
         private readonly DeviceService _devices = (DeviceService)IoC.Get<ApplicationContext>().GetDeviceService();
         private readonly PhoneDataManager _phones = new PhoneDataManager();
         private readonly string _id = Guid.NewGuid().ToString("N");
-        private readonly string _folder = Path.Combine(Path.GetTempPath(), "p016-" + Guid.NewGuid().ToString("N"));
+        private readonly string _folder = Path.Combine(Path.GetTempPath(), "phone-transfer-" + Guid.NewGuid().ToString("N"));
         private readonly BlockingCollection<RunInfo> _results = new BlockingCollection<RunInfo>();
         private readonly Action<RunInfo> _onResult;
         private object _viewData;

@@ -35,7 +35,7 @@ namespace Tests.Transfer
         private readonly WhatsAppBackupCrypt _crypt = new WhatsAppBackupCrypt();
         private readonly WhatsAppKeyService _server = new WhatsAppKeyService();
         private readonly string _id = Guid.NewGuid().ToString("N");
-        private readonly string _folder = Path.Combine(Path.GetTempPath(), "p011-" + Guid.NewGuid().ToString("N"));
+        private readonly string _folder = Path.Combine(Path.GetTempPath(), "cross-platform-" + Guid.NewGuid().ToString("N"));
         private readonly string _phone = "44" + new Random().Next(10000000, 99999999);
         private readonly List<EnumOperateType_Transfer> _ended = new List<EnumOperateType_Transfer>();
         private readonly BlockingCollection<RunInfo> _results = new BlockingCollection<RunInfo>();

@@ -30,7 +30,7 @@ namespace Tests.Transfer
     {
         private readonly DeviceService _devices = (DeviceService)IoC.Get<ApplicationContext>().GetDeviceService();
         private readonly AppDataBackup _apps = new AppDataBackup();
-        private readonly string _folder = Path.Combine(Path.GetTempPath(), "p010-" + Guid.NewGuid().ToString("N"));
+        private readonly string _folder = Path.Combine(Path.GetTempPath(), "transfer-" + Guid.NewGuid().ToString("N"));
         private readonly string _id = Guid.NewGuid().ToString("N");
         private readonly List<EnumOperateType_Transfer> _started = new List<EnumOperateType_Transfer>();
         private readonly BlockingCollection<RunInfo> _results = new BlockingCollection<RunInfo>();

@@ -17,7 +17,7 @@ namespace Tests.ViewModel
         [Fact]
         public void BackupAnalysis_ListsTheContactsOfABackup()
         {
-            string root = Path.Combine(Path.GetTempPath(), "p006-analysis-" + Guid.NewGuid().ToString("N"));
+            string root = Path.Combine(Path.GetTempPath(), "analysis-" + Guid.NewGuid().ToString("N"));
             string backup = Path.Combine(root, "backup");
             string contacts = Path.Combine(backup, @"Contacts\Contacts.xml");
             Directory.CreateDirectory(Path.GetDirectoryName(contacts));

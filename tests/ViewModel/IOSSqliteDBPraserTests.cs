@@ -11,7 +11,7 @@ namespace Tests.ViewModel
         [Fact]
         public void GetPhotoSqliteInfo_ReadsEachAssetOnceWithItsSizeAndFile()
         {
-            string backup = Path.Combine(Path.GetTempPath(), "p006-photos-" + Guid.NewGuid().ToString("N"));
+            string backup = Path.Combine(Path.GetTempPath(), "photos-" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(Path.Combine(backup, "PhotoData"));
             Directory.CreateDirectory(Path.Combine(backup, "DCIM", "100APPLE"));
             File.WriteAllBytes(Path.Combine(backup, "DCIM", "100APPLE", "IMG_1.HEIC"), new byte[7]);

@@ -29,7 +29,7 @@ namespace Tests.ViewModel
         [Fact]
         public void DeviceToITunes_ExportsTheNewSongsUpToTheTrialCount()
         {
-            string root = Path.Combine(Path.GetTempPath(), "p006-itunes-" + Guid.NewGuid().ToString("N"));
+            string root = Path.Combine(Path.GetTempPath(), "itunes-" + Guid.NewGuid().ToString("N"));
             string config = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Trail.config");
             Directory.CreateDirectory(root);
             string[] songs = Enumerable.Range(1, 3).Select(i => Path.Combine(root, "song" + i + ".mp3")).ToArray();

@@ -15,7 +15,7 @@ namespace Tests.ViewModel
 {
     public class ParserTests : IDisposable
     {
-        private readonly string _folder = Path.Combine(Path.GetTempPath(), "p006-parse-" + Guid.NewGuid().ToString("N"));
+        private readonly string _folder = Path.Combine(Path.GetTempPath(), "parse-" + Guid.NewGuid().ToString("N"));
 
         public ParserTests()
         {

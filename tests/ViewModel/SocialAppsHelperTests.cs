@@ -13,7 +13,7 @@ namespace Tests.ViewModel
         [Fact]
         public void GetBackupInfo_ReadsABackupFolderForTheList_AndRefusesAMissingOne()
         {
-            string folder = Path.Combine(Path.GetTempPath(), "p006-backup-" + Guid.NewGuid().ToString("N"));
+            string folder = Path.Combine(Path.GetTempPath(), "backup-" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(folder);
             string product = DirectoryHelper.AppProductName;
             DirectoryHelper.AppProductName = folder + "-app";
@@ -56,7 +56,7 @@ namespace Tests.ViewModel
         public void DeleteCacheFolders_EmptiesTheCacheAfterARun_AndRemovesItAtExit()
         {
             string product = DirectoryHelper.AppProductName;
-            DirectoryHelper.AppProductName = Path.Combine(Path.GetTempPath(), "p006-cache-" + Guid.NewGuid().ToString("N"));
+            DirectoryHelper.AppProductName = Path.Combine(Path.GetTempPath(), "cache-" + Guid.NewGuid().ToString("N"));
             try
             {
                 string temp = DirectoryHelper.TempFolder;
