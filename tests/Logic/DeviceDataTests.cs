@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.IO;
 using ICareFone.Logic.Manager;
+using TS.Foundation.Data.Bookmark;
 using TS.Foundation.Data.Media;
 using Xunit;
 
@@ -41,6 +42,20 @@ namespace Tests.Logic
             Assert.Equal(0, new BookGet().QueryBooks(device));
 
             Assert.Equal(Path.GetFileName(file), Assert.Single(first.Books).Name);
+        }
+
+        [Fact]
+        public void BookmarkDelete_CountsOnlyTheDeletesItStarted()
+        {
+            string device = Path.GetRandomFileName();
+            new BookmarkImport().ImportBookmarks(device, new List<BookmarkInfoWrapper> { new BookmarkInfoWrapper { Name = "News" } });
+            var earlier = new BookmarkDelete();
+            var delete = new BookmarkDelete();
+
+            Assert.Equal(0, delete.DeleteBookmarks(device, new List<string> { "News" }));
+
+            Assert.Equal((1, 1), (delete.BookmarkSuccedCount, delete.SuccedCount));
+            Assert.Equal((0, 0), (earlier.BookmarkSuccedCount, earlier.SuccedCount));
         }
     }
 }

@@ -16,11 +16,6 @@ namespace ICareFone.Logic.Manager
     public class BookmarkDelete : BookmarkManagerBase
     {
         private object syncLock = new object();
-        public BookmarkDelete()
-        {
-            _iBookmarkManager.ActionBookmarkDeleteCompleted += this.DeleteCompleted;
-            _iBookmarkManager.ActionBookmarkFolderDeleteCompleted += this.FolderDeleteCompleted;
-        }
 
         private void FolderDeleteCompleted(BookmarkFolderDeleteCompletedMessage obj)
         {
@@ -81,7 +76,13 @@ namespace ICareFone.Logic.Manager
                 return 100009;
             }
             System.Threading.Thread.Sleep(100);
-            return _iBookmarkManager.DeleteBookmarks(handle, key);
+            // The handlers are attached only for this delete, since the manager is shared.
+            _iBookmarkManager.ActionBookmarkDeleteCompleted += this.DeleteCompleted;
+            _iBookmarkManager.ActionBookmarkFolderDeleteCompleted += this.FolderDeleteCompleted;
+            int iret = _iBookmarkManager.DeleteBookmarks(handle, key);
+            _iBookmarkManager.ActionBookmarkDeleteCompleted -= this.DeleteCompleted;
+            _iBookmarkManager.ActionBookmarkFolderDeleteCompleted -= this.FolderDeleteCompleted;
+            return iret;
         }
     }
 }
