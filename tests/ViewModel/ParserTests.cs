@@ -131,6 +131,20 @@ namespace Tests.ViewModel
         }
 
         [Fact]
+        public void TSPhotoParse_KeepsAnAlbumWhosePhotosAreListedOnlyInAlbumAsset()
+        {
+            string photo = Write("IMG_2.JPG", "x");
+            string photos = Write("photos2.json", Json("[{'id':7,'title':'IMG_2.JPG','file_name':'" + photo.Replace("\\", "\\\\") + "'}]"));
+            string info = Json("{'AlbumInfo':[{'UUID':'trip','Title':'Trip'},{'UUID':'empty','Title':'Empty'}],'AlbumAsset':[{'AlbumUUID':'trip','PhotoID':'7'}],'photo_file_path':['" + photos.Replace("\\", "\\\\") + "']}");
+            var albums = new List<ISelectableItem>();
+
+            new TSPhotoParse().ParseJsonInfo(info, new List<ISelectableItem>(), albums);
+
+            var album = Assert.IsType<BackupAlbumInfo>(Assert.Single(albums));
+            Assert.Equal(("Trip", 1, 1), (album.Album.AlbumName, album.Count, album.Album.PhotosCount));
+        }
+
+        [Fact]
         public void ContactParse_ShowsABirthdayWithoutYearAsMonthAndDay()
         {
             string file = Write("contacts.json", Json("{'contacts_info':[{'First':'Anna','Birthday':'1604-05-12'},{'First':'Ben','Birthday':'1990-03-04'}]}"));

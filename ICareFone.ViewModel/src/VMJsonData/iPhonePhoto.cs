@@ -440,12 +440,13 @@ namespace ICareFone.ViewModel.VMJsonData
                                             var albumItem = albums.FirstOrDefault(x => (x as BackupAlbumInfo)?.Album.AlbumUUID == albumAssetItem.AlbumUUID);
                                             if (albumItem != null)
                                             {
-                                                // This adds the photo to the album's list but not to
-                                                // Count, so only album_uuid_list membership keeps an
-                                                // album from being removed below.
+                                                // The photo is counted too, so this membership also
+                                                // keeps the album from being removed below.
                                                 if ((albumItem as BackupAlbumInfo).Album.Photos == null)
                                                     (albumItem as BackupAlbumInfo).Album.Photos = new List<PhotoInfo>();
                                                 (albumItem as BackupAlbumInfo).Album.Photos.Add(item);
+                                                (albumItem as BackupAlbumInfo).Album.PhotosCount++;
+                                                (albumItem as BackupAlbumInfo).Count++;
                                             }
                                         }
                                     }
