@@ -49,7 +49,10 @@ namespace Tests.App
             Assert.Equal(2, table.Rows.Count);
             Assert.Equal("Bob", table.Rows[1]["Name"]);
 
-            Assert.Empty(ExcelHelper.ToDataTable("[{\"Name\":null}]").Columns);
+            // A null first value and a key that only a later object has each keep their rows.
+            var mixed = ExcelHelper.ToDataTable("[{\"Name\":null},{\"Name\":\"Bob\",\"Phone\":\"456\"}]");
+            Assert.Equal(2, mixed.Rows.Count);
+            Assert.Equal(("Bob", "456"), (mixed.Rows[1]["Name"], mixed.Rows[1]["Phone"]));
         }
 
         [Fact]

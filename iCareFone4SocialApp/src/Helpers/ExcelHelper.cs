@@ -22,9 +22,9 @@ namespace iCareFone4SocialApp.Helpers
         #region 转换
 
         /// <summary>
-        /// Expects a JSON array of objects. Column names and types come from the first object, so a
-        /// later object with an extra key or a value of a different type throws. That exception is
-        /// caught, and the rows added up to that point are returned.
+        /// Expects a JSON array of objects. Each key gets a column the first time it appears, typed by
+        /// its first value (object when that is null), so a later value of a different type throws.
+        /// That exception is caught, and the rows added up to that point are returned.
         /// </summary>
         internal static DataTable ToDataTable(string json)
         {
@@ -43,13 +43,11 @@ namespace iCareFone4SocialApp.Helpers
                         {
                             return dt;
                         }
-                        if (dt.Columns.Count == 0)
+                        foreach (string item2 in item.Keys)
                         {
-                            foreach (string item2 in item.Keys)
+                            if (!dt.Columns.Contains(item2))
                             {
-                                // A null value in the first object makes GetType throw here. The
-                                // catch below then returns an empty table.
-                                dt.Columns.Add(item2, item[item2].GetType());
+                                dt.Columns.Add(item2, item[item2]?.GetType() ?? typeof(object));
                             }
                         }
                         DataRow row = dt.NewRow();
